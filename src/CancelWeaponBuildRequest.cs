@@ -1,0 +1,7 @@
+/// <summary>
+/// Cancels the weapon build in the given barrack.
+/// </summary>
+public class CancelWeaponBuildRequest : GeneralWebSocketMessage {
+  public long barrackId;
+  public int barrackType;
+}

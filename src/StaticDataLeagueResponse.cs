@@ -1,0 +1,6 @@
+/// <summary>
+/// Static data for each league.
+/// </summary>
+public class StaticDataLeagueResponse {
+  public System.Collections.Generic.List<LeagueStaticData> leagueStaticData;
+}

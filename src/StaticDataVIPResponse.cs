@@ -1,0 +1,6 @@
+/// <summary>
+/// Static data for each VIP level.
+/// </summary>
+public class StaticDataVIPResponse {
+  public System.Collections.Generic.List<VIPStaticData> vipStaticDatas;
+}

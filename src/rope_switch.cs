@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members.
+/// </summary>
+public class rope_switch : MonoBehaviour {
+
+}
