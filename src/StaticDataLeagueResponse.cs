@@ -2,5 +2,5 @@
 /// Static data for each league.
 /// </summary>
 public class StaticDataLeagueResponse {
-  public System.Collections.Generic.List<LeagueStaticData> leagueStaticData;
+  public System.Collections.Generic.List<leagueSD> leagueStaticData;
 }

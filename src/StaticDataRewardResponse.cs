@@ -7,7 +7,7 @@ public class StaticDataRewardResponse {
   /// <summary>
   /// General rewards, kept apart from the per-track tables.
   /// </summary>
-  public System.Collections.Generic.List<Reward> rewards;
+  public System.Collections.Generic.List<RewardSD> rewards;
   public System.Collections.Generic.List<StarterDailyLoginStaticData> starterDailyLoginRewards;
   public System.Collections.Generic.List<WeekLeagueStaticData> weekLeagueRewards;
   public System.Collections.Generic.List<VasDailyLoginStaticData> vasDailyLoginRewards;

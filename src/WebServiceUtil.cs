@@ -42,7 +42,7 @@ public static class WebServiceUtil
 
     public static void sendMatchMakingRequest(GameManager gameManager,string matchMakingToken,bool gem) {
         FindMatchRequest request = new FindMatchRequest();
-        request.command = (byte)WebSocketCommands.FIND_MATCH;
+        request.command = (byte)WebSocketCommand.Command.FIND_MATCH;
         request.matchMakingToken = matchMakingToken;
         request.payWithGem = gem;
 		object[] f = new object[]{false};
@@ -85,7 +85,7 @@ public static class WebServiceUtil
     public static void sendMakeWeaponsRequest(List<Tuple<WeaponManager.WeaponType, int>> wepList,bool gem, int barracksIndex)
     {
         WeaponBuildRequest request = new WeaponBuildRequest();
-        request.command = (byte)WebSocketCommands.BUILD_WEAPON;
+        request.command = (byte)WebSocketCommand.Command.PROCESS_WEAPON_QUEUE;
         request.barrackId = barracksIndex > 1 ? GameManager.Instance.oilBarracksId[0] : GameManager.Instance.barracksId[barracksIndex];
         request.townId = GameManager.Instance.townId;
         request.weaponBuildItems = new List<WeaponBuildItem>();
@@ -103,7 +103,7 @@ public static class WebServiceUtil
     public static void sendMakeGoldMineRequest(GameManager gameManager,int location,bool gem)
     {
         CreateBuildingWithLocationRequest request = new CreateBuildingWithLocationRequest();
-        request.command = (byte)WebSocketCommands.CREATE_GOLD_MINE;
+        request.command = (byte)WebSocketCommand.Command.CREATE_GOLD_MINE;
         request.location = location;
         request.payWithGem = gem;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
@@ -111,7 +111,7 @@ public static class WebServiceUtil
 
     public static void sendMakeOilDrillRequest(GameManager gameManager,int location,bool gem) {
         CreateBuildingWithLocationRequest request = new CreateBuildingWithLocationRequest();
-        request.command = (byte)WebSocketCommands.CREATE_OIL_DRILL;
+        request.command = (byte)WebSocketCommand.Command.CREATE_OIL_DRILL;
         request.location = location;
         request.payWithGem = gem;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
@@ -120,20 +120,20 @@ public static class WebServiceUtil
     public static void sendPayForVIPRequest(int gip,Action success)
     {
         UseGemForVIPRequest request = new UseGemForVIPRequest();
-        request.command = (byte)WebSocketCommands.PAY_FOR_VIP;
+        request.command = (byte)WebSocketCommand.Command.USE_GEM_FOR_VIP;
         request.gemForVIP = gip;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, success, null);
     }
 
     public static void sendGetShardsRequest() {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.GET_SHARDS;
+        request.command = (byte)WebSocketCommand.Command.GET_SHARDS;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
     public static void sendGetQuestsRequest() {
         GeneralWebSocketMessage request=new GeneralWebSocketMessage ();
-		request.command=(byte)WebSocketCommands.GET_QUEST;
+		request.command=(byte)WebSocketCommand.Command.GET_QUESETS;
      WebSocketManager.Instance.ConvertToMsgPckAndSend(request,null,null,null);   
 	}
 
@@ -142,32 +142,32 @@ public static class WebServiceUtil
         if (type == "attack")
         {
             GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-            request.command = (byte)WebSocketCommands.GET_TOP_ATTACKERS;
+            request.command = (byte)WebSocketCommand.Command.TOP_ATTACKERS;
             WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
         }
         else if (type == "defence") {
             GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-            request.command = (byte)WebSocketCommands.GET_TOP_DEFENDERS;
+            request.command = (byte)WebSocketCommand.Command.TOP_DEFENDERS;
             WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
 
         }
         if (type == "rob")
         {
             GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-            request.command = (byte)WebSocketCommands.GET_TOP_ROBERS;
+            request.command = (byte)WebSocketCommand.Command.TOP_ROBBERS;
             WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
         }
         if (type=="rank")
         {
             GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-            request.command = (byte)WebSocketCommands.GET_TOP_RANKS;
+            request.command = (byte)WebSocketCommand.Command.TOP_RATING_PLAYERS;
             WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
         }
     }
 
     public static void sendUpdateGoldMineRequest(GameManager gameManager,int id, int index,bool gem){
         UpgradeGoldMineRequest request = new UpgradeGoldMineRequest();
-        request.command = (byte)WebSocketCommands.UPDATE_GOLD_MINE;
+        request.command = (byte)WebSocketCommand.Command.UPGRADE_GOLD_MINE;
         request.payWithGem = gem;
         request.goldMineId = id;
         request.townId = gameManager.townId;
@@ -177,7 +177,7 @@ public static class WebServiceUtil
 
     public static void sendFinishUpdateBarracksRequest(GameManager gameManager, int id, int index) {
         FinishBarrackUpgradeRequest request = new FinishBarrackUpgradeRequest();
-        request.command = (byte)WebSocketCommands.FINISH_BARRACKS_UPDATE;
+        request.command = (byte)WebSocketCommand.Command.FINISH_BARRACK_UPGRADE;
         request.townId = gameManager.townId;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null); 
     }
@@ -187,7 +187,7 @@ public static class WebServiceUtil
         {
             case BuildingHandler.BuildingTypes.goldStorage:
                 FinishGoldStorageUpgradeRequest request_1 = new FinishGoldStorageUpgradeRequest();
-                request_1.command = (byte)WebSocketCommands.FINISH_GOLD_STORAGE_UPDATE;
+                request_1.command = (byte)WebSocketCommand.Command.FINISH_GOLD_STORAGE_UPGRADE;
                 request_1.goldStorageId = id;
                 request_1.townId = GameManager.Instance.townId;
 				object[] f = new object[]{index ,type};
@@ -195,7 +195,7 @@ public static class WebServiceUtil
                 break;
             case BuildingHandler.BuildingTypes.oilStorage:
                 FinishOilStorageUpgradeRequest request_7 = new FinishOilStorageUpgradeRequest();
-                request_7.command = (byte)WebSocketCommands.FINISH_OIL_STORAGE_UPDATE;
+                request_7.command = (byte)WebSocketCommand.Command.FINISH_OIL_STORAGE_UPGRADE;
                 request_7.oilStorageId = id;
                 request_7.townId = GameManager.Instance.townId;
                 object[] z = new object[]{index ,type};
@@ -203,7 +203,7 @@ public static class WebServiceUtil
                 break;
             case BuildingHandler.BuildingTypes.inventory:
                 FinishInventoryUpgradeRequest request_2 = new FinishInventoryUpgradeRequest();
-                request_2.command = (byte)WebSocketCommands.FINISH_INVENTORY_UPDATE;
+                request_2.command = (byte)WebSocketCommand.Command.FINISH_INVENTORY_UPGRADE;
                 request_2.inventoryId = id;
                 request_2.townId = GameManager.Instance.townId;
 				object[] f2 = new object[]{index ,type};
@@ -211,7 +211,7 @@ public static class WebServiceUtil
                 break;
             case BuildingHandler.BuildingTypes.townHall:
                 FinishTownHallUpgradeRequest request_3 = new FinishTownHallUpgradeRequest();
-                request_3.command = (byte)WebSocketCommands.FINISH_TOWN_HALL_UPDATE;
+                request_3.command = (byte)WebSocketCommand.Command.FINISH_TOWN_HALL_UPGRADE;
                 request_3.townHallId = id;
                 request_3.townId = GameManager.Instance.townId;
 				object[] f3 = new object[]{index ,type};
@@ -219,7 +219,7 @@ public static class WebServiceUtil
                 break;
             case BuildingHandler.BuildingTypes.barracks:
                 FinishBarrackUpgradeRequest request_4 = new FinishBarrackUpgradeRequest();
-                request_4.command = (byte)WebSocketCommands.FINISH_BARRACKS_UPDATE;
+                request_4.command = (byte)WebSocketCommand.Command.FINISH_BARRACK_UPGRADE;
                 request_4.barrackId = id;
                 request_4.townId = GameManager.Instance.townId;
 				object[] f4 = new object[]{index ,type};
@@ -227,7 +227,7 @@ public static class WebServiceUtil
                 break;
             case BuildingHandler.BuildingTypes.oilBarracks:
                 FinishOilBarrackUpgradeRequest request_17 = new FinishOilBarrackUpgradeRequest();
-                request_17.command = (byte)WebSocketCommands.FINISH_OIL_BARRACKS_UPDATE;
+                request_17.command = (byte)WebSocketCommand.Command.FINISH_OIL_BARRACK_UPGRADE;
                 request_17.oilBarrackId = id;
                 request_17.townId = GameManager.Instance.townId;
                 object[] f14 = new object[]{index ,type};
@@ -235,7 +235,7 @@ public static class WebServiceUtil
                 break;
             case BuildingHandler.BuildingTypes.lab:
                 FinishLabUpgradeRequest request_5 = new FinishLabUpgradeRequest();
-                request_5.command = (byte)WebSocketCommands.FINISH_LAB_UPGRADE;
+                request_5.command = (byte)WebSocketCommand.Command.FINISH_LAB_UPGRADE;
                 request_5.labId = id;
                 request_5.townId = GameManager.Instance.townId;
                 object[] f5 = new object[]{index ,type};
@@ -243,7 +243,7 @@ public static class WebServiceUtil
                 break;
             case BuildingHandler.BuildingTypes.goldMine:
                 FinishGoldMineUpgradeRequest request_6 = new FinishGoldMineUpgradeRequest();
-                request_6.command = (byte)WebSocketCommands.FINISH_GOLD_MINE_UPDATE;
+                request_6.command = (byte)WebSocketCommand.Command.FINISH_GOLD_MINE_UPGRADE;
                 request_6.goldMineId = id;
                 request_6.townId = GameManager.Instance.townId;
                 object[] f6 = new object[]{index ,type};
@@ -251,7 +251,7 @@ public static class WebServiceUtil
                 break;
             case BuildingHandler.BuildingTypes.oilDrill:
                 FinishOilDrillUpgradeRequest request_15 = new FinishOilDrillUpgradeRequest();
-                request_15.command = (byte)WebSocketCommands.FINISH_OIL_DRILL_UPDATE;
+                request_15.command = (byte)WebSocketCommand.Command.FINISH_OIL_DRILL_UPGRADE;
                 request_15.oilDrillId = id;
                 request_15.townId = GameManager.Instance.townId;
                 object[] f12 = new object[]{index ,type};
@@ -259,7 +259,7 @@ public static class WebServiceUtil
                 break;
             case BuildingHandler.BuildingTypes.armory:
                 FinishArmoryUpgradeRequest request_16 = new FinishArmoryUpgradeRequest();
-                request_16.command = (byte)WebSocketCommands.FINISH_ARMORY_UPDATE;
+                request_16.command = (byte)WebSocketCommand.Command.FINISH_ARMORY_UPGRADE;
                 request_16.armoryId = id;
                 request_16.townId = GameManager.Instance.townId;
                 object[] f13 = new object[]{index ,type};
@@ -271,7 +271,7 @@ public static class WebServiceUtil
     public static void sendSaveCastleRequest(GameManager gameManager)
     {
         UpdateCastleInfoRequest request = new UpdateCastleInfoRequest();
-        request.command = (byte)WebSocketCommands.UPDATE_CASTLE;
+        request.command = (byte)WebSocketCommand.Command.UPDATE_CASTLE_INFORMATION;
         request.townId = gameManager.townId;
         request.townHalls = new List<TownHallUpdateInfo>();
         request.barracks = new List<BarrackUpdateInfo>();
@@ -377,7 +377,7 @@ public static class WebServiceUtil
     public static void sendUpdateTownHallRequest(GameManager gameManager,bool gem)
     {
         UpgradeTownHallRequest request = new UpgradeTownHallRequest();
-        request.command = (byte)WebSocketCommands.UPGRADE_TOWN_HALL;
+        request.command = (byte)WebSocketCommand.Command.UPGRADE_TOWN_HALL;
         request.townId = gameManager.townId;
         request.townHallId = gameManager.townHallId;
         request.payWithGem = gem;
@@ -386,14 +386,14 @@ public static class WebServiceUtil
     public static void sendGetCastleRequest(GameManager gameManager)
     {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.GET_CASTLE_MAP;
+        request.command = (byte)WebSocketCommand.Command.GET_CASTLE_DATA;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
     
     public static void sendUpdateLabRequest(GameManager gameManager,bool gem)
     {
         UpgradeLabRequest request = new UpgradeLabRequest();
-        request.command = (byte)WebSocketCommands.UPGRADE_LAB;
+        request.command = (byte)WebSocketCommand.Command.UPGRADE_LAB;
         request.labId = gameManager.labId;
         request.townId = gameManager.townId;
         request.payWithGem = gem;
@@ -402,7 +402,7 @@ public static class WebServiceUtil
 
     public static void sendUpdateInventoryRequest(GameManager gameManager, bool gem) {
         UpgradeInventoryRequest request = new UpgradeInventoryRequest();
-        request.command = (byte)WebSocketCommands.UPGRADE_INVENTORY;
+        request.command = (byte)WebSocketCommand.Command.UPGRADE_INVENTORY;
         request.payWithGem = gem;
         request.inventoryId = gameManager.inventoryId;
         request.townId = gameManager.townId;
@@ -411,7 +411,7 @@ public static class WebServiceUtil
 
     public static void sendUpdateOilStorageRequest(GameManager gameManager,bool gem,int index) {
         UpgradeOilStorageRequest request = new UpgradeOilStorageRequest();
-        request.command = (byte)WebSocketCommands.UPDATE_OIL_STORAGE;
+        request.command = (byte)WebSocketCommand.Command.UPGRADE_OIL_STORAGE;
         request.payWithGem = gem;
         request.townId = gameManager.townId;
         request.oilStorageId = gameManager.OilStorageId[index];
@@ -422,7 +422,7 @@ public static class WebServiceUtil
     public static void SendForgeBlockRequest(bool gem, BlockHandler.BlockType type, Action success)
     {
         CreateBlockRequest request=new CreateBlockRequest();
-        request.command = (byte)WebSocketCommands.CREATE_BLOCK;
+        request.command = (byte)WebSocketCommand.Command.CREATE_NEW_BLOCK;
         request.payWithGem = gem;
         request.type = (int)type;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request,null, success, null);
@@ -431,7 +431,7 @@ public static class WebServiceUtil
     public static void SendUpdateBlockRequest(bool gem, BlockStaticData thisBlock, Action success)
     {
         UpgradeBlockRequest request = new UpgradeBlockRequest();
-        request.command = (byte)WebSocketCommands.UPDATE_BLOCK;
+        request.command = (byte)WebSocketCommand.Command.UPGRADE_BLOCK;
         request.payWithGem = gem;
         request.id = thisBlock.id;
         object[] f = new object[] { thisBlock };
@@ -440,7 +440,7 @@ public static class WebServiceUtil
 
     public static void sendUpdateGoldStorageRequest(GameManager gameManager,bool gem,int index) {
         UpgradeGoldStorageRequest request = new UpgradeGoldStorageRequest();
-        request.command = (byte)WebSocketCommands.UPDATE_GOLD_STORAGE;
+        request.command = (byte)WebSocketCommand.Command.UPGRADE_GOLD_STORAGE;
         request.payWithGem = gem;
         request.townId = gameManager.townId;
 		request.goldStorageId = gameManager.GoldStorageId [index];
@@ -450,7 +450,7 @@ public static class WebServiceUtil
 
     public static void sendUpdateArmoryRequest(GameManager gameManager, bool gem) {
         UpgradeArmoryRequest request = new UpgradeArmoryRequest();
-        request.command = (byte)WebSocketCommands.UPDATE_ARMORY;
+        request.command = (byte)WebSocketCommand.Command.UPGRADE_ARMORY;
         request.townId = gameManager.townId;
         request.armoryId = gameManager.ArmoryId;
         request.payWithGem = gem;
@@ -459,13 +459,13 @@ public static class WebServiceUtil
 
     public static void sendGetBlocksRequest() {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.GET_BLOCKS;
+        request.command = (byte)WebSocketCommand.Command.GET_BLOCKS;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
     public static void sendUpdateOilDrillRequest(GameManager gameManager,bool gem,int index) {
         UpgradeOilDrillRequest request = new UpgradeOilDrillRequest();
-        request.command = (byte)WebSocketCommands.UPDATE_OIL_DRILL;
+        request.command = (byte)WebSocketCommand.Command.UPGRADE_OIL_DRILL;
         request.townId = gameManager.townId;
         request.oilDrillId = gameManager.OilDrillId[index];
         request.payWithGem = gem;
@@ -478,7 +478,7 @@ public static class WebServiceUtil
         if (!oil)
         {
             UpgradeBarrackRequest request = new UpgradeBarrackRequest();
-            request.command = (byte)WebSocketCommands.UPDATE_BARRACK;
+            request.command = (byte)WebSocketCommand.Command.UPGRADE_BARRACK;
             request.barrackId = gameManager.barracksId[index];
             request.payWithGem = gem;
             request.townId = gameManager.townId;
@@ -487,7 +487,7 @@ public static class WebServiceUtil
         }else
         {
             UpgradeOilBarrackRequest request = new UpgradeOilBarrackRequest();
-            request.command = (byte)WebSocketCommands.UPDATE_OIL_BARRACK;
+            request.command = (byte)WebSocketCommand.Command.UPGRADE_OIL_BARRACK;
             request.oilBarrackId = gameManager.oilBarracksId[index];
             request.payWithGem = gem;
             request.townId = gameManager.townId;
@@ -500,13 +500,13 @@ public static class WebServiceUtil
         CreateBuildingWithLocationRequest request = new CreateBuildingWithLocationRequest();
         request.location = location;
         request.payWithGem = gem;
-        request.command = (byte)WebSocketCommands.CREATE_BARRACKS;
+        request.command = (byte)WebSocketCommand.Command.CREATE_BARRACK;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
     public static void sendMakeOilBarracksRequest(GameManager gameManager,int location,bool gem){
         CreateBuildingWithLocationRequest request = new CreateBuildingWithLocationRequest();
-        request.command = (byte)WebSocketCommands.CREATE_OIL_BARRACKS;
+        request.command = (byte)WebSocketCommand.Command.CREATE_OIL_BARRACK;
         request.location = location;
         request.payWithGem = gem;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
@@ -520,7 +520,7 @@ public static class WebServiceUtil
         if (oil)
         {
             CreateBuildingWithLocationRequest request = new CreateBuildingWithLocationRequest();
-            request.command = (byte)WebSocketCommands.CREATE_OIL_STORAGE;
+            request.command = (byte)WebSocketCommand.Command.CREATE_OIL_STORAGE;
             request.location = location;
             request.payWithGem = gem;
 			object[] f = new object[]{true};
@@ -528,7 +528,7 @@ public static class WebServiceUtil
         }else
         {
             CreateBuildingWithLocationRequest request = new CreateBuildingWithLocationRequest();
-            request.command = (byte)WebSocketCommands.CREATE_GOLD_STORAGE;
+            request.command = (byte)WebSocketCommand.Command.CREATE_GOLD_STORAGE;
             request.location = location;
             request.payWithGem = gem;
 			object[] f = new object[]{false};
@@ -538,7 +538,7 @@ public static class WebServiceUtil
 
     public static void sendMakeLabRequest(GameManager gameManager,int location,bool gem){
         CreateBuildingWithLocationRequest request = new CreateBuildingWithLocationRequest();
-        request.command = (byte)WebSocketCommands.CREATE_LAB;
+        request.command = (byte)WebSocketCommand.Command.CREATE_LAB;
         request.location = location;
         request.payWithGem = gem;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
@@ -546,7 +546,7 @@ public static class WebServiceUtil
 
     public static void sendMakeArmoryRequest(GameManager gameManager,int location,bool gem){
         CreateBuildingWithLocationRequest request = new CreateBuildingWithLocationRequest();
-        request.command = (byte)WebSocketCommands.CREATE_ARMORY;
+        request.command = (byte)WebSocketCommand.Command.CREATE_ARMORY;
         request.location = location;
         request.payWithGem = gem;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
@@ -555,7 +555,7 @@ public static class WebServiceUtil
     
     public static void sendRenewMissionRequest(int missionId, Action successAction) {
         RenewMissionRequest request = new RenewMissionRequest();
-        request.command = (byte)WebSocketCommands.RENEW_MISSION;
+        request.command = (byte)WebSocketCommand.Command.RENEW_MISSION;
         request.missionId = missionId;
 		WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, successAction, null);
     }
@@ -594,7 +594,7 @@ public static class WebServiceUtil
     }
     public static void sendFinishWeaponsRequest(GameManager gameManager,bool tapsell,string purchaseId,int index) {
         FinishWeaponBuildRequest request = new FinishWeaponBuildRequest();
-        request.command = (byte)WebSocketCommands.FINISH_BUILD_WEAPON;
+        request.command = (byte)WebSocketCommand.Command.FINISH_ALL_WEAPON_BUILD;
         request.barrackId = index==2 ? gameManager.oilBarracksId[0] : gameManager.barracksId[index];
         request.barrackType = index == 2 ? 2 : 1;
 		object[] f = new object[]{index};
@@ -604,17 +604,17 @@ public static class WebServiceUtil
     public static void sendFinishInLabRequest(GameManager gameManager, string type, bool tapsell, string purchaseId)
     {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.FINISH_WEAPON_UPDGRADE_IN_LAB;
+        request.command = (byte)WebSocketCommand.Command.FINISH_WEAPON_IMPROVE;
         if (type.Equals("material"))
         {
-            request.command = (byte)WebSocketCommands.FINISH_MATERIAL_UPDGRADE_IN_LAB;
+            request.command = (byte)WebSocketCommand.Command.FINISH_MATERIAL_UPGRADE;
         }
 		WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
     public static void sendAttackRequest(GameManager gameManager)
     {
         StartBattleRequest wsm = new StartBattleRequest();
-        wsm.command = (byte)WebSocketCommands.START_BATTLE;
+        wsm.command = (byte)WebSocketCommand.Command.START_BATTLE;
         wsm.battleToken = gameManager.battleToken;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(wsm, null, null, null);
     }
@@ -638,14 +638,14 @@ public static class WebServiceUtil
 
     public static void sendBuyShieldRequest(GameManager gameManager,int shieldIndex){
         PurchaseShieldRequest request = new PurchaseShieldRequest();
-        request.command = (byte)WebSocketCommands.BUY_SHIELD;
+        request.command = (byte)WebSocketCommand.Command.PURCHASE_SHIELD;
         request.shieldType = shieldIndex;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
     public static void sendGetChestsRequest() {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.GET_CHESTS;
+        request.command = (byte)WebSocketCommand.Command.GET_CHESTS;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
@@ -653,10 +653,10 @@ public static class WebServiceUtil
     public static void sendEndBattleRequest(GameManager gameManager,bool inbattle=false)
     {
         FinishBattleRequest wsm = new FinishBattleRequest();
-        wsm.command = (byte)WebSocketCommands.FINISH_BATTLE;
+        wsm.command = (byte)WebSocketCommand.Command.END_BATTLE;
         if (inbattle)
         {
-            wsm.command = (byte)WebSocketCommands.GET_IN_BATTLE_MESSAGE;
+            wsm.command = (byte)WebSocketCommand.Command.IN_BATTLE_REQUEST;
         }
         wsm.battleToken = GameManager.Instance.battleToken;
         wsm.destructionPercent = (BattleManager.Instance.isTownHallDestroyed() ? "t" : "n") + BattleManager.Instance.getTotalDamage(true);
@@ -706,24 +706,24 @@ public static class WebServiceUtil
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
         if (lite)
         {
-            request.command = (byte)WebSocketCommands.GET_PROFILE_LITE;
+            request.command = (byte)WebSocketCommand.Command.LITE_PLAYER_PROFILE;
         }else
         {
-            request.command = (byte)WebSocketCommands.GET_PROFILE;
+            request.command = (byte)WebSocketCommand.Command.PLAYER_PROFILE;
         }
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
     public static void sendGetWeaponsRequest(GameManager gameManager)
     {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.GET_WEAPONS;
+        request.command = (byte)WebSocketCommand.Command.GET_WEAPON_LIST;
         
 		WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
     public static IEnumerator sendChangeLocaleRequest(string locale) {
         PlayerPatchRequest gwsm=new PlayerPatchRequest();
-		gwsm.command=(byte)WebSocketCommands.UPDATE_AVATAR;
+		gwsm.command=(byte)WebSocketCommand.Command.UPDATE_PROFILE_INFORMATION;
 		gwsm.locale=locale;
         object[] args = new object[] { "locale" };
         WebSocketManager.Instance.ConvertToMsgPckAndSend(gwsm, args,null, null);
@@ -735,7 +735,7 @@ public static class WebServiceUtil
     public static void sendNickNameRequest(GameManager gameManager,string type)
     {
         PlayerPatchRequest request = new PlayerPatchRequest();
-        request.command = (byte)WebSocketCommands.UPDATE_AVATAR;
+        request.command = (byte)WebSocketCommand.Command.UPDATE_PROFILE_INFORMATION;
         if (type.Equals("notif"))
         {
             request.notificationToken = gameManager.notificationToken;
@@ -767,21 +767,21 @@ public static class WebServiceUtil
     public static void sendGetShopItemsRequest(GameManager gameManager)
     {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)(LanguageManager.Instance.isGooglePlay()?WebSocketCommands.GET_SHOP_ITEMS_GOOGLE: WebSocketCommands.GET_SHOP_ITEMS );
+        request.command = (byte)(LanguageManager.Instance.isGooglePlay()?WebSocketCommand.Command.GET_GOOGLE_PLAY_PRODUCTS: WebSocketCommand.Command.CAFE_BAZAR_PURCHASE_LIST );
         
 		WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
     public static void sendGetAvatarsRequest(GameManager gameManager) {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.GET_AVATARS;
+        request.command = (byte)WebSocketCommand.Command.GET_SALABLE_AVATARS;
         
 		WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
     public static void sendBuyAvatarRequest(int id) {
         PurchaseAvatarRequest request = new PurchaseAvatarRequest();
-        request.command = (byte)WebSocketCommands.BUY_AVATAR;
+        request.command = (byte)WebSocketCommand.Command.PURCHASE_AVATAR;
         request.avatarId = id;
 		object[] f = new  object[]{id};
 		WebSocketManager.Instance.ConvertToMsgPckAndSend(request, f, null, null);
@@ -789,7 +789,7 @@ public static class WebServiceUtil
 
     public static void sendSelectAvatarRequest(int id) {
         PurchaseAvatarRequest request = new PurchaseAvatarRequest();
-        request.command = (byte)WebSocketCommands.SELECT_AVATAR;
+        request.command = (byte)WebSocketCommand.Command.SET_PLAYER_ACTIVE_AVATAR;
         request.avatarId = id;
 		object[] f = new object[]{id};
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, f, null, null);
@@ -797,7 +797,7 @@ public static class WebServiceUtil
 
     public static void sendBuyChestRequest(int id) {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.BUY_CHEST;
+        request.command = (byte)WebSocketCommand.Command.PURCHASE_CHEST;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
     public static string getAndroidDeviceId()
@@ -822,14 +822,14 @@ public static class WebServiceUtil
         if (oil)
         {
             CollectOilDrillRequest request = new CollectOilDrillRequest();
-            request.command = (byte)WebSocketCommands.COLLECT_OIL_DRILL;
+            request.command = (byte)WebSocketCommand.Command.COLLECT_OIL_DRILL;
             request.oilDrillId = goldMineId;
             request.townId = GameManager.Instance.townId;
 			object[] f = new object[]{index,true};
 			WebSocketManager.Instance.ConvertToMsgPckAndSend(request, f, null, null);
         }else{
             CollectGoldMineRequest request = new CollectGoldMineRequest();
-            request.command = (byte)WebSocketCommands.COLLECT_GOLD_MINE;
+            request.command = (byte)WebSocketCommand.Command.COLLECT_GOLD_MINE;
             request.goldMineId = goldMineId;
             request.townId = GameManager.Instance.townId;
             object[] f = new object[]{index,false};
@@ -876,7 +876,7 @@ public static class WebServiceUtil
 
     public static void sendAddGemByCafeRequest(GameManager gameManager, string sku, string token) {
         BazaarPurchaseRequest request = new BazaarPurchaseRequest();
-        request.command = (byte)WebSocketCommands.ADD_GEM_BY_BAZAAR;
+        request.command = (byte)WebSocketCommand.Command.CAFE_BAZAR_PURCHASE;
         request.productId = sku;
         request.purchaseToken = token;
 		object[] f = new object[]{sku,token};
@@ -886,7 +886,7 @@ public static class WebServiceUtil
     {
         Debug.Log("send add gem by cafe : sku:" + sku);
         BazaarPurchaseRequest request = new BazaarPurchaseRequest();
-        request.command = (byte)WebSocketCommands.ADD_GEM_BY_GOOGLE;
+        request.command = (byte)WebSocketCommand.Command.PURCHASE_GOOGLE_PLAY_PRODUCT;
         request.productId = sku;
         request.purchaseToken = token;
         object[] f = new object[] { sku, token };
@@ -902,9 +902,9 @@ public static class WebServiceUtil
 
         if (ticketId == -1)
         {
-            request.command = (byte)WebSocketCommands.BUY_AND_USE_TICKET;
+            request.command = (byte)WebSocketCommand.Command.DECREASE_TIME_WITH_ADS;
         }else {
-            request.command = (byte)WebSocketCommands.USE_TICKET;
+            request.command = (byte)WebSocketCommand.Command.USE_TICKET;
         }
         request.townId = GameManager.Instance.townId;
         request.ticketId = ticketId;
@@ -920,9 +920,9 @@ public static class WebServiceUtil
         
         if (ticketId == -1)
         {
-            request.command = (byte)WebSocketCommands.BUY_AND_USE_TICKET;
+            request.command = (byte)WebSocketCommand.Command.DECREASE_TIME_WITH_ADS;
         }else {
-            request.command = (byte)WebSocketCommands.USE_TICKET;
+            request.command = (byte)WebSocketCommand.Command.USE_TICKET;
         }
         request.townId = GameManager.Instance.townId;
         request.ticketId = ticketId;
@@ -934,7 +934,7 @@ public static class WebServiceUtil
 
     public static void sendGetTicketsRequest() {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.GET_TICKETS;
+        request.command = (byte)WebSocketCommand.Command.GET_TICKETS;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
@@ -942,7 +942,7 @@ public static class WebServiceUtil
         if (type.Equals("material"))
         {
             MaterialUpgradeRequest request = new MaterialUpgradeRequest();
-            request.command = (byte)WebSocketCommands.UPDATE_MATERIAL_IN_LAB;
+            request.command = (byte)WebSocketCommand.Command.RESEARCH_MATERIAL;
             request.type = name;
             request.payWithGem = gem;
             object[] f = new object[] { type, name };
@@ -950,7 +950,7 @@ public static class WebServiceUtil
         }else
         {
             WeaponUpgradeRequest request = new WeaponUpgradeRequest();
-            request.command = (byte)WebSocketCommands.UPDATE_WEAPON_IN_LAB;
+            request.command = (byte)WebSocketCommand.Command.RESEARCH_WEAPON;
             request.type = name;
             request.payWithGem = gem;
             object[] f = new object[] { type,name };
@@ -961,7 +961,7 @@ public static class WebServiceUtil
     public static void SendgetLeaderBoardRequest(GameManager gameManager)
     {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.GET_LEADERBOARD;
+        request.command = (byte)WebSocketCommand.Command.LEAGUE_LEADER_BOARD_LIST;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
@@ -969,17 +969,17 @@ public static class WebServiceUtil
         if (messageType.Equals("attack"))
         {
             GeneralWebSocketMessage request = new CheckVersionRequest();
-            request.command = (byte)WebSocketCommands.GET_ATTACK_MESSAGES;
+            request.command = (byte)WebSocketCommand.Command.ATTACKS_LIST;
             WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
         }else if(messageType.Equals("defence"))
         {
             GeneralWebSocketMessage request = new CheckVersionRequest();
-            request.command = (byte)WebSocketCommands.GET_DEFENCE_MESSAGES;
+            request.command = (byte)WebSocketCommand.Command.DEFENCES_LIST;
             WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
         }else
         {
             GeneralWebSocketMessage request = new CheckVersionRequest();
-            request.command = (byte)WebSocketCommands.GET_OTHER_MESSAGES;
+            request.command = (byte)WebSocketCommand.Command.GET_PLAYER_MESSAGE;
             WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
         }
     }
@@ -987,13 +987,13 @@ public static class WebServiceUtil
     public static void sendGetNewsRequest(GameManager gameManager)
     {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.GET_NEWS;
+        request.command = (byte)WebSocketCommand.Command.GET_NEWS;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
     public static void sendGetVisitRequest(GameManager gameManager, int playerId) {
         VisitRequest request = new VisitRequest();
-        request.command = (byte)WebSocketCommands.GET_VISIT;
+        request.command = (byte)WebSocketCommand.Command.LEADER_BOARD_ITEM;
         request.requestedPlayerId = playerId;
         
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
@@ -1001,7 +1001,7 @@ public static class WebServiceUtil
 
     public static void sendGetRevangeRequest(GameManager gameManager,int battleId) {
         RevengeScoutRequest request = new RevengeScoutRequest();
-        request.command = (byte)WebSocketCommands.REVANGE_SCOUT;
+        request.command = (byte)WebSocketCommand.Command.SCOUT_FOR_REVENGE;
         request.battleId = battleId;
 		object[] f = new object[]{true};
 		WebSocketManager.Instance.ConvertToMsgPckAndSend(request, f, null, null);
@@ -1013,7 +1013,7 @@ public static class WebServiceUtil
         j.AddField("messageId", messageId);
         ClaimMessageRequest request = new ClaimMessageRequest();
         request.messageId = messageId;
-        request.command = (byte)WebSocketCommands.CLAIM_MESSAGE;
+        request.command = (byte)WebSocketCommand.Command.CLAIM_MESSAGE;
 		object[] f = new object[]{messageId,type,messageObj,rew};
 		WebSocketManager.Instance.ConvertToMsgPckAndSend(request,f, null, null);
     }
@@ -1022,7 +1022,7 @@ public static class WebServiceUtil
     public static void sendBuySlotRequest(GameManager gameManager,int index)
     {
         UpgradeBarrackRequest request = new UpgradeBarrackRequest();
-        request.command = (byte)WebSocketCommands.INCREASE_BARRACK_QUEUE;
+        request.command = (byte)WebSocketCommand.Command.BARRACK_BUY_SLOT;
         request.barrackId = gameManager.barracksId[index];
         request.townId = gameManager.townId;
 
@@ -1032,7 +1032,7 @@ public static class WebServiceUtil
     
     public static void sendBuyOilSlotRequest(GameManager gameManager, int index) {
         UpgradeBarrackRequest request = new UpgradeBarrackRequest();
-        request.command = (byte)WebSocketCommands.UPGRADE_OIL_BARRACK;
+        request.command = (byte)WebSocketCommand.Command.OIL_BARRACK_BUY_SLOT;
         request.barrackId = gameManager.oilBarracksId[index];
         request.townId = gameManager.townId;
         object[] f = new object[] { 2 };
@@ -1042,7 +1042,7 @@ public static class WebServiceUtil
     public static void sendBuyWorker(GameManager gameManager)
     {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.USE_GEM_FOR_WORKER;
+        request.command = (byte)WebSocketCommand.Command.PURCHASE_WORKER;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
@@ -1089,7 +1089,7 @@ public static class WebServiceUtil
 
     public static void sendCancellWeapon(GameManager gameManager, int index) {
         CancelWeaponBuildRequest request = new CancelWeaponBuildRequest();
-        request.command = (byte)WebSocketCommands.CANCEL_WEAPON_BUILD;
+        request.command = (byte)WebSocketCommand.Command.CANCEL_WEAPON_BUILD;
         request.barrackType = index < 2 ? 1 : 2;
         request.barrackId = gameManager.barracksId[gameManager.activeBarracksDialog];
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
@@ -1098,13 +1098,13 @@ public static class WebServiceUtil
     public static void sendGetDailyMissionsRequest()
     {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.GET_DAILY_MISSION;
+        request.command = (byte)WebSocketCommand.Command.GET_DAILY_MISSIONS;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
 
     public static void sendGetSelectableAvatars(GameManager gameManager) {
         GeneralWebSocketMessage request = new GeneralWebSocketMessage();
-        request.command = (byte)WebSocketCommands.GET_SELECTABLE_AVATARS;
+        request.command = (byte)WebSocketCommand.Command.GET_PLAYER_AVATARS;
         
 		WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }

@@ -251,77 +251,79 @@ public class WebSocketManager : MonoBehaviour
         {
             // All of these finish-now commands share one reply type. args[0] is the building index
             // and args[1] the BuildingHandler.BuildingTypes.
-            case (int)WebSocketCommand.Command.FinishBuilding:
-            case (int)WebSocketCommand.Command.FinishBarrack:
-            case (int)WebSocketCommand.Command.FinishGoldMine:
-            case (int)WebSocketCommand.Command.FinishOilDrill:
-            case (int)WebSocketCommand.Command.FinishInventory:
-            case (int)WebSocketCommand.Command.FinishArmory:
-            case (int)WebSocketCommand.Command.FinishLab:
-            case (int)WebSocketCommand.Command.FinishGoldStorage:
-            case (int)WebSocketCommand.Command.FinishOilStorage:
-            case (int)WebSocketCommand.Command.FinishTownHall:
+            case (int)WebSocketCommand.Command.FINISH_OIL_BARRACK_UPGRADE:
+            case (int)WebSocketCommand.Command.FINISH_BARRACK_UPGRADE:
+            case (int)WebSocketCommand.Command.FINISH_GOLD_MINE_UPGRADE:
+            case (int)WebSocketCommand.Command.FINISH_OIL_DRILL_UPGRADE:
+            case (int)WebSocketCommand.Command.FINISH_INVENTORY_UPGRADE:
+            case (int)WebSocketCommand.Command.FINISH_ARMORY_UPGRADE:
+            case (int)WebSocketCommand.Command.FINISH_LAB_UPGRADE:
+            case (int)WebSocketCommand.Command.FINISH_GOLD_STORAGE_UPGRADE:
+            case (int)WebSocketCommand.Command.FINISH_OIL_STORAGE_UPGRADE:
+            case (int)WebSocketCommand.Command.FINISH_TOWN_HALL_UPGRADE:
+                {
                 DefaultPlayerGemUsedResponse defaultPlayerGemUsedResponse = MsgPack.Deserialize<DefaultPlayerGemUsedResponse>(ms);
                 handleFinishBuildingUpgradeWSReq(defaultPlayerGemUsedResponse, args);
+                }
                 break;
-            case (int)WebSocketCommand.Command.GetProfile:
+            case (int)WebSocketCommand.Command.LITE_PLAYER_PROFILE:
                 {
                     LitePlayerProfileResponse litePlayerProfileResponse = MsgPack.Deserialize<LitePlayerProfileResponse>(ms);
                     handleGetProfileWSReq<LitePlayerProfileResponse>(litePlayerProfileResponse, true);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetFullProfile:
+            case (int)WebSocketCommand.Command.PLAYER_PROFILE:
                 {
                     PlayerProfileResponse playerProfileResponse = MsgPack.Deserialize<PlayerProfileResponse>(ms);
                     handleGetProfileWSReq<PlayerProfileResponse>(playerProfileResponse, false);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetCastle:
+            case (int)WebSocketCommand.Command.GET_CASTLE_DATA:
                 {
                     NewTowerDataResponse newTowerDataResponse = MsgPack.Deserialize<NewTowerDataResponse>(ms);
                     handleGetCastleWSReq(newTowerDataResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.AddPlunk:
-            case (int)WebSocketCommand.Command.ChangePlunk:
-            case (int)WebSocketCommand.Command.RemovePlunk:
+            case (int)WebSocketCommand.Command.ADD_PLUNK:
+            case (int)WebSocketCommand.Command.CHANGE_PLUNK:
+            case (int)WebSocketCommand.Command.REMOVE_PLUNK:
                 {
                     AddChangeMoveRemovePlunkResponse addChangeMoveRemovePlunkResponse = MsgPack.Deserialize<AddChangeMoveRemovePlunkResponse>(ms);
                     handleMakeWoodWSReq(addChangeMoveRemovePlunkResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.CollectGoldMine:
+            case (int)WebSocketCommand.Command.COLLECT_GOLD_MINE:
                 {
                     CollectGoldMineResponse collectGoldMineResponse = MsgPack.Deserialize<CollectGoldMineResponse>(ms);
                     handleCollectWSReq(collectGoldMineResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.CollectOilDrill:
+            case (int)WebSocketCommand.Command.COLLECT_OIL_DRILL:
                 {
                     CollectOilDrillResponse collectOilDrillResponse = MsgPack.Deserialize<CollectOilDrillResponse>(ms);
                     handleCollectWSReq(collectOilDrillResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetDoneQuestsList:
+            case (int)WebSocketCommand.Command.GET_QUESETS:
                 {
                     QuestsListResponse questsListResponse = MsgPack.Deserialize<QuestsListResponse>(ms);
                     handleGetQuestWSReq(questsListResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetAvailableBuildingPosition:
-            case (int)WebSocketCommand.Command.DevelopingFindAvailblePositionRequest:
+            case (int)WebSocketCommand.Command.FIRST_VALID_POS:
+            case (int)WebSocketCommand.Command.FIRST_VALID_POS_BLOCK:
                 {
                     FindAvailablePositionResponse findAvailablePositionResponse = MsgPack.Deserialize<FindAvailablePositionResponse>(ms);
                     handleFindAvailabelBuildPos(findAvailablePositionResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.VipUseGem:
+            case (int)WebSocketCommand.Command.USE_GEM_FOR_VIP:
                 {
                     UseGemForVipResponse useGemForVipResponse = MsgPack.Deserialize<UseGemForVipResponse>(ms);
                     handleVipPayWSReq(useGemForVipResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.RenewMissions:
+            case (int)WebSocketCommand.Command.RENEW_MISSION:
                 {
                     DefaultPlayerGemUsedResponse defaultPlayerGemUsedResponse = MsgPack.Deserialize<DefaultPlayerGemUsedResponse>(ms);
                     handleRenewMissionWSReq(defaultPlayerGemUsedResponse);
@@ -330,317 +332,317 @@ public class WebSocketManager : MonoBehaviour
                 break;
             // The Bazaar and Google Play purchase replies share one handler. args[0] and args[1]
             // are the two purchase strings kept in PlayerPrefs.
-            case (int)WebSocketCommand.Command.updateUserAccountagency:
+            case (int)WebSocketCommand.Command.CAFE_BAZAR_PURCHASE:
                 {
                     BazaarPurchaseResponse bazaarPurchaseResponse = MsgPack.Deserialize<BazaarPurchaseResponse>(ms);
                     handleAddGemByCafeWSReq(bazaarPurchaseResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.UpdateGPUserAccountagency:
+            case (int)WebSocketCommand.Command.PURCHASE_GOOGLE_PLAY_PRODUCT:
                 {
                     BazaarPurchaseResponse bazaarPurchaseResponse = MsgPack.Deserialize<BazaarPurchaseResponse>(ms);
                     handleAddGemByCafeWSReq(bazaarPurchaseResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.newMessage:
+            case (int)WebSocketCommand.Command.GET_PLAYER_MESSAGE:
                 {
                     MessagesListResponse messagesListResponse = MsgPack.Deserialize<MessagesListResponse>(ms);
                     handleGetMessagesWSReq(messagesListResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.UpdatePlayerProfileInfo:
+            case (int)WebSocketCommand.Command.UPDATE_PROFILE_INFORMATION:
                 {
                     UpdatePlayerInfoResponse updatePlayerInfoResponse = MsgPack.Deserialize<UpdatePlayerInfoResponse>(ms);
                     handleUpdatePlayerProfileInfoWSReq(updatePlayerInfoResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.BuyAvatarById:
+            case (int)WebSocketCommand.Command.PURCHASE_AVATAR:
                 {
                     DefaultPlayerGemUsedResponse defaultPlayerGemUsedResponse = MsgPack.Deserialize<DefaultPlayerGemUsedResponse>(ms);
                     handleBuyAvatarWSReq(defaultPlayerGemUsedResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.FinishInLab:
-            case (int)WebSocketCommand.Command.FinishArmorInLab:
+            case (int)WebSocketCommand.Command.FINISH_MATERIAL_UPGRADE:
+            case (int)WebSocketCommand.Command.FINISH_WEAPON_IMPROVE:
                 {
                     DefaultPlayerGemUsedResponse defaultPlayerGemUsedResponse = MsgPack.Deserialize<DefaultPlayerGemUsedResponse>(ms);
                     handleFinishInLabWSReq(defaultPlayerGemUsedResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetAvatars:
+            case (int)WebSocketCommand.Command.GET_SALABLE_AVATARS:
                 {
                     SalableAvatarsResponse salableAvatarsResponse = MsgPack.Deserialize<SalableAvatarsResponse>(ms);
                     handleGetAvatarsWSReq(salableAvatarsResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.SelectAvatar:
+            case (int)WebSocketCommand.Command.SET_PLAYER_ACTIVE_AVATAR:
                 {
                     DefaultResponse defaultResponse = MsgPack.Deserialize<DefaultResponse>(ms);
                     handleSelectPlayerAvatarWSReq(defaultResponse,args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.FinishAllWeaponsBuild:
+            case (int)WebSocketCommand.Command.FINISH_ALL_WEAPON_BUILD:
                 {
                     FinishAllWeaponsBuildResponse finishAllWeaponsBuildResponse = MsgPack.Deserialize<FinishAllWeaponsBuildResponse>(ms);
                     handleFinishWeaponBuildWSReq(finishAllWeaponsBuildResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.BuyChestWithGem:
+            case (int)WebSocketCommand.Command.PURCHASE_CHEST:
                 {
                     PurchaseChestResponse purchaseChestResponse = MsgPack.Deserialize<PurchaseChestResponse>(ms);
                     handleBuyChestWSReq(purchaseChestResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetPlayerSelectableAvatars:
+            case (int)WebSocketCommand.Command.GET_PLAYER_AVATARS:
                 {
                     SalableAvatarsResponse salableAvatarsResponse = MsgPack.Deserialize<SalableAvatarsResponse>(ms);
                     handleGetPlayerSelectableAvatarsWSReq(salableAvatarsResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetBazaarProducts:
+            case (int)WebSocketCommand.Command.CAFE_BAZAR_PURCHASE_LIST:
                 {
                     BazaarProductsResponse bazaarProductsResponse = MsgPack.Deserialize<BazaarProductsResponse>(ms);
                     handleShopItemsWSReq(bazaarProductsResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetGPProducts:
+            case (int)WebSocketCommand.Command.GET_GOOGLE_PLAY_PRODUCTS:
                 {
                     GooglePlayProductsResponse googlePlayProductsResponse = MsgPack.Deserialize<GooglePlayProductsResponse>(ms);
                     handleShopItemsWSReq(googlePlayProductsResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetAttackingList:
+            case (int)WebSocketCommand.Command.ATTACKS_LIST:
                 {
                     DefencesListResponse defencesListResponse = MsgPack.Deserialize<DefencesListResponse>(ms);
                     handleGetAttackMessagesWSReq("attack", defencesListResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetDefendingList:
+            case (int)WebSocketCommand.Command.DEFENCES_LIST:
                 {
                     DefencesListResponse defencesListResponse = MsgPack.Deserialize<DefencesListResponse>(ms);
                     handleGetAttackMessagesWSReq("defence", defencesListResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.ClaimMessage:
+            case (int)WebSocketCommand.Command.CLAIM_MESSAGE:
                 {
                     ClaimMessageResponse claimMessageResponse = MsgPack.Deserialize<ClaimMessageResponse>(ms);
                     handleClaimMessageWSReq(claimMessageResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.updatePlayerMoneyOilGem:
+            case (int)WebSocketCommand.Command.UPGRADE_BLOCK:
                 {
                     DefaultPlayerMoneyOilGemUsedResponse defaultPlayerMoneyOilGemUsedResponse = MsgPack.Deserialize<DefaultPlayerMoneyOilGemUsedResponse>(ms);
                     handleUpdateBlockWSReq<DefaultPlayerMoneyOilGemUsedResponse>(defaultPlayerMoneyOilGemUsedResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetMissions:
+            case (int)WebSocketCommand.Command.GET_DAILY_MISSIONS:
                 {
                     DailyMissionResponse dailyMissionResponse = MsgPack.Deserialize<DailyMissionResponse>(ms);
                     handleGetMissionsWSReq(dailyMissionResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.BuyShards:
+            case (int)WebSocketCommand.Command.GET_SHARDS:
                 {
                     ShardResponse shardResponse = MsgPack.Deserialize<ShardResponse>(ms);
                     handleGetShardsWSReq(shardResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetChests:
+            case (int)WebSocketCommand.Command.GET_CHESTS:
                 {
                     ChestsResponse chestsResponse = MsgPack.Deserialize<ChestsResponse>(ms);
                     handleGetChestsWSReq(chestsResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.BuyBarrackSlot:
-            case (int)WebSocketCommand.Command.BuyOilBarrackSlot:
+            case (int)WebSocketCommand.Command.BARRACK_BUY_SLOT:
+            case (int)WebSocketCommand.Command.OIL_BARRACK_BUY_SLOT:
                 {
                     BuyBarracksSlotResponse buyBarracksSlot = MsgPack.Deserialize<BuyBarracksSlotResponse>(ms);
                     handleBuySlotWSReq(buyBarracksSlot, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.BuyWorker:
+            case (int)WebSocketCommand.Command.PURCHASE_WORKER:
                 {
                     DefaultPlayerGemUsedResponse defaultPlayerGemUsedResponse = MsgPack.Deserialize<DefaultPlayerGemUsedResponse>(ms);
                     handleBuyWorkerWSReq(defaultPlayerGemUsedResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetBlocks:
+            case (int)WebSocketCommand.Command.GET_BLOCKS:
                 {
                     BlockListResponse blockListResponse = MsgPack.Deserialize<BlockListResponse>(ms);
                     handleGetBlocksWSReq(blockListResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.CancelAllWeaponsBuild:
+            case (int)WebSocketCommand.Command.CANCEL_WEAPON_BUILD:
                 {
                     RefundResponse refundResponse = MsgPack.Deserialize<RefundResponse>(ms);
                     handleCancellWeaponsWSReq(refundResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.UpgradeGoldMine:
+            case (int)WebSocketCommand.Command.UPGRADE_GOLD_MINE:
                 {
                     UpgradeGoldMineResponse upgradeGoldMineResponse = MsgPack.Deserialize<UpgradeGoldMineResponse>(ms);
                     handleUpdateGoldMineWSReq(upgradeGoldMineResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.UpgradeBarrack:
-            case (int)WebSocketCommand.Command.UpgradeOilBarracks:
+            case (int)WebSocketCommand.Command.UPGRADE_BARRACK:
+            case (int)WebSocketCommand.Command.UPGRADE_OIL_BARRACK:
                 {
                     UpgradeBarrackResponse upgradeBarrackResponse = MsgPack.Deserialize<UpgradeBarrackResponse>(ms);
                     handleUpdateBarracksWSReq(upgradeBarrackResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetTopAttackersList:
+            case (int)WebSocketCommand.Command.TOP_ATTACKERS:
                 {
                     TopAttackersResponse topAttackersResponse = MsgPack.Deserialize<TopAttackersResponse>(ms);
                     handleGetTopsWSRequest("attack", topAttackersResponse);
 
                 }break;
-            case (int)WebSocketCommand.Command.GetTopDefendersList:
+            case (int)WebSocketCommand.Command.TOP_DEFENDERS:
                 {
                     TopDefendersResponse topDefendersResponse = MsgPack.Deserialize<TopDefendersResponse>(ms);
                     handleGetTopsWSRequest("defence", topDefendersResponse);
 
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetTopRobbersList:
+            case (int)WebSocketCommand.Command.TOP_ROBBERS:
                 {
                     TopRobbersResponse topRobbersResponse = MsgPack.Deserialize<TopRobbersResponse>(ms);
                     handleGetTopsWSRequest("rob", topRobbersResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetTopRatingPlayers:
+            case (int)WebSocketCommand.Command.TOP_RATING_PLAYERS:
                 {
                     TopRatingPlayersResponse topRatingPlayersResponse = MsgPack.Deserialize<TopRatingPlayersResponse>(ms);
                     handleGetTopsWSRequest("rank", topRatingPlayersResponse);
 
                 }
                 break;
-            case (int)WebSocketCommand.Command.CreateBarrack:
+            case (int)WebSocketCommand.Command.CREATE_BARRACK:
                 {
                     CreateBarrackResponse createBarrackResponse = MsgPack.Deserialize<CreateBarrackResponse>(ms);
                     handleMakeBarracksWSReq(createBarrackResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetServerTime:
+            case (int)WebSocketCommand.Command.GET_SERVER_TIME:
                 {
                     DefaultResponse defaultResponse = MsgPack.Deserialize<DefaultResponse>(ms);
                     handleGetServerTime(defaultResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetLeaderBoard:
+            case (int)WebSocketCommand.Command.LEAGUE_LEADER_BOARD_LIST:
                 {
                     LeaderBoardListResponse leaderBoardListResponse = MsgPack.Deserialize<LeaderBoardListResponse>(ms);
                     handleGetLeaderBoardWSReq(leaderBoardListResponse);
 
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetAllStaticData:
+            case (int)WebSocketCommand.Command.CHECK_STATIC_DATA_VERSION:
                 {
                     StaticDataVersionResponse response = MsgPack.Deserialize<StaticDataVersionResponse>(ms);
                     hanldeCheckVersionWSReq(response);
                 }
                 break;
-            case (int)WebSocketCommand.Command.UseGemForShield:
+            case (int)WebSocketCommand.Command.PURCHASE_SHIELD:
                 {
                     PurchaseShieldResponse purchaseShieldResponse = MsgPack.Deserialize<PurchaseShieldResponse>(ms);
                     handleBuyShieldWSReq(purchaseShieldResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetNews:
+            case (int)WebSocketCommand.Command.GET_NEWS:
                 {
                     NewsListResponse newsListResponse = MsgPack.Deserialize<NewsListResponse>(ms);
                     handleGetNewsWSReq(newsListResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.CreateGoldMine:
+            case (int)WebSocketCommand.Command.CREATE_GOLD_MINE:
                 {
                     CreateGoldMineResponse createGoldMineResponse = MsgPack.Deserialize<CreateGoldMineResponse>(ms);
                     handleMakeGoldMineWSReq(createGoldMineResponse);
                 }
                 break;
-            // CreateGoldStorage is read as the oil-storage reply type and CreateGoldStore as the
+            // CREATE_OIL_STORAGE is read as the oil-storage reply type and CREATE_GOLD_STORAGE as the
             // gold-storage type. Both go to the same generic handler, where args[0] chooses oil or
             // gold.
-            case (int)WebSocketCommand.Command.CreateGoldStorage:
+            case (int)WebSocketCommand.Command.CREATE_OIL_STORAGE:
                 {
                     CreateOilStorageResponse createGoldStorageResponse = MsgPack.Deserialize<CreateOilStorageResponse>(ms);
                     handleMakeOilStorageWSReq(createGoldStorageResponse,args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.CreateOilBarrack:
+            case (int)WebSocketCommand.Command.CREATE_OIL_BARRACK:
                 {
                     CreateOilBarrackResponse createOilBarrackResponse = MsgPack.Deserialize<CreateOilBarrackResponse>(ms);
                     handleMakeOilBarracksWSReq(createOilBarrackResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.CreateArmory:
+            case (int)WebSocketCommand.Command.CREATE_ARMORY:
                 {
                     CreateArmoryResponse createArmoryResponse = MsgPack.Deserialize<CreateArmoryResponse>(ms);
                     handleMakeArmoryWSReq(createArmoryResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.CreateLab:
+            case (int)WebSocketCommand.Command.CREATE_LAB:
                 {
                     CreateLabResponse createLabResponse = MsgPack.Deserialize<CreateLabResponse>(ms);
                     handleMakeLabWSReq(createLabResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.UpdateArmory:
+            case (int)WebSocketCommand.Command.UPGRADE_ARMORY:
                 {
                     UpgradeArmoryResponse upgradeArmoryResponse = MsgPack.Deserialize<UpgradeArmoryResponse>(ms);
                     handleUpdateArmoryWSReq(upgradeArmoryResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.UpdateTownhall:
+            case (int)WebSocketCommand.Command.UPGRADE_TOWN_HALL:
                 {
                     UpgradeTownHallResponse upgradeTownHallResponse = MsgPack.Deserialize<UpgradeTownHallResponse>(ms);
                     handleUpdateTownHallWSReq(upgradeTownHallResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.UpgradeInventory:
+            case (int)WebSocketCommand.Command.UPGRADE_INVENTORY:
                 {
                     UpgradeInventoryResponse upgradeInventoryResponse = MsgPack.Deserialize<UpgradeInventoryResponse>(ms);
                     handleUpdateInventoryWSReq(upgradeInventoryResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.CreateGoldStore:
+            case (int)WebSocketCommand.Command.CREATE_GOLD_STORAGE:
                 {
                    CreateGoldStorageResponse createGoldStorageResponse = MsgPack.Deserialize<CreateGoldStorageResponse>(ms);
                    handleMakeOilStorageWSReq(createGoldStorageResponse,args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.CreateOilDrill:
+            case (int)WebSocketCommand.Command.CREATE_OIL_DRILL:
                 {
                     CreateOilDrillResponse createOilDrillResponse = MsgPack.Deserialize<CreateOilDrillResponse>(ms);
                     handleMakeOilDrillWSReq(createOilDrillResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.UpgradeOilDrill:
+            case (int)WebSocketCommand.Command.UPGRADE_OIL_DRILL:
                 {
                     UpgradeOilDrillResponse upgradeOilDrillResponse = MsgPack.Deserialize<UpgradeOilDrillResponse>(ms);
                     handleUpdateOilDrillWSReq(upgradeOilDrillResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.UpgradeOilStore:
+            case (int)WebSocketCommand.Command.UPGRADE_OIL_STORAGE:
                 {
                     UpgradeOilStorageResponse upgradeOilStorageResponse = MsgPack.Deserialize<UpgradeOilStorageResponse>(ms);
                     handleUpdateOilStorageWSReq(upgradeOilStorageResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.UpgradeLab:
+            case (int)WebSocketCommand.Command.UPGRADE_LAB:
                 {
                     UpgradeLabResponse upgradeLabResponse = MsgPack.Deserialize<UpgradeLabResponse>(ms);
                     handleUpdateLabWSReq(upgradeLabResponse);
 
                 }
                 break;
-            case (int)WebSocketCommand.Command.UpgradeGoldStore:
+            case (int)WebSocketCommand.Command.UPGRADE_GOLD_STORAGE:
                 {
                     UpgradeGoldStorageResponse upgradeGoldStorageResponse = MsgPack.Deserialize<UpgradeGoldStorageResponse>(ms);
                     handleUpdateGoldStorageWSReq(upgradeGoldStorageResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.GetInventoryTickets:
+            case (int)WebSocketCommand.Command.GET_TICKETS:
                 {
                     TicketsListResponse getInventoryTicketsResponse = MsgPack.Deserialize<TicketsListResponse>(ms);
                     handleGetTicketsWSReq(getInventoryTicketsResponse);
@@ -649,8 +651,8 @@ public class WebSocketManager : MonoBehaviour
             // args[3] to args[6] are flags, checked in order: booster, weapons, update, lab. The
             // first true flag picks the handler. If all four are false, the plain ticket handler
             // runs.
-            case (int)WebSocketCommand.Command.useTickets:
-            case (int)WebSocketCommand.Command.BuyBlueprintByCoupon:
+            case (int)WebSocketCommand.Command.USE_TICKET:
+            case (int)WebSocketCommand.Command.DECREASE_TIME_WITH_ADS:
                 {
                     UseTicketResponse useTicketResponse = MsgPack.Deserialize<UseTicketResponse>(ms);
                     bool useTicketForBooster = (bool)args[3];
@@ -671,55 +673,55 @@ public class WebSocketManager : MonoBehaviour
                 break;
             // Normal and revenge matches share one handler. The revenge flag is carried in
             // args[0].
-            case (int)WebSocketCommand.Command.FindMatch:
-            case (int)WebSocketCommand.Command.FindRevengeMatch:
+            case (int)WebSocketCommand.Command.FIND_MATCH:
+            case (int)WebSocketCommand.Command.SCOUT_FOR_REVENGE:
                 {
                     FindMatchResponse matchResponse = MsgPack.Deserialize<FindMatchResponse>(ms);
                     handleMatchMakingWSReq(matchResponse, true, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.getOnlineVisit:
+            case (int)WebSocketCommand.Command.LEADER_BOARD_ITEM:
                 {
                     LeaderBoardItemResponse onlineVisitResponse = MsgPack.Deserialize<LeaderBoardItemResponse>(ms);
                     handleGetVisitWSReq(onlineVisitResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.startBattle:
+            case (int)WebSocketCommand.Command.START_BATTLE:
                 {
                     StartBattleResponse startBattleResponse = MsgPack.Deserialize<StartBattleResponse>(ms);
                     handleStartBatleWSReq(startBattleResponse);
                 }
                 break;
-            case (int)WebSocketCommand.Command.finishBattle:
+            case (int)WebSocketCommand.Command.END_BATTLE:
                 {
                     FinishBattleResponse finishBattleResponse = MsgPack.Deserialize<FinishBattleResponse>(ms);
                     handleEndBattleWSReq(finishBattleResponse);
                 }break;
-            case (int)WebSocketCommand.Command.UpdateMaterial:
+            case (int)WebSocketCommand.Command.RESEARCH_MATERIAL:
                 {
                     MaterialUpgradeResponse l_materialUpgradeResponse = MsgPack.Deserialize<MaterialUpgradeResponse>(ms);
                     handleInLabUpdateWSReq(l_materialUpgradeResponse, args);
                 }
                 break;
 
-            case (int)WebSocketCommand.Command.UpdateWeapon:
+            case (int)WebSocketCommand.Command.RESEARCH_WEAPON:
                 {
                     MaterialUpgradeResponse l_materialUpgradeResponse = MsgPack.Deserialize<MaterialUpgradeResponse>(ms);
                     handleInLabUpdateWSReq(l_materialUpgradeResponse, args);
                 }
                 break;
-            case (int)WebSocketCommand.Command.WeaponQueueProcess:
+            case (int)WebSocketCommand.Command.PROCESS_WEAPON_QUEUE:
                 {
                     WeaponQueueProcessResponse wProcessResponse = MsgPack.Deserialize<WeaponQueueProcessResponse>(ms);
                     handleMakeWeaponsRequest(wProcessResponse,args);
                 }break;
-            case (int)WebSocketCommand.Command.WeaponsList:
+            case (int)WebSocketCommand.Command.GET_WEAPON_LIST:
                 {
                     WeaponsListResponse weaponsListResponse = MsgPack.Deserialize<WeaponsListResponse>(ms);
                     handleGetWeaponWSReq(weaponsListResponse);
                 }break;
             // The save-castle reply carries nothing this client reads, so no body is deserialized.
-            case (int)WebSocketCommand.Command.SaveCastle:
+            case (int)WebSocketCommand.Command.UPDATE_CASTLE_INFORMATION:
                 {
                     handleSaveCastleWSReq();
                 } break;
@@ -850,7 +852,7 @@ public class WebSocketManager : MonoBehaviour
     void sendCheckVersionWSReq()
     {
         CheckVersionRequest checkVersionRequest = new CheckVersionRequest();
-        checkVersionRequest.command = (int)WebSocketCommand.Command.GetAllStaticData;
+        checkVersionRequest.command = (int)WebSocketCommand.Command.CHECK_STATIC_DATA_VERSION;
         checkVersionRequest.wsMessageId = messageToken;
         checkVersionRequest.blockVersion = PatchManager.getBlockVer();
         checkVersionRequest.buildingVersion = PatchManager.getBuildingVer();
@@ -873,7 +875,7 @@ public class WebSocketManager : MonoBehaviour
         // The server-time request carries no id and is not tracked. Its reply is handled by
         // handleGetServerTime with args null.
         GeneralWebSocketMessage getTimeReq = new GeneralWebSocketMessage();
-        getTimeReq.command = (int)WebSocketCommand.Command.GetServerTime;
+        getTimeReq.command = (int)WebSocketCommand.Command.GET_SERVER_TIME;
         System.IO.MemoryStream ms2 = new System.IO.MemoryStream();
         MsgPack.Serialize(getTimeReq, ms2, SerializationOptions.SuppressTypeInformation);
         ws.Send(ms2.GetBuffer());
@@ -3452,9 +3454,9 @@ public class WebSocketManager : MonoBehaviour
 		// Time of sending, measured from level load.
 		responseInvoker.SentTime = Time.timeSinceLevelLoad;
         // Only one request per command may be pending at a time. A second one is dropped with a
-        // log and its callbacks never run. WeaponQueueProcess is the one exception and may have
+        // log and its callbacks never run. PROCESS_WEAPON_QUEUE is the one exception and may have
         // several requests in flight.
-        if (gwsm.command != (int)WebSocketCommand.Command.WeaponQueueProcess && requestsList.Any(t => t.command == responseInvoker.command))
+        if (gwsm.command != (int)WebSocketCommand.Command.PROCESS_WEAPON_QUEUE && requestsList.Any(t => t.command == responseInvoker.command))
 
         {
             Debug.LogError("Wait for last service response! : " + Enum.GetName(typeof(WebSocketCommand.Command), gwsm.command));

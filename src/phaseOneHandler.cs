@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.IO;
-using TowerDataObject;
 
 /// <summary>
 /// Drives the tutorial as a chain of panels in states; each goState method hides one panel and

@@ -40,7 +40,7 @@ public class towerClearHandler : MonoBehaviour
             dsm.unselectAll();
 
             GeneralWebSocketMessage msg = new GeneralWebSocketMessage();
-            msg.command = WebSocketManager.CommandType.unbuildAll;
+            msg.command = (int)WebSocketCommand.Command.REMOVE_ALL_PLUNKS;
             WebSocketManager.Instance.ConvertToMsgPckAndSend(msg);
         },delegate {
         }, LanguageManager.Instance.IsRTL() ? PersianParser.FixedPersian("تمام قلعه را پاک میﮐنیم\n (این عمل قابل بازگشت نیست) !!!") : "Clear the Castle ??", false);
