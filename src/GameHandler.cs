@@ -3,7 +3,6 @@ using System.Net.Sockets;
 using Soomla;
 using Soomla.Store;
 using System;
-using Boomlagoon.JSON;
 
 public class GameHandler : MonoBehaviour
 {

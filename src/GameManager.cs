@@ -1,4 +1,3 @@
-using GeoLibrary;
 using System;
 using System.Collections;
 using System.Collections.Generic;

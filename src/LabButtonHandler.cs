@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using GameDataEditor;
-using ClientPacket.Lab;
 
 /// <summary>
 /// Lab upgrade button holding its level and price labels.

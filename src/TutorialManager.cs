@@ -1,4 +1,3 @@
-using GameHelper;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

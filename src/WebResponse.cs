@@ -1,7 +1,6 @@
 using UnityEngine;
 using GeoLib;
 using LitJson;
-using sharpProto;
 
 /// <summary>
 /// Result of one web request, with an error code and a readable message.

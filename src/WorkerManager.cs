@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameHelper;
-using idv.cjcat.json;
 
 /// <summary>
 /// Singleton tracking idle versus total workers and keeping the "idle/max" text in step with them.

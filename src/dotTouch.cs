@@ -1,6 +1,5 @@
 using System;
 using System.Net.Sockets;
-using Boomlagoon.JSON;
 using LitJson;
 using UnityEngine;
 using System.Collections;

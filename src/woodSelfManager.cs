@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vectrosity;
 using GeoLib;
 
 public class woodSelfManager : MonoBehaviour
