@@ -9,16 +9,17 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath { get { return EngineHost.PersistentDataPath; } }
-        public static bool isEditor { get { return false; } }
+        // No Android device here: the game runs as it does in the editor.
+        public static bool isEditor { get { return true; } }
         public static bool isPlaying { get { return true; } }
 
         public static RuntimePlatform platform
         {
             get
             {
-                if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsPlayer;
-                if (OperatingSystem.IsMacOS()) return RuntimePlatform.OSXPlayer;
-                return RuntimePlatform.LinuxPlayer;
+                if (OperatingSystem.IsWindows()) return RuntimePlatform.WindowsEditor;
+                if (OperatingSystem.IsMacOS()) return RuntimePlatform.OSXEditor;
+                return RuntimePlatform.LinuxEditor;
             }
         }
 

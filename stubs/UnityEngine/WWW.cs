@@ -32,7 +32,7 @@ namespace UnityEngine
         public string error { get { return done ? errorText : null; } }
         public byte[] bytes { get { return done ? data : new byte[0]; } }
         public Dictionary<string, string> responseHeaders { get { return done ? headers : new Dictionary<string, string>(); } }
-        // TODO(coordinator): public Texture2D texture — Texture2D belongs to engine-parts; build it from bytes here.
+        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 
         public string text
         {
