@@ -10,7 +10,7 @@ public class buildingPositionHandler : MonoBehaviour {
 
     /// <summary>
     /// now places it at once at the last known available position. Otherwise the available position
-    /// is asked for first (command GetAvailableBuildingPosition) and the barracks is placed when the
+    /// is asked for first (command FIRST_VALID_POS) and the barracks is placed when the
     /// reply has stored it; phaseOneHandler queues that reply itself.
     /// </summary>
     public void makeBarracks(bool now)
@@ -21,7 +21,7 @@ public class buildingPositionHandler : MonoBehaviour {
             return;
         }
         FindAvailablePositionRequest request = new FindAvailablePositionRequest();
-        request.command = (int)WebSocketCommand.Command.GetAvailableBuildingPosition;
+        request.command = (int)WebSocketCommand.Command.FIRST_VALID_POS;
         request.buildingType = (int)BuildingHandler.BuildingTypes.barracks;
         Action place = placeBarracks;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, new object[] { place });
