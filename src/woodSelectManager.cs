@@ -10,11 +10,17 @@ public class woodSelectManager : MonoBehaviour {
 
 	public void select(){
 		selected = true;
-		GetComponent<SpriteRenderer> ().color = selectedColor;
+		tint (selectedColor);
 	}
 
 	public void unSelect(){
 		selected = false;
-		GetComponent<SpriteRenderer> ().color = Color.white;
+		tint (Color.white);
+	}
+
+	void tint(Color color){
+		SpriteRenderer sr = GetComponent<SpriteRenderer> ();
+		if (sr != null)
+			sr.color = color;
 	}
 }
