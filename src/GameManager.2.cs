@@ -76,6 +76,10 @@ public partial class GameManager : MonoBehaviour {
         WebServiceUtil.sendAttackRequest(this);
     }
 
+    public void sendSaveCastleRequest() {
+        WebServiceUtil.sendSaveCastleRequest(this);
+    }
+
     /// <summary>
     /// battleMode is set before the request goes out, so UpdateBuildingStates and
     /// makeBuildingsInPosition see the new mode if the response triggers them.

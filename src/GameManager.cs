@@ -285,7 +285,7 @@ public partial class GameManager : MonoBehaviour
     {
     }
 
-    public void refreshwoods(bool enemy)
+    public void refreshwoods(bool enemy = false)
     {
         // Own woods are kept when enemy is true, yet scanning re-adds every non-enemy wood, so
         // that list can end up with duplicates.

@@ -23,12 +23,12 @@ public class InventoryTicketHandler : MonoBehaviour {
     private void useIt()
     {
         // Other reward types do nothing here.
-        if (me.rType == RewardManager.RewardType.ticketCoin ||
+        if (me.rType == RewardManager.RewardType.ticketGold ||
             me.rType == RewardManager.RewardType.ticketOil)
         {
 
             //if ticket value is bigger than currently capaicty
-            if ((me.rType == RewardManager.RewardType.ticketCoin && me.value > GameManager.Instance.getMaxGoldCapacity() - GameManager.Instance.currentGold) || 
+            if ((me.rType == RewardManager.RewardType.ticketGold && me.value > GameManager.Instance.getMaxGoldCapacity() - GameManager.Instance.currentGold) || 
                 (me.rType == RewardManager.RewardType.ticketOil && me.value > GameManager.Instance.getMaxOilCapacity() - GameManager.Instance.currentOil))
             {
                 // show yes no dialog

@@ -101,6 +101,14 @@ public class LanguageManager : MonoBehaviour
     }
 
     /// <summary>
+    /// The name PatchManager compares with: LanguageManager.Language.English is LanguageEnum.English.
+    /// </summary>
+    public static class Language
+    {
+        public const LanguageEnum English = LanguageEnum.English;
+    }
+
+    /// <summary>
     /// Lookup keys for GetText. Some members differ only by case (Attack/attacks,
     /// capacity/Capacity, message/Messages, health) and are separate keys with their own strings.
     /// </summary>
@@ -124,7 +132,7 @@ public class LanguageManager : MonoBehaviour
         shield_activated, preSlotRequired, slotAdding, no_more_worker, max_weight, overlap, health, capacity, townhallrequired, weapon_description, pulling_power, tresh_hold,
         explosion_count, no_gold_use_gem, no_oil_use_gem ,no_tickets_to_use ,total_attacks, in_castle, ready_to_build ,removed ,noblocks, no_resources_use_gem, succesfull , invalid_position,
         league_wood, league_bronze, league_silver, league_gold, league_diamond, league_master, no_league, upgrade_league,until_next  , inviter_question , inviter_description , sweet_start ,
-        you_here ,i_am_here , reset_cooldown , facebook , discord, youtube , twitter , rate_us ,soon ,dontWant , updateTownHall
+        you_here ,i_am_here , reset_cooldown , facebook , discord, youtube , twitter , rate_us ,soon ,dontWant , updateTownHall, availableBlocks, usedBlocks
     }
 
     /// <summary>
@@ -549,6 +557,8 @@ public class LanguageManager : MonoBehaviour
         FarsiDic.Add(ShowableMessages.soon,"بعدا نظر میدم");
         FarsiDic.Add(ShowableMessages.dontWant,"نمیخوام");
         FarsiDic.Add(ShowableMessages.updateTownHall,"نیاز به ارتقاع شهرداری");
+        FarsiDic.Add(ShowableMessages.availableBlocks, "بلوک های آماده");
+        FarsiDic.Add(ShowableMessages.usedBlocks, "بلوک های استفاده شده");
     }
 
     /// <summary>
@@ -791,6 +801,8 @@ public class LanguageManager : MonoBehaviour
         EnglishDic.Add(ShowableMessages.soon, "Maybe Later");
         EnglishDic.Add(ShowableMessages.dontWant, "Never");
         EnglishDic.Add(ShowableMessages.updateTownHall, "TownHall Upgrade Required");
+        EnglishDic.Add(ShowableMessages.availableBlocks, "Available Blocks");
+        EnglishDic.Add(ShowableMessages.usedBlocks, "Used Blocks");
     }
 
     /// <summary>

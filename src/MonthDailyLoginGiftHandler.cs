@@ -16,7 +16,7 @@ public class MonthDailyLoginGiftHandler : MonoBehaviour {
 	/// </summary>
 	public void rewardOnClick() {
 		
-		if (me.available == RewardManager.RewardStatus.available) {
+		if (me.available == RewardManager.RewardIndex.available) {
 			WebServiceUtil.sendClaimMessageRequest(GameManager.Instance,rewardId,RewardManager.messageType.dailyLoginReward,null,me,0);
 
 

@@ -1747,7 +1747,7 @@ public class ResultHandler : MonoBehaviour {
                     gameManager.currentOil = (int)decoded [ "playerNewOil" ];
                     gameManager.updateUiNumbers ( false );
 
-                    LabManager.Instance.upgradeType = type == "material" ? LabManager.LabItemType.material : LabManager.LabItemType.troop;
+                    LabManager.Instance.upgradeType = type == "material" ? LabManager.LabItemType.Material : LabManager.LabItemType.Weapon;
                     LabManager.Instance.setUpdatingTypeByName ( name );
 
                 }

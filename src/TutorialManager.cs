@@ -44,6 +44,10 @@ public class TutorialManager : MonoBehaviour
 	public GameObject whileAttack2;
 	private bool isAttack;
 
+	/// <summary>
+	/// The steps in order; the tutorial moves on with state + 1. Each upper-case name is another name
+	/// for the step just above it, so it adds no step and changes no number.
+	/// </summary>
 	public enum TutorialState{
 		firstLogin = 0, 
 		showEditingModeButton = 1, 
@@ -52,14 +56,18 @@ public class TutorialManager : MonoBehaviour
 		clickeOnBarrack,
 		createWeapon,
 		showGifts,
+		CARD_DONE = showGifts,
 		goToBattleDialog,
+		GO_TO_BATTLE = goToBattleDialog,
 		teachBattling, 
 		finishBattle, 
+		GO_TO_CITY = finishBattle,
 		showEditingModeButton2, 
 		beforeShowChoosWoodType,
 		showChoosWoodType, 
 		showCreateDeffenceWood,
 		finalStage,
+		dummyWoodTutorialEarned = finalStage,
 		getName,
 		noTutorial
 	}

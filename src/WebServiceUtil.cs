@@ -284,78 +284,87 @@ public static class WebServiceUtil
         request.armories = new List<ArmoryUpdateInfo>();
         request.inventories = new List<InventoryUpdateInfo>();
         request.towers = new List<TowerUpdateInfo>();
-        for (int i1 = 0; i1 < gameManager.townHallObj.initialStartCount; i1++)
+        for (int i1 = 0; i1 < 1; i1++)
         {
             TownHallUpdateInfo info = new TownHallUpdateInfo();
             info.id = gameManager.townHallId;
-            info.location = gameManager.townHallObj.transform.GetChild(i1).localPosition;
+            info.location = gameManager.townHallObj.transform.localPosition;
             request.townHalls.Add(info);
         }
-        for (int i2 = 0; i2 < gameManager.barracksId.Count; i2++)
+        // Slots with no building hold no object and are left out.
+        for (int i2 = 0; i2 < gameManager.barracksId.Length; i2++)
         {
+            if (gameManager.barracksObj[i2] == null) continue;
             BarrackUpdateInfo info = new BarrackUpdateInfo();
             info.id = gameManager.barracksId[i2];
             info.location = gameManager.barracksObj[i2].transform.localPosition;
             request.barracks.Add(info);
         }
-        for (int i3 = 0; i3 < gameManager.labId.Count; i3++)
+        for (int i3 = 0; i3 < 1; i3++)
         {
+            if (gameManager.labObj == null) continue;
             LabUpdateInfo info = new LabUpdateInfo();
-            info.id = gameManager.labId[i3];
-            info.location = gameManager.labObj[i3].transform.position;
+            info.id = gameManager.labId;
+            info.location = gameManager.labObj.transform.position;
             request.labs.Add(info);
             
         }
-        for (int i9 = 0; i9 < gameManager.oilBarracksId.Count; i9++)
+        for (int i9 = 0; i9 < gameManager.oilBarracksId.Length; i9++)
         {
+            if (gameManager.oilBarracksObj[i9] == null) continue;
             OilBarrackUpdateInfo info = new OilBarrackUpdateInfo();
             info.id = gameManager.oilBarracksId[i9];
             info.location = gameManager.oilBarracksObj[i9].transform.position;
             request.oilBarracks.Add(info);
             
         }
-        request.oilBarracks.Remove(request.oilBarracks.Last());
-        for (int i10 = 0; i10 < gameManager.OilDrillId.Count; i10++)
+        for (int i10 = 0; i10 < gameManager.OilDrillId.Length; i10++)
         {
+            if (gameManager.drillObj[i10] == null) continue;
             OilDrillUpdateInfo info = new OilDrillUpdateInfo();
             info.id = gameManager.OilDrillId[i10];
             info.location = gameManager.drillObj[i10].transform.position;
             request.oilDrills.Add(info);
         }
-        for (int i5 = 0; i5 < gameManager.GoldStorageId.Count; i5++)
+        for (int i5 = 0; i5 < gameManager.GoldStorageId.Length; i5++)
         {
+            if (gameManager.storageObj[i5] == null) continue;
             GoldStorageUpdateInfo info = new GoldStorageUpdateInfo();
             info.id = gameManager.GoldStorageId[i5];
-            info.location = gameManager.goldStorageObj[i5].transform.position;
+            info.location = gameManager.storageObj[i5].transform.position;
             Debug.Log("GS_SAVE>> "+info.id + info.location.ToString());
             request.goldStorages.Add(info);
         }
-        for (int i15 = 0; i15 < gameManager.OilStorageId.Count; i15++)
+        for (int i15 = 0; i15 < gameManager.OilStorageId.Length; i15++)
         {
+            if (gameManager.oilStorageObj[i15] == null) continue;
             OilStorageUpdateInfo info = new OilStorageUpdateInfo();
             info.id = gameManager.OilStorageId[i15];
-            info.location = gameManager.oilStorages[i15].transform.position;
+            info.location = gameManager.oilStorageObj[i15].transform.position;
             request.oilStorages.Add(info);
         }
-        for (int i6 = 0; i6 < gameManager.mineId.Count; i6++)
+        for (int i6 = 0; i6 < gameManager.GoldMineId.Length; i6++)
         {
+            if (gameManager.mineObj[i6] == null) continue;
             GoldMineUpdateInfo info = new GoldMineUpdateInfo();
-            info.id = gameManager.mineId[i6];
+            info.id = gameManager.GoldMineId[i6];
             info.location = gameManager.mineObj[i6].transform.position;
             request.goldMines.Add(info);
         }
-        for (int i7 = 0; i7 < gameManager.ArmoryId.Count; i7++)
+        for (int i7 = 0; i7 < 1; i7++)
         {
+            if (gameManager.armoryObj == null) continue;
             ArmoryUpdateInfo info = new ArmoryUpdateInfo();
-            info.id = gameManager.ArmoryId[i7];
-            info.location = gameManager.armoryObj[i7].transform.position;
+            info.id = gameManager.ArmoryId;
+            info.location = gameManager.armoryObj.transform.position;
             request.armories.Add(info);
         }
-        for (int i8 = 0; i8 < gameManager.inventoryId.Count; i8++)
+        for (int i8 = 0; i8 < 1; i8++)
         {
+            if (gameManager.inventoryObj == null) continue;
             InventoryUpdateInfo info = new InventoryUpdateInfo();
-            info.id = gameManager.inventoryId[i8];
-            info.location = gameManager.inventoryMStoneObj[i8].transform.position;
+            info.id = gameManager.inventoryId;
+            info.location = gameManager.inventoryObj.transform.position;
             request.inventories.Add(info);
         }
         for (int i4 = 0; i4 < TowerManagement.Instance.alireadyPutDefensiveTowers.Count; i4++)

@@ -8,7 +8,7 @@ public class tipManager : MonoBehaviour
     {
 		// Any language other than English gets the Persian tip list, passed through PersianParser
 		// for right-to-left display.
-		if (LanguageManager.Instance.CurrentLanguage == LanguageManager.Languages.english)
+		if (LanguageManager.Instance.CurrentLanguage == LanguageManager.LanguageEnum.English)
         {
             int tipSize = Tip.tipsEnglish.Length;
             // The int overload of Random.Range leaves out its upper bound, so the index stays in
