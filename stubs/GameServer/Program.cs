@@ -1,0 +1,16 @@
+// Stands in for the game's server: `dotnet run --project stubs/GameServer -- <port>` serves on
+// 127.0.0.1 (port 0 or none picks a free one), prints the base URL and runs until Ctrl-C.
+using System;
+
+namespace GameServer
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            GameServerHost host = GameServerHost.Start(args.Length > 0 ? int.Parse(args[0]) : 0);
+            Console.WriteLine(host.BaseUrl);
+            host.WaitForShutdown();
+        }
+    }
+}

@@ -1,0 +1,298 @@
+// Stands in for the game's server: the players it keeps in memory and the static data it
+// computes with (the same src/Resources/*.json the client bundles, parsed with LitJson into the
+// game's own record classes, the way PatchManager does).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>The nine static-data tables, each at Version.</summary>
+    public class StaticTables
+    {
+        public const int Version = 1;
+        public StaticDataBuildingResponse Building;
+        public StaticDataWeaponResponse Weapon;
+        public StaticDataMaterialResponse Material;
+        public StaticDataLeagueResponse League;
+        public StaticDataRewardResponse Reward;
+        public StaticDataVIPResponse Vip;
+        public StaticDataBlockResponse Block;
+        public StaticDataAvatarResponse Avatar;
+        public StaticDataQuestResponse Quest;
+
+        public static StaticTables Load(string dir)
+        {
+            StaticTables t = new StaticTables();
+            t.Building = Read<StaticDataBuildingResponse>(dir, "building");
+            t.Weapon = Read<StaticDataWeaponResponse>(dir, "weapon");
+            t.Material = Read<StaticDataMaterialResponse>(dir, "mat");
+            t.League = Read<StaticDataLeagueResponse>(dir, "league");
+            t.Reward = Read<StaticDataRewardResponse>(dir, "reward");
+            t.Vip = Read<StaticDataVIPResponse>(dir, "vip");
+            t.Block = Read<StaticDataBlockResponse>(dir, "block");
+            t.Avatar = Read<StaticDataAvatarResponse>(dir, "avatar");
+            t.Quest = Read<StaticDataQuestResponse>(dir, "quest");
+            return t;
+        }
+
+        static T Read<T>(string dir, string name)
+        {
+            return JsonMapper.ToObject<T>(File.ReadAllText(Path.Combine(dir, name + ".json")));
+        }
+
+        /// <summary>Weapon server types in weaponSD order, each once.</summary>
+        public List<int> WeaponTypes()
+        {
+            return Weapon.weaponSD.Select(w => w.type).Distinct().ToList();
+        }
+    }
+
+    /// <summary>One building of the town; Type is a BuildingHandler.BuildingTypes value.</summary>
+    public class BuildingState
+    {
+        public BuildingHandler.BuildingTypes Type;
+        public long Id;
+        public int Level;
+        /// <summary>Dot index in the castle (x * 46 + y).</summary>
+        public int Position;
+        /// <summary>Server time in ms when the running upgrade ends; 0 when none runs.</summary>
+        public long UpgradeEnd;
+        public int UpgradeDuration;
+        public int WeaponSlotCount;
+    }
+
+    /// <summary>One player as the server keeps it.</summary>
+    public class PlayerState
+    {
+        public long Id;
+        public string DeviceId;
+        public string GpUserId;
+        public string NickName;
+        public string Email;
+        public string Locale;
+        public string NotificationToken;
+        public string SinglePlayerData;
+        public string AdvisingCode;
+        public string ReferrerAdvisingCode;
+        public string MobileNumber;
+        public int AvatarId;
+        public int Money;
+        public int Oil;
+        public int GemsPurchased;
+        public int GemsUsed;
+        public int Xp;
+        public int Level;
+        public int Rating;
+        public int LeagueLevel;
+        public int VipLevel;
+        public int VipGemUsed;
+        public int TotalGamesPlayed;
+        public int TotalWins;
+        public int WinDefences;
+        public long TotalLoot;
+        public int DailyLoginCounter;
+        public bool DailyLoginAwardAvailable;
+        public int StarterDailyLoginCounter;
+        public bool StarterDailyLoginAwardAvailable;
+        public long ShieldEnd;
+        public long CoolDownEnd;
+
+        // Town.
+        public long TownId;
+        public int MaxWorkerCount;
+        public List<BuildingState> Buildings = new List<BuildingState>();
+
+        // Castle: planks and blocks by dot position, material levels (wood, stone, steel,
+        // diamond, red diamond) and the one material research that may run.
+        public long CastleId;
+        public List<NewPlunksData> Plunks = new List<NewPlunksData>();
+        public List<NewBlocksData> Blocks = new List<NewBlocksData>();
+        public int[] MaterialLevels = new int[5];
+        public int MaterialUpgrading = -1;
+        public long MaterialUpgradeEnd;
+        public int MaterialUpgradeDuration;
+
+        // Army: weapons by server type (c count, l level, u researching), the research window and
+        // the build queue (t type, c count) that ends at BuildingWeaponEnd.
+        public List<Weapon> Weapons = new List<Weapon>();
+        public long WeaponUpgradeStart;
+        public long WeaponUpgradeEnd;
+        public List<Weapon> WeaponQueue = new List<Weapon>();
+        public long BuildingWeaponEnd;
+
+        public List<BlockItem> BlockItems = new List<BlockItem>();
+        public List<Ticket> Tickets = new List<Ticket>();
+        public List<Message> Messages = new List<Message>();
+        public List<DailyMission> Missions = new List<DailyMission>();
+        public List<Achievement> Achievements = new List<Achievement>();
+        public List<ChestItem> Chests = new List<ChestItem>();
+        public HashSet<int> ClaimedQuests = new HashSet<int>();
+        public Shard Shards = new Shard();
+
+        public IEnumerable<BuildingState> OfType(BuildingHandler.BuildingTypes type)
+        {
+            return Buildings.Where(b => b.Type == type);
+        }
+
+        public int TownHallLevel
+        {
+            get { return OfType(BuildingHandler.BuildingTypes.townHall).Select(b => b.Level).DefaultIfEmpty(0).Max(); }
+        }
+
+        public int BusyWorkerCount
+        {
+            get { return Buildings.Count(b => b.UpgradeEnd > 0); }
+        }
+    }
+
+    /// <summary>Everything the server keeps: the static data and the players.</summary>
+    public class ServerState
+    {
+        public StaticTables Data;
+        public Dictionary<string, PlayerState> PlayersByDevice = new Dictionary<string, PlayerState>();
+        public Dictionary<string, PlayerState> PlayersByToken = new Dictionary<string, PlayerState>();
+        long nextId = 1;
+
+        public ServerState(StaticTables data)
+        {
+            Data = data;
+        }
+
+        public long NewId()
+        {
+            return nextId++;
+        }
+
+        public static long Now()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        }
+
+        /// <summary>A fresh login token for the player; earlier tokens stay valid.</summary>
+        public string IssueToken(PlayerState p)
+        {
+            string token = Guid.NewGuid().ToString("N");
+            PlayersByToken[token] = p;
+            return token;
+        }
+
+        /// <summary>
+        /// A new player's starting state, as TutorialHandler.PreparePlayerFakeProfile and
+        /// PrepareFakeCastleResponse (past the tutorial's planks) show it: a level-1 town hall,
+        /// gold mine, gold storage and inventory (what a level-1 town hall allows), 5000 gold
+        /// (the level-1 storage's capacity), 50 gems, ten granites and every other weapon at
+        /// level 1, wood researched.
+        /// </summary>
+        public PlayerState CreatePlayer(string deviceId, string locale)
+        {
+            PlayerState p = new PlayerState();
+            p.Id = NewId();
+            p.DeviceId = deviceId;
+            p.Locale = string.IsNullOrEmpty(locale) ? "EN" : locale;
+            p.AdvisingCode = "A" + (1000 + p.Id);
+            p.AvatarId = 1;
+            p.Oil = 0;
+            p.GemsPurchased = 50;
+            p.Level = 1;
+            p.Rating = 1200;
+            p.LeagueLevel = 1;
+            p.VipLevel = 1;
+            p.DailyLoginCounter = 1;
+            p.DailyLoginAwardAvailable = true;
+            p.StarterDailyLoginCounter = 1;
+            p.StarterDailyLoginAwardAvailable = true;
+            p.TownId = NewId();
+            p.MaxWorkerCount = 2;
+            p.CastleId = NewId();
+            AddBuilding(p, BuildingHandler.BuildingTypes.townHall, 1472);
+            AddBuilding(p, BuildingHandler.BuildingTypes.inventory, 414);
+            AddBuilding(p, BuildingHandler.BuildingTypes.goldStorage, 828);
+            AddBuilding(p, BuildingHandler.BuildingTypes.goldMine, 1104);
+            p.Money = GoldCapacity(p);
+            p.Plunks.Add(new NewPlunksData { startPosition = 1434, endPosition = 1426 });
+            p.Plunks.Add(new NewPlunksData { startPosition = 1435, endPosition = 1895 });
+            p.Plunks.Add(new NewPlunksData { startPosition = 1894, endPosition = 1886 });
+            p.MaterialLevels[0] = 1;
+            foreach (int type in Data.WeaponTypes())
+                p.Weapons.Add(new Weapon { t = type, l = 1, c = type == 11 ? 10 : 0 });
+            p.Chests.Add(new ChestItem { id = NewId(), type = 0, maxValue = 20 });
+            p.Chests.Add(new ChestItem { id = NewId(), type = 2, maxValue = 10 });
+            PlayersByDevice[deviceId] = p;
+            return p;
+        }
+
+        public BuildingState AddBuilding(PlayerState p, BuildingHandler.BuildingTypes type, int position)
+        {
+            BuildingState b = new BuildingState { Type = type, Id = NewId(), Level = 1, Position = position };
+            p.Buildings.Add(b);
+            return b;
+        }
+
+        /// <summary>Finishes whatever upgrade, research, build queue or chest cooldown is due.</summary>
+        public void Settle(PlayerState p, long now)
+        {
+            foreach (BuildingState b in p.Buildings.Where(b => b.UpgradeEnd > 0 && b.UpgradeEnd <= now))
+            {
+                b.Level++;
+                b.UpgradeEnd = 0;
+            }
+            if (p.MaterialUpgrading >= 0 && p.MaterialUpgradeEnd <= now)
+            {
+                p.MaterialLevels[p.MaterialUpgrading]++;
+                p.MaterialUpgrading = -1;
+            }
+            foreach (Weapon w in p.Weapons.Where(w => w.u && p.WeaponUpgradeEnd <= now))
+            {
+                w.l++;
+                w.u = false;
+            }
+            if (p.WeaponQueue.Count > 0 && p.BuildingWeaponEnd <= now)
+            {
+                foreach (Weapon q in p.WeaponQueue)
+                    p.Weapons.First(w => w.t == q.t).c += q.c;
+                p.WeaponQueue.Clear();
+            }
+            foreach (ChestItem c in p.Chests.Where(c => c.inCoolDown && c.coolDownEndTime <= now))
+            {
+                c.inCoolDown = false;
+                c.currentValue = 0;
+            }
+        }
+
+        public int GoldCapacity(PlayerState p)
+        {
+            return p.OfType(BuildingHandler.BuildingTypes.goldStorage).Sum(b => Data.Building.goldStorageSD[b.Level].goldCapacity);
+        }
+
+        public int OilCapacity(PlayerState p)
+        {
+            return p.OfType(BuildingHandler.BuildingTypes.oilStorage).Sum(b => Data.Building.oilStorageSD[b.Level].oilCapacity);
+        }
+
+        /// <summary>
+        /// No static data gives a plank's weight, so the stand-in counts 10 per grid step of plank
+        /// length (dots are x * 46 + y) and 10 per unit of a block's physics mass at its level.
+        /// </summary>
+        public int CastleWeight(PlayerState p)
+        {
+            double weight = 0;
+            foreach (NewPlunksData k in p.Plunks)
+            {
+                int dx = k.startPosition / 46 - k.endPosition / 46;
+                int dy = k.startPosition % 46 - k.endPosition % 46;
+                weight += 10 * Math.Round(Math.Sqrt(dx * dx + dy * dy));
+            }
+            foreach (NewBlocksData b in p.Blocks)
+            {
+                BlockItem item = p.BlockItems.FirstOrDefault(i => i.id == b.id);
+                int level = item == null ? 1 : item.level;
+                BlockPhysicStaticData sd = Data.Block.blockPhysicStaticData.FirstOrDefault(s => s.type == b.blockType && s.level == level);
+                weight += sd == null ? 0 : 10 * sd.mass;
+            }
+            return (int)Math.Round(weight);
+        }
+    }
+}
