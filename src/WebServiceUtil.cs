@@ -570,7 +570,8 @@ public static class WebServiceUtil
     }
 
     public static IEnumerator sendLoginRequest(GameManager gameManager, bool preferNew,bool forTokenSet){
-        
+        // The address a player typed into urlSetter, when there is one.
+        baseUrl = PlayerPrefs.GetString("URL_MASTER", baseUrl);
         string gptok = PlayerPrefs.GetString("gpTokenScenario", string.Empty);
         PlayerPrefs.SetString("gpTokenScenario", string.Empty);
         JSONObject j = new JSONObject(JSONObject.Type.OBJECT);

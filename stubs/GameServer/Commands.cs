@@ -75,7 +75,9 @@ namespace GameServer
                 }
             }
             DefaultResponse d = body as DefaultResponse;
-            return Encode(body, c.Header, d != null && d.status != null ? d.status : "okay");
+            string status = d != null && d.status != null ? d.status : "okay";
+            Console.WriteLine("GameServer: player " + player.Id + ": " + (WebSocketCommand.Command)c.Header.command + " " + status);
+            return Encode(body, c.Header, status);
         }
 
         static byte[] Encode(object body, GeneralWebSocketMessage header, string status)

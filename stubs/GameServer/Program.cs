@@ -1,5 +1,6 @@
-// Stands in for the game's server: `dotnet run --project stubs/GameServer -- <port>` serves on
-// 127.0.0.1 (port 0 or none picks a free one), prints the base URL and runs until Ctrl-C.
+// Stands in for the game's server: `dotnet run --project stubs/GameServer -- <port> [device id ...]` serves on
+// 127.0.0.1 (port 0 or none picks a free one), holding a registered player for each device id given, prints the
+// base URL and runs until Ctrl-C.
 using System;
 
 namespace GameServer
@@ -9,6 +10,8 @@ namespace GameServer
         public static void Main(string[] args)
         {
             GameServerHost host = GameServerHost.Start(args.Length > 0 ? int.Parse(args[0]) : 0);
+            for (int i = 1; i < args.Length; i++)
+                host.State.CreatePlayer(args[i], "EN");
             Console.WriteLine(host.BaseUrl);
             host.WaitForShutdown();
         }

@@ -472,6 +472,22 @@ namespace UnityEngine
             return map[original];
         }
 
+        // A script's serialized fields (public or [SerializeField]) are never null in Unity: a string is "", an array
+        // or a List<T> is empty.
+        internal static void InitSerializedFields(object script)
+        {
+            for (Type t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(script) != null) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(script, "");
+                    else if (ft.IsArray) f.SetValue(script, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(script, Activator.CreateInstance(ft));
+                }
+        }
+
         static object CreateInstance(Type t)
         {
             try { return Activator.CreateInstance(t, true); }

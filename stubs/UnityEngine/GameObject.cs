@@ -60,6 +60,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             var c = (Component)Activator.CreateInstance(componentType, true);
+            if (c is MonoBehaviour) Engine.InitSerializedFields(c);
             Engine.Attach(this, c);
             if (activeInHierarchy) Engine.Activate(c);
             return c;

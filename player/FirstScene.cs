@@ -1,0 +1,253 @@
+// The start: what Unity does when the game's first scene loads. Scenes and prefabs are not written here: the
+// objects the start path finds by name or through inspector fields are blank placeholders that carry the game's
+// own components, created inactive and then activated together, so that every Awake runs after the scene is built.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class FirstScene
+{
+    static readonly List<GameObject> roots = new List<GameObject>();
+    static bool building;
+
+    public static GameObject Build()
+    {
+        roots.Clear();
+        building = true;
+        GameObject gmObject = Root("GameManager", typeof(GameManager), typeof(WebSocketManager), typeof(PatchManager),
+            typeof(Scheduler), typeof(LanguageManager), typeof(RewardManager), typeof(WeaponManager),
+            typeof(LabManager), typeof(BattleManager), typeof(WorkerManager), typeof(TutorialManager),
+            typeof(BlockManager), typeof(VideoAdHandler));
+        gmObject.tag = "GameManager";
+        GameManager gm = gmObject.GetComponent<GameManager>();
+
+        GameObject mainCamera = Make("Main Camera", typeof(Camera), typeof(tk2dCamera), typeof(panCamera), typeof(AudioSource), typeof(soundHandler));
+        mainCamera.tag = "MainCamera";
+        mainCamera.GetComponent<soundHandler>().ambient = mainCamera.GetComponent<AudioSource>();
+        mainCamera.GetComponent<soundHandler>().effect = mainCamera.AddComponent<AudioSource>();
+        Make("UICam", typeof(Camera)).GetComponent<Camera>().depth = 1;
+        Make("UICam/village_ui_components/hudbl/build (1)");
+        foreach (string panel in new[] { "hudtl", "hudtr", "hudbr", "hudbl" })
+            Make("UICam/village_ui_components/" + panel, typeof(positionHandler), typeof(ui_availibility_handler));
+        foreach (string panel in new[] { "panel", "historyDialog", "CastleArrow" })
+            Make(panel, typeof(positionHandler), typeof(ui_availibility_handler));
+        Make("AttackPanel/nextOpButton");
+        Make("EditBar/buttons");
+        Make("EditBar", typeof(editBarHandler)).GetComponent<editBarHandler>().frame = Make("EditBar/frame");
+        Make("xp_bar_fill_parent", typeof(xpBarFillHandler));
+        Make("grid/fine", typeof(tk2dTiledSprite));
+        Make("grid", typeof(tk2dTiledSprite));
+        Make("toastMessage", typeof(positionHandler), typeof(toastHandler));
+        Make("InterfaceManager", typeof(displayMenu), typeof(dotSystemMaker));
+        // The lab dialog and its button prefab, one button per weapon and material.
+        Make("LabDialog/lab/InLabContent");
+        LabHandler lab = Make("LabDialog/lab", typeof(tk2dUIScrollableArea), typeof(LabHandler)).GetComponent<LabHandler>();
+        lab.weapoonButtonPrefab = Prefab("labButton", typeof(tk2dSprite), typeof(LabUpdateButtonHandler));
+        foreach (string part in new[] { "level", "flesh", "price" })
+            Make("labButton/" + part, typeof(tk2dTextMesh));
+        Make("labButton/levelBack");
+        Make("labButton/icon", typeof(tk2dSprite));
+        Make("goldPrice");
+        Make("labInfoPosition");
+        Make("gemToFinishWeaponGemText", typeof(tk2dTextMesh));
+        Make("gemToFinishWeaponParent");
+        Make("startMakeWeponsButton");
+        Make("ammoSpace", typeof(tk2dTextMesh));
+        Make("weaponsBar", typeof(barHandler));
+        Make("weaponsTimerText", typeof(tk2dTextMesh));
+        Make("labTimerText", typeof(tk2dTextMesh));
+        Make("labBar", typeof(barHandler));
+        Make("gemToFinishLab/gemToFinishLabGemText", typeof(tk2dTextMesh));
+        Make("inLabSlot", typeof(tk2dSprite));
+        foreach (string box in new[] { "GoldCheckBox", "OilCheckBox", "BoostCheckBox", "TimeCheckBox" })
+            Make(box + "/box", typeof(CheckBoxHandler));
+        Make("shardsToRewardChest/chest", typeof(Animator));
+        Make("attackChestInProfile/stars_count/stars_gained", typeof(tk2dTextMesh));
+        Make("attackChestInProfile/Fill Bar", typeof(SpriteRenderer));
+        Make("attackChestInProfile/sprite", typeof(tk2dSprite));
+        Make("attackChestInProfile/coolDown", typeof(tk2dTextMesh));
+        Make("avatarInProfile", typeof(tk2dSprite));
+        Make("avatarInHUD", typeof(tk2dSprite));
+        Make("lootGold", typeof(tk2dTextMesh));
+        Make("lootOil", typeof(tk2dTextMesh));
+        Make("weightText", typeof(tk2dTextMesh));
+        Make("leagueTotalIcon", typeof(tk2dSprite));
+        foreach (string dialog in new[] { "gemAndXpDialog", "loadingDialog" })
+            Make(dialog, typeof(positionHandler), typeof(toastHandler));
+        Make("serverMaintain", typeof(positionHandler), typeof(ui_availibility_handler));
+        Make("serverMaintain/text", typeof(tk2dTextMesh));
+
+        // The inspector fields the start path reads.
+        gm.cameraSetting = Find("Main Camera").GetComponent<panCamera>();
+        gm.splash = Make("splash", typeof(splashHandler));
+        Make("splash/splash_bar", typeof(barHandler));
+        gm.UICam = Find("UICam").GetComponent<Camera>();
+        gm.gemToast = Make("gemToast", typeof(positionHandler), typeof(toastHandler));
+        gm.goldToast = Make("goldToast", typeof(positionHandler), typeof(toastHandler));
+        gm.internetToast = Make("internetToast", typeof(positionHandler), typeof(ui_availibility_handler));
+        gm.internetTempToast = Make("internetTempToast", typeof(positionHandler), typeof(ui_availibility_handler));
+        // The month's daily login gifts: a slot a day, with its condition text and label sprite.
+        RewardManager rewards = gmObject.GetComponent<RewardManager>();
+        rewards.rewardDialog = Make("rewardDialog");
+        for (int i = 0; i < 31; i++)
+        {
+            string day = "rewardDialog/day" + i;
+            Make(day + "/condition", typeof(tk2dTextMesh));
+            Make(day + "/label", typeof(tk2dSprite));
+            Make(day + "/multiplier");
+            Make(day + "/tick");
+            Make(day + "/glow");
+            Make(day, typeof(MonthDailyLoginGiftHandler));
+        }
+        gmObject.GetComponent<RewardManager>().nextLoginRewardObject = Text("nextLoginRewardText").gameObject;
+        dotSystemMaker dots = Find("InterfaceManager").GetComponent<dotSystemMaker>();
+        dots.dot = EngineHost.CreatePrefab("dot");
+        dots.dot.tag = "dot";
+        dots.dot.AddComponent<dotTouch>();
+        dots.dotsParent = Make("dots");
+        dots.neshangar = Make("neshangar");
+        gm.goldText = Text("goldText");
+        gm.oilText = Text("oilText");
+        gm.gemText = Text("gemText");
+        gm.levelText = Text("levelText");
+        gm.ratingText = Text("ratingText");
+        gm.nameText = Text("nameText");
+        gm.goldForMatchMakingText = Text("goldForMatchMakingText");
+        gm.goldForMatchMakingText2 = Text("goldForMatchMakingText2");
+        gm.attackTimerText = Text("attackTimerText");
+        gm.battleTimerText = Text("battleTimerText");
+        gm.sd = Make("sd", typeof(StaticData)).GetComponent<StaticData>();
+        gm.displayMenu = Find("InterfaceManager").GetComponent<displayMenu>();
+        gm.questButton = Make("questButton");
+        gm.toth = Make("ToutorialHandler", typeof(ToutorialHandler)).GetComponent<ToutorialHandler>();
+        gm.barracksObj = new GameObject[2];
+        gm.oilBarracksObj = new GameObject[2];
+        // A building prefab for each level, as the game's prefab arrays hold them.
+        gm.townHallPrefabs = Buildings("TownHall", BuildingHandler.BuildingTypes.townHall, 10);
+        gm.BarracksPrefabs = Buildings("Barracks", BuildingHandler.BuildingTypes.barracks, 8);
+        gm.oilBarracksPrefabs = Buildings("OilBarracks", BuildingHandler.BuildingTypes.oilBarracks, 8);
+        gm.labPrefabs = Buildings("Lab", BuildingHandler.BuildingTypes.lab, 8);
+        gm.armoryPrefabs = Buildings("Armory", BuildingHandler.BuildingTypes.armory, 10);
+        gm.inventoryPrefabs = Buildings("Inventory", BuildingHandler.BuildingTypes.inventory, 10);
+        gm.minePrefabs = Buildings("GoldMine", BuildingHandler.BuildingTypes.goldMine, 12);
+        gm.drillPrefabs = Buildings("OilDrill", BuildingHandler.BuildingTypes.oilDrill, 12);
+        gm.storagePrefabs = Buildings("GoldStorage", BuildingHandler.BuildingTypes.goldStorage, 10);
+        gm.oilStoragePrefabs = Buildings("OilStorage", BuildingHandler.BuildingTypes.oilStorage, 10);
+        EngineHost.RegisterPrefab("Bar", Prefab("Bar", typeof(barHandler)));
+
+        gmObject.GetComponent<WorkerManager>().workerText = Text("workerText").gameObject;
+        // The forge: its table, the block lists the profile fills, and their list item and title row prefabs.
+        foreach (string part in new[] { "Block", "Battery", "Charge" })
+            Make("Forgery/ForgingTable/Baked Block/" + part, typeof(tk2dSprite), typeof(SpriteRenderer));
+        Make("Forgery/ForgingTable/Raw Block/Battery", typeof(SpriteRenderer));
+        Make("Forgery/ForgingTable/AuraModular");
+        BlockForgeHandler forge = Make("Forgery", typeof(BlockForgeHandler)).GetComponent<BlockForgeHandler>();
+        forge.blockListItem = Prefab("blockListItem", typeof(tk2dSprite), typeof(selectBlockHandler));
+        Make("blockListItem/level", typeof(tk2dTextMesh));
+        Make("BlockUpgradeList");
+        Make("BlockScroll", typeof(tk2dUIScrollableArea));
+        Make("BlockScroll/BlockPlacementPos");
+        EngineHost.RegisterPrefab("titleRow", Prefab("titleRow"));
+        Make("titleRow/text", typeof(tk2dTextMesh));
+        EngineHost.RegisterPrefab("shardInfoButtonInArmoryList", Prefab("shardInfoButtonInArmoryList", typeof(BoxCollider), typeof(weaponInfoButtonHandler)));
+        Make("MissionsDialog", typeof(MissionsHandler));
+        Make("vipDialogHolder", typeof(VIPDialogHandler));
+        Make("Managers", typeof(dotSelectionManager)).GetComponent<dotSelectionManager>().neshangar = Find("neshangar");
+        Make("soomlaInitialHolder", typeof(soomlaInitialHolder));
+        Make("gold_bar", typeof(barHandler));
+        Make("oil_bar", typeof(barHandler));
+        Make("inputDialog/TextInputBox/DisplayText", typeof(tk2dTextMesh));
+        Make("inputDialog/message", typeof(tk2dTextMesh));
+        Make("inputDialog", typeof(positionHandler), typeof(ui_availibility_handler), typeof(InputDialogHandler));
+        Make("MissionsDialog/Points/pointChestHolder/Points Bar/progress_description (1)", typeof(tk2dTextMesh));
+        Make("MissionsDialog/Points/pointChestHolder/Points Bar", typeof(barHandler));
+        Make("MissionsDialog/Points/pointChestHolder/full");
+        foreach (string part in new[] { "qtext", "qbtn/qbtntext" })
+            Make("Quest Handler/QuestDialog/Scrollable/Quest Holder/quest/" + part, typeof(tk2dTextMesh));
+        Make("Quest Handler/QuestDialog/Scrollable/Quest Holder/quest/qbtn/glow");
+        Make("Quest Handler/QuestDialog/Scrollable/Quest Holder/quest/qbtn", typeof(tk2dSprite), typeof(BoxCollider));
+        Make("Quest Handler/QuestDialog/Scrollable/Quest Holder/quest", typeof(tk2dSlicedSprite));
+        Make("Quest Handler", typeof(positionHandler), typeof(ui_availibility_handler), typeof(QuestHandler));
+        Make("AttackPanel/cancelButton", typeof(matchMakingButtonHandler));
+        Make("AttackPanel", typeof(positionHandler), typeof(ui_availibility_handler));
+        Make("messagesScroll", typeof(tk2dUIScrollableArea));
+        gm.messagesPos = Make("messagesScroll/messagesPos").transform;
+        gm.ach = Make("Achievments", typeof(AchievmentHandler)).GetComponent<AchievmentHandler>();
+        Make("achivScroll", typeof(tk2dUIScrollableArea));
+        gm.ach.achivPos = Make("achivScroll/achivPos").transform;
+        gm.ach.achivRow = Prefab("achivRow");
+        foreach (string part in new[] { "title", "text", "gem", "xp_text" })
+            Make("achivRow/" + part, typeof(tk2dTextMesh));
+        // A plank prefab for each material (wood, stone, metal, blue diamond, red diamond), and where the castle stands.
+        Type[] levelManagers = { typeof(woodLevelManager), typeof(stoneLevelManager), typeof(metalLevelManager), typeof(blueDiamondLevelManager), typeof(redDiamondLevelManager) };
+        for (int m = 0; m < levelManagers.Length; m++)
+            gm.materials.Add(Prefab("Plunk" + m, typeof(Rigidbody2D), typeof(woodSelfManager), typeof(wood_health_manager), typeof(woodSelectManager), levelManagers[m]));
+        gm.towerParent = Make("tower");
+        gm.towerParent.tag = "tower";
+        building = false;
+        foreach (GameObject r in roots) r.SetActive(true);
+        return gmObject;
+    }
+
+    static GameObject Root(string name, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.SetActive(!building);
+        foreach (Type t in components) go.AddComponent(t);
+        roots.Add(go);
+        return go;
+    }
+
+    static GameObject[] Buildings(string name, BuildingHandler.BuildingTypes type, int lastLevel)
+    {
+        var prefabs = new GameObject[lastLevel + 1];
+        for (int level = 0; level <= lastLevel; level++)
+        {
+            GameObject b = Prefab(name + level);
+            b.tag = "building";
+            Make(b.name + "/selectorator", typeof(tk2dSprite), typeof(selectoratorHandler));
+            b.AddComponent<chest_health_manager>().Building = true;
+            b.AddComponent<BuildingHandler>().type = type;
+            prefabs[level] = b;
+        }
+        return prefabs;
+    }
+
+    // A prefab: outside the scene, reached by Make through its name like a root.
+    public static GameObject Prefab(string name, params Type[] components)
+    {
+        GameObject go = EngineHost.CreatePrefab(name);
+        foreach (Type t in components) go.AddComponent(t);
+        roots.Add(go);
+        return go;
+    }
+
+    static GameObject Find(string name)
+    {
+        return roots.Find(r => r.name == name && r != null);
+    }
+
+    // The object at a path like "a/b/c", made with its parents where missing, with the components on the last one.
+    public static GameObject Make(string path, params Type[] components)
+    {
+        string[] names = path.Split('/');
+        GameObject go = Find(names[0]) ?? Root(names[0]);
+        for (int i = 1; i < names.Length; i++)
+        {
+            Transform child = go.transform.Find(names[i]);
+            if (child == null)
+            {
+                child = new GameObject(names[i]).transform;
+                child.SetParent(go.transform);
+            }
+            go = child.gameObject;
+        }
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    public static tk2dTextMesh Text(string name)
+    {
+        return Make(name, typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>();
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The game started as player/ starts it, against the server stand-in on a free loopback port, with its
+/// PlayerPrefs in a fresh folder. Frames run in real time.
+/// </summary>
+public sealed class GameRun : IDisposable
+{
+    public readonly GameServerHost Server;
+    public GameManager Game { get { return GameManager.Instance; } }
+
+    public GameRun(string tutorialState = "#8")
+    {
+        EngineHost.Reset();
+        EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Server = GameServerHost.Start(0);
+        PlayerPrefs.SetString("URL_MASTER", Server.BaseUrl);
+        if (tutorialState != null) PlayerPrefs.SetString("newTutorialState", tutorialState);
+        EngineHost.SceneLoadRequested = i => FirstScene.Build();
+        FirstScene.Build();
+    }
+
+    /// <summary>Runs frames until the condition holds; fails after the timeout.</summary>
+    public void RunUntil(Func<bool> condition, double seconds = 20)
+    {
+        var clock = Stopwatch.StartNew();
+        double last = 0;
+        while (!condition())
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out");
+            Thread.Sleep(5);
+            double now = clock.Elapsed.TotalSeconds;
+            EngineHost.RunFrame((float)(now - last));
+            last = now;
+        }
+    }
+
+    /// <summary>Runs frames for the given time.</summary>
+    public void Run(double seconds)
+    {
+        var clock = Stopwatch.StartNew();
+        RunUntil(() => clock.Elapsed.TotalSeconds >= seconds, seconds + 5);
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Quit();
+        EngineHost.Reset();
+        Server.Stop();
+    }
+}
