@@ -166,9 +166,12 @@ namespace GameServer
             return nextId++;
         }
 
+        /// <summary>Moves the server's clock forward (tests: time that passes without waiting for it).</summary>
+        public static long ClockOffset;
+
         public static long Now()
         {
-            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + ClockOffset;
         }
 
         /// <summary>A fresh login token for the player; earlier tokens stay valid.</summary>

@@ -43,6 +43,12 @@ public sealed class GameRun : IDisposable
         }
     }
 
+    /// <summary>Runs the start until the game is in city mode with the server's profile.</summary>
+    public void ReachCity()
+    {
+        RunUntil(() => Game != null && Game.cityMode && Game.playerId > 0 && Game.townHallObj != null, 30);
+    }
+
     /// <summary>Runs frames for the given time.</summary>
     public void Run(double seconds)
     {
@@ -50,10 +56,24 @@ public sealed class GameRun : IDisposable
         RunUntil(() => clock.Elapsed.TotalSeconds >= seconds, seconds + 5);
     }
 
+    /// <summary>Lets the given time pass at once for the game and the server, a second a frame.</summary>
+    public void Advance(int seconds)
+    {
+        ServerState.ClockOffset += seconds * 1000L;
+        for (int i = 0; i < seconds; i++) EngineHost.RunFrame(1f);
+    }
+
+    /// <summary>The player the server holds for this device, read under the server's lock.</summary>
+    public T OnServer<T>(Func<PlayerState, T> read)
+    {
+        lock (Server.State) return read(Server.State.PlayersByDevice["testuser2"]);
+    }
+
     public void Dispose()
     {
         EngineHost.Quit();
         EngineHost.Reset();
         Server.Stop();
+        ServerState.ClockOffset = 0;
     }
 }
