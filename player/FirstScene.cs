@@ -20,6 +20,8 @@ public static class FirstScene
             typeof(BlockManager), typeof(VideoAdHandler));
         gmObject.tag = "GameManager";
         GameManager gm = gmObject.GetComponent<GameManager>();
+        // The scene's value: the old step tutorial is off (normal play checks for noTutorial).
+        gmObject.GetComponent<TutorialManager>().state = TutorialManager.TutorialState.noTutorial;
 
         GameObject mainCamera = Make("Main Camera", typeof(Camera), typeof(tk2dCamera), typeof(panCamera), typeof(AudioSource), typeof(soundHandler));
         mainCamera.tag = "MainCamera";
@@ -52,6 +54,11 @@ public static class FirstScene
         Make("gemToFinishWeaponGemText", typeof(tk2dTextMesh));
         Make("gemToFinishWeaponParent");
         Make("startMakeWeponsButton");
+        // The barracks queue's slots and its button prefab: the weapon list shows a running queue.
+        for (int i = 0; i < 7; i++)
+            Make("slotsHost/slot" + i);
+        gmObject.GetComponent<WeaponManager>().weaponQueueButtonTemplate = Prefab("weaponQueueButton", typeof(tk2dSprite), typeof(BoxCollider), typeof(weaponQeueButtonHandler));
+        Make("weaponQueueButton/count", typeof(tk2dTextMesh));
         Make("ammoSpace", typeof(tk2dTextMesh));
         Make("weaponsBar", typeof(barHandler));
         Make("weaponsTimerText", typeof(tk2dTextMesh));

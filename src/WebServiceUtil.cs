@@ -93,6 +93,7 @@ public static class WebServiceUtil
         for (int i = 0; i < wepList.Count; i++)
         {
             WeaponBuildItem item = new WeaponBuildItem();
+            item.type = WeaponManager.getWeaponTypeForServer(wepList[i].Item1);
             item.count = wepList[i].Item2;
 			request.weaponBuildItems.Add(item);
         }

@@ -43,6 +43,12 @@ namespace GameServer
             return JsonMapper.ToObject<T>(File.ReadAllText(Path.Combine(dir, name + ".json")));
         }
 
+        /// <summary>The weapon's static row at a level (1 and up), or null past its last level.</summary>
+        public WeaponSD WeaponRow(int type, int level)
+        {
+            return level < 1 ? null : Weapon.weaponSD.Where(w => w.type == type).ElementAtOrDefault(level - 1);
+        }
+
         /// <summary>Weapon server types in weaponSD order, each once.</summary>
         public List<int> WeaponTypes()
         {
@@ -116,7 +122,7 @@ namespace GameServer
         public int MaterialUpgradeDuration;
 
         // Army: weapons by server type (c count, l level, u researching), the research window and
-        // the build queue (t type, c count) that ends at BuildingWeaponEnd.
+        // the build queue (t type, c count) whose head weapon is done at BuildingWeaponEnd.
         public List<Weapon> Weapons = new List<Weapon>();
         public long WeaponUpgradeStart;
         public long WeaponUpgradeEnd;
@@ -252,17 +258,32 @@ namespace GameServer
                 w.l++;
                 w.u = false;
             }
-            if (p.WeaponQueue.Count > 0 && p.BuildingWeaponEnd <= now)
+            // The queue builds one weapon at a time; BuildingWeaponEnd is when the head one is done.
+            while (p.WeaponQueue.Count > 0 && p.BuildingWeaponEnd <= now)
             {
-                foreach (Weapon q in p.WeaponQueue)
-                    p.Weapons.First(w => w.t == q.t).c += q.c;
-                p.WeaponQueue.Clear();
+                Weapon q = p.WeaponQueue[0];
+                p.Weapons.First(w => w.t == q.t).c++;
+                if (--q.c == 0)
+                    p.WeaponQueue.RemoveAt(0);
+                if (p.WeaponQueue.Count > 0)
+                    p.BuildingWeaponEnd += WeaponBuildSeconds(p, p.WeaponQueue[0].t) * 1000L;
             }
             foreach (ChestItem c in p.Chests.Where(c => c.inCoolDown && c.coolDownEndTime <= now))
             {
                 c.inCoolDown = false;
                 c.currentValue = 0;
             }
+        }
+
+        /// <summary>
+        /// Seconds to build one weapon, as the client counts them: the level-1 build time, shared by
+        /// every barracks at the weapon's required level (oil weapons: one oil barracks).
+        /// </summary>
+        public int WeaponBuildSeconds(PlayerState p, int type)
+        {
+            WeaponSD sd = Data.WeaponRow(type, 1);
+            int barracks = type >= 40 ? 1 : p.OfType(BuildingHandler.BuildingTypes.barracks).Count(b => b.Level >= sd.barracksLevelRequired);
+            return sd.buildingTime / Math.Max(1, barracks);
         }
 
         public int GoldCapacity(PlayerState p)
