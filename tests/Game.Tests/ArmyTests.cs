@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -10,31 +9,9 @@ using Xunit;
 /// cancelled) and lab research (finished with gems or a time ticket), each entered as the
 /// player's button would.
 /// </summary>
-public class ArmyTests : IDisposable
+public class ArmyTests
 {
     const WeaponManager.WeaponType Granite = WeaponManager.WeaponType.granite;
-
-    public ArmyTests()
-    {
-        ForgetSingletons();
-    }
-
-    public void Dispose()
-    {
-        ForgetSingletons();
-    }
-
-    /// <summary>
-    /// A new process would start without the game's cached singletons; several of them are cached
-    /// with ?? (WebSocketManager, LabManager, ...), which keeps an earlier run's destroyed object.
-    /// </summary>
-    static void ForgetSingletons()
-    {
-        foreach (Type t in typeof(GameManager).Assembly.GetTypes())
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsInitOnly && !t.ContainsGenericParameters && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
-                    f.SetValue(null, null);
-    }
 
     /// <summary>
     /// Starts the game for a device the server already knows, its player set up by the given

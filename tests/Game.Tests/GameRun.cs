@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -19,6 +20,7 @@ public sealed class GameRun : IDisposable
 
     public GameRun(string tutorialState = "#8")
     {
+        ForgetSingletons();
         EngineHost.Reset();
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Server = GameServerHost.Start(0);
@@ -69,10 +71,23 @@ public sealed class GameRun : IDisposable
         lock (Server.State) return read(Server.State.PlayersByDevice["testuser2"]);
     }
 
+    /// <summary>
+    /// A new process would start without the game's cached singletons; several of them are cached
+    /// with ?? (WebSocketManager, LabManager, ...), which keeps an earlier run's destroyed object.
+    /// </summary>
+    static void ForgetSingletons()
+    {
+        foreach (Type t in typeof(GameManager).Assembly.GetTypes())
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsInitOnly && !t.ContainsGenericParameters && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
+                    f.SetValue(null, null);
+    }
+
     public void Dispose()
     {
         EngineHost.Quit();
         EngineHost.Reset();
+        ForgetSingletons();
         Server.Stop();
         ServerState.ClockOffset = 0;
     }
