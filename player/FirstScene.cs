@@ -19,6 +19,8 @@ public static class FirstScene
             typeof(LabManager), typeof(BattleManager), typeof(WorkerManager), typeof(TutorialManager),
             typeof(BlockManager), typeof(VideoAdHandler));
         gmObject.tag = "GameManager";
+        // The scene's value: the older tutorial flow (TutorialManager) is off; the battle and the launchers read it.
+        gmObject.GetComponent<TutorialManager>().state = TutorialManager.TutorialState.noTutorial;
         GameManager gm = gmObject.GetComponent<GameManager>();
 
         GameObject mainCamera = Make("Main Camera", typeof(Camera), typeof(tk2dCamera), typeof(panCamera), typeof(AudioSource), typeof(soundHandler));

@@ -2603,8 +2603,7 @@ public class WebSocketManager : MonoBehaviour
         GameManager.Instance.increaseXP((int)objData["gameXp"], true);
         gameManager.currentGold = (int)objData["playerMoney"];
         gameManager.currentOil = (int)objData["playerOil"];
-        // totalLoot grows by the player's new total money, not by the loot of this battle.
-        gameManager.totalLoot += (int)objData["playerMoney"];
+        gameManager.totalLoot += (int)objData["goldLoot"];
         gameManager.totalRating = (int)objData["playerRating"];
         gameManager.totalGamePlayed = (int)objData["totalGamesPlayed"];
         gameManager.winAttacks = (int)objData["totalWins"];

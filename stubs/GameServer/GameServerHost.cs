@@ -155,6 +155,8 @@ namespace GameServer
             }
             WebSocket ws = await ctx.WebSockets.AcceptWebSocketAsync();
             byte[] buffer = new byte[64 * 1024];
+            lock (State)
+                player.Online++;
             try
             {
                 while (ws.State == WebSocketState.Open)
@@ -180,6 +182,11 @@ namespace GameServer
             catch (Exception e) when (e is WebSocketException || e is OperationCanceledException)
             {
                 // The client went away.
+            }
+            finally
+            {
+                lock (State)
+                    player.Online--;
             }
         }
     }

@@ -131,6 +131,8 @@ namespace GameServer
         public List<ChestItem> Chests = new List<ChestItem>();
         public HashSet<int> ClaimedQuests = new HashSet<int>();
         public Shard Shards = new Shard();
+        /// <summary>Open WebSocket connections: a player with one is online.</summary>
+        public int Online;
 
         public IEnumerable<BuildingState> OfType(BuildingHandler.BuildingTypes type)
         {
@@ -154,6 +156,8 @@ namespace GameServer
         public StaticTables Data;
         public Dictionary<string, PlayerState> PlayersByDevice = new Dictionary<string, PlayerState>();
         public Dictionary<string, PlayerState> PlayersByToken = new Dictionary<string, PlayerState>();
+        /// <summary>Battles handed out, running and ended (Commands.Battle.cs).</summary>
+        public List<BattleState> Battles = new List<BattleState>();
         long nextId = 1;
 
         public ServerState(StaticTables data)

@@ -99,11 +99,19 @@ namespace UnityEngine
 
         void CollectInChildren(Type type, bool includeInactive, List<Component> list)
         {
-            if (!includeInactive && !activeInHierarchy) return;
+            if (!includeInactive && !activeInHierarchy && !InActiveAsset()) return;
             foreach (Component c in components)
                 if (type.IsInstanceOfType(c)) list.Add(c);
             foreach (Transform child in transformComponent.children)
                 child.gameObject.CollectInChildren(type, includeInactive, list);
+        }
+
+        // A prefab asset is never in the scene, yet Unity finds the components of its active objects.
+        bool InActiveAsset()
+        {
+            Transform t = transformComponent;
+            while (t.gameObject.activeSelfFlag && t.parent != null) t = t.parent;
+            return !destroyed && t.gameObject.activeSelfFlag && t.gameObject.isAsset;
         }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }

@@ -1,0 +1,472 @@
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Matchmaking, the battle, revenge, visits and the battle lists (issue 11).</summary>
+public class BattleTests
+{
+    /// <summary>Another device the server holds, with the castle a new player gets; the game's device is "testuser2".</summary>
+    static PlayerState Opponent(GameRun run, string device = "opponent", int money = 4000)
+    {
+        lock (run.Server.State)
+        {
+            PlayerState p = run.Server.State.CreatePlayer(device, "EN");
+            p.NickName = device;
+            p.Money = money;
+            return p;
+        }
+    }
+
+    /// <summary>The objects the attack, battle and visit paths find by name or reach through fields.</summary>
+    static void Battlefield(GameRun run)
+    {
+        GameManager gm = run.Game;
+        foreach (string dialog in new[] { "InventoryDialog", "SevenDaysLoginGifts", "ThirtyDaysLoginGifts", "MissionsDialog", "WeaponInfoDialog",
+            "topsDialog", "leaderDialog", "messagesDialog", "achievmentDialog", "BarracksDialog", "LabDialog", "thInfoDialog", "shieldShop",
+            "shieldDialog", "profileDialog", "shop", "building", "settingsDialog", "creditsDialog", "Forgery", "BlockPlacementDialog",
+            "BattlePanel", "CityArrow" })
+            FirstScene.Make(dialog, typeof(positionHandler), typeof(ui_availibility_handler));
+        FirstScene.Make("videoForFinishLab", typeof(gemToFinishButtonHandler));
+        FirstScene.Make("throwerPos");
+        gm.cameraSetting.centerTransform = FirstScene.Make("Main Camera/center").transform;
+        FirstScene.Make("leftPositionAttack", typeof(tk2dSlicedSprite));
+        FirstScene.Make("rightPositionAttack", typeof(tk2dSlicedSprite));
+        cloudHandler clouds = FirstScene.Make("AbbrDelimator", typeof(cloudHandler)).GetComponent<cloudHandler>();
+        clouds.hole = FirstScene.Make("AbbrDelimator/hole", typeof(Animator));
+        clouds.abr = FirstScene.Make("AbbrDelimator/abr", typeof(Animator), typeof(ParticleSystem));
+        attackDataUiHandler op = FirstScene.Make("AttackPanel/opponent", typeof(attackDataUiHandler)).GetComponent<attackDataUiHandler>();
+        op.opLevel = FirstScene.Text("AttackPanel/opponent/level");
+        op.opName = FirstScene.Text("AttackPanel/opponent/name");
+        op.opWinRat = FirstScene.Text("AttackPanel/opponent/win");
+        op.opLosRat = FirstScene.Text("AttackPanel/opponent/lose");
+        op.opWood = FirstScene.Text("AttackPanel/opponent/wood");
+        op.opStone = FirstScene.Text("AttackPanel/opponent/stone");
+        op.opMetal = FirstScene.Text("AttackPanel/opponent/metal");
+        op.opRedDiamond = FirstScene.Text("AttackPanel/opponent/redDiamond");
+        op.opBlueDiamond = FirstScene.Text("AttackPanel/opponent/blueDiamond");
+        gm.atdata = op;
+        FirstScene.Make("AttackPanel/oponentLeagueSprite", typeof(tk2dSprite));
+        FirstScene.Make("AttackPanel/avatarInMatchMakingSprite", typeof(tk2dSprite));
+        FirstScene.Make("AttackPanel/listScroll", typeof(tk2dUIScrollableArea));
+        FirstScene.Make("AttackPanel/listScroll/AvailableListWeapons");
+        FirstScene.Make("BattlePanel/weaponScroll", typeof(tk2dUIScrollableArea));
+        FirstScene.Make("BattlePanel/weaponScroll/WeponListPosition");
+        FirstScene.Make("Kesh1", typeof(LineRenderer));
+        FirstScene.Make("Kesh2", typeof(LineRenderer));
+        FirstScene.Make("TouchPoint", typeof(positionHandler));
+        FirstScene.Make("TouchPoint (1)", typeof(positionHandler));
+        WeaponManager weapons = WeaponManager.Instance;
+        weapons.weaponButtonTemplate = FirstScene.Prefab("weaponButton", typeof(tk2dSprite), typeof(BoxCollider), typeof(BattleWeaponButtonHandler));
+        FirstScene.Text("weaponButton/level");
+        FirstScene.Text("weaponButton/count");
+        BattleManager battle = BattleManager.Instance;
+        GameObject percent = FirstScene.Text("BattlePanel/battlePercanteText").gameObject;
+        gm.starsInBattle = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+            gm.starsInBattle[i] = FirstScene.Make("BattlePanel/battlePercanteText/star" + i, typeof(tk2dSprite));
+        battle.goldUi = FirstScene.Make("BattlePanel/gold");
+        battle.oilUi = FirstScene.Make("BattlePanel/oil");
+        foreach (string text in new[] { "gold/battleGoldText", "gold/battleGoldAvailableText", "oil/battleOilText", "oil/battleOilAvailableText" })
+            FirstScene.Text("BattlePanel/" + text);
+        FirstScene.Text("toastMessage/text");
+        FirstScene.Make("toastMessage/back", typeof(tk2dSlicedSprite));
+        battle.leagueUpDialog = FirstScene.Prefab("leagueUpDialog", typeof(positionHandler), typeof(AudioSource), typeof(LeagueUpgradeDialogHandler));
+        FirstScene.Text("leagueUpDialog/Frame/league_name");
+        FirstScene.Make("leagueUpDialog/Frame", typeof(Animator));
+        FirstScene.Make("leagueUpDialog/Frame/Logos/logo_old", typeof(tk2dSlicedSprite));
+        FirstScene.Make("leagueUpDialog/Frame/update/update");
+        battle.leagueUpDialog.GetComponent<LeagueUpgradeDialogHandler>().newLeagueLogo = FirstScene.Make("leagueUpDialog/Frame/Logos/logo_new");
+        FirstScene.Make("leagueUpDialog/Frame/Logos/logo_new/logo", typeof(tk2dSlicedSprite));
+        battle.winDialog = EndDialog("WinDialog", typeof(WinDialogHandler));
+        battle.defeatDialog = EndDialog("DefeatDialog", typeof(DefeatDialogHandler));
+        WinDialogHandler win = battle.winDialog.GetComponent<WinDialogHandler>();
+        win.star1 = FirstScene.Make("WinDialog/star1");
+        win.star2 = FirstScene.Make("WinDialog/star2");
+        win.star3 = FirstScene.Make("WinDialog/star3");
+        win.shieldAnimator = win.sword31Animator = win.sword32Animator = win.sword21Animator = win.sword22Animator = win.sword11Animator = win.sword12Animator = FirstScene.Make("WinDialog/shield", typeof(Animator)).GetComponent<Animator>();
+        FirstScene.Make("WinDialog/paper/Content/League Achievements/league_logo", typeof(tk2dSprite));
+        FirstScene.Make("WinDialog/paper/Content/Achievements/shardChest/chest");
+        FirstScene.Make("WinDialog/paper/Content/Achievements/attackChest/sprite", typeof(tk2dSprite));
+        FirstScene.Text("WinDialog/paper/Content/Achievements/attackChest/coolDown");
+        FirstScene.Text("WinDialog/paper/Content/Achievements/attackChest/stars_count/stars_gained");
+        FirstScene.Make("WinDialog/paper/Content/Achievements/attackChest/Fill Bar", typeof(SpriteRenderer));
+        FirstScene.Text("WinDialog/paper/Content/League Achievements/Gold/league_gold_gained");
+        FirstScene.Text("WinDialog/paper/Content/League Achievements/Oil/league_oil_gained");
+    }
+
+    /// <summary>
+    /// The launchers (WeaponManager.throwers: 0 sling, 1 fanar, 3 bow, 5 multi) with their pivots and the shot
+    /// prefabs, each with the physics the weapon's level sets.
+    /// </summary>
+    static void Launchers()
+    {
+        WeaponManager weapons = WeaponManager.Instance;
+        weapons.throwers = new GameObject[6];
+        weapons.ShootingObjects = new GameObject[21];
+        for (int i = 0; i < weapons.ShootingObjects.Length; i++)
+        {
+            weapons.ShootingObjects[i] = FirstScene.Prefab("shot" + i, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(WeaponLevelManager), typeof(AutoShoot), typeof(Damager));
+            weapons.ShootingObjects[i].tag = "bullet";
+            weapons.ShootingObjects[i].GetComponent<Damager>().colideVelocityRelated = true;
+        }
+        // The dynamite and the fire spray explode.
+        weapons.ShootingObjects[3].AddComponent<exploder>();
+        weapons.ShootingObjects[18].AddComponent<exploder>();
+        Type[] launchers = { typeof(DragAndShootKesh), typeof(dragAndShootFanar), typeof(DragAndShootKesh), typeof(DragAndShoot), typeof(DragAndShoot), typeof(DragAndShootMulty) };
+        for (int i = 0; i < launchers.Length; i++)
+        {
+            GameObject thrower = FirstScene.Prefab("thrower" + i);
+            thrower.tag = "thrower";
+            GameObject launcher = FirstScene.Make("thrower" + i + "/launcher", launchers[i], typeof(LineRenderer));
+            Transform pivot = FirstScene.Make("thrower" + i + "/launcher/pivot").transform;
+            pivot.localPosition = new Vector3(0, 2, 0);
+            if (launcher.GetComponent<DragAndShootKesh>() != null)
+            {
+                launcher.GetComponent<DragAndShootKesh>().pivot = pivot.gameObject;
+                launcher.GetComponent<DragAndShootKesh>().Shootingpivot = pivot;
+            }
+            if (launcher.GetComponent<DragAndShoot>() != null)
+                launcher.GetComponent<DragAndShoot>().Shootingpivot = pivot;
+            if (launcher.GetComponent<DragAndShootMulty>() != null)
+                launcher.GetComponent<DragAndShootMulty>().Shootingpivot = pivot;
+            if (launcher.GetComponent<dragAndShootFanar>() != null)
+            {
+                dragAndShootFanar fanar = launcher.GetComponent<dragAndShootFanar>();
+                fanar.Shootingpivot = fanar.Instantiatepivot = fanar.aimingPivot = pivot;
+                fanar.lool = FirstScene.Make("thrower" + i + "/launcher/lool");
+            }
+            weapons.throwers[i] = thrower;
+        }
+        EngineHost.RegisterPrefab("DestructBuilding", FirstScene.Prefab("DestructBuilding", typeof(BuildingDestruction)));
+        FirstScene.Make("DestructBuilding/Kalaghz");
+        FirstScene.Make("DestructBuilding/Destruction");
+    }
+
+    /// <summary>Presses the weapon's battle button, then drags back from the launcher and lets go.</summary>
+    static GameObject Shoot(GameRun run, WeaponManager.WeaponType type)
+    {
+        GameObject button = GameObject.FindGameObjectsWithTag("battleWeaponButton").First(b => b.GetComponent<BattleWeaponButtonHandler>().type == type);
+        button.SendMessage("makeThrowerInPosition");
+        run.Run(0.1);
+        GameObject launcher = GameObject.FindGameObjectWithTag("thrower").transform.Find("launcher").gameObject;
+        Input.mousePosition = new Vector3(400, 300, 0);
+        launcher.SendMessage("OnMouseDown");
+        Input.mousePosition = new Vector3(300, 250, 0);
+        launcher.SendMessage("OnMouseDrag");
+        launcher.SendMessage("OnMouseUp");
+        return launcher;
+    }
+
+    /// <summary>What the engine sends a building when a shot hits it at the given speed.</summary>
+    static void Hit(GameObject building, float speed)
+    {
+        GameObject shot = GameObject.FindGameObjectsWithTag("bullet").Last();
+        building.SendMessage("OnCollisionEnter2D", new Collision2D(shot.GetComponent<Collider2D>(), new Vector2(speed, 0)));
+    }
+
+    /// <summary>The end dialog prefab with the counters both dialogs fill.</summary>
+    static GameObject EndDialog(string name, Type handler)
+    {
+        GameObject dialog = FirstScene.Prefab(name, typeof(positionHandler), handler);
+        foreach (string counter in new[] { "Container/gold_gained", "Container/percent", "Container2/oil_gained", "Container3/cup_gained" })
+            FirstScene.Text(name + "/paper/Content/Achievements/" + counter);
+        return dialog;
+    }
+
+    /// <summary>A row of the battle lists: what initiateDefenceMessageBoard fills.</summary>
+    static GameObject ListItem(string name)
+    {
+        GameObject item = FirstScene.Prefab(name);
+        FirstScene.Make(name + "/background", typeof(tk2dSlicedSprite));
+        foreach (string text in new[] { "battleReportNickName", "time", "defend_gold", "defend_oil", "defend_rate" })
+            FirstScene.Text(name + "/" + text);
+        FirstScene.Make(name + "/avatar", typeof(tk2dSprite));
+        FirstScene.Make(name + "/revangeButton", typeof(tk2dSlicedSprite), typeof(revangeButtonHandler));
+        FirstScene.Text(name + "/defend_percent");
+        for (int i = 0; i < 3; i++)
+            FirstScene.Make(name + "/defend_percent/star" + i, typeof(tk2dSprite));
+        return item;
+    }
+
+    /// <summary>The messages dialog's tabs (child 1 the attacks, child 2 the defences) and the list rows.</summary>
+    static void BattleLists(GameRun run)
+    {
+        foreach (string tab in new[] { "news", "attacks", "defences", "messages" })
+            FirstScene.Make("messagesDialog/tabs/" + tab, typeof(tk2dSprite), typeof(MeshRenderer), typeof(tabManager));
+        run.Game.messagesBoardAttackMessageItem = ListItem("attackItem");
+        run.Game.messagesBoardDefenceMessageItem = ListItem("defenceItem");
+        run.Run(0.1);
+    }
+
+    static void Attack(GameRun run)
+    {
+        GameObject.Find("AttackPanel/cancelButton").SendMessage("checkForShield");
+    }
+
+    /// <summary>Registers this device with the server before the game logs in, in the given state.</summary>
+    static void Me(GameRun run, Action<PlayerState> set)
+    {
+        lock (run.Server.State)
+            set(run.Server.State.CreatePlayer("testuser2", "EN"));
+    }
+
+    static void ReachCityWithWeapons(GameRun run)
+    {
+        run.ReachCity();
+        run.RunUntil(() => WeaponManager.Instance.getWeaponCountInInventory(WeaponManager.WeaponType.granite) > 0, 10);
+        Battlefield(run);
+    }
+
+    static BattleState LastBattle(GameRun run)
+    {
+        lock (run.Server.State) return run.Server.State.Battles.Last();
+    }
+
+    [Fact]
+    public void MatchmakingChargesTheMatchAndShowsTheOpponentsCastle()
+    {
+        using (var run = new GameRun())
+        {
+            ReachCityWithWeapons(run);
+            PlayerState first = Opponent(run, "first");
+            Attack(run);
+            run.RunUntil(() => run.Game.attackMode, 10);
+            Assert.Equal(5000 - 10, run.Game.currentGold);
+            Assert.Equal(5000 - 10, run.OnServer(p => p.Money));
+            Assert.Equal("first", run.Game.atdata.opName.text);
+            Assert.Equal("+30", run.Game.atdata.opWinRat.text);
+            Assert.Equal(4, run.Game.enemyBuildings.Count);
+            Assert.Equal(3, run.Game.enemyWoods.Count);
+            Assert.Equal(4000 * 20 / 100, run.Game.battleAvailableGoldLoot);
+            Assert.Equal(first.Id, LastBattle(run).DefenderId);
+
+            // The next opponent: the match token goes back and the last opponent is passed over.
+            PlayerState second = Opponent(run, "second", 3000);
+            GameObject.Find("AttackPanel/cancelButton").SendMessage("MatchMake");
+            run.RunUntil(() => run.Game.atdata.opName.text == "second", 10);
+            Assert.Equal(5000 - 20, run.OnServer(p => p.Money));
+            Assert.Equal(3000 * 20 / 100, run.Game.battleAvailableGoldLoot);
+            lock (run.Server.State) Assert.Single(run.Server.State.Battles);
+        }
+    }
+
+    [Fact]
+    public void MatchmakingWithoutOpponentOrGold()
+    {
+        using (var run = new GameRun())
+        {
+            Me(run, p => p.Money = 5);
+            ReachCityWithWeapons(run);
+            gemDialog gems = FirstScene.Make("GemDialog", typeof(positionHandler), typeof(ui_availibility_handler), typeof(gemDialog)).GetComponent<gemDialog>();
+            FirstScene.Text("GemDialog/gemButton/count");
+            FirstScene.Text("GemDialog/text");
+            run.Run(0.1);
+
+            // Short of the 10 gold a match costs: the gem dialog offers the rest, and with nobody to attack the
+            // server answers as for an empty match; the game goes back to its city and nothing is paid.
+            Attack(run);
+            Assert.Equal("2", GameObject.Find("GemDialog/gemButton/count").GetComponent<tk2dTextMesh>().text);
+            gems.onGemClicked();
+            run.RunUntil(() => run.Game.matchMakingToken == "n", 10);
+            run.RunUntil(() => run.Game.cityMode, 10);
+            Assert.Equal("No Opponent Found", GameObject.Find("toastMessage/text").GetComponent<tk2dTextMesh>().text);
+            Assert.Equal(0, run.OnServer(p => p.GemsUsed));
+            Assert.Equal(5, run.OnServer(p => p.Money));
+
+            Opponent(run);
+            Attack(run);
+            gems.onGemClicked();
+            run.RunUntil(() => run.Game.attackMode, 10);
+            Assert.Equal(2, run.OnServer(p => p.GemsUsed));
+            Assert.Equal(2, run.Game.gemsUsed);
+            Assert.Equal(0, run.OnServer(p => p.Money));
+            Assert.Equal(0, run.Game.currentGold);
+        }
+    }
+
+    [Fact]
+    public void ABattleWonWithThreeStarsPaysTheLoot()
+    {
+        using (var run = new GameRun())
+        {
+            Me(run, p => p.Money = 1000);
+            ReachCityWithWeapons(run);
+            PlayerState opponent = Opponent(run);
+            Launchers();
+            BattleLists(run);
+            Attack(run);
+            run.RunUntil(() => run.Game.attackMode, 10);
+            GameObject.Find("AttackPanel/cancelButton").SendMessage("startAttack");
+            run.RunUntil(() => run.Game.battleMode, 10);
+            Assert.Equal(300, run.Game.battleTimer);
+            Assert.True(LastBattle(run).StartTime > 0);
+
+            Shoot(run, WeaponManager.WeaponType.granite);
+            run.RunUntil(() => WeaponManager.Instance.getWeaponCountInInventory(WeaponManager.WeaponType.granite) == 9, 5);
+            // Every building hit hard: the town hall, then half, then all of the castle: three stars end the battle.
+            foreach (GameObject building in run.Game.enemyBuildings.ToList())
+                Hit(building, 100);
+            run.RunUntil(() => GameObject.FindObjectOfType<WinDialogHandler>() != null, 10);
+            WinDialogHandler win = GameObject.FindObjectOfType<WinDialogHandler>();
+            run.Run(3);
+            Assert.True(win.star3.activeSelf);
+            Assert.Equal("800", win.transform.Find("paper/Content/Achievements/Container/gold_gained").GetComponent<tk2dTextMesh>().text);
+            Assert.Equal("30", win.transform.Find("paper/Content/Achievements/Container3/cup_gained").GetComponent<tk2dTextMesh>().text);
+            Assert.Equal(1000 - 10 + 800, run.Game.currentGold);
+            Assert.Equal(1230, run.Game.totalRating);
+            Assert.Equal(1, run.Game.winAttacks);
+            Assert.Equal(800, run.Game.totalLoot);
+            Assert.Equal(30, run.Game.xp);
+            Assert.Equal(30, run.OnServer(p => p.Xp));
+            Assert.Equal(1000 - 10 + 800, run.OnServer(p => p.Money));
+            Assert.Equal(9, run.OnServer(p => p.Weapons.First(w => w.t == 11).c));
+            Assert.Equal(3, run.OnServer(p => p.Chests.First(c => c.type == 0).currentValue));
+            lock (run.Server.State)
+            {
+                Assert.Equal(4000 - 800, opponent.Money);
+                Assert.Equal(1170, opponent.Rating);
+                BattleState battle = run.Server.State.Battles.Single();
+                Assert.Equal(3, battle.Stars);
+                Assert.Equal(100, battle.Percent);
+                Assert.NotNull(battle.LastReport);
+            }
+
+            // Closing the dialog brings the city back, and the league the rating reached is shown.
+            win.onClicksuicide();
+            run.RunUntil(() => run.Game.cityMode && GameObject.FindObjectOfType<LeagueUpgradeDialogHandler>() != null, 10);
+            Assert.Equal(2, run.Game.leagueLevel);
+            Assert.Empty(run.Game.enemyBuildings);
+
+            // The attack list shows the battle.
+            GameObject.Find("messagesDialog/tabs/attacks").SendMessage("ShowAttacks");
+            run.RunUntil(() => GameObject.FindGameObjectsWithTag("message_item").Length == 1, 10);
+            GameObject row = GameObject.FindGameObjectWithTag("message_item");
+            Assert.Equal("+800", row.transform.Find("defend_gold").GetComponent<tk2dTextMesh>().text);
+            Assert.Equal("opponent", row.transform.Find("battleReportNickName").GetComponent<tk2dTextMesh>().text);
+        }
+    }
+
+    [Fact]
+    public void TheTimeoutsStartTheBattleAndEndItInDefeat()
+    {
+        using (var run = new GameRun())
+        {
+            Me(run, p =>
+            {
+                p.Weapons.First(w => w.t == 12).c = 2;
+                p.Weapons.First(w => w.t == 14).c = 2;
+                p.Weapons.First(w => w.t == 47).c = 2;
+            });
+            ReachCityWithWeapons(run);
+            PlayerState opponent = Opponent(run);
+            Launchers();
+            Attack(run);
+            run.RunUntil(() => run.Game.attackMode, 10);
+            run.Advance(20);
+            run.RunUntil(() => run.Game.battleMode, 10);
+
+            // The bow, the fanar and the multi launcher: the multi one fires a burst of five shots, one weapon.
+            Shoot(run, WeaponManager.WeaponType.giantArrow);
+            Shoot(run, WeaponManager.WeaponType.dynamite);
+            run.Run(0.2);
+            GameObject multi = Shoot(run, WeaponManager.WeaponType.fireSpray);
+            for (int i = 1; i < 5; i++)
+            {
+                run.Run(0.2);
+                multi.SendMessage("OnMouseDown");
+                multi.SendMessage("OnMouseUp");
+            }
+            run.RunUntil(() => WeaponManager.Instance.getWeaponCountInInventory(WeaponManager.WeaponType.fireSpray) == 1, 5);
+            Assert.Equal(1, WeaponManager.Instance.getWeaponCountInInventory(WeaponManager.WeaponType.giantArrow));
+            Assert.Equal(1, WeaponManager.Instance.getWeaponCountInInventory(WeaponManager.WeaponType.dynamite));
+
+            // Nothing hit: when the battle's time runs out, it ends in defeat and costs the rating for a loss.
+            run.Advance(300);
+            run.RunUntil(() => GameObject.FindObjectOfType<DefeatDialogHandler>() != null, 10);
+            Assert.Equal(1170, run.Game.totalRating);
+            Assert.Equal(1170, run.OnServer(p => p.Rating));
+            Assert.Equal(1, run.OnServer(p => p.TotalGamesPlayed));
+            Assert.Equal(0, run.OnServer(p => p.TotalWins));
+            Assert.Equal(new[] { 1, 1, 1 }, run.OnServer(p => new[] { 12, 14, 47 }.Select(t => p.Weapons.First(w => w.t == t).c).ToArray()));
+            lock (run.Server.State)
+            {
+                Assert.Equal(1, opponent.WinDefences);
+                Assert.Equal(4000, opponent.Money);
+                Assert.Equal(0, run.Server.State.Battles.Single().Stars);
+            }
+        }
+    }
+
+    [Fact]
+    public void RevengeFromTheDefenceList()
+    {
+        using (var run = new GameRun())
+        {
+            ReachCityWithWeapons(run);
+            BattleLists(run);
+            PlayerState opponent = Opponent(run);
+            BattleState attack;
+            lock (run.Server.State)
+            {
+                // The opponent attacked this player earlier, and is in a shield now.
+                attack = new BattleState { Id = run.Server.State.NewId(), AttackerId = opponent.Id, DefenderId = run.Server.State.PlayersByDevice["testuser2"].Id,
+                    StartTime = ServerState.Now() - 600000, Ended = true, EndTime = ServerState.Now() - 300000, GoldLoot = 300, Percent = 50, Stars = 2, WinRating = 30 };
+                run.Server.State.Battles.Add(attack);
+                opponent.ShieldEnd = ServerState.Now() + 3600000;
+            }
+            GameObject.Find("messagesDialog/tabs/defences").SendMessage("ShowDeffences");
+            run.RunUntil(() => GameObject.FindGameObjectsWithTag("message_item").Length == 1, 10);
+            GameObject row = GameObject.FindGameObjectWithTag("message_item");
+            Assert.Equal("-300", row.transform.Find("defend_gold").GetComponent<tk2dTextMesh>().text);
+            revangeButtonHandler revenge = row.transform.Find("revangeButton").GetComponent<revangeButtonHandler>();
+            Assert.Equal(attack.Id, revenge.battleId);
+
+            // In a shield: refused with its toast, and the game goes back to its city.
+            revenge.revangeAttack();
+            run.RunUntil(() => GameObject.Find("toastMessage/text").GetComponent<tk2dTextMesh>().text == "Player is in Shield", 10);
+            run.RunUntil(() => run.Game.cityMode, 10);
+            Assert.False(run.Game.attackMode);
+
+            lock (run.Server.State) opponent.ShieldEnd = 0;
+            revenge.revangeAttack();
+            run.RunUntil(() => run.Game.attackMode, 10);
+            Assert.Equal("opponent", run.Game.atdata.opName.text);
+            Assert.Equal(4, run.Game.enemyBuildings.Count);
+            Assert.Equal(5000, run.OnServer(p => p.Money));
+            Assert.Equal(attack.Id, LastBattle(run).RevengeOf);
+
+            // Once the revenge is fought, the defence can't be avenged again.
+            GameObject.Find("AttackPanel/cancelButton").SendMessage("startAttack");
+            run.RunUntil(() => run.Game.battleMode, 10);
+            GameObject.Find("AttackPanel/cancelButton").SendMessage("EndBattle");
+            run.RunUntil(() => GameObject.FindObjectOfType<DefeatDialogHandler>() != null, 10);
+            Assert.Equal(1, attack.Type);
+        }
+    }
+
+    [Fact]
+    public void VisitingAnotherPlayersCastle()
+    {
+        using (var run = new GameRun())
+        {
+            ReachCityWithWeapons(run);
+            PlayerState opponent = Opponent(run);
+            GameObject item = FirstScene.Make("topsDialog/row", typeof(visitButtonHandler));
+            item.GetComponent<visitButtonHandler>().id = (int)opponent.Id;
+            run.Run(0.1);
+            item.SendMessage("visit");
+            run.RunUntil(() => run.Game.enemyBuildings.Count == 4, 10);
+            Assert.True(run.Game.visitMode);
+            Assert.False(run.Game.attackMode);
+            Assert.Equal("opponent", run.Game.atdata.opName.text);
+            Assert.Equal(3, run.Game.enemyWoods.Count);
+            lock (run.Server.State) Assert.Empty(run.Server.State.Battles);
+
+            GameObject.Find("AttackPanel/cancelButton").GetComponent<matchMakingButtonHandler>().endMatchMaking();
+            run.RunUntil(() => run.Game.cityMode && run.Game.enemyBuildings.Count == 0, 10);
+            Assert.False(run.Game.visitMode);
+        }
+    }
+}
