@@ -22,8 +22,6 @@ public static class FirstScene
         // The scene's value: the older tutorial flow (TutorialManager) is off; the battle and the launchers read it.
         gmObject.GetComponent<TutorialManager>().state = TutorialManager.TutorialState.noTutorial;
         GameManager gm = gmObject.GetComponent<GameManager>();
-        // The scene's value: the old step tutorial is off (normal play checks for noTutorial).
-        gmObject.GetComponent<TutorialManager>().state = TutorialManager.TutorialState.noTutorial;
 
         GameObject mainCamera = Make("Main Camera", typeof(Camera), typeof(tk2dCamera), typeof(panCamera), typeof(AudioSource), typeof(soundHandler));
         mainCamera.tag = "MainCamera";

@@ -22,7 +22,6 @@ public sealed class GameRun : IDisposable
     {
         ForgetSingletons();
         EngineHost.Reset();
-        ForgetSingletons();
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Server = GameServerHost.Start(0);
         PlayerPrefs.SetString("URL_MASTER", Server.BaseUrl);
@@ -91,14 +90,5 @@ public sealed class GameRun : IDisposable
         ForgetSingletons();
         Server.Stop();
         ServerState.ClockOffset = 0;
-    }
-
-    /// <summary>As a new process would: the game's cached singletons (static fields holding engine objects) start empty.</summary>
-    static void ForgetSingletons()
-    {
-        foreach (Type t in typeof(GameManager).Assembly.GetTypes())
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !t.ContainsGenericParameters)
-                    f.SetValue(null, null);
     }
 }
