@@ -341,8 +341,9 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Clears the singletons before reloading the scene. Otherwise the reloaded scene would find
-	/// the old instances and keep their state.
+	/// Clears the singletons and destroys this manager object, which DontDestroyOnLoad keeps, before
+	/// reloading the scene. Otherwise the reloaded scene would find the old instances and keep their
+	/// state.
 	/// </summary>
 	public void ResetGame()
 	{
@@ -351,6 +352,7 @@ public partial class GameManager : MonoBehaviour
 		WebSocketManager.removeInstance();
 		LanguageManager.removeInstance();
 		BlockForgeHandler.removeInstance();
+		Destroy(gameObject);
 		SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
 	}
 

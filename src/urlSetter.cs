@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class urlSetter : MonoBehaviour {
-	private InputField urlField;
+	public InputField urlField;
 
     // Use this for initialization
     void Start()
@@ -14,7 +14,6 @@ public class urlSetter : MonoBehaviour {
 	/// </summary>
 	public void UpdateUrl()
 	{
-		// urlField is never assigned here, so this line needs it set first.
 		urlField.gameObject.transform.localScale = Vector3.zero;
 
 		transform.localScale = Vector3.zero;

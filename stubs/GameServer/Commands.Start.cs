@@ -307,7 +307,13 @@ namespace GameServer
             if (req.mobileNumber != null)
                 p.MobileNumber = req.mobileNumber;
             if (req.referrerAdvisingCode != null)
+            {
+                // Another player's invite code, taken once, gives 200 gems.
+                if (p.ReferrerAdvisingCode != null || !c.State.PlayersByDevice.Values.Any(o => o != p && o.AdvisingCode == req.referrerAdvisingCode))
+                    return new DefaultResponse { status = "not_found", message = "Invalid invite code" };
                 p.ReferrerAdvisingCode = req.referrerAdvisingCode;
+                p.GemsPurchased += 200;
+            }
             if (req.singlePlayerData != null)
                 p.SinglePlayerData = req.singlePlayerData;
             return new UpdatePlayerInfoResponse { gemsPurchased = p.GemsPurchased, gemsUsed = p.GemsUsed };

@@ -79,6 +79,8 @@ namespace GameServer
         public string ReferrerAdvisingCode;
         public string MobileNumber;
         public int AvatarId;
+        /// <summary>Avatars bought for gems (the free ones are everyone's).</summary>
+        public HashSet<int> Avatars = new HashSet<int>();
         public int Money;
         public int Oil;
         public int GemsPurchased;

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -20,6 +21,7 @@ public sealed class GameRun : IDisposable
     public GameRun(string tutorialState = "#8")
     {
         EngineHost.Reset();
+        ForgetGameStatics();
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Server = GameServerHost.Start(0);
         PlayerPrefs.SetString("URL_MASTER", Server.BaseUrl);
@@ -75,5 +77,19 @@ public sealed class GameRun : IDisposable
         EngineHost.Reset();
         Server.Stop();
         ServerState.ClockOffset = 0;
+    }
+
+    /// <summary>
+    /// A new process starts with the game's static singletons (GameManager.instance, WebSocketManager.instance,
+    /// VIPDialogHandler.instance, ...) unset; an earlier run in this process leaves them on its destroyed objects,
+    /// and getters written with ?? hand those back.
+    /// </summary>
+    static void ForgetGameStatics()
+    {
+        foreach (Type t in typeof(GameManager).Assembly.GetTypes())
+            if (!t.ContainsGenericParameters)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.IsLiteral)
+                        f.SetValue(null, null);
     }
 }

@@ -1,0 +1,577 @@
+using System;
+using System.Linq;
+using GameServer;
+using Soomla.Store;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using WebSocketSharp;
+using Xunit;
+
+/// <summary>
+/// The shop, VIP, avatars, profile, language, sound, camera and server address jobs, each entered where the
+/// scene's button enters it, through the game's own code to the server stand-in and back.
+/// </summary>
+public class ShopTests
+{
+    static displayMenu Menu { get { return GameObject.Find("InterfaceManager").GetComponent<displayMenu>(); } }
+
+    static GameObject Dialog(string path, params Type[] more)
+    {
+        return FirstScene.Make(path, new[] { typeof(positionHandler), typeof(ui_availibility_handler) }.Concat(more).ToArray());
+    }
+
+    /// <summary>The dialogs displayMenu.hideAllDialogs closes, and the shop's dialogs and prefabs.</summary>
+    static void Scene(GameRun run)
+    {
+        foreach (string d in new[] { "InventoryDialog", "SevenDaysLoginGifts", "MissionsDialog", "WeaponInfoDialog", "topsDialog",
+            "leaderDialog", "messagesDialog", "achievmentDialog", "BarracksDialog", "LabDialog", "thInfoDialog", "shieldShop",
+            "shieldDialog", "profileDialog", "building", "settingsDialog", "creditsDialog", "ThirtyDaysLoginGifts", "Forgery",
+            "BlockPlacementDialog", "avatarSelection", "exitDialog" })
+            Dialog(d);
+        FirstScene.Make("videoForFinishLab", typeof(gemToFinishButtonHandler));
+        foreach (string toast in new[] { "toastMessage", "gemToast" })
+        {
+            FirstScene.Make(toast + "/text", typeof(tk2dTextMesh));
+            FirstScene.Make(toast + "/back", typeof(tk2dSlicedSprite));
+        }
+        BlockForgeHandler forge = GameObject.Find("Forgery").GetComponent<BlockForgeHandler>();
+        forge.particles = forge.shardParents = new GameObject[0];
+        forge.forgeryAnimators = new Animator[0];
+        forge.shardsConsume = new Animator[0];
+
+        // The shop: two tabs over a scrolled positioner holding the gem and avatar items.
+        Dialog("shop");
+        FirstScene.Make("shop/tabs/tab1", typeof(tk2dSprite), typeof(tabManagerSample));
+        FirstScene.Make("shop/tabs/tab2", typeof(tk2dSprite), typeof(tabManagerSample));
+        FirstScene.Make("shop/scroll/shopPositioner/gems");
+        FirstScene.Make("shop/scroll/shopPositioner/avatars");
+        FirstScene.Make("shop/scroll", typeof(tk2dUIScrollableArea));
+        run.Game.shopItemPrefabs = FirstScene.Prefab("shopItem", typeof(ShopItemHandler));
+        foreach (string part in new[] { "gemCount", "title", "price", "discount", "lastPrice" })
+            FirstScene.Make("shopItem/" + part, typeof(tk2dTextMesh));
+        FirstScene.Make("shopItem/sprite", typeof(tk2dSprite));
+        EngineHost.RegisterPrefab("chestShopItem", FirstScene.Prefab("chestShopItem", typeof(ShopItemHandler)));
+        EngineHost.RegisterPrefab("avatarShopItem", FirstScene.Prefab("avatarShopItem", typeof(ShopItemHandler)));
+        FirstScene.Make("avatarShopItem/sprite", typeof(tk2dSprite));
+        FirstScene.Make("avatarShopItem/price", typeof(tk2dTextMesh));
+        FirstScene.Make("avatarShopItem/discount", typeof(tk2dTextMesh));
+        EngineHost.RegisterPrefab("avatarSelectItem", FirstScene.Prefab("avatarSelectItem", typeof(ShopItemHandler)));
+        FirstScene.Make("avatarSelectItem/sprite", typeof(tk2dSprite));
+        FirstScene.Make("avatarsSelectionPos");
+
+        Dialog("GemDialog", typeof(gemDialog));
+        FirstScene.Make("GemDialog/gemButton/label", typeof(tk2dTextMesh));
+        FirstScene.Make("GemDialog/text", typeof(tk2dTextMesh));
+        Dialog("yesNo", typeof(yesNoHandler));
+        FirstScene.Make("yesNo/text", typeof(tk2dTextMesh));
+
+        // The reward pop-up, a chest for each pop-up type.
+        RewardDisplayHandler popUp = FirstScene.Make("DisplayPopUp", typeof(positionHandler), typeof(RewardDisplayHandler)).GetComponent<RewardDisplayHandler>();
+        popUp.chests = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+        {
+            string chest = "DisplayPopUp/chest" + i;
+            FirstScene.Make(chest + "/Remaining", typeof(tk2dTextMesh));
+            chestHandler h = FirstScene.Make(chest, typeof(chestHandler)).GetComponent<chestHandler>();
+            h.openedChest = FirstScene.Make(chest + "/opened");
+            h.closedChest = FirstScene.Make(chest + "/closed");
+            h.ticketsone = FirstScene.Make(chest + "/one");
+            h.ticketstwo = FirstScene.Make(chest + "/two");
+            h.ticketsthree = FirstScene.Make(chest + "/three");
+            popUp.chests[i] = h.gameObject;
+        }
+        run.Run(0.2);
+    }
+
+    /// <summary>
+    /// The device registered in an earlier session, so that the game logs in rather than registers (registering
+    /// clears PlayerPrefs).
+    /// </summary>
+    static void Registered(GameRun run)
+    {
+        lock (run.Server.State)
+            run.Server.State.CreatePlayer("testuser2", "EN").NickName = "player";
+    }
+
+    static string[] Saved(string key)
+    {
+        return PlayerPrefsX.GetStringArray(key, "-1", 1);
+    }
+
+    static string Toast()
+    {
+        return GameObject.Find("toastMessage").GetComponentInChildren<tk2dTextMesh>().text;
+    }
+
+    /// <summary>Opens the gem shop and waits for the server's products.</summary>
+    static Transform OpenGemShop(GameRun run)
+    {
+        Menu.showShopMenuGems();
+        Transform gems = GameObject.Find("shopPositioner/gems").transform;
+        run.RunUntil(() => gems.childCount == 6 && GameObject.Find("shopPositioner/avatars") == null);
+        return gems;
+    }
+
+    [Fact]
+    public void GemShopListsTheStoresPacksAndAnUnpaidPurchaseAddsNoGems()
+    {
+        using (var run = new GameRun())
+        {
+            run.ReachCity();
+            Scene(run);
+            Transform gems = OpenGemShop(run);
+            Assert.Equal(new[] { "Diamond_10_v1", "Diamond_500_v1", "Diamond_1200_v1", "Diamond_2500_v1", "Diamond_7000_v1", "Diamond_15000_v1" },
+                gems.Cast<Transform>().Select(t => t.GetComponent<ShopItemHandler>().SKU));
+            Assert.Equal(8, GameObject.Find("shopPositioner").transform.Find("avatars").childCount);
+            ShopItemHandler pack = gems.GetChild(1).GetComponent<ShopItemHandler>();
+            int gemsBefore = run.Game.gemsPurchased;
+
+            pack.SendMessage("BuyThat");
+            run.Run(0.5);
+            Assert.Equal("UserCancelled", Toast());
+            Assert.Equal(new[] { "-1" }, Saved("gp_tokens"));
+            Assert.Equal(gemsBefore, run.Game.gemsPurchased);
+            Assert.Equal(gemsBefore, run.OnServer(p => p.GemsPurchased));
+        }
+    }
+
+    [Fact]
+    public void PurchaseTokensAreSentAndDroppedWhenTheServerRefusesThem()
+    {
+        using (var run = new GameRun())
+        {
+            // A registered device, with tokens an earlier session saved: they are sent again at the full profile load.
+            Registered(run);
+            PlayerPrefsX.SetStringArray("gp_tokens", new[] { "-1", "old-gp Diamond_500_v1" });
+            PlayerPrefsX.SetStringArray("purchase", new[] { "-1", "old-bazaar Diamond_1200_v1" });
+            run.ReachCity();
+            run.RunUntil(() => Saved("gp_tokens").Length == 1 && Saved("purchase").Length == 1);
+            Scene(run);
+            Transform gems = OpenGemShop(run);
+            int gemsBefore = run.Game.gemsPurchased;
+
+            // A purchase the store approves: its token is kept until the server answers.
+            UnityPurchasing.ApproveNextPurchase("new-gp");
+            gems.GetChild(2).SendMessage("BuyThat");
+            Assert.Equal(new[] { "-1", "new-gp Diamond_1200_v1" }, Saved("gp_tokens"));
+            run.RunUntil(() => Saved("gp_tokens").Length == 1);
+            Assert.Equal(gemsBefore, run.Game.gemsPurchased);
+            Assert.Equal(gemsBefore, run.OnServer(p => p.GemsPurchased));
+        }
+    }
+
+    [Fact]
+    public void SoomlaGemPacksAnswerUnpaidAndAnApprovedTokenIsRefused()
+    {
+        using (var run = new GameRun())
+        {
+            run.ReachCity();
+            Scene(run);
+            GameObject store = FirstScene.Make("store", typeof(GameHandler));
+            run.Run(0.2);
+            int gemsBefore = run.Game.gemsPurchased;
+
+            store.SendMessage("BuyGem500");
+            Assert.Equal(new[] { "-1" }, Saved("purchase"));
+            StoreInventory.ApproveNextPurchase("bazaar-token");
+            store.SendMessage("BuyGem2500");
+            Assert.Equal(new[] { "-1", "bazaar-token Diamond_2500_v1" }, Saved("purchase"));
+            run.RunUntil(() => Saved("purchase").Length == 1);
+            Assert.Equal(gemsBefore, run.Game.gemsPurchased);
+            Assert.Equal(gemsBefore, run.OnServer(p => p.GemsPurchased));
+        }
+    }
+
+    /// <summary>Gems bought elsewhere: the server's count, read back by the game's lite profile.</summary>
+    static void GiveGems(GameRun run, int gems)
+    {
+        int purchased = run.OnServer(p => p.GemsPurchased += gems);
+        WebServiceUtil.sendGetProfileRequest(run.Game, true);
+        run.RunUntil(() => run.Game.gemsPurchased == purchased);
+    }
+
+    static int GemsUsed(GameRun run)
+    {
+        return run.OnServer(p => p.GemsUsed);
+    }
+
+    /// <summary>Confirms the open GemDialog, as its gem button does.</summary>
+    static void ConfirmGems()
+    {
+        GameObject.Find("GemDialog").SendMessage("onGemClicked");
+    }
+
+    /// <summary>Opens the shop's avatar tab and waits for the chest and the avatars for sale.</summary>
+    static Transform OpenAvatarShop(GameRun run, int forSale)
+    {
+        Menu.showShopMenuAvatars();
+        run.RunUntil(() => GameObject.Find("shopPositioner/avatars") != null && GameObject.Find("shopPositioner/avatars").transform.childCount == forSale + 1);
+        return GameObject.Find("shopPositioner/avatars").transform;
+    }
+
+    [Fact]
+    public void AChestForGemsGivesTicketsAndWithoutTheGemsOpensTheGemShop()
+    {
+        using (var run = new GameRun())
+        {
+            run.ReachCity();
+            Scene(run);
+            Transform chest = OpenAvatarShop(run, 7).GetChild(0);
+            int used = GemsUsed(run);
+
+            // 50 gems: the gem dialog sends the player to the gem shop and the server is not asked.
+            chest.SendMessage("buyThatChest");
+            ConfirmGems();
+            run.RunUntil(() => GameObject.Find("shopPositioner/gems") != null && GameObject.Find("shopPositioner/gems").transform.childCount == 6);
+            Assert.Equal(used, GemsUsed(run));
+
+            GiveGems(run, 1000);
+            chest.SendMessage("buyThatChest");
+            ConfirmGems();
+            RewardDisplayHandler popUp = GameObject.Find("DisplayPopUp").GetComponent<RewardDisplayHandler>();
+            run.RunUntil(() => popUp.rewards.Count == 3);
+            Assert.True(popUp.chests[3].activeSelf);
+            Assert.Equal(used + 1000, GemsUsed(run));
+            Assert.Equal(used + 1000, run.Game.gemsUsed);
+            Assert.Equal(new[] { "tkt_g_20k", "tkt_o_20k", "tkt_t_1h" }, run.OnServer(p => p.Tickets.Select(t => t.name).ToArray()));
+        }
+    }
+
+    [Fact]
+    public void AnAvatarNeedsItsLevelsThenIsBoughtAndSelected()
+    {
+        using (var run = new GameRun())
+        {
+            run.ReachCity();
+            Scene(run);
+            GiveGems(run, 100);
+            Transform shop = OpenAvatarShop(run, 7);
+            Transform avatar4 = shop.Cast<Transform>().First(t => t.GetComponent<ShopItemHandler>().avatarId == 4);
+            int used = GemsUsed(run);
+
+            // Avatar 4 needs player level 4 and town hall 2: the server refuses, and the game shows why.
+            avatar4.SendMessage("BuyThatAvatar");
+            ConfirmGems();
+            run.RunUntil(() => Toast() != null && Toast().Contains("level"));
+            Assert.Equal(used, GemsUsed(run));
+
+            run.OnServer(p => p.Level = 4);
+            run.OnServer(p => p.OfType(BuildingHandler.BuildingTypes.townHall).First().Level = 2);
+            avatar4.SendMessage("BuyThatAvatar");
+            ConfirmGems();
+            Transform owned = GameObject.Find("avatarsSelectionPos").transform;
+            run.RunUntil(() => owned.childCount == 4);
+            Assert.Equal(used + 100, GemsUsed(run));
+            Assert.Equal(used + 100, run.Game.gemsUsed);
+
+            owned.Cast<Transform>().First(t => t.GetComponent<ShopItemHandler>().avatarId == 4).SendMessage("SelectThatAvatar");
+            run.RunUntil(() => run.Game.avatarId == 4);
+            Assert.Equal(4, run.OnServer(p => p.AvatarId));
+        }
+    }
+
+    /// <summary>The VIP dialog: the gem slider, the level's bar, the level badge and the bonus table.</summary>
+    static VIPDialogHandler VipDialog()
+    {
+        GameObject vip = Dialog("vipDialogHolder");
+        VIPDialogHandler handler = vip.GetComponent<VIPDialogHandler>();
+        Camera cam = FirstScene.Make("vipCam", typeof(Camera)).GetComponent<Camera>();
+        cam.orthographic = true;
+        cam.orthographicSize = 100;
+        cam.transform.position = new Vector3(144, 0, -10);
+        VIPSliderHandler slider = FirstScene.Make("vipDialogHolder/Handle", typeof(VIPSliderHandler)).GetComponent<VIPSliderHandler>();
+        slider.uiCam = cam;
+        slider.transform.position = new Vector3(103, 0, 0);
+        FirstScene.Make("vipDialogHolder/Handle/gemMax", typeof(tk2dTextMesh));
+        FirstScene.Make("vipDialogHolder/Fill");
+        FirstScene.Make("vipDialogHolder/Fill2");
+        FirstScene.Make("vipDialogHolder/Logo Holder/Fill Bar", typeof(SpriteRenderer));
+        FirstScene.Make("vipDialogHolder/gemCount", typeof(tk2dTextMesh));
+        FirstScene.Make("vipDialogHolder/Add");
+        FirstScene.Make("vipDialogHolder/gemIcon");
+        handler.gemsCollection = FirstScene.Make("vipDialogHolder/gemsCollection");
+        VipLevelUpHandler logo = FirstScene.Make("vipDialogHolder/vipLogo", typeof(VipLevelUpHandler)).GetComponent<VipLevelUpHandler>();
+        handler.vipLogo = logo.gameObject;
+        logo.pre = FirstScene.Make("vipDialogHolder/vipLogo/pre");
+        FirstScene.Make("vipDialogHolder/vipLogo/pre/vip_logo", typeof(tk2dSprite));
+        logo.bright = FirstScene.Make("vipDialogHolder/vipLogo/bright");
+        FirstScene.Make("vipDialogHolder/vipLogo/bumm/stars_part", typeof(ParticleSystem));
+        FirstScene.Make("vipDialogHolder/vipLogo/bumm/Logo/vip_logo", typeof(tk2dSprite), typeof(Animator));
+        logo.bumm = FirstScene.Make("vipDialogHolder/vipLogo/bumm");
+        logo.colors_pack = new Color[20];
+        FirstScene.Make("VipDescriptionTxt", typeof(tk2dTextMesh));
+        FirstScene.Make("VipDescriptionValues", typeof(tk2dTextMesh));
+        return handler;
+    }
+
+    [Fact]
+    public void GemsSpentOnVipRaiseTheLevelAndCarryTheRestOver()
+    {
+        using (var run = new GameRun())
+        {
+            run.ReachCity();
+            Scene(run);
+            VIPDialogHandler vip = VipDialog();
+            run.Run(0.2);
+            GiveGems(run, 250);
+            int used = GemsUsed(run);
+            Menu.showVipMenu();
+            Assert.Equal("0/200", vip.transform.Find("gemCount").GetComponent<tk2dTextMesh>().text);
+
+            // The knob dragged to the end of its track selects every free gem (300).
+            VIPSliderHandler slider = vip.transform.Find("Handle").GetComponent<VIPSliderHandler>();
+            Input.mousePosition = slider.uiCam.WorldToScreenPoint(slider.transform.position);
+            slider.OnMouseDown();
+            Input.mousePosition += new Vector3(5000, 0, 0);
+            slider.OnMouseDrag();
+            Assert.Equal(300, slider.getSelectedGems());
+            vip.addGems();
+            ConfirmGems();
+            run.RunUntil(() => run.Game.vipLevel == 2 && vip.transform.Find("gemCount").GetComponent<tk2dTextMesh>().text == "100/400", 10);
+            Assert.Equal(used + 300, GemsUsed(run));
+            Assert.Equal(used + 300, run.Game.gemsUsed);
+            Assert.Equal(2, run.OnServer(p => p.VipLevel));
+            Assert.Equal(100, run.OnServer(p => p.VipGemUsed));
+        }
+    }
+
+    static ui_availibility_handler InputDialog { get { return GameObject.Find("inputDialog").GetComponent<ui_availibility_handler>(); } }
+
+    /// <summary>Types into the input dialog's keyboard and presses OK, as the player does.</summary>
+    static void Answer(GameRun run, string text)
+    {
+        GameObject input = GameObject.Find("inputDialog");
+        if (text != null)
+        {
+            input.SendMessage("openKeyBoard");
+            TouchScreenKeyboard.lastOpened.text = text;
+            TouchScreenKeyboard.lastOpened.done = true;
+            run.Run(0.1);
+        }
+        input.SendMessage("onOkClicked");
+    }
+
+    static PlayerState OtherPlayer(GameRun run, string nickName)
+    {
+        lock (run.Server.State)
+        {
+            PlayerState other = run.Server.State.CreatePlayer("other-device", "EN");
+            other.NickName = nickName;
+            return other;
+        }
+    }
+
+    [Fact]
+    public void NicknameEmailInviteCodeAndPushTokenReachTheServer()
+    {
+        using (var run = new GameRun())
+        {
+            PlayerState inviter = OtherPlayer(run, "inviter");
+            run.ReachCity();
+            Scene(run);
+
+            // A player without a name gets the nickname dialog; in the editor the name is "Editor_test".
+            Assert.Equal(0.5f, InputDialog.totalY);
+            Answer(run, null);
+            run.RunUntil(() => PlayerPrefs.GetInt("nameSet") == 1);
+            Assert.Equal(15, PlayerPrefs.GetInt("state"));
+            Assert.Equal("Editor_test", run.OnServer(p => p.NickName));
+
+            // An address that is no e-mail is not sent.
+            Menu.SendMessage("showSetEmail");
+            Answer(run, "not-an-address");
+            Assert.Equal("Invalid Email Address", Toast());
+            Menu.SendMessage("showSetEmail");
+            Answer(run, "player@example.com");
+            run.RunUntil(() => run.OnServer(p => p.Email) == "player@example.com");
+
+            // Another player's invite code gives 200 gems.
+            int gems = run.Game.gemsPurchased;
+            Menu.SendMessage("showSetAdv");
+            Answer(run, inviter.AdvisingCode);
+            run.RunUntil(() => run.Game.gemsPurchased == gems + 200);
+            Assert.Equal(gems + 200, run.OnServer(p => p.GemsPurchased));
+            Assert.Equal(inviter.AdvisingCode, run.OnServer(p => p.ReferrerAdvisingCode));
+
+            // OneSignal gives no user id here, so no push token went out; one it reports is sent.
+            Assert.Null(run.OnServer(p => p.NotificationToken));
+            run.Game.notificationToken = "push-id";
+            run.Game.sendSetNickNameRequest("notif");
+            run.RunUntil(() => run.OnServer(p => p.NotificationToken) == "push-id");
+        }
+    }
+
+    [Fact]
+    public void ATakenNameGetsTheDialogAgainAndAnUnknownInviteCodeNoGems()
+    {
+        using (var run = new GameRun())
+        {
+            OtherPlayer(run, "Editor_test");
+            run.ReachCity();
+            Scene(run);
+
+            Answer(run, null);
+            Assert.Equal(2.5f, InputDialog.totalY);
+            run.RunUntil(() => InputDialog.totalY == 0.5f);
+            Assert.Equal("Forbiden Name", Toast());
+            Assert.Null(run.OnServer(p => p.NickName));
+            Assert.Equal(0, PlayerPrefs.GetInt("nameSet"));
+
+            int gems = run.Game.gemsPurchased;
+            Menu.SendMessage("showSetAdv");
+            Answer(run, "no-such-code");
+            run.RunUntil(() => Toast() == "Invalid invite code");
+            Assert.Equal(gems, run.Game.gemsPurchased);
+            Assert.Equal(gems, run.OnServer(p => p.GemsPurchased));
+        }
+    }
+
+    [Fact]
+    public void ChangingTheLanguageTellsTheServerAndStartsTheGameAgainInIt()
+    {
+        using (var run = new GameRun())
+        {
+            run.ReachCity();
+            Scene(run);
+            Assert.False(LanguageManager.Instance.IsRTL());
+            GameManager first = run.Game;
+            WebSocket firstSocket = WebSocketManager.Instance.ws;
+
+            run.Game.sendChangeLocaleRequest("FA");
+            GameObject.Find("yesNo").SendMessage("onYesClicked");
+            run.RunUntil(() => run.OnServer(p => p.Locale) == "FA");
+            run.RunUntil(() => run.Game != first);
+            run.ReachCity();
+            Assert.True(LanguageManager.Instance.IsRTL());
+            Assert.Equal("FA", PlayerPrefs.GetString("language"));
+            // The reload leaves the first session's socket open; a real server closes it when the player connects
+            // again (1008), which the stand-in does not, so it is closed here.
+            firstSocket.Close();
+        }
+    }
+
+    [Fact]
+    public void SoundTogglesAreSavedAndMuteTheirSourcesAndTheMapPansAndZooms()
+    {
+        using (var run = new GameRun())
+        {
+            Registered(run);
+            run.ReachCity();
+            Scene(run);
+            // The settings dialog's toggles: each button carries displayMenu and soundButtonHandler, with its badge.
+            FirstScene.Make("settingsDialog/sound/badge");
+            GameObject sound = FirstScene.Make("settingsDialog/sound", typeof(displayMenu), typeof(soundButtonHandler));
+            FirstScene.Make("settingsDialog/music/badge");
+            GameObject music = FirstScene.Make("settingsDialog/music", typeof(displayMenu), typeof(soundButtonHandler));
+            music.GetComponent<soundButtonHandler>().music = true;
+            run.Run(0.5);
+            soundHandler sounds = Camera.main.GetComponent<soundHandler>();
+            Assert.Equal(new Vector3(1050, 0, 0), sound.transform.Find("badge").localPosition);
+            Assert.False(sounds.effect.mute);
+
+            sound.SendMessage("switchSound");
+            music.SendMessage("switchMusic");
+            run.Run(0.5);
+            Assert.Equal(0, PlayerPrefs.GetInt("sfxState"));
+            Assert.Equal(0, PlayerPrefs.GetInt("musicState"));
+            Assert.True(sounds.effect.mute);
+            Assert.True(sounds.ambient.mute);
+            Assert.Equal(new Vector3(-9, -1, 0), music.transform.Find("badge").localPosition);
+            sound.SendMessage("switchSound");
+            run.Run(0.5);
+            Assert.Equal(1, PlayerPrefs.GetInt("sfxState"));
+            Assert.False(sounds.effect.mute);
+
+            // The camera (its pan switched on in the scene) follows a drag and backs off with the scroll wheel.
+            panCamera pan = Camera.main.GetComponent<panCamera>();
+            pan.enabled = true;
+            EngineHost.RunFrame(0.02f);
+            Vector3 start = pan.transform.position;
+            Input.SetMouse(new Vector3(640, 360, 0), true);
+            EngineHost.RunFrame(0.02f);
+            Input.SetMouse(new Vector3(740, 360, 0), true);
+            EngineHost.RunFrame(0.02f);
+            Input.SetMouse(new Vector3(740, 360, 0), false);
+            Assert.True(pan.transform.position.x < start.x - 10);
+            Input.SetAxis("Mouse ScrollWheel", -1f);
+            EngineHost.RunFrame(0.02f);
+            Input.SetAxis("Mouse ScrollWheel", 0f);
+            Assert.Equal(start.z - 20, pan.transform.position.z, 3);
+
+            // While a dialog is up the map stays put.
+            Menu.showSettingsMenu();
+            Vector3 held = pan.transform.position;
+            Input.SetMouse(new Vector3(640, 360, 0), true);
+            EngineHost.RunFrame(0.02f);
+            Input.SetMouse(new Vector3(740, 360, 0), true);
+            EngineHost.RunFrame(0.02f);
+            Input.SetMouse(new Vector3(740, 360, 0), false);
+            Assert.Equal(held, pan.transform.position);
+        }
+    }
+
+    [Fact]
+    public void TheRateDialogComesAfterTheThirdWinAndEscapeOpensTheExitDialog()
+    {
+        using (var run = new GameRun())
+        {
+            run.ReachCity();
+            Scene(run);
+            GameObject rate = Dialog("commentMe", typeof(yesNoHandler));
+
+            // Back in the city after a third won battle, the game asks once for a rating.
+            PlayerPrefs.SetInt("comment", 3);
+            run.Game.goToCityMode(true);
+            Assert.Equal(0.5f, rate.GetComponent<ui_availibility_handler>().totalY);
+            rate.SendMessage("onNoClicked");
+            Assert.Equal(4, PlayerPrefs.GetInt("comment"));
+            run.Game.goToCityMode(true);
+            Assert.Equal(2f, rate.GetComponent<ui_availibility_handler>().totalY);
+
+            ui_availibility_handler exit = GameObject.Find("exitDialog").GetComponent<ui_availibility_handler>();
+            Input.SetKey(KeyCode.Escape, true);
+            EngineHost.RunFrame(0.02f);
+            Input.SetKey(KeyCode.Escape, false);
+            Assert.Equal(0.5f, exit.totalY);
+            Assert.False(run.Game.enablePan);
+            Menu.hideExitDialog();
+            Assert.Equal(10f, exit.totalY);
+            Assert.True(run.Game.enablePan);
+        }
+    }
+
+    [Fact]
+    public void TheNextLoginGoesToTheServerAddressThePlayerSaved()
+    {
+        using (var run = new GameRun())
+        {
+            run.ReachCity();
+            GameServerHost other = GameServerHost.Start(0);
+            try
+            {
+                lock (other.State)
+                    other.State.CreatePlayer("testuser2", "EN").NickName = "on the other server";
+                urlSetter setter = FirstScene.Make("urlSetter", typeof(urlSetter)).GetComponent<urlSetter>();
+                setter.urlField = FirstScene.Make("urlSetter/url", typeof(UnityEngine.UI.InputField)).GetComponent<UnityEngine.UI.InputField>();
+                setter.urlField.text = other.BaseUrl;
+                setter.UpdateUrl();
+                Assert.Equal(Vector3.zero, setter.transform.localScale);
+                Assert.Equal(other.BaseUrl, PlayerPrefs.GetString("URL_MASTER"));
+
+                // The game starts again, as after a lost connection, and logs in there.
+                GameManager first = run.Game;
+                WebSocket firstSocket = WebSocketManager.Instance.ws;
+                run.Game.ResetGame();
+                run.RunUntil(() => run.Game != first);
+                run.ReachCity();
+                Assert.Equal("on the other server", run.Game.nickName);
+                firstSocket.Close();
+            }
+            finally
+            {
+                WebSocketManager.Instance.ws.Close();
+                other.Stop();
+            }
+        }
+    }
+}
