@@ -22,7 +22,6 @@ public sealed class GameRun : IDisposable
     {
         ForgetSingletons();
         EngineHost.Reset();
-        ForgetGameStatics();
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Server = GameServerHost.Start(0);
         PlayerPrefs.SetString("URL_MASTER", Server.BaseUrl);
@@ -91,19 +90,5 @@ public sealed class GameRun : IDisposable
         ForgetSingletons();
         Server.Stop();
         ServerState.ClockOffset = 0;
-    }
-
-    /// <summary>
-    /// A new process starts with the game's static singletons (GameManager.instance, WebSocketManager.instance,
-    /// VIPDialogHandler.instance, ...) unset; an earlier run in this process leaves them on its destroyed objects,
-    /// and getters written with ?? hand those back.
-    /// </summary>
-    static void ForgetGameStatics()
-    {
-        foreach (Type t in typeof(GameManager).Assembly.GetTypes())
-            if (!t.ContainsGenericParameters)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.IsLiteral)
-                        f.SetValue(null, null);
     }
 }
