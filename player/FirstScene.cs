@@ -103,7 +103,10 @@ public static class FirstScene
         dotSystemMaker dots = Find("InterfaceManager").GetComponent<dotSystemMaker>();
         dots.dot = EngineHost.CreatePrefab("dot");
         dots.dot.tag = "dot";
+        dots.dot.AddComponent<SpriteRenderer>();
         dots.dot.AddComponent<dotTouch>();
+        // Dots 5 units apart, as dotSelectionManager and the block and building grids count them.
+        dots.xPadding = dots.yPadding = 5;
         dots.dotsParent = Make("dots");
         dots.neshangar = Make("neshangar");
         gm.goldText = Text("goldText");

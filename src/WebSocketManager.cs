@@ -429,6 +429,7 @@ public class WebSocketManager : MonoBehaviour
                     handleClaimMessageWSReq(claimMessageResponse, args);
                 }
                 break;
+            case (int)WebSocketCommand.Command.CREATE_NEW_BLOCK:
             case (int)WebSocketCommand.Command.UPGRADE_BLOCK:
                 {
                     DefaultPlayerMoneyOilGemUsedResponse defaultPlayerMoneyOilGemUsedResponse = MsgPack.Deserialize<DefaultPlayerMoneyOilGemUsedResponse>(ms);

@@ -276,26 +276,20 @@ namespace GameServer
         }
 
         /// <summary>
-        /// No static data gives a plank's weight, so the stand-in counts 10 per grid step of plank
-        /// length (dots are x * 46 + y) and 10 per unit of a block's physics mass at its level.
+        /// A plank's weight by material (wood, stone, metal, blue diamond, red diamond): what the client's
+        /// woodLevelManager, stoneLevelManager, metalLevelManager, blueDiamondLevelManager and
+        /// redDiamondLevelManager set as woodSelfManager.weight, the same at every level.
+        /// </summary>
+        public static readonly int[] PlankWeights = { 1, 2, 4, 8, 15 };
+
+        /// <summary>
+        /// The castle's weight as the client counts it: each plank weighs its material's weight, whatever its
+        /// length (only its physics mass grows with length). Blocks add none: the client takes the weight
+        /// only from the castle data and the plank replies.
         /// </summary>
         public int CastleWeight(PlayerState p)
         {
-            double weight = 0;
-            foreach (NewPlunksData k in p.Plunks)
-            {
-                int dx = k.startPosition / 46 - k.endPosition / 46;
-                int dy = k.startPosition % 46 - k.endPosition % 46;
-                weight += 10 * Math.Round(Math.Sqrt(dx * dx + dy * dy));
-            }
-            foreach (NewBlocksData b in p.Blocks)
-            {
-                BlockItem item = p.BlockItems.FirstOrDefault(i => i.id == b.id);
-                int level = item == null ? 1 : item.level;
-                BlockPhysicStaticData sd = Data.Block.blockPhysicStaticData.FirstOrDefault(s => s.type == b.blockType && s.level == level);
-                weight += sd == null ? 0 : 10 * sd.mass;
-            }
-            return (int)Math.Round(weight);
+            return p.Plunks.Sum(k => PlankWeights[k.plunkType]);
         }
     }
 }

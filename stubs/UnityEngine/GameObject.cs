@@ -146,6 +146,10 @@ namespace UnityEngine
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
+        /// <summary>
+        /// An active object by name; by a path "a/b/c", the object under an active "a", which may itself be
+        /// inactive, as Unity walks the rest of a path like Transform.Find.
+        /// </summary>
         public static GameObject Find(string name)
         {
             if (name == null) return null;
@@ -153,7 +157,7 @@ namespace UnityEngine
             string[] parts = name.TrimStart('/').Split('/');
             foreach (GameObject go in Engine.SceneObjects())
             {
-                if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+                if (go.name != parts[parts.Length - 1]) continue;
                 Transform t = go.transformComponent;
                 bool match = true;
                 for (int i = parts.Length - 2; i >= 0 && match; i--)
@@ -161,7 +165,7 @@ namespace UnityEngine
                     t = t.parent;
                     match = t != null && t.gameObject.name == parts[i];
                 }
-                if (match && (!fromRoot || t.parent == null)) return go;
+                if (match && (!fromRoot || t.parent == null) && t.gameObject.activeInHierarchy) return go;
             }
             return null;
         }

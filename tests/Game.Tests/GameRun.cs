@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -20,6 +21,7 @@ public sealed class GameRun : IDisposable
     public GameRun(string tutorialState = "#8")
     {
         EngineHost.Reset();
+        ClearSingletons();
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Server = GameServerHost.Start(0);
         PlayerPrefs.SetString("URL_MASTER", Server.BaseUrl);
@@ -75,5 +77,18 @@ public sealed class GameRun : IDisposable
         EngineHost.Reset();
         Server.Stop();
         ServerState.ClockOffset = 0;
+    }
+
+    /// <summary>
+    /// The game's cached singletons (static fields holding objects, like WebSocketManager.instance), cleared as a
+    /// fresh process has them, so that a run does not reach the last run's destroyed objects.
+    /// </summary>
+    static void ClearSingletons()
+    {
+        foreach (Type t in typeof(GameManager).Assembly.GetTypes())
+            if (!t.ContainsGenericParameters)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && !f.IsInitOnly)
+                        f.SetValue(null, null);
     }
 }

@@ -1,0 +1,367 @@
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The castle: editing planks, saving, forging blocks, placing them, and test-firing.</summary>
+public class CastleTests
+{
+    /// <summary>
+    /// The game in city mode, with the objects the castle's jobs reach. With arrange, the server holds the
+    /// player before the game logs in, changed as the test needs.
+    /// </summary>
+    static GameRun Start(Action<ServerState, PlayerState> arrange = null)
+    {
+        var run = new GameRun("#8");
+        lock (run.Server.State)
+            arrange?.Invoke(run.Server.State, run.Server.State.CreatePlayer("testuser2", "EN"));
+        run.ReachCity();
+        // The tutorial's steps, hidden, which a tap on a dot asks about.
+        Make("TutorialHandler", typeof(TutorialHandler));
+        foreach (string state in new[] { "3.1", "3.2", "3.2.2", "3.3", "3.4", "3.4.1" })
+            Make("TutorialHandler/PhaseOneTutorial/State" + state).SetActive(false);
+        Make("toastMessage/text", typeof(tk2dTextMesh), typeof(tk2dSlicedSprite));
+        Make("panel2", typeof(positionHandler), typeof(ui_availibility_handler));
+        Make("GemDialog/text", typeof(tk2dTextMesh));
+        Make("GemDialog/gemButton/text", typeof(tk2dTextMesh));
+        Make("GemDialog", typeof(positionHandler), typeof(ui_availibility_handler), typeof(gemDialog));
+        run.Game.grid = Make("castleGrid", typeof(tk2dTiledSprite), typeof(gridHandler));
+        Make("castleGrid/level", typeof(tk2dTiledSprite));
+        Make("castleButtons", typeof(matchMakingButtonHandler), typeof(towerClearHandler));
+        Make("yesNo/text", typeof(tk2dTextMesh));
+        Make("yesNo", typeof(positionHandler), typeof(ui_availibility_handler), typeof(yesNoHandler));
+        run.Run(0.1);
+        return run;
+    }
+
+    /// <summary>The object at a path, made where it is missing, with the components it lacks.</summary>
+    static GameObject Make(string path, params Type[] components)
+    {
+        GameObject go = GameObject.Find(path) ?? FirstScene.Make(path);
+        foreach (Type t in components)
+            if (go.GetComponent(t) == null)
+                go.AddComponent(t);
+        return go;
+    }
+
+    static void Press(string button, string method)
+    {
+        GameObject.Find(button).SendMessage(method);
+    }
+
+    static string Toast()
+    {
+        return GameObject.Find("toastMessage").GetComponentInChildren<tk2dTextMesh>().text;
+    }
+
+    /// <summary>A tap on the dot at (x, y), as dotSelectionManager passes it on.</summary>
+    static void Tap(int x, int y)
+    {
+        GameObject.Find("InterfaceManager").GetComponent<dotSystemMaker>().getDotTouches()[x * 46 + y].Activate();
+    }
+
+    /// <summary>The plank built by a last tap on (x, y).</summary>
+    static GameObject PlankTo(int x, int y)
+    {
+        return GameObject.FindGameObjectsWithTag("madeWood").Single(w => w.GetComponent<woodSelfManager>().intX1 == x && w.GetComponent<woodSelfManager>().intY1 == y);
+    }
+
+    [Fact]
+    public void EditingPlanksKeepsTheServersCastleAndWeight()
+    {
+        using (var run = Start((s, p) =>
+        {
+            p.Buildings.First(b => b.Type == BuildingHandler.BuildingTypes.townHall).Level = 3;
+            p.MaterialLevels[1] = 1;
+        }))
+        {
+            Press("castleButtons", "goToTowerEditing");
+            Assert.True(run.Game.towerEditingMode);
+
+            Tap(2, 1);
+            Tap(2, 5);
+            run.RunUntil(() => run.Game.towerWeight == 4);
+            Assert.Contains(run.OnServer(p => p.Plunks.ToList()), k => k.startPosition == 2 * 46 + 5 && k.endPosition == 2 * 46 + 1 && k.plunkType == 0);
+            Assert.Equal("4/ ^cfa1f2000", GameObject.Find("weightText").GetComponent<tk2dTextMesh>().text);
+
+            GameObject plank = PlankTo(2, 5);
+            plank.GetComponent<woodSelectManager>().select();
+            Make("stoneButton", typeof(setThisAsMaterial)).GetComponent<setThisAsMaterial>().matIndex = 1;
+            run.Run(0.1);
+            Press("stoneButton", "setThat");
+            run.RunUntil(() => run.Game.towerWeight == 5);
+            Assert.Equal(1, run.OnServer(p => p.Plunks.Single(k => k.startPosition == 2 * 46 + 5).plunkType));
+            Assert.True(plank == null);
+            GameObject stone = PlankTo(2, 5);
+            Assert.NotNull(stone.GetComponent<stoneLevelManager>());
+
+            var selection = GameObject.Find("Managers").GetComponent<dotSelectionManager>();
+            selection.LastSelectedWood = stone.GetComponent<woodSelectManager>();
+            selection.deleteLastSelectedWood();
+            run.RunUntil(() => run.Game.towerWeight == 3);
+            Assert.Equal(3, run.OnServer(p => p.Plunks.Count));
+            Assert.True(stone == null);
+
+            Press("castleButtons", "clearTower");
+            Press("yesNo", "onYesClicked");
+            run.RunUntil(() => run.OnServer(p => p.Plunks.Count) == 0);
+            Assert.Empty(run.Game.woods);
+            Assert.Equal(0, run.Game.towerWeight);
+
+            Press("castleButtons", "goToCityMode");
+            Assert.True(run.Game.cityMode);
+            Assert.False(run.Game.towerEditingMode);
+        }
+    }
+
+    [Fact]
+    public void SavingTheCastle()
+    {
+        using (var run = Start())
+        {
+            Press("castleButtons", "goToTowerEditing");
+            Tap(2, 1);
+            Tap(2, 5);
+            run.RunUntil(() => run.Game.towerWeight == 4);
+            Assert.True(run.Game.unsavedCastle);
+
+            Press("castleButtons", "saveTower");
+            run.RunUntil(() => run.Game.justSaved);
+            Assert.False(run.Game.unsavedCastle);
+            Assert.Equal(LanguageManager.Instance.GetText(LanguageManager.ShowableMessages.save_castle_data), Toast());
+        }
+    }
+
+    [Fact]
+    public void ACastleHeavierThanTheTownHallCarriesIsNotSaved()
+    {
+        using (var run = Start())
+        {
+            // The server's castle weighs what a level-1 town hall carries: the three planks and 997 more.
+            run.OnServer(p =>
+            {
+                for (int i = 0; i < 997; i++)
+                    p.Plunks.Add(new NewPlunksData { startPosition = i % 58 * 46 + 10 + i / 58, endPosition = i % 58 * 46 + 11 + i / 58 });
+                return 0;
+            });
+            Press("castleButtons", "goToTowerEditing");
+            Tap(2, 1);
+            Tap(2, 5);
+            run.RunUntil(() => run.Game.towerWeight == 1001);
+
+            Press("castleButtons", "saveTower");
+            run.RunUntil(() => Toast() == "Max Castle Weight Reached!");
+            Assert.False(run.Game.justSaved);
+            Assert.True(run.Game.unsavedCastle);
+
+            var selection = GameObject.Find("Managers").GetComponent<dotSelectionManager>();
+            selection.LastSelectedWood = PlankTo(2, 5).GetComponent<woodSelectManager>();
+            selection.deleteLastSelectedWood();
+            run.RunUntil(() => run.Game.towerWeight == 1000);
+            Press("castleButtons", "saveTower");
+            run.RunUntil(() => run.Game.justSaved);
+        }
+    }
+
+    /// <summary>The forge's table and lists, and a tile that picks a new red block.</summary>
+    static void Forge()
+    {
+        GameObject forgery = Make("Forgery", typeof(positionHandler), typeof(ui_availibility_handler));
+        BlockForgeHandler forge = forgery.GetComponent<BlockForgeHandler>();
+        forge.forgeryAnimators = new Animator[0];
+        forge.particles = new GameObject[0];
+        forge.shardsConsume = new Animator[0];
+        forge.shardParents = new GameObject[0];
+        Make("Forgery/Submit", typeof(tk2dSprite));
+        Make("Forgery/Submit/text", typeof(tk2dTextMesh));
+        Make("Forgery/gold_for_update_armory", typeof(tk2dTextMesh));
+        Make("Forgery/oil_for_update_armory", typeof(tk2dTextMesh));
+        Make("Forgery/ShardList");
+        Make("shards_count_in_armory", typeof(tk2dTextMesh));
+        forge.rewardPrefab = FirstScene.Prefab("shardReward");
+        foreach (string part in new[] { "count", "multiplier" })
+            FirstScene.Make("shardReward/" + part, typeof(tk2dTextMesh));
+        FirstScene.Make("shardReward/chest_icon", typeof(tk2dSprite));
+        selectBlockHandler red = Make("Forgery/redBlock", typeof(tk2dSprite), typeof(selectBlockHandler)).GetComponent<selectBlockHandler>();
+        red.type = BlockHandler.BlockType.Red;
+        red.armoryMain = forgery;
+    }
+
+    [Fact]
+    public void ForgingAndUpgradingABlockSpendsShardsGoldAndOil()
+    {
+        using (var run = Start((s, p) => p.Shards.redCount = 30))
+        {
+            Forge();
+            run.Run(0.1);
+            run.Game.displayMenu.showArmoryMenu();
+            run.RunUntil(() => GameObject.Find("shards_count_in_armory").GetComponent<tk2dTextMesh>().text != "");
+            Assert.Equal("30", GameObject.Find("Forgery/ShardList").transform.GetChild(1).Find("count").GetComponent<tk2dTextMesh>().text);
+
+            // A level-1 red block: 10 red shards, 1000 gold, and 500 oil the player lacks, paid in 14 gems.
+            Press("Forgery/redBlock", "seleckBlock");
+            Press("Forgery", "startForge");
+            run.RunUntil(() => run.Game.currentGold == 4000);
+            Assert.Equal(14, run.Game.gemsUsed);
+            Assert.Equal(new[] { (1, 1) }, run.OnServer(p => p.BlockItems.Select(b => (b.type, b.level)).ToArray()));
+            Assert.Equal((20, 4000, 0, 14), run.OnServer(p => (p.Shards.redCount, p.Money, p.Oil, p.GemsUsed)));
+
+            // The forge shows the new block in its upgrade list; level 2 takes 15 red shards, 2000 gold, and
+            // 1000 oil, which the game offers for 23 gems.
+            run.Advance(9);
+            run.RunUntil(() => GameObject.Find("BlockUpgradeList").transform.childCount == 1);
+            GameObject.Find("BlockUpgradeList").transform.GetChild(0).SendMessage("seleckBlock");
+            Press("Forgery", "startForge");
+            Assert.Equal("23", GameObject.Find("GemDialog/gemButton").GetComponentInChildren<tk2dTextMesh>().text);
+            Press("GemDialog", "onGemClicked");
+            run.RunUntil(() => run.Game.currentGold == 2000);
+            Assert.Equal(14 + 23, run.Game.gemsUsed);
+            Assert.Equal(2, run.OnServer(p => p.BlockItems.Single().level));
+            Assert.Equal(5, run.OnServer(p => p.Shards.redCount));
+        }
+    }
+
+    [Fact]
+    public void ForgingWithoutTheShardsIsRefused()
+    {
+        using (var run = Start((s, p) => p.Shards.redCount = 9))
+        {
+            Forge();
+            run.Run(0.1);
+            run.Game.displayMenu.showArmoryMenu();
+            Press("Forgery/redBlock", "seleckBlock");
+            Press("Forgery", "startForge");
+            run.RunUntil(() => Toast() == "Not Enough Shards");
+            Assert.Equal(5000, run.Game.currentGold);
+            Assert.Equal((0, 9, 5000, 0), run.OnServer(p => (p.BlockItems.Count, p.Shards.redCount, p.Money, p.GemsUsed)));
+        }
+    }
+
+    /// <summary>
+    /// With a red block forged, the placement dialog and the castle's block prefab; the block is placed from the
+    /// dialog, where the server finds room (118) and takes it (108). Returns the block in the castle.
+    /// </summary>
+    static BlockHandler PlaceRedBlock(GameRun run)
+    {
+        Make("BlockPlacementDialog", typeof(positionHandler), typeof(ui_availibility_handler));
+        Make("BuildingMenu/name", typeof(tk2dTextMesh));
+        Make("BuildingMenu/BuildingMenuButtons");
+        Make("BuildingMenu", typeof(positionHandler), typeof(ui_availibility_handler));
+        GameObject block = FirstScene.Prefab("MagicBlock", typeof(tk2dSprite), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(wood_health_manager), typeof(BlockHandler));
+        block.tag = "magicBlock";
+        FirstScene.Make("MagicBlock/selectorator", typeof(tk2dSprite), typeof(selectoratorHandler));
+        FirstScene.Make("MagicBlock/Block Range/range", typeof(SpriteRenderer));
+        BlockRangeHandler range = FirstScene.Make("MagicBlock/Block Range", typeof(BlockRangeHandler)).GetComponent<BlockRangeHandler>();
+        range.BlockColor = new Color[8];
+        range.AmmoObj = FirstScene.Prefab("ammo", typeof(SpriteRenderer));
+        run.Game.MagicBlock = block;
+
+        run.Game.displayMenu.showBlockPlacmentMenu();
+        run.RunUntil(() => GameObject.Find("BlockScroll/BlockPlacementPos").GetComponentInChildren<selectBlockHandler>() != null);
+        GameObject.Find("BlockScroll/BlockPlacementPos").GetComponentInChildren<selectBlockHandler>().seleckBlock();
+        run.RunUntil(() => run.OnServer(p => p.Blocks.Count) == 1);
+        return run.Game.blocks.Single().GetComponent<BlockHandler>();
+    }
+
+    /// <summary>A drag of the block to a place, let go there.</summary>
+    static void Drop(BlockHandler block, float x, float y)
+    {
+        block.transform.position = new Vector3(x, y, 0);
+        block.downCalled = true;
+        block.SendMessage("OnMouseUp");
+    }
+
+    static void ForgedRedBlock(ServerState s, PlayerState p)
+    {
+        p.BlockItems.Add(new BlockItem { id = s.NewId(), type = (int)BlockHandler.BlockType.Red, level = 1 });
+    }
+
+    [Fact]
+    public void PlacingMovingAndRemovingABlock()
+    {
+        using (var run = Start(ForgedRedBlock))
+        {
+            BlockHandler block = PlaceRedBlock(run);
+            // The first free place, row 1 of column 1: the dot at (5, 5).
+            Assert.Equal(new Vector3(5, 5, 0), block.transform.position);
+            Assert.Equal(47, run.OnServer(p => p.Blocks.Single().position));
+            Assert.Equal(47, run.Game.playerTowerObj.getBlockById(block.id).position);
+
+            Drop(block, 31, 19);
+            Assert.Equal(new Vector3(30, 20, 0), block.transform.position);
+            run.RunUntil(() => run.OnServer(p => p.Blocks.Single().position) == 6 * 46 + 4);
+            Assert.Equal(block.id, run.Game.selectedBuildingId);
+
+            run.Game.displayMenu.removeBlockFromCastle();
+            run.RunUntil(() => run.Game.blocks.Count == 0);
+            Assert.Empty(run.OnServer(p => p.Blocks));
+            Assert.Empty(run.Game.playerTowerObj.blocks);
+            Assert.True(block == null);
+        }
+    }
+
+    [Fact]
+    public void ABlockMovedOntoTheTownHallGoesBack()
+    {
+        using (var run = Start(ForgedRedBlock))
+        {
+            BlockHandler block = PlaceRedBlock(run);
+            // The town hall stands on dot (32, 0), 40 units wide.
+            Drop(block, 170, 20);
+            run.RunUntil(() => Toast() == "Invalid Position");
+            run.RunUntil(() => block.transform.position == new Vector3(5, 5, 0));
+            Assert.Equal(47, block.intPosition);
+            Assert.Equal(47, run.OnServer(p => p.Blocks.Single().position));
+        }
+    }
+
+    [Fact]
+    public void TestFiringTheCastleStaysOnTheDevice()
+    {
+        using (var run = Start((s, p) => s.AddBuilding(p, BuildingHandler.BuildingTypes.barracks, 44 * 46)))
+        {
+            // The battle panel, the launcher's place and the list of weapon buttons.
+            Make("throwerPos");
+            Make("leftPositionAttack", typeof(tk2dSlicedSprite));
+            Make("rightPositionAttack", typeof(tk2dSlicedSprite));
+            Make("BattlePanel", typeof(positionHandler), typeof(ui_availibility_handler));
+            Make("weaponScroll", typeof(tk2dUIScrollableArea));
+            Make("weaponScroll/WeponListPosition");
+            Make("Kesh1", typeof(LineRenderer));
+            Make("Kesh2", typeof(LineRenderer));
+            Make("battleGoldText", typeof(tk2dTextMesh));
+            Make("battleGoldAvailableText", typeof(tk2dTextMesh));
+            run.Game.starsInBattle = new[] { Make("star1", typeof(tk2dSprite)), Make("star2", typeof(tk2dSprite)), Make("star3", typeof(tk2dSprite)) };
+            GameObject button = FirstScene.Prefab("weaponButton", typeof(tk2dSprite), typeof(BoxCollider), typeof(BattleWeaponButtonHandler));
+            FirstScene.Make("weaponButton/level", typeof(tk2dTextMesh));
+            FirstScene.Make("weaponButton/count", typeof(tk2dTextMesh));
+            WeaponManager.Instance.weaponButtonTemplate = button;
+            Press("castleButtons", "goToTowerEditing");
+            int sent = WebSocketManager.Instance.messageToken;
+
+            Press("castleButtons", "playtower");
+            Assert.True(run.Game.testMode);
+            Assert.All(run.Game.woods, w => Assert.True(w.GetComponent<Rigidbody2D>().simulated));
+            GameObject[] weapons = GameObject.FindGameObjectsWithTag("battleWeaponButton");
+            Assert.NotEmpty(weapons);
+            Assert.All(weapons, w => Assert.Equal("-", w.transform.Find("count").GetComponent<tk2dTextMesh>().text));
+
+            // A hit breaks a plank; reset builds the castle again from its layout.
+            run.Game.woods[0].GetComponent<wood_health_manager>().health = 0;
+            run.Run(0.1);
+            Assert.Equal(2, GameObject.FindGameObjectsWithTag("madeWood").Length);
+            Press("castleButtons", "resetTower");
+            run.Run(0.1);
+            Assert.Equal(3, GameObject.FindGameObjectsWithTag("madeWood").Length);
+            Assert.All(run.Game.woods, w => Assert.True(w.GetComponent<Rigidbody2D>().simulated));
+
+            Press("castleButtons", "returnToEditing");
+            run.Run(0.1);
+            Assert.False(run.Game.testMode);
+            Assert.True(run.Game.towerEditingMode);
+            Assert.All(run.Game.woods, w => Assert.False(w.GetComponent<Rigidbody2D>().simulated));
+            Assert.Equal(sent, WebSocketManager.Instance.messageToken);
+        }
+    }
+}
