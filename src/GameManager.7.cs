@@ -256,7 +256,7 @@ public partial class GameManager : MonoBehaviour
 
     public void removeShopItems()
     {
-        Transform shopTransform = GameObject.Find("shopPositioner").transform.Find("gems");
+        Transform shopTransform = GameObject.Find("shopPositioner/gems").transform;
         Transform posTransform = shopTransform.parent.parent;
         // This resets to the base scroll length of 80. AddThisToShop then adds 50 for each item.
         posTransform.GetComponent<tk2dUIScrollableArea>().ContentLength = 80f;
@@ -277,7 +277,7 @@ public partial class GameManager : MonoBehaviour
 
     public void AddThisToShop(BazaarProduct product,int position)
     {
-        Transform shopTransform = GameObject.Find("shopPositioner").transform.Find("gems");
+        Transform shopTransform = GameObject.Find("shopPositioner/gems").transform;
         Transform posTransform = shopTransform.parent.parent;
         posTransform.GetComponent<tk2dUIScrollableArea>().ContentLength += 50;
 

@@ -22,7 +22,6 @@ public sealed class GameRun : IDisposable
     {
         ForgetSingletons();
         EngineHost.Reset();
-        ClearSingletons();
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Server = GameServerHost.Start(0);
         PlayerPrefs.SetString("URL_MASTER", Server.BaseUrl);
@@ -91,18 +90,5 @@ public sealed class GameRun : IDisposable
         ForgetSingletons();
         Server.Stop();
         ServerState.ClockOffset = 0;
-    }
-
-    /// <summary>
-    /// The game's cached singletons (static fields holding objects, like WebSocketManager.instance), cleared as a
-    /// fresh process has them, so that a run does not reach the last run's destroyed objects.
-    /// </summary>
-    static void ClearSingletons()
-    {
-        foreach (Type t in typeof(GameManager).Assembly.GetTypes())
-            if (!t.ContainsGenericParameters)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && !f.IsInitOnly)
-                        f.SetValue(null, null);
     }
 }

@@ -108,7 +108,7 @@ public class ShopTests
     {
         Menu.showShopMenuGems();
         Transform gems = GameObject.Find("shopPositioner/gems").transform;
-        run.RunUntil(() => gems.childCount == 6 && GameObject.Find("shopPositioner/avatars") == null);
+        run.RunUntil(() => gems.childCount == 6 && !GameObject.Find("shopPositioner/avatars").activeSelf);
         return gems;
     }
 
@@ -205,7 +205,7 @@ public class ShopTests
     static Transform OpenAvatarShop(GameRun run, int forSale)
     {
         Menu.showShopMenuAvatars();
-        run.RunUntil(() => GameObject.Find("shopPositioner/avatars") != null && GameObject.Find("shopPositioner/avatars").transform.childCount == forSale + 1);
+        run.RunUntil(() => GameObject.Find("shopPositioner/avatars").activeSelf && GameObject.Find("shopPositioner/avatars").transform.childCount == forSale + 1);
         return GameObject.Find("shopPositioner/avatars").transform;
     }
 
@@ -222,7 +222,7 @@ public class ShopTests
             // 50 gems: the gem dialog sends the player to the gem shop and the server is not asked.
             chest.SendMessage("buyThatChest");
             ConfirmGems();
-            run.RunUntil(() => GameObject.Find("shopPositioner/gems") != null && GameObject.Find("shopPositioner/gems").transform.childCount == 6);
+            run.RunUntil(() => GameObject.Find("shopPositioner/gems").activeSelf && GameObject.Find("shopPositioner/gems").transform.childCount == 6);
             Assert.Equal(used, GemsUsed(run));
 
             GiveGems(run, 1000);
