@@ -20,6 +20,8 @@ public static class FirstScene
             typeof(BlockManager), typeof(VideoAdHandler));
         gmObject.tag = "GameManager";
         GameManager gm = gmObject.GetComponent<GameManager>();
+        // The older TutorialManager flow is off in the scene: the phase-one tutorial (TutorialHandler) runs instead.
+        gmObject.GetComponent<TutorialManager>().state = TutorialManager.TutorialState.noTutorial;
 
         GameObject mainCamera = Make("Main Camera", typeof(Camera), typeof(tk2dCamera), typeof(panCamera), typeof(AudioSource), typeof(soundHandler));
         mainCamera.tag = "MainCamera";

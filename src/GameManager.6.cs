@@ -342,11 +342,14 @@ public partial class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// Clears the singletons before reloading the scene. Otherwise the reloaded scene would find
-	/// the old instances and keep their state.
+	/// the old instances and keep their state. The GameManager object is kept across loads
+	/// (DontDestroyOnLoad) with the other managers on it, so it goes too, or the reloaded scene's
+	/// managers would destroy their own object.
 	/// </summary>
 	public void ResetGame()
 	{
 		Instance.enablePan = true;
+		Destroy(gameObject);
 		instance = null;
 		WebSocketManager.removeInstance();
 		LanguageManager.removeInstance();

@@ -27,11 +27,18 @@ public class buildingPositionHandler : MonoBehaviour {
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, new object[] { place });
     }
 
+    /// <summary>
+    /// The barracks takes the slot the create reply fills (WebSocketManager.handleMakeBarracksWSReq),
+    /// with the slot's entry in the tower file, which that reply and BuildingHandler write through.
+    /// </summary>
     void placeBarracks()
     {
-        GameObject barracks = Instantiate(GameManager.Instance.BarracksPrefabs[1]) as GameObject;
+        GameManager gm = GameManager.Instance;
+        GameObject barracks = Instantiate(gm.BarracksPrefabs[1]) as GameObject;
         BuildingHandler handler = barracks.GetComponent<BuildingHandler>();
-        handler.intPosition = GameManager.Instance.availableBuildPos;
+        handler.index = gm.BarracksLevel[0] > 0 ? 1 : 0;
+        handler.intPosition = gm.availableBuildPos;
+        gm.playerTowerObj.Buildings.Add(new TowerDataObject.BuildingData(BuildingHandler.BuildingTypes.barracks, handler.intPosition, handler.index, 0, 0));
         handler.moveToPosition();
         GameManager.Instance.potentialBuildMode = true;
         handler.setBuff(BuildingHandler.BuffType.readyToBuildBuff);

@@ -497,12 +497,15 @@ namespace UnityEngine
         // Copies the instance fields of a script or engine object (public and private), except the engine's own
         // bookkeeping; references into the cloned hierarchy point at the clones, arrays and lists are copied.
         // Other reference types that Unity would not copy (dictionaries, delegates, ...) keep the clone's own value.
+        // The game's own scripts (Assembly-CSharp) keep Unity's rule: a private field without [SerializeField] is
+        // not serialized, so the clone has its initial value.
         static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField)) && t.Assembly.GetName().Name == "Assembly-CSharp") continue;
                     if (TryCopy(f.GetValue(from), map, out object v)) f.SetValue(to, v);
                 }
         }

@@ -146,6 +146,9 @@ namespace UnityEngine
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
+        // An active object by name; with an "a/b/c" path, the object that heads the path must be active, and
+        // the rest is followed down its children as Transform.Find does, active or not (scripts read
+        // GameObject.Find("a/b").activeSelf on panels that are off).
         public static GameObject Find(string name)
         {
             if (name == null) return null;
@@ -153,7 +156,7 @@ namespace UnityEngine
             string[] parts = name.TrimStart('/').Split('/');
             foreach (GameObject go in Engine.SceneObjects())
             {
-                if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
+                if (go.name != parts[parts.Length - 1]) continue;
                 Transform t = go.transformComponent;
                 bool match = true;
                 for (int i = parts.Length - 2; i >= 0 && match; i--)
@@ -161,7 +164,7 @@ namespace UnityEngine
                     t = t.parent;
                     match = t != null && t.gameObject.name == parts[i];
                 }
-                if (match && (!fromRoot || t.parent == null)) return go;
+                if (match && t.gameObject.activeInHierarchy && (!fromRoot || t.parent == null)) return go;
             }
             return null;
         }

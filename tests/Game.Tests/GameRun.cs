@@ -20,6 +20,10 @@ public sealed class GameRun : IDisposable
     public GameRun(string tutorialState = "#8")
     {
         EngineHost.Reset();
+        // As in a new process: the singletons that look themselves up once (the ones ResetGame clears) start unset.
+        WebSocketManager.removeInstance();
+        LanguageManager.removeInstance();
+        BlockForgeHandler.removeInstance();
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Server = GameServerHost.Start(0);
         PlayerPrefs.SetString("URL_MASTER", Server.BaseUrl);

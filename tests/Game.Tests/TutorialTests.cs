@@ -1,0 +1,335 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The offline tutorial of a new device (jobs.md job 35): the fake profile and castle, the phase-one panels
+/// (each button press is the goState method its panel's button calls), the planks, the barracks, a weapon,
+/// the dummy battle, and the registration that follows.
+/// </summary>
+public class TutorialTests
+{
+    // The phase-one panels in the order of phaseOneHandler.states, named as TutorialHandler, dotTouch and
+    // WeaponManager find them, the others after the goState method that shows them.
+    static readonly string[] panels =
+    {
+        "State1", "State1.2", "State2", "State2.1", "State2.2", "State3", "State3.1", "State3.2", "State3.2.2",
+        "State3.3", "State3.4", "State3.4.1", "State3.5", "State3.6", "State4", "State4.1", "State4.2", "State4.2.1",
+        "State4.3", "State4.3.1", "State4.4", "State4.4.1", "State5", "State5.1", "State5.2", "State5.3", "State5.4",
+        "State5.5", "State6", "State6.1", "State6.2", "State6.3", "State6.4", "State6.5", "State6.6", "State6.7",
+        "State7", "State7.1", "State8", "State8.1", "State8.2", "State8.3", "State8.4", "State8.5", "State8.6", "StateEnd",
+    };
+
+    [Fact]
+    public void NewDevicePlaysTheOfflineTutorialAndThenRegisters()
+    {
+        var errors = new List<string>();
+        Action<string, string> logged = (kind, text) => { if (kind == "Exception") lock (errors) errors.Add(text); };
+        EngineHost.Logged += logged;
+        try
+        {
+            using (var run = new GameRun(null))
+            {
+                MakeTutorialScene();
+                run.RunUntil(() => Shown("State1"));
+                // Login said not_registered: the fake profile, and no socket.
+                Assert.Equal(-1, run.Game.playerId);
+                Assert.Equal(5000, run.Game.currentGold);
+                Assert.Equal(50, run.Game.gemsPurchased - run.Game.gemsUsed);
+                Assert.Empty(run.Server.State.PlayersByDevice);
+
+                Press(run, "goState1_2", "goState2", "goState2_1");
+                GameObject hall = run.Game.townHallObj;
+                Drag(run, Find("State2.1/townHall"), hall.transform.position, hall.transform.position + new Vector3(40, 0, 0));
+                Assert.Equal(1472, run.Game.playerTowerObj.Buildings.First(b => b.buildingType == BuildingHandler.BuildingTypes.townHall).position);
+                Find("State2.2/wood").SendMessage("OnMouseDown");
+                run.Advance(1);
+                // The planks, dot by dot as the panels point them out: (31,0)-(31,8), (31,9)-(41,9), (41,8)-(41,0).
+                foreach (int[] dot in new[] { new[] { 31, 0 }, new[] { 31, 8 }, new[] { 31, 9 }, new[] { 41, 9 }, new[] { 41, 8 }, new[] { 41, 0 } })
+                    TapDot(run, dot[0], dot[1]);
+                Assert.True(Shown("State4"));
+                Assert.Equal(3, GameObject.FindGameObjectsWithTag("madeWood").Length);
+                Assert.Equal(new[] { "1426-1434", "1435-1895", "1886-1894" },
+                    run.Game.playerTowerObj.woodsPosition.Select(w => Math.Min(w.startX * 46 + w.startY, w.endX * 46 + w.endY) + "-" + Math.Max(w.startX * 46 + w.startY, w.endX * 46 + w.endY)).OrderBy(w => w));
+
+                Press(run, "goState4_1", "goState4_2", "goState4_2_1", "goState4_3", "goState4_3_1", "goState4_4", "goState4_4_1", "goState5", "goState5_1", "goState5_2");
+                Assert.Equal("#4", PlayerPrefs.GetString("newTutorialState"));
+                Find("State5.2/build").SendMessage("OnMouseDown");
+                Press(run, "goState5_4");
+                run.Advance(1);
+                Assert.True(Shown("State5.4"));
+                // phaseOneHandler never hides State5.5: that panel hands straight on to goState6, whose press and
+                // fake create reply need the potential barracks that goState5_5's press removes 0.2 s later.
+                SendToTutorial("goState5_5");
+                SendToTutorial("goState6");
+                run.Advance(62);
+                Assert.Equal(1, run.Game.BarracksLevel[0]);
+                Assert.True(Shown("State6"));
+
+                Press(run, "goState6_1", "goState6_2", "goState6_3");
+                Assert.True(Shown("State6.3"));
+                Press(run, "goState6_4");
+                Assert.True(Shown("State6.5"));
+                run.Advance(32);
+                Assert.True(Shown("State6.7"));
+                // The granite built in the barracks (the fake profile's weapons are not read into the inventory).
+                Assert.Equal(1, WeaponManager.Instance.getWeaponCountInInventory(WeaponManager.WeaponType.granite));
+
+                Press(run, "goState7", "goStateFireBombGift", "goState8", "goState8_1", "goState8_2", "goState8_3");
+                Assert.Equal("#7", PlayerPrefs.GetString("newTutorialState"));
+                GameObject bg = Find("State8.3/bg");
+                for (int shot = 0; shot < 4 && !Shown("State8.4"); shot++)
+                {
+                    GameObject target = GameObject.FindGameObjectsWithTag("building").First(b => b.GetComponent<chest_health_manager>().health > 1);
+                    Shoot(run, bg, target);
+                    run.Advance(3);
+                }
+                Assert.True(Shown("State8.4"));
+                Assert.NotNull(GameObject.Find("WinDialog(Clone)"));
+
+                Press(run, "goState8_5", "goState8_6", "goStateEnd");
+                Assert.Equal("#8", PlayerPrefs.GetString("newTutorialState"));
+                SendToTutorial("finishTutorial");
+                run.ReachCity();
+                // The reloaded game registered the device and took the server's profile over the socket.
+                Assert.Equal(run.OnServer(p => p.Id), run.Game.playerId);
+                Assert.Same(run.Server.State.PlayersByDevice["testuser2"], run.Server.State.PlayersByToken[PlayerPrefs.GetString("token")]);
+                Assert.Equal(run.OnServer(p => p.Money), run.Game.currentGold);
+            }
+        }
+        finally
+        {
+            EngineHost.Logged -= logged;
+        }
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void SavedProgressResumesTheTutorialWithTheCastleAsItWasLeft()
+    {
+        using (var run = new GameRun("#4"))
+        {
+            MakeTutorialScene();
+            run.RunUntil(() => Shown("State5"));
+            Assert.Equal(-1, run.Game.playerId);
+            Assert.Equal(1472, run.Game.playerTowerObj.Buildings.First(b => b.buildingType == BuildingHandler.BuildingTypes.townHall).position);
+            Assert.Equal(3, GameObject.FindGameObjectsWithTag("madeWood").Length);
+            Assert.False(Shown("State1"));
+            Assert.False(Camera.main.GetComponent<panCamera>().enabled);
+        }
+    }
+
+    // The scene's TutorialHandler with its phase-one panels and tap targets, and what the tutorial reaches
+    // into on its way, as blank placeholders with the game's components.
+    static void MakeTutorialScene()
+    {
+        GameManager gm = GameManager.Instance;
+        FirstScene.Make("TutorialHandler", typeof(TutorialHandler));
+        phaseOneHandler phaseOne = FirstScene.Make("TutorialHandler/PhaseOneTutorial", typeof(phaseOneHandler)).GetComponent<phaseOneHandler>();
+        FirstScene.Make("TutorialHandler/PhaseOneTutorial/shahrbanoo").SetActive(false);
+        phaseOne.states = new GameObject[panels.Length];
+        for (int i = 0; i < panels.Length; i++)
+        {
+            phaseOne.states[i] = FirstScene.Make("TutorialHandler/PhaseOneTutorial/" + panels[i]);
+            phaseOne.states[i].SetActive(false);
+        }
+        Target("State2.1/townHall", subMethods.methods.moving_TownHall);
+        // The wood button of the material bar, which the State2.2 target presses.
+        setThisAsMaterial wood = FirstScene.Make("materials/wood", typeof(tk2dSprite), typeof(setThisAsMaterial)).GetComponent<setThisAsMaterial>();
+        wood.select = FirstScene.Make("materials/select");
+        Target("State2.2/wood", subMethods.methods.selectWood).woodselector = wood.gameObject;
+        Target("State5.2/build", subMethods.methods.build).build = GameObject.Find("InterfaceManager");
+
+        // The buildings' tap colliders, the grid's dots and level, and where the barracks is placed.
+        foreach (GameObject[] prefabs in new[] { gm.townHallPrefabs, gm.BarracksPrefabs, gm.minePrefabs, gm.storagePrefabs, gm.inventoryPrefabs })
+            foreach (GameObject b in prefabs)
+                b.AddComponent<PolygonCollider2D>();
+        GameObject.Find("InterfaceManager").GetComponent<dotSystemMaker>().dot.AddComponent<SpriteRenderer>();
+        FirstScene.Make("grid/level", typeof(tk2dTiledSprite));
+        gm.grid = FirstScene.Make("grid", typeof(gridHandler));
+        FirstScene.Make("BuildingPositionManager", typeof(buildingPositionHandler));
+        // The build-or-not sign a potential building carries, the scaffold of a building under construction and
+        // the effect when it is done.
+        EngineHost.RegisterPrefab("BuildOrNot", FirstScene.Prefab("BuildOrNot"));
+        FirstScene.Make("BuildOrNot/build", typeof(BuildPotentialBuildingHandler)).GetComponent<BuildPotentialBuildingHandler>().buildOrNot = true;
+        EngineHost.RegisterPrefab("Darbast", FirstScene.Prefab("Darbast"));
+        FirstScene.Make("Darbast/GemFreeParent");
+        FirstScene.Make("Darbast/timer", typeof(tk2dTextMesh));
+        EngineHost.RegisterPrefab("UpgradeCompleted", FirstScene.Prefab("UpgradeCompleted", typeof(UpdateCompHandler)));
+        FirstScene.Make("UpgradeCompleted/sparklesRot", typeof(ParticleSystem));
+        FirstScene.Make("UpgradeCompleted/eerieLights", typeof(ParticleSystem));
+        // The dialogs displayMenu.hideAllDialogs puts away.
+        foreach (string dialog in new[] { "InventoryDialog", "SevenDaysLoginGifts", "MissionsDialog", "WeaponInfoDialog", "topsDialog",
+            "leaderDialog", "messagesDialog", "achievmentDialog", "BarracksDialog", "LabDialog", "thInfoDialog", "shieldShop", "shieldDialog",
+            "profileDialog", "shop", "building", "settingsDialog", "creditsDialog", "ThirtyDaysLoginGifts", "Forgery", "BlockPlacementDialog" })
+            Dialog(dialog);
+        FirstScene.Make("videoForFinishLab", typeof(gemToFinishButtonHandler));
+
+        // The barracks' building menu and its button prefabs; the artillery button opens the barracks dialog.
+        Dialog("BuildingMenu");
+        FirstScene.Make("BuildingMenu/BuildingMenuButtons");
+        FirstScene.Make("BuildingMenu/name", typeof(tk2dTextMesh));
+        foreach (string button in new[] { "InfoButton", "BoostButton" })
+            EngineHost.RegisterPrefab("UIOPrefabs/" + button, FirstScene.Prefab(button));
+        EngineHost.RegisterPrefab("UIOPrefabs/UpdateButton", FirstScene.Prefab("UpdateButton"));
+        FirstScene.Make("UpdateButton/price", typeof(tk2dTextMesh));
+        EngineHost.RegisterPrefab("UIOPrefabs/ArtilleryButton", FirstScene.Prefab("ArtilleryButton", typeof(displayMenu)));
+        // The barracks dialog: a build button per weapon, and the queue's slots.
+        WeaponManager weapons = gm.GetComponent<WeaponManager>();
+        weapons.weaponBuildButtonTemplate = FirstScene.Prefab("weaponBuildButton", typeof(tk2dSprite), typeof(BoxCollider), typeof(makeWeaponButtonHandler));
+        foreach (string part in new[] { "icon", "priceBack" })
+            FirstScene.Make("weaponBuildButton/" + part, typeof(tk2dSprite));
+        foreach (string part in new[] { "price", "level", "count" })
+            FirstScene.Make("weaponBuildButton/" + part, typeof(tk2dTextMesh));
+        FirstScene.Make("weaponBuildButton/info", typeof(BoxCollider));
+        weapons.weaponQueueButtonTemplate = FirstScene.Prefab("weaponQueueButton", typeof(tk2dSprite), typeof(weaponQeueButtonHandler));
+        FirstScene.Make("weaponQueueButton/count", typeof(tk2dTextMesh));
+        FirstScene.Make("BarracksDialog/Barracks/ScrollableArea_Vertical/weaponBuildingButtonsPosition");
+        FirstScene.Make("ticketPositionerInWeapon");
+        for (int i = 0; i < 3; i++)
+            FirstScene.Make("slotsHost/slot" + i);
+        MakeDummyBattle(gm, weapons);
+    }
+
+    // The dummy battle: the aim panel's tap target, a thrower and its fire bomb, the sling's bands, the battle
+    // HUD, a building's destruction and the win dialog.
+    static void MakeDummyBattle(GameManager gm, WeaponManager weapons)
+    {
+        Target("State8.3/bg", subMethods.methods.thrower);
+        FirstScene.Make("TutorialHandler/PhaseOneTutorial/State8.3/pointer holder");
+        FirstScene.Make("TutorialHandler/PhaseOneTutorial/State8.3/scale");
+        FirstScene.Make("throwerPos");
+        GameObject thrower = FirstScene.Prefab("Thrower");
+        thrower.tag = "thrower";
+        DragAndShootKesh bow = FirstScene.Make("Thrower/Bow", typeof(LineRenderer), typeof(DragAndShootKesh)).GetComponent<DragAndShootKesh>();
+        bow.pivot = FirstScene.Make("Thrower/Bow/pivot");
+        bow.Shootingpivot = FirstScene.Make("Thrower/Bow/Shootingpivot").transform;
+        weapons.throwers = new[] { thrower };
+        GameObject fireBomb = FirstScene.Prefab("FireBomb", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(CircleCollider2D),
+            typeof(exploder), typeof(WeaponLevelManager), typeof(AutoShoot));
+        fireBomb.tag = "bullet";
+        weapons.ShootingObjects = new GameObject[13];
+        weapons.ShootingObjects[12] = fireBomb;
+        FirstScene.Make("Kesh1", typeof(LineRenderer));
+        FirstScene.Make("Kesh2", typeof(LineRenderer));
+        FirstScene.Make("TouchPoint", typeof(positionHandler));
+        FirstScene.Make("TouchPoint (1)", typeof(positionHandler));
+        Dialog("BattlePanel");
+        gm.starsInBattle = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            gm.starsInBattle[i] = FirstScene.Make("BattlePanel/star" + i, typeof(tk2dSprite));
+            FirstScene.Make("battlePercanteText/star" + i, typeof(tk2dSprite));
+        }
+        FirstScene.Make("battlePercanteText", typeof(tk2dTextMesh));
+        BattleManager battle = gm.GetComponent<BattleManager>();
+        battle.goldUi = FirstScene.Make("goldUi");
+        battle.oilUi = FirstScene.Make("oilUi");
+        foreach (string text in new[] { "goldUi/battleGoldText", "goldUi/battleGoldAvailableText", "oilUi/battleOilText", "oilUi/battleOilAvailableText" })
+            FirstScene.Make(text, typeof(tk2dTextMesh));
+        EngineHost.RegisterPrefab("DestructBuilding", FirstScene.Prefab("DestructBuilding", typeof(BuildingDestruction)));
+        FirstScene.Make("DestructBuilding/Kalaghz");
+        FirstScene.Make("DestructBuilding/Destruction");
+        WinDialogHandler win = FirstScene.Prefab("WinDialog", typeof(positionHandler), typeof(WinDialogHandler)).GetComponent<WinDialogHandler>();
+        battle.winDialog = win.gameObject;
+        win.star1 = FirstScene.Make("WinDialog/star1");
+        win.star2 = FirstScene.Make("WinDialog/star2");
+        win.star3 = FirstScene.Make("WinDialog/star3");
+        win.shieldAnimator = win.sword31Animator = win.sword32Animator = win.sword21Animator = win.sword22Animator = win.sword11Animator = win.sword12Animator =
+            FirstScene.Make("WinDialog/shield", typeof(Animator)).GetComponent<Animator>();
+        FirstScene.Make("WinDialog/paper/Content/Achievements/shardChest");
+        FirstScene.Make("WinDialog/paper/Content/Achievements/attackChest/sprite", typeof(tk2dSprite));
+        FirstScene.Make("WinDialog/paper/Content/Achievements/attackChest/Fill Bar", typeof(SpriteRenderer));
+        FirstScene.Make("WinDialog/paper/Content/League Achievements/league_logo", typeof(tk2dSprite));
+        foreach (string text in new[] { "attackChest/coolDown", "attackChest/stars_count/stars_gained", "Container/gold_gained", "Container/percent",
+            "Container2/oil_gained", "Container3/cup_gained" })
+            FirstScene.Make("WinDialog/paper/Content/Achievements/" + text, typeof(tk2dTextMesh));
+        foreach (string text in new[] { "Gold/league_gold_gained", "Oil/league_oil_gained" })
+            FirstScene.Make("WinDialog/paper/Content/League Achievements/" + text, typeof(tk2dTextMesh));
+    }
+
+    static GameObject Dialog(string name)
+    {
+        GameObject go = FirstScene.Make(name);
+        if (go.GetComponent<positionHandler>() == null) go.AddComponent<positionHandler>();
+        if (go.GetComponent<ui_availibility_handler>() == null) go.AddComponent<ui_availibility_handler>();
+        return go;
+    }
+
+    // A panel's tap target, which hands the touch on to the game and the tutorial.
+    static subMethods Target(string path, subMethods.methods method)
+    {
+        subMethods target = FirstScene.Make("TutorialHandler/PhaseOneTutorial/" + path, typeof(subMethods)).GetComponent<subMethods>();
+        target.selectMethod = method;
+        target.phaseOneHnadler = GameObject.Find("TutorialHandler/PhaseOneTutorial");
+        return target;
+    }
+
+    static GameObject Find(string path)
+    {
+        return GameObject.Find("TutorialHandler/PhaseOneTutorial/" + path);
+    }
+
+    static bool Shown(string panel)
+    {
+        return Find(panel).activeSelf;
+    }
+
+    static void SendToTutorial(string method)
+    {
+        GameObject.Find("TutorialHandler/PhaseOneTutorial").SendMessage(method);
+    }
+
+    // The panels' buttons pressed one after the other, with the time a player takes to read each.
+    static void Press(GameRun run, params string[] methods)
+    {
+        foreach (string method in methods)
+        {
+            SendToTutorial(method);
+            run.Advance(2);
+        }
+    }
+
+    // A finger pressed on the world point `from`, dragged to `to` and lifted, on the tap target.
+    static void Drag(GameRun run, GameObject target, Vector3 from, Vector3 to)
+    {
+        Input.SetMouse(Camera.main.WorldToScreenPoint(from), true);
+        target.SendMessage("OnMouseDown");
+        run.Advance(1);
+        Input.SetMouse(Camera.main.WorldToScreenPoint(to), true);
+        target.SendMessage("OnMouseDrag");
+        run.Advance(1);
+        Input.SetMouse(Camera.main.WorldToScreenPoint(to), false);
+        target.SendMessage("OnMouseUp");
+        run.Advance(1);
+    }
+
+    // A tap on the castle grid's dot (x, y), as dotSelectionManager hands it on.
+    static void TapDot(GameRun run, int x, int y)
+    {
+        GameObject.Find("InterfaceManager").GetComponent<dotSystemMaker>().getDotTouches()[x * 46 + y].Activate();
+        run.Advance(1);
+    }
+
+    // A pull on the sling and a release; the shot lands on the target (physics is not simulated: the bullet is
+    // put where it hits and gets the collision the engine would send).
+    static void Shoot(GameRun run, GameObject bg, GameObject target)
+    {
+        Vector3 press = new Vector3(300, 300, 0);
+        Input.SetMouse(press, true);
+        bg.SendMessage("OnMouseDown");
+        run.Advance(1);
+        Input.SetMouse(press + new Vector3(-100, -60, 0), true);
+        bg.SendMessage("OnMouseDrag");
+        run.Advance(1);
+        GameObject bullet = GameObject.FindGameObjectWithTag("bullet");
+        Input.SetMouse(press + new Vector3(-100, -60, 0), false);
+        bg.SendMessage("OnMouseUp");
+        run.RunUntil(() => bullet.GetComponent<exploder>().activate, 5);
+        bullet.transform.position = target.transform.position;
+        bullet.SendMessage("OnCollisionEnter2D", new Collision2D(target.GetComponent<Collider2D>(), new Vector2(30, -30)));
+        run.Advance(1);
+    }
+}
