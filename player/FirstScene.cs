@@ -19,7 +19,8 @@ public static class FirstScene
             typeof(LabManager), typeof(BattleManager), typeof(WorkerManager), typeof(TutorialManager),
             typeof(BlockManager), typeof(VideoAdHandler));
         gmObject.tag = "GameManager";
-        // The scene's value: the older tutorial flow (TutorialManager) is off; the battle and the launchers read it.
+        // The scene's value: the older tutorial flow (TutorialManager) is off; the phase-one tutorial (TutorialHandler)
+        // runs instead, and normal play checks for noTutorial.
         gmObject.GetComponent<TutorialManager>().state = TutorialManager.TutorialState.noTutorial;
         GameManager gm = gmObject.GetComponent<GameManager>();
 
