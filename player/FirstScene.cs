@@ -20,6 +20,9 @@ public static class FirstScene
             typeof(BlockManager), typeof(VideoAdHandler));
         gmObject.tag = "GameManager";
         GameManager gm = gmObject.GetComponent<GameManager>();
+        // The old tutorial's inspector state: nothing in the code starts it (setFirstState has no caller), and every tap
+        // on a building checks for noTutorial.
+        gmObject.GetComponent<TutorialManager>().state = TutorialManager.TutorialState.noTutorial;
 
         GameObject mainCamera = Make("Main Camera", typeof(Camera), typeof(tk2dCamera), typeof(panCamera), typeof(AudioSource), typeof(soundHandler));
         mainCamera.tag = "MainCamera";
@@ -101,8 +104,11 @@ public static class FirstScene
         }
         gmObject.GetComponent<RewardManager>().nextLoginRewardObject = Text("nextLoginRewardText").gameObject;
         dotSystemMaker dots = Find("InterfaceManager").GetComponent<dotSystemMaker>();
+        // The scene's dot spacing: 5 units, the grid step buildings snap to (BuildingHandler.calculatePositionDot).
+        dots.xPadding = dots.yPadding = 5f;
         dots.dot = EngineHost.CreatePrefab("dot");
         dots.dot.tag = "dot";
+        dots.dot.AddComponent<SpriteRenderer>();
         dots.dot.AddComponent<dotTouch>();
         dots.dotsParent = Make("dots");
         dots.neshangar = Make("neshangar");

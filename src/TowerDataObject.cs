@@ -19,10 +19,16 @@ public class TowerDataObject {
   }
 
   /// <summary>
-  /// index counts the buildings of one type (0, 1, ...).
+  /// index counts the buildings of one type (0, 1, ...). A building not listed yet (one just
+  /// built) gets its entry here, which the callers then fill.
   /// </summary>
   public BuildingData findBuildingByType(BuildingHandler.BuildingTypes type, int index) {
-    return Buildings.Find(t => t.buildingType == type && t.index == index);
+    BuildingData found = Buildings.Find(t => t.buildingType == type && t.index == index);
+    if (found == null) {
+      found = new BuildingData(type, 0, index, 0, 0);
+      Buildings.Add(found);
+    }
+    return found;
   }
 
   public class BlockData {

@@ -3181,6 +3181,7 @@ public class WebSocketManager : MonoBehaviour
                     gameManager.GoldStorageInsiciation[i] = true;
                     gameManager.playerTowerObj.findBuildingByType(BuildingHandler.BuildingTypes.goldStorage, i).position =
                     (int)objData["location"];
+                    WorkerManager.Instance.setWorkForWorker();
                     gameManager.BuildingUpdate[BuildingHandler.BuildingTypes.goldStorage][i] = true;
                     gameManager.makeBuildingsInPosition(false);
                     gameManager.currentGold = (int)objData["playerNewMoney"];

@@ -163,7 +163,19 @@ namespace GameServer
             t.inventories = p.OfType(BuildingHandler.BuildingTypes.inventory).Select(b => new Inventory { current = Item<InventoryItem>(b, p), upgrade = Up(b) }).ToList();
             foreach (OilBarracks o in t.oilBarracks)
                 o.current.weaponSlotCount = p.Buildings.First(b => b.Id == o.current.id).WeaponSlotCount;
+            foreach (GoldMine g in t.goldMines)
+                g.current.boosted = BoostWindow(p, g.current.id, out g.boostStart, out g.boostEnd);
+            foreach (OilDrill o in t.oilDrills)
+                o.current.boosted = BoostWindow(p, o.current.id, out o.boostStart, out o.boostEnd);
             return t;
+        }
+
+        static bool BoostWindow(PlayerState p, long id, out long start, out long end)
+        {
+            BuildingState b = p.Buildings.First(x => x.Id == id);
+            start = b.BoostStart;
+            end = b.BoostEnd;
+            return end > ServerState.Now();
         }
 
         static T Item<T>(BuildingState b, PlayerState p) where T : BuildingItem, new()

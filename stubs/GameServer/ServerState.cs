@@ -62,6 +62,10 @@ namespace GameServer
         public long UpgradeEnd;
         public int UpgradeDuration;
         public int WeaponSlotCount;
+        /// <summary>Mines and drills: server time in ms that production counts from, and a boost's window.</summary>
+        public long LastCollect;
+        public long BoostStart;
+        public long BoostEnd;
     }
 
     /// <summary>One player as the server keeps it.</summary>
