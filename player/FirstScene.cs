@@ -23,9 +23,6 @@ public static class FirstScene
         // runs instead, and normal play checks for noTutorial.
         gmObject.GetComponent<TutorialManager>().state = TutorialManager.TutorialState.noTutorial;
         GameManager gm = gmObject.GetComponent<GameManager>();
-        // The old tutorial's inspector state: nothing in the code starts it (setFirstState has no caller), and every tap
-        // on a building checks for noTutorial.
-        gmObject.GetComponent<TutorialManager>().state = TutorialManager.TutorialState.noTutorial;
 
         GameObject mainCamera = Make("Main Camera", typeof(Camera), typeof(tk2dCamera), typeof(panCamera), typeof(AudioSource), typeof(soundHandler));
         mainCamera.tag = "MainCamera";
@@ -112,14 +109,13 @@ public static class FirstScene
         }
         gmObject.GetComponent<RewardManager>().nextLoginRewardObject = Text("nextLoginRewardText").gameObject;
         dotSystemMaker dots = Find("InterfaceManager").GetComponent<dotSystemMaker>();
-        // The scene's dot spacing: 5 units, the grid step buildings snap to (BuildingHandler.calculatePositionDot).
+        // The scene's dot spacing: 5 units, the grid step that buildings snap to and dotSelectionManager and the block
+        // grid count.
         dots.xPadding = dots.yPadding = 5f;
         dots.dot = EngineHost.CreatePrefab("dot");
         dots.dot.tag = "dot";
         dots.dot.AddComponent<SpriteRenderer>();
         dots.dot.AddComponent<dotTouch>();
-        // Dots 5 units apart, as dotSelectionManager and the block and building grids count them.
-        dots.xPadding = dots.yPadding = 5;
         dots.dotsParent = Make("dots");
         dots.neshangar = Make("neshangar");
         gm.goldText = Text("goldText");

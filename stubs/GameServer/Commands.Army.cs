@@ -170,13 +170,9 @@ namespace GameServer
         /// A time ticket on the lab's running weapon (target type 11) or material (12) research:
         /// the research ends that much sooner and the ticket is used up.
         /// </summary>
-        [Command(WebSocketCommand.Command.USE_TICKET)]
-        static object UseTicket(CommandContext c)
+        static object UseLabTicket(CommandContext c, UseTicketRequest req)
         {
-            UseTicketRequest req = c.Read<UseTicketRequest>();
             PlayerState p = c.Player;
-            if (req.targetType != 11 && req.targetType != 12)
-                return new DefaultResponse { status = "error" };
             bool material = req.targetType == 12;
             Ticket t = p.Tickets.FirstOrDefault(x => x.id == req.ticketId);
             RewardSD sd = t == null ? null : c.State.Data.Reward.rewards.FirstOrDefault(r => r.name == t.name);

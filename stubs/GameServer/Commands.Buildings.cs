@@ -180,12 +180,14 @@ namespace GameServer
         /// <summary>
         /// A building's tickets: a time ticket takes its time off the target's running upgrade
         /// (finishing it when that is more than is left); a boost ticket boosts a gold mine or oil
-        /// drill, or with target type 9 every barracks. Other ticket uses are not answered here.
+        /// drill, or with target type 9 every barracks. The lab's tickets (target types 11 and 12) are the lab's.
         /// </summary>
         [Command(Cmd.USE_TICKET)]
         static object UseTicket(CommandContext c)
         {
             UseTicketRequest req = c.Read<UseTicketRequest>();
+            if (req.targetType == 11 || req.targetType == 12)
+                return UseLabTicket(c, req);
             PlayerState p = c.Player;
             Ticket ticket = p.Tickets.FirstOrDefault(t => t.id == req.ticketId);
             RewardSD sd = ticket == null ? null : c.State.Data.Reward.rewards.FirstOrDefault(r => r.name == ticket.name);

@@ -7,24 +7,8 @@ using Xunit;
 using Kind = BuildingHandler.BuildingTypes;
 
 /// <summary>The town's building jobs: build, menu and move, upgrade, finish, tickets, collect, workers, shield, slots.</summary>
-public class BuildingsTests : IDisposable
+public class BuildingsTests
 {
-    // Each test's game starts afresh: the singletons the last game cached (Instance getters
-    // that keep a destroyed object) are forgotten before and after.
-    public BuildingsTests() { ForgetSingletons(); }
-
-    public void Dispose() { ForgetSingletons(); }
-
-    static void ForgetSingletons()
-    {
-        foreach (Type t in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-        {
-            FieldInfo f = t.GetField("instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null && !f.FieldType.IsValueType)
-                f.SetValue(null, null);
-        }
-    }
-
     /// <summary>The replies the client took in, as WebSocketManager logs them ("message:status:command").</summary>
     static readonly System.Collections.Concurrent.ConcurrentQueue<string> replies = new System.Collections.Concurrent.ConcurrentQueue<string>();
 

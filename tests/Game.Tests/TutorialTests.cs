@@ -184,8 +184,6 @@ public class TutorialTests
         foreach (string part in new[] { "price", "level", "count" })
             FirstScene.Make("weaponBuildButton/" + part, typeof(tk2dTextMesh));
         FirstScene.Make("weaponBuildButton/info", typeof(BoxCollider));
-        weapons.weaponQueueButtonTemplate = FirstScene.Prefab("weaponQueueButton", typeof(tk2dSprite), typeof(weaponQeueButtonHandler));
-        FirstScene.Make("weaponQueueButton/count", typeof(tk2dTextMesh));
         FirstScene.Make("BarracksDialog/Barracks/ScrollableArea_Vertical/weaponBuildingButtonsPosition");
         FirstScene.Make("ticketPositionerInWeapon");
         for (int i = 0; i < 3; i++)
