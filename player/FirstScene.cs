@@ -94,9 +94,10 @@ public static class FirstScene
             string day = "rewardDialog/day" + i;
             Make(day + "/condition", typeof(tk2dTextMesh));
             Make(day + "/label", typeof(tk2dSprite));
-            Make(day + "/multiplier");
+            Make(day + "/multiplier", typeof(tk2dTextMesh));
             Make(day + "/tick");
             Make(day + "/glow");
+            Make(day + "/shade", typeof(tk2dSprite));
             Make(day, typeof(MonthDailyLoginGiftHandler));
         }
         gmObject.GetComponent<RewardManager>().nextLoginRewardObject = Text("nextLoginRewardText").gameObject;
@@ -178,6 +179,10 @@ public static class FirstScene
         gm.ach.achivRow = Prefab("achivRow");
         foreach (string part in new[] { "title", "text", "gem", "xp_text" })
             Make("achivRow/" + part, typeof(tk2dTextMesh));
+        Make("achivRow/claim/claim_text", typeof(tk2dTextMesh));
+        Make("achivRow/claim", typeof(tk2dSlicedSprite), typeof(achievmentClaimButton));
+        foreach (string star in new[] { "star1", "star2", "star3" })
+            Make("achivRow/" + star, typeof(tk2dSprite));
         // A plank prefab for each material (wood, stone, metal, blue diamond, red diamond), and where the castle stands.
         Type[] levelManagers = { typeof(woodLevelManager), typeof(stoneLevelManager), typeof(metalLevelManager), typeof(blueDiamondLevelManager), typeof(redDiamondLevelManager) };
         for (int m = 0; m < levelManagers.Length; m++)

@@ -251,7 +251,10 @@ namespace GameServer
             { "armory", BuildingHandler.BuildingTypes.armory },
         };
 
-        /// <summary>Codes are "kind_build", "kind_up_N", and three of their own.</summary>
+        /// <summary>
+        /// Codes are "kind_build", "kind_up_N", and three of their own. A player starts with a gold
+        /// mine and a gold storage, so building those means a second one ("Build Your Second ...").
+        /// </summary>
         static bool QuestDone(PlayerState p, string code)
         {
             if (code == "3_successful_attacks")
@@ -273,7 +276,8 @@ namespace GameServer
             if (kind == "weapon")
                 return p.Weapons.Any(w => w.l >= level);
             BuildingHandler.BuildingTypes type;
-            return questKinds.TryGetValue(kind, out type) && p.OfType(type).Any(b => b.Level >= level);
+            int count = code == "gold_mine_build" || code == "gold_storage_build" ? 2 : 1;
+            return questKinds.TryGetValue(kind, out type) && p.OfType(type).Count(b => b.Level >= level) >= count;
         }
 
         [Command(WebSocketCommand.Command.GET_CHESTS)]

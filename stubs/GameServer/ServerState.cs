@@ -132,6 +132,12 @@ namespace GameServer
         public HashSet<int> ClaimedQuests = new HashSet<int>();
         public Shard Shards = new Shard();
 
+        // Rewards over time: the UTC day and Monday-based week last settled, and each daily
+        // mission's counter value when it was given (Commands.SettleRewards).
+        public long RewardDay;
+        public long LeagueWeek;
+        public Dictionary<long, long> MissionStart = new Dictionary<long, long>();
+
         public IEnumerable<BuildingState> OfType(BuildingHandler.BuildingTypes type)
         {
             return Buildings.Where(b => b.Type == type);
@@ -154,6 +160,7 @@ namespace GameServer
         public StaticTables Data;
         public Dictionary<string, PlayerState> PlayersByDevice = new Dictionary<string, PlayerState>();
         public Dictionary<string, PlayerState> PlayersByToken = new Dictionary<string, PlayerState>();
+        public List<News> News = new List<News>();
         long nextId = 1;
 
         public ServerState(StaticTables data)
@@ -234,7 +241,10 @@ namespace GameServer
             return b;
         }
 
-        /// <summary>Finishes whatever upgrade, research, build queue or chest cooldown is due.</summary>
+        /// <summary>
+        /// Finishes whatever upgrade, research, build queue or chest cooldown is due, then settles the
+        /// rewards (Commands.SettleRewards).
+        /// </summary>
         public void Settle(PlayerState p, long now)
         {
             foreach (BuildingState b in p.Buildings.Where(b => b.UpgradeEnd > 0 && b.UpgradeEnd <= now))
@@ -263,6 +273,7 @@ namespace GameServer
                 c.inCoolDown = false;
                 c.currentValue = 0;
             }
+            Commands.SettleRewards(this, p, now);
         }
 
         public int GoldCapacity(PlayerState p)

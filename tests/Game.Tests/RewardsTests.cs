@@ -1,0 +1,474 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Messages, rankings, missions, quests, achievements, login rewards, tickets and chests: each job from the
+/// method its button calls, through the server stand-in, to what the player gets.
+/// </summary>
+public class RewardsTests : IDisposable
+{
+    const long DayMs = 86400000;
+
+    public RewardsTests() { FreshStatics(); }
+
+    public void Dispose() { FreshStatics(); }
+
+    [Fact]
+    public void NewsAndMessagesListAndAClaimGivesItsRewardsWithALevelUp()
+    {
+        using (var run = Start())
+        {
+            run.OnServer(p => { run.Server.State.News.Add(new News { id = 1, title = "Season", body = "A new season starts." }); return 0; });
+            var menu = run.Game.displayMenu;
+            menu.ShowMessagesDialog();
+            run.RunUntil(() => Tagged("message_item").Any(m => m.name.StartsWith("newsItem")));
+            Assert.Equal("Season", Tagged("message_item")[0].transform.Find("title").GetComponent<tk2dTextMesh>().text);
+
+            // A message the server holds for the player: 10 gems, a gold ticket and 60 XP, more than level 1 needs.
+            run.OnServer(p => { p.Messages.Add(new Message { id = 9001, type = 1, title = "Welcome", body = "A gift", data = "[\"rwd_gem_10\", \"tkt_g_5k\"]", xpReward = 60 }); return 0; });
+            GameObject.Find("messagesDialog/tabs/messages").SendMessage("ShowMessages");
+            run.RunUntil(() => Tagged("message_item").Any(m => m.name.StartsWith("personal")));
+            GameObject row = Tagged("message_item").First(m => m.name.StartsWith("personal"));
+            Assert.Equal("Welcome", row.transform.Find("title").GetComponent<tk2dTextMesh>().text);
+
+            int gems = run.Game.gemsPurchased;
+            row.transform.Find("claim").GetComponent<achievmentClaimButton>().onClick();
+            run.RunUntil(() => run.Game.currentLevel == 2);
+            Assert.Equal(gems + 10, run.Game.gemsPurchased);
+            Assert.Equal(10, run.Game.xp);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<levelUpDialogHandler>());
+            Assert.Equal(new[] { RewardManager.RewardType.rewardGem, RewardManager.RewardType.ticketGold }, PopUp().rewards.Select(r => r.rType));
+            Assert.Equal(2, run.OnServer(p => p.Level));
+            Assert.Equal(10, run.OnServer(p => p.Xp));
+            Assert.Contains("tkt_g_5k", run.OnServer(p => p.Tickets.Select(t => t.name).ToList()));
+            Assert.DoesNotContain(9001, run.OnServer(p => p.Messages.Select(m => m.id).ToList()));
+        }
+    }
+
+    [Fact]
+    public void LeagueBoardTopListsAndTheWeeksLeagueReward()
+    {
+        using (var run = Start())
+        {
+            run.OnServer(p =>
+            {
+                PlayerState a = run.Server.State.CreatePlayer("alpha", "EN");
+                a.NickName = "Alpha"; a.Rating = 1500; a.TotalWins = 7;
+                PlayerState b = run.Server.State.CreatePlayer("beta", "EN");
+                b.NickName = "Beta"; b.Rating = 1100; b.WinDefences = 4; b.TotalLoot = 90000;
+                return 0;
+            });
+            run.Game.displayMenu.showLeaderBoard();
+            run.RunUntil(() => Tagged("leader_item").Length == 3);
+            // The player, without a nickname yet, is second, on the highlighted row.
+            Assert.Equal(new[] { "Alpha", "-", "Beta" }, Rows("leader_item", "lnick"));
+            GameObject own = Tagged("leader_item").Single(r => r.transform.Find("back").GetComponent<tk2dSlicedSprite>().color == (Color)new Color32(190, 255, 88, 255));
+            Assert.Equal(".2", own.transform.Find("lpos").GetComponent<tk2dTextMesh>().text);
+
+            run.Game.displayMenu.ShowTopsDialog();
+            // The top lists show the players with a nickname.
+            run.RunUntil(() => Tagged("tops_item").Length == 2);
+            Assert.Equal(new[] { "1500", "1100" }, Rows("tops_item", "lrate"));
+            foreach (var list in new[] { ("attack", "ShowTopAttackers", "Alpha", "7"), ("defence", "ShowTopDefenders", "Beta", "4"), ("rob", "ShowTopRobbers", "Beta", "90K") })
+            {
+                GameObject.Find("topsDialog/tabs/" + list.Item1).SendMessage(list.Item2);
+                run.RunUntil(() => Tagged("tops_item").Length == 2 && Rows("tops_item", "lrate")[0] == list.Item4);
+                Assert.Equal(list.Item3, Rows("tops_item", "lnick")[0]);
+            }
+
+            // The week ends: league 2's first rank gets its reward as a message, claimed from the league dialog.
+            run.OnServer(p => p.LeagueLevel = 2);
+            long now = ServerState.Now();
+            ServerState.ClockOffset += ((now / DayMs + 3) / 7 * 7 + 4) * DayMs - now + 30000;
+            RewardManager.Instance.leagueTimer = 2;
+            run.RunUntil(() => RewardManager.Instance.claimableLeagueRewards.Count == 1);
+            int gems = run.Game.gemsPurchased;
+            GameObject.Find("leagueReward").GetComponent<LeagueRewardHandler>().claimLeagueReward();
+            run.RunUntil(() => run.Game.gemsPurchased == gems + 20);
+            Assert.Empty(RewardManager.Instance.claimableLeagueRewards);
+            Assert.Equal(new[] { RewardManager.RewardType.ticketGold, RewardManager.RewardType.ticketTime }, PopUp().rewards.Select(r => r.rType).OrderBy(t => t));
+            Assert.Equal(new[] { "tkt_g_5k", "tkt_t_1h" }, run.OnServer(p => p.Tickets.Select(t => t.name).OrderBy(n => n).ToList()));
+        }
+    }
+
+    [Fact]
+    public void DailyMissionDoneClaimedRenewedAndItsPointsChest()
+    {
+        using (var run = Start())
+        {
+            // The player wins the attacks the "Win" mission asks for.
+            int i = run.OnServer(p => { int w = p.Missions.FindIndex(m => m.desc.StartsWith("Win")); p.TotalWins += p.Missions[w].tCount; return w; });
+            run.Game.displayMenu.showMissionsDialog();
+            MissionsHandler missions = MissionsHandler.Instance;
+            run.RunUntil(() => missions.MissionsList.Count == 3 && missions.MissionsList[i].messageID > 0);
+            Assert.True(missions.MissionsList[i].done);
+            Assert.Equal(run.OnServer(p => p.Missions[i].desc), missions.missionCards[i].transform.Find("Card/title/title").GetComponent<tk2dTextMesh>().text);
+            int size = missions.MissionsList[i].missionLvl;
+
+            missions.SendMessage("aclaimRewardC" + (i + 1));
+            run.RunUntil(() => run.OnServer(p => p.Missions[i].inCoolDown) && run.Game.xp == 20 * size);
+            Assert.Equal(size, run.OnServer(p => p.Chests.First(c => c.type == 2).currentValue));
+            string[][] prizes = { new[] { "tkt_g_5k" }, new[] { "tkt_g_5k", "tkt_o_5k" }, new[] { "tkt_g_20k", "tkt_t_1h" } };
+            Assert.Equal(prizes[size - 1], run.OnServer(p => p.Tickets.Select(t => t.name).ToList()));
+
+            // Renewing a mission that cools down costs 100 gems: refused with 50, done with 150.
+            long cooling = run.OnServer(p => p.Missions[i].id);
+            missions.SendMessage("renewRewardC" + (i + 1));
+            run.RunUntil(() => GameObject.Find("toastMessage/text").GetComponent<tk2dTextMesh>().text == "Not enough gems");
+            Assert.Equal(cooling, run.OnServer(p => p.Missions[i].id));
+            Assert.Equal(0, run.OnServer(p => p.GemsUsed));
+            // Meanwhile other missions filled the points chest; the renewal's refresh shows it.
+            run.OnServer(p => { p.GemsPurchased += 100; return p.Chests.First(c => c.type == 2).currentValue = 10; });
+            missions.SendMessage("renewRewardC" + (i + 1));
+            run.RunUntil(() => run.Game.gemsUsed == 100 && !missions.MissionsList[i].inCoolDown && missions.MissionsList[i].missionID != cooling);
+            Assert.NotEqual(cooling, run.OnServer(p => p.Missions[i].id));
+
+            // The full points chest is claimed from the same dialog.
+            run.RunUntil(() => RewardManager.Instance.missionBigChest != null);
+            missions.claimPointChest();
+            run.RunUntil(() => RewardManager.Instance.missionBigChest == null && PopUp().chests[2].activeSelf);
+            Assert.Equal(0, run.OnServer(p => p.Chests.First(c => c.type == 2).currentValue));
+            Assert.Equal(150 + 20 - 100, run.OnServer(p => p.GemsPurchased - p.GemsUsed));
+        }
+    }
+
+    [Fact]
+    public void QuestChestAndAchievementClaims()
+    {
+        using (var run = Start())
+        {
+            // The gold mine reaches level 2: the first quest is done.
+            run.OnServer(p => p.OfType(BuildingHandler.BuildingTypes.goldMine).First().Level = 2);
+            run.Game.sendGetMessagesRequest("messages");
+            run.Game.sendGetQuestsRequest();
+            run.RunUntil(() => RewardManager.Instance.questChestmsg.Any(m => m.title == "1"));
+            run.Game.displayMenu.showQuestDialog();
+            QuestHandler quests = GameObject.Find("Quest Handler").GetComponent<QuestHandler>();
+            run.Run(0.1);
+            Assert.Equal(1, quests.currentQuestId);
+            quests.claimReward();
+            run.RunUntil(() => PopUp().chests[0].activeSelf && PopUp().rewards.Count == 3);
+            Assert.Contains(1, run.OnServer(p => p.ClaimedQuests.ToList()));
+            OpenChest(run, 0);
+            run.RunUntil(() => quests.currentQuestId == 2);
+
+            // The rating the player starts with reaches the first rating achievement.
+            var claim = Tagged("achivment_row").Select(r => r.transform.Find("claim").GetComponent<achievmentClaimButton>()).First(b => b.activate && b.msg.body == "1_achieve_rating");
+            int gems = run.Game.gemsPurchased;
+            claim.onClick();
+            run.RunUntil(() => run.Game.gemsPurchased == gems + 5);
+            Assert.Contains(run.OnServer(p => p.Achievements.Select(a => a.name + a.level).ToList()), a => a == "achieve_rating1");
+            Assert.True(run.Game.getAchievmentHandler().achivments.First(a => a.name == "achieve_rating" && a.level == 1).claimed);
+        }
+    }
+
+    [Fact]
+    public void MonthlyAndStarterLoginRewardsAndTheNextDay()
+    {
+        using (var run = Start())
+        {
+            // Day one of both lists waits as a message since the start.
+            RewardManager rewards = RewardManager.Instance;
+            Assert.True(rewards.rewardDialog.transform.GetChild(0).GetComponent<MonthDailyLoginGiftHandler>().rewardId > 0);
+            run.Game.displayMenu.showMonthlyRewardsList();
+            rewards.rewardDialog.transform.GetChild(0).GetComponent<MonthDailyLoginGiftHandler>().rewardOnClick();
+            run.RunUntil(() => !rewards.dailyLoginRewardAvailable);
+            Assert.Equal(RewardManager.RewardIndex.past, rewards.rewardDialog.transform.GetChild(0).GetComponent<MonthDailyLoginGiftHandler>().me.available);
+            Assert.Equal(1000, PopUp().rewards.Single(r => r.rType == RewardManager.RewardType.ticketGold).value);
+            Assert.Equal(new[] { "rwd_gold_1k" }, run.OnServer(p => p.Tickets.Select(t => t.name).ToList()));
+
+            run.Game.displayMenu.show7DaysLoginDialog();
+            int gems = run.Game.gemsPurchased;
+            GameObject.Find("SevenDaysLoginGifts/claim").GetComponent<StarterLoginButtonHandler>().claimThisMessage();
+            run.RunUntil(() => !rewards.loginAvailabe && run.Game.gemsPurchased == gems + 10);
+            Assert.Equal(Vector3.one, GameObject.Find("WeekDailyLoginGifts").transform.GetChild(0).Find("tick").localScale);
+            Assert.Equal(2, PopUp().rewards.Count);
+            Assert.False(run.OnServer(p => p.StarterDailyLoginAwardAvailable || p.DailyLoginAwardAvailable));
+
+            // The next day both lists move on; the first day of a month starts the monthly list again.
+            long now = ServerState.Now();
+            ServerState.ClockOffset += (now / DayMs + 1) * DayMs - now + 1000;
+            bool newMonth = DateTimeOffset.FromUnixTimeMilliseconds(ServerState.Now()).Day == 1;
+            int claimed = rewards.todayId.messageId;
+            run.Game.sendGetMessagesRequest("messages");
+            run.RunUntil(() => rewards.todayId.messageId != claimed);
+            Assert.Equal(2, run.OnServer(p => p.Messages.Count(m => m.type == 4 || m.type == 6)));
+            Assert.Equal((newMonth ? 1 : 2, 2), run.OnServer(p => (p.DailyLoginCounter, p.StarterDailyLoginCounter)));
+            Assert.True(run.OnServer(p => p.DailyLoginAwardAvailable && p.StarterDailyLoginAwardAvailable));
+            DateTime day = DateTimeOffset.FromUnixTimeMilliseconds(ServerState.Now()).UtcDateTime;
+            ServerState.ClockOffset += (long)(new DateTime(day.Year, day.Month, 1).AddMonths(1) - day.Date).TotalMilliseconds;
+            run.OnServer(p => p.DailyLoginAwardAvailable = false);  // as if day two was claimed
+            run.Game.sendGetChestsRequest();  // any command settles the day
+            run.RunUntil(() => run.OnServer(p => p.DailyLoginAwardAvailable));
+            Assert.Equal(1, run.OnServer(p => p.DailyLoginCounter));
+        }
+    }
+
+    [Fact]
+    public void AttackChestAt20StarsGivesTicketsAndACoinTicketFillsTheStorage()
+    {
+        using (var run = Start())
+        {
+            // Battles brought the attack chest to 20 stars.
+            run.OnServer(p => p.Chests.First(c => c.type == 0).currentValue = 20);
+            run.Game.sendGetChestsRequest();
+            run.Game.sendGetMessagesRequest("messages");
+            run.RunUntil(() => RewardManager.Instance.attackChestNumber == 20 && RewardManager.Instance.attackChestmsg != null);
+            GameObject.Find("AttackPanel/cancelButton").SendMessage("checkForShield");
+            run.RunUntil(() => RewardManager.Instance.attackChestNumber == 0 && PopUp().chests[1].activeSelf);
+            Assert.True(run.OnServer(p => p.Chests.First(c => c.type == 0).inCoolDown));
+            OpenChest(run, 1);
+            Transform inventory = RewardManager.Instance.inventoryPositioner.transform;
+            run.RunUntil(() => inventory.Cast<Transform>().Count(t => t.GetComponent<InventoryTicketHandler>() != null) == 2);
+
+            // With the gold spent, the 5k gold ticket goes into the storage.
+            run.OnServer(p => p.Money = 0);
+            run.Game.currentGold = 0;
+            inventory.Cast<Transform>().Select(t => t.GetComponent<InventoryTicketHandler>()).First(h => h.me.rType == RewardManager.RewardType.ticketGold).SendMessage("useIt");
+            run.RunUntil(() => run.Game.currentGold == 5000);
+            Assert.Equal(5000, run.OnServer(p => p.Money));
+            Assert.Equal(new[] { "tkt_t_1h" }, run.OnServer(p => p.Tickets.Select(t => t.name).ToList()));
+            run.RunUntil(() => RewardManager.Instance.rewardsInventoryList.Count == 1);
+        }
+    }
+
+    [Fact]
+    public void ACoinTicketOverCapacityAsksFirstAndWhatIsOverIsLost()
+    {
+        using (var run = Start())
+        {
+            // 2000 gold of 5000 and a 5k gold ticket: 3000 fit.
+            run.OnServer(p => { p.Tickets.Add(new Ticket { id = 9100, name = "tkt_g_5k" }); p.Money = 2000; return 0; });
+            run.Game.currentGold = 2000;
+            run.Game.sendGetTicketsRequest();
+            Transform inventory = RewardManager.Instance.inventoryPositioner.transform;
+            run.RunUntil(() => inventory.Cast<Transform>().Any(t => t.GetComponent<InventoryTicketHandler>() != null));
+            var ticket = inventory.Cast<Transform>().Select(t => t.GetComponent<InventoryTicketHandler>()).First(h => h != null);
+            yesNoHandler yesNo = GameObject.Find("yesNo").GetComponent<yesNoHandler>();
+            ticket.SendMessage("useIt");
+            Assert.Equal(0.5f, yesNo.GetComponent<ui_availibility_handler>().totalY);
+            yesNo.onNoClicked();
+            run.Run(1);
+            Assert.Single(run.OnServer(p => p.Tickets.ToList()));
+            ticket.SendMessage("useIt");
+            yesNo.onYesClicked();
+            run.RunUntil(() => run.Game.currentGold == 5000);
+            Assert.Empty(run.OnServer(p => p.Tickets.ToList()));
+            Assert.Equal(5000, run.OnServer(p => p.Money));
+        }
+    }
+
+    // ---- The scene: the dialogs and prefabs these jobs reach, as blank placeholders with the game's components.
+
+    static GameRun Start()
+    {
+        var run = new GameRun("#8");
+        run.ReachCity();
+        // The messages (and quests) the start asks for after 3 s are in: a new player always has a starter gift.
+        run.RunUntil(() => RewardManager.Instance.todayId != null);
+        Scene(run.Game);
+        return run;
+    }
+
+    /// <summary>
+    /// A GameRun is a new launch of the game, but the game's static fields (the X.Instance singletons that
+    /// WebSocketManager, MissionsHandler and the like cache) outlive the last run in this process, where a new
+    /// process would start them afresh. Their values at launch are recorded when this assembly loads, and put back
+    /// before and after each test here, so that these tests and the ones after them find them as at launch.
+    /// </summary>
+    static readonly Dictionary<FieldInfo, object> atLaunch = new Dictionary<FieldInfo, object>();
+
+    [ModuleInitializer]
+    internal static void RecordStatics()
+    {
+        foreach (Type t in typeof(GameManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) atLaunch[f] = f.GetValue(null);
+    }
+
+    static void FreshStatics()
+    {
+        foreach (var field in atLaunch) field.Key.SetValue(null, field.Value);
+    }
+
+    static GameObject[] Tagged(string tag)
+    {
+        return GameObject.FindGameObjectsWithTag(tag);
+    }
+
+    static RewardDisplayHandler PopUp()
+    {
+        return GameObject.Find("DisplayPopUp").GetComponent<RewardDisplayHandler>();
+    }
+
+    static string[] Rows(string tag, string part)
+    {
+        return Tagged(tag).OrderByDescending(r => r.transform.position.y).Select(r => r.transform.Find(part).GetComponent<tk2dTextMesh>().text).ToArray();
+    }
+
+    // Taps the pop-up's chest until every reward is shown, then once more to close it (which runs the claim's follow-up).
+    static void OpenChest(GameRun run, int type)
+    {
+        chestHandler chest = PopUp().chests[type].GetComponent<chestHandler>();
+        while (chest.rewards.Count > 0)
+        {
+            chest.SendMessage("chestManager");
+            run.Run(0.3);
+        }
+        chest.SendMessage("chestManager");
+        run.Run(0.3);
+    }
+
+    // The object at the path (made where missing) with each component it lacks.
+    static GameObject Obj(string path, params Type[] components)
+    {
+        GameObject go = FirstScene.Make(path);
+        foreach (Type t in components)
+            if (go.GetComponent(t) == null) go.AddComponent(t);
+        return go;
+    }
+
+    static GameObject Prefab(string name, Type[] components, params string[] texts)
+    {
+        GameObject go = FirstScene.Prefab(name, components);
+        foreach (string t in texts) FirstScene.Make(name + "/" + t, typeof(tk2dTextMesh));
+        return go;
+    }
+
+    static void Scene(GameManager gm)
+    {
+        // Every dialog displayMenu.hideAllDialogs moves off screen.
+        foreach (string d in new[] { "InventoryDialog", "SevenDaysLoginGifts", "MissionsDialog", "WeaponInfoDialog", "topsDialog",
+            "leaderDialog", "messagesDialog", "achievmentDialog", "BarracksDialog", "LabDialog", "thInfoDialog", "shieldShop",
+            "shieldDialog", "profileDialog", "shop", "building", "settingsDialog", "creditsDialog", "ThirtyDaysLoginGifts",
+            "Forgery", "BlockPlacementDialog", "Quest Handler" })
+            Obj(d, typeof(positionHandler), typeof(ui_availibility_handler));
+        Obj("videoForFinishLab", typeof(gemToFinishButtonHandler));
+        Obj("toastMessage/text", typeof(tk2dTextMesh));
+        Obj("toastMessage/back", typeof(tk2dSlicedSprite));
+        Obj("gemAndXpDialog/xp_val", typeof(tk2dTextMesh));
+        Obj("gemAndXpDialog/ToastText", typeof(tk2dTextMesh));
+
+        // The reward pop-up: a chest per pop-up type, each with its one-, two- and three-ticket packs.
+        RewardDisplayHandler display = Obj("DisplayPopUp", typeof(positionHandler), typeof(RewardDisplayHandler)).GetComponent<RewardDisplayHandler>();
+        display.chests = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+        {
+            string chest = "DisplayPopUp/chest" + i;
+            Obj(chest + "/Remaining", typeof(tk2dTextMesh));
+            chestHandler handler = Obj(chest, typeof(chestHandler)).GetComponent<chestHandler>();
+            handler.openedChest = Obj(chest + "/opened", typeof(Animator));
+            handler.closedChest = Obj(chest + "/closed", typeof(Animator));
+            var packs = new GameObject[3];
+            for (int n = 1; n <= 3; n++)
+            {
+                for (int k = 0; k < n; k++)
+                {
+                    Obj(chest + "/tickets" + n + "/t" + k + "/Icon", typeof(tk2dSprite));
+                    Obj(chest + "/tickets" + n + "/t" + k + "/Value", typeof(tk2dTextMesh));
+                    Obj(chest + "/tickets" + n + "/t" + k, typeof(PopUpRewardHandler));
+                }
+                packs[n - 1] = Obj(chest + "/tickets" + n, typeof(ticketBlobHandler));
+            }
+            handler.ticketsone = packs[0];
+            handler.ticketstwo = packs[1];
+            handler.ticketsthree = packs[2];
+            display.chests[i] = handler.gameObject;
+        }
+        RewardManager rewards = RewardManager.Instance;
+        rewards.levelUpDialog = Prefab("levelUpDialog", new[] { typeof(positionHandler), typeof(levelUpDialogHandler) }, "level");
+
+        // The messages dialog: its tabs (news, messages, attacks, defences) and the news and message rows.
+        foreach (string tab in new[] { "news", "messages", "attacks", "defences" })
+            Obj("messagesDialog/tabs/" + tab, typeof(tk2dSprite), typeof(MeshRenderer), typeof(tabManager));
+        gm.newsItem = Prefab("newsItem", new[] { typeof(tk2dSlicedSprite) }, "title", "body", "more/text");
+        Obj("newsItem/more", typeof(achievmentClaimButton));
+        Obj("newsItem/pic", typeof(SpriteRenderer));
+        Obj("newsItem/background", typeof(tk2dSlicedSprite));
+        gm.messagesBoardPersoalMessageItem = Prefab("personalMessageItem", new Type[0], "title", "body", "xp_text", "gem");
+        Obj("personalMessageItem/claim", typeof(achievmentClaimButton));
+        Obj("personalMessageItem/more", typeof(achievmentClaimButton));
+
+        // The league board and the top lists with their rows, and the league reward button.
+        foreach (string part in new[] { "leaderBoeardLeagueSprite", "cleaderBoeardLeagueSprite", "leagueSprite" })
+            Obj(part, typeof(tk2dSprite));
+        foreach (string part in new[] { "leaderBoardLeagueName", "leaderBoardLeagueRange", "leadreBoardLeagueuGold", "leadreBoardLeagueuOil",
+            "cleaderBoardLeagueName", "cleaderBoardLeagueRange", "cleadreBoardLeagueuGold", "cleadreBoardLeagueuOil", "leagueRewardTitleText" })
+            Obj(part, typeof(tk2dTextMesh));
+        Obj("leaderScroll", typeof(tk2dUIScrollableArea));
+        gm.leaderPos = Obj("leaderScroll/leaderPos").transform;
+        gm.leaderBoardItem = Prefab("leaderItem", new Type[0], "lnick", "lrate", "llevel", "lpos");
+        Obj("leaderItem/avatar", typeof(tk2dSprite));
+        Obj("leaderItem/back", typeof(tk2dSlicedSprite));
+        gm.leaderBoardItemtridot = Prefab("leaderItemGap", new Type[0]);
+        Obj("leagueReward/LigueRiwardCollectButton/value", typeof(tk2dTextMesh));
+        Obj("leagueReward", typeof(LeagueRewardHandler));
+        Obj("topsScroll", typeof(tk2dUIScrollableArea));
+        gm.topsPos = Obj("topsScroll/topsPos").transform;
+        var tops = new Dictionary<string, GameObject>();
+        foreach (string tab in new[] { "rank", "attack", "defence", "rob" })
+        {
+            Obj("topsDialog/tabs/" + tab, typeof(tk2dSprite), typeof(MeshRenderer), typeof(tabManager));
+            tops[tab] = Prefab("top" + tab, new Type[0], "lnick", "llevel", "lpos", "lrate", "loilrate");
+            Obj("top" + tab + "/zarebinBack", typeof(visitButtonHandler));
+            Obj("top" + tab + "/lleague", typeof(tk2dSprite));
+            Obj("top" + tab + "/avatar", typeof(tk2dSprite));
+        }
+        gm.topPlayerItem = tops["rank"];
+        gm.topAttackerItem = tops["attack"];
+        gm.topDefenderItem = tops["defence"];
+        gm.topRobberItem = tops["rob"];
+
+        // The three mission cards, their cooldown covers and the points chest.
+        MissionsHandler missions = Obj("MissionsDialog").GetComponent<MissionsHandler>();
+        missions.missionCards = new GameObject[3];
+        missions.missionCardsCoolDown = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            string card = "MissionsDialog/card" + i;
+            Obj(card + "/Card/chest_icon", typeof(Animator), typeof(tk2dSprite));
+            Obj(card + "/Card/sparkle");
+            Obj(card + "/Card/title/title", typeof(tk2dTextMesh));
+            Obj(card + "/Card/Bar Holder/progress_description", typeof(tk2dTextMesh));
+            Obj(card + "/Card/Bar Holder", typeof(barHandler));
+            Obj(card + "/Card/lvl2");
+            Obj(card + "/Card/lvl3");
+            Obj(card + "/Card", typeof(Animator));
+            Obj(card + "/Cooldown/cooldown/time", typeof(tk2dTextMesh));
+            Obj(card + "/Cooldown/gemButton/gemToRenew", typeof(tk2dTextMesh));
+            Obj(card + "/Cooldown", typeof(Animator));
+            missions.missionCards[i] = Obj(card);
+            missions.missionCardsCoolDown[i] = Obj("MissionsDialog/cardCoolDown" + i);
+        }
+        Obj("dailyMissionDialogTimer", typeof(tk2dTextMesh));
+
+        // The quest row's claim effects.
+        Obj("Quest Handler/QuestDialog/Scrollable/Quest Holder/quest/white_no_glow");
+        Obj("Quest Handler/QuestDialog/Scrollable/Quest Holder/quest/glowParticles", typeof(ParticleSystem));
+
+        // The starter login gifts (a day a child) and their claim button.
+        for (int i = 0; i < 7; i++)
+        {
+            Obj("WeekDailyLoginGifts/day" + i + "/tick");
+            Obj("WeekDailyLoginGifts/day" + i + "/glow");
+        }
+        Obj("WeekDailyLoginGifts", typeof(FirstWeekLoginHandler));
+        Obj("SevenDaysLoginGifts/claim", typeof(StarterLoginButtonHandler));
+
+        // The ticket inventory and its item prefab, and the yes/no dialog.
+        rewards.inventoryPositioner = Obj("InventoryDialog/items", typeof(InventoryDisplayHandler));
+        InventoryDisplayHandler items = rewards.inventoryPositioner.GetComponent<InventoryDisplayHandler>();
+        items.itemPrefab = Prefab("inventoryItem", new[] { typeof(InventoryTicketHandler) }, "Value", "Count");
+        Obj("inventoryItem/Icon", typeof(tk2dSprite));
+        Obj("yesNo/text", typeof(tk2dTextMesh));
+        Obj("yesNo", typeof(positionHandler), typeof(ui_availibility_handler), typeof(yesNoHandler));
+        foreach (string part in new[] { "throwerPos", "leftPositionAttack", "rightPositionAttack" })
+            Obj(part, typeof(tk2dSlicedSprite));
+    }
+}
