@@ -180,7 +180,8 @@ namespace GameServer
         /// <summary>
         /// A building's tickets: a time ticket takes its time off the target's running upgrade
         /// (finishing it when that is more than is left); a boost ticket boosts a gold mine or oil
-        /// drill, or with target type 9 every barracks. The lab's tickets (target types 11 and 12) are the lab's.
+        /// drill, or with target type 9 every barracks. The lab's tickets (target types 11 and 12) are the lab's, and a
+        /// gold or oil ticket fills the storage.
         /// </summary>
         [Command(Cmd.USE_TICKET)]
         static object UseTicket(CommandContext c)
@@ -193,6 +194,8 @@ namespace GameServer
             RewardSD sd = ticket == null ? null : c.State.Data.Reward.rewards.FirstOrDefault(r => r.name == ticket.name);
             if (sd == null)
                 return TownRules.Refuse("not_found", "Ticket Not Found");
+            if (sd.goldReward > 0 || sd.oilReward > 0)
+                return UseCoinTicket(c, ticket, sd);
             Kind kind = req.targetType == 13 ? Kind.armory : (Kind)req.targetType;
             List<BuildingState> targets = p.Buildings.Where(b => req.targetType == 9
                 ? b.Type == Kind.barracks || b.Type == Kind.oilBarracks

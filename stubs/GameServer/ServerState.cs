@@ -146,6 +146,12 @@ namespace GameServer
         /// <summary>Open WebSocket connections: a player with one is online.</summary>
         public int Online;
 
+        // Rewards over time: the UTC day and Monday-based week last settled, and each daily
+        // mission's counter value when it was given (Commands.SettleRewards).
+        public long RewardDay;
+        public long LeagueWeek;
+        public Dictionary<long, long> MissionStart = new Dictionary<long, long>();
+
         public IEnumerable<BuildingState> OfType(BuildingHandler.BuildingTypes type)
         {
             return Buildings.Where(b => b.Type == type);
@@ -170,6 +176,7 @@ namespace GameServer
         public Dictionary<string, PlayerState> PlayersByToken = new Dictionary<string, PlayerState>();
         /// <summary>Battles handed out, running and ended (Commands.Battle.cs).</summary>
         public List<BattleState> Battles = new List<BattleState>();
+        public List<News> News = new List<News>();
         long nextId = 1;
 
         public ServerState(StaticTables data)
@@ -250,7 +257,10 @@ namespace GameServer
             return b;
         }
 
-        /// <summary>Finishes whatever upgrade, research, build queue or chest cooldown is due.</summary>
+        /// <summary>
+        /// Finishes whatever upgrade, research, build queue or chest cooldown is due, then settles the
+        /// rewards (Commands.SettleRewards).
+        /// </summary>
         public void Settle(PlayerState p, long now)
         {
             foreach (BuildingState b in p.Buildings.Where(b => b.UpgradeEnd > 0 && b.UpgradeEnd <= now))
@@ -283,6 +293,7 @@ namespace GameServer
                 c.inCoolDown = false;
                 c.currentValue = 0;
             }
+            Commands.SettleRewards(this, p, now);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -20,7 +21,7 @@ public sealed class GameRun : IDisposable
 
     public GameRun(string tutorialState = "#8")
     {
-        ForgetSingletons();
+        StaticsAtLaunch();
         EngineHost.Reset();
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Server = GameServerHost.Start(0);
@@ -72,22 +73,30 @@ public sealed class GameRun : IDisposable
     }
 
     /// <summary>
-    /// A new process would start without the game's cached singletons; several of them are cached
-    /// with ?? (WebSocketManager, LabManager, ...), which keeps an earlier run's destroyed object.
+    /// A GameRun is a new launch of the game, but the game's static fields (the X.Instance singletons that
+    /// WebSocketManager and the like cache, WebServiceUtil's address, ...) outlive the last run in this process.
+    /// Their values at launch are recorded once and put back for each run, as a new process would have them.
     /// </summary>
-    static void ForgetSingletons()
+    static readonly Dictionary<FieldInfo, object> atLaunch = new Dictionary<FieldInfo, object>();
+
+    static GameRun()
     {
         foreach (Type t in typeof(GameManager).Assembly.GetTypes())
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.IsInitOnly && !t.ContainsGenericParameters && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))
-                    f.SetValue(null, null);
+            if (!t.ContainsGenericParameters)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly) atLaunch[f] = f.GetValue(null);
+    }
+
+    static void StaticsAtLaunch()
+    {
+        foreach (var field in atLaunch) field.Key.SetValue(null, field.Value);
     }
 
     public void Dispose()
     {
         EngineHost.Quit();
         EngineHost.Reset();
-        ForgetSingletons();
+        StaticsAtLaunch();
         Server.Stop();
         ServerState.ClockOffset = 0;
     }
