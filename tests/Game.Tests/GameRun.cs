@@ -23,6 +23,7 @@ public sealed class GameRun : IDisposable
     {
         StaticsAtLaunch();
         EngineHost.Reset();
+        Input.Reset();
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Server = GameServerHost.Start(0);
         PlayerPrefs.SetString("URL_MASTER", Server.BaseUrl);
