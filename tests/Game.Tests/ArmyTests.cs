@@ -3,6 +3,7 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static TownScene;
 
 /// <summary>
 /// The army and lab jobs: the weapon list, the barracks' build queue (finished with gems or
@@ -21,45 +22,21 @@ public class ArmyTests
     static GameRun Start(Action<ServerState, PlayerState> setup)
     {
         var run = new GameRun("#8");
-        lock (run.Server.State)
-            setup(run.Server.State, run.Server.State.CreatePlayer("testuser2", "EN"));
+        run.Registered(setup);
         // The lab buttons' info rows, which the lab builds its buttons with.
         LabUpdateButtonHandler labButton = UnityEngine.Object.FindObjectOfType<LabHandler>().weapoonButtonPrefab.GetComponent<LabUpdateButtonHandler>();
         labButton.stringsDisplayTitle = FirstScene.Prefab("LabTitle", typeof(tk2dTextMesh));
         labButton.stringsDisplayDescription = FirstScene.Prefab("LabInfo", typeof(tk2dTextMesh));
         run.ReachCity();
         run.RunUntil(() => WeaponManager.Instance.weaponsInventory.Count > 0);
-        foreach (string dialog in new[] { "InventoryDialog", "SevenDaysLoginGifts", "MissionsDialog", "WeaponInfoDialog", "topsDialog", "leaderDialog",
-            "messagesDialog", "achievmentDialog", "BarracksDialog", "LabDialog", "thInfoDialog", "shieldShop", "shieldDialog", "profileDialog", "shop",
-            "building", "settingsDialog", "creditsDialog", "ThirtyDaysLoginGifts", "Forgery", "BlockPlacementDialog", "GemDialog", "yesNo" })
-        {
-            GameObject go = FirstScene.Make(dialog);
-            if (go.GetComponent<ui_availibility_handler>() == null)
-            {
-                go.AddComponent<positionHandler>();
-                go.AddComponent<ui_availibility_handler>();
-            }
-        }
-        FirstScene.Make("toastMessage/text", typeof(tk2dTextMesh));
-        FirstScene.Make("toastMessage/back", typeof(tk2dSlicedSprite));
-        FirstScene.Make("GemDialog/gemButton/label", typeof(tk2dTextMesh));
-        FirstScene.Make("GemDialog/text", typeof(tk2dTextMesh));
-        FirstScene.Make("GemDialog", typeof(gemDialog));
-        FirstScene.Make("yesNo/text", typeof(tk2dTextMesh));
-        FirstScene.Make("yesNo", typeof(yesNoHandler));
+        Dialogs();
+        Prompts();
         // The barracks dialog: its weapon buttons, and its finish, cancel and start buttons.
-        FirstScene.Make("BarracksDialog/Barracks/ScrollableArea_Vertical/weaponBuildingButtonsPosition");
-        FirstScene.Make("ticketPositionerInWeapon");
+        BarracksDialog();
         FirstScene.Make("TutorialHandler/PhaseOneTutorial/State6.5");
         GameObject.Find("ammoSpace").AddComponent<Animator>();
         FirstScene.Make("startMakeWeponsButton", typeof(makeWeaponButtonHandler));
         FirstScene.Make("gemToFinishWeaponParent", typeof(gemToFinishButtonHandler));
-        WeaponManager.Instance.weaponBuildButtonTemplate = FirstScene.Prefab("weaponBuildButton", typeof(tk2dSprite), typeof(BoxCollider), typeof(makeWeaponButtonHandler));
-        foreach (string part in new[] { "icon", "priceBack" })
-            FirstScene.Make("weaponBuildButton/" + part, typeof(tk2dSprite));
-        foreach (string part in new[] { "price", "level", "count" })
-            FirstScene.Make("weaponBuildButton/" + part, typeof(tk2dTextMesh));
-        FirstScene.Make("weaponBuildButton/info", typeof(BoxCollider));
         // The lab dialog: the chosen item's panel, its update button, and the finish buttons (gems; tickets).
         FirstScene.Make("labInfoPosition/name", typeof(tk2dTextMesh));
         FirstScene.Make("goldPrice/icon", typeof(tk2dSprite));
@@ -70,11 +47,8 @@ public class ArmyTests
         FirstScene.Make("vipIconForLab", typeof(tk2dSprite));
         FirstScene.Make("gemToFinishLab", typeof(gemToFinishButtonHandler));
         FirstScene.Make("videoForFinishLab/logo", typeof(tk2dSprite));
-        FirstScene.Make("videoForFinishLab", typeof(gemToFinishButtonHandler)).GetComponent<gemToFinishButtonHandler>().ticket = true;
-        TicketDisplayHandler tickets = FirstScene.Make("LabDialog/lab/InLabContent", typeof(TicketDisplayHandler)).GetComponent<TicketDisplayHandler>();
-        tickets.ticketPrefab = FirstScene.Prefab("ticket", typeof(TimeTicketUseHandler));
-        FirstScene.Make("ticket/Icon", typeof(tk2dSprite));
-        FirstScene.Make("ticket/Value", typeof(tk2dTextMesh));
+        Obj("videoForFinishLab").GetComponent<gemToFinishButtonHandler>().ticket = true;
+        Tickets("LabDialog/lab/InLabContent");
         run.Run(0.2);
         return run;
     }

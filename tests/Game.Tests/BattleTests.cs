@@ -3,6 +3,7 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static TownScene;
 
 /// <summary>Matchmaking, the battle, revenge, visits and the battle lists (issue 11).</summary>
 public class BattleTests
@@ -23,16 +24,10 @@ public class BattleTests
     static void Battlefield(GameRun run)
     {
         GameManager gm = run.Game;
-        foreach (string dialog in new[] { "InventoryDialog", "SevenDaysLoginGifts", "ThirtyDaysLoginGifts", "MissionsDialog", "WeaponInfoDialog",
-            "topsDialog", "leaderDialog", "messagesDialog", "achievmentDialog", "BarracksDialog", "LabDialog", "thInfoDialog", "shieldShop",
-            "shieldDialog", "profileDialog", "shop", "building", "settingsDialog", "creditsDialog", "Forgery", "BlockPlacementDialog",
-            "BattlePanel", "CityArrow" })
-            FirstScene.Make(dialog, typeof(positionHandler), typeof(ui_availibility_handler));
-        FirstScene.Make("videoForFinishLab", typeof(gemToFinishButtonHandler));
-        FirstScene.Make("throwerPos");
+        Dialogs("CityArrow");
+        Prompts();
+        BattleHud(gm);
         gm.cameraSetting.centerTransform = FirstScene.Make("Main Camera/center").transform;
-        FirstScene.Make("leftPositionAttack", typeof(tk2dSlicedSprite));
-        FirstScene.Make("rightPositionAttack", typeof(tk2dSlicedSprite));
         cloudHandler clouds = FirstScene.Make("AbbrDelimator", typeof(cloudHandler)).GetComponent<cloudHandler>();
         clouds.hole = FirstScene.Make("AbbrDelimator/hole", typeof(Animator));
         clouds.abr = FirstScene.Make("AbbrDelimator/abr", typeof(Animator), typeof(ParticleSystem));
@@ -51,27 +46,7 @@ public class BattleTests
         FirstScene.Make("AttackPanel/avatarInMatchMakingSprite", typeof(tk2dSprite));
         FirstScene.Make("AttackPanel/listScroll", typeof(tk2dUIScrollableArea));
         FirstScene.Make("AttackPanel/listScroll/AvailableListWeapons");
-        FirstScene.Make("BattlePanel/weaponScroll", typeof(tk2dUIScrollableArea));
-        FirstScene.Make("BattlePanel/weaponScroll/WeponListPosition");
-        FirstScene.Make("Kesh1", typeof(LineRenderer));
-        FirstScene.Make("Kesh2", typeof(LineRenderer));
-        FirstScene.Make("TouchPoint", typeof(positionHandler));
-        FirstScene.Make("TouchPoint (1)", typeof(positionHandler));
-        WeaponManager weapons = WeaponManager.Instance;
-        weapons.weaponButtonTemplate = FirstScene.Prefab("weaponButton", typeof(tk2dSprite), typeof(BoxCollider), typeof(BattleWeaponButtonHandler));
-        FirstScene.Text("weaponButton/level");
-        FirstScene.Text("weaponButton/count");
         BattleManager battle = BattleManager.Instance;
-        GameObject percent = FirstScene.Text("BattlePanel/battlePercanteText").gameObject;
-        gm.starsInBattle = new GameObject[3];
-        for (int i = 0; i < 3; i++)
-            gm.starsInBattle[i] = FirstScene.Make("BattlePanel/battlePercanteText/star" + i, typeof(tk2dSprite));
-        battle.goldUi = FirstScene.Make("BattlePanel/gold");
-        battle.oilUi = FirstScene.Make("BattlePanel/oil");
-        foreach (string text in new[] { "gold/battleGoldText", "gold/battleGoldAvailableText", "oil/battleOilText", "oil/battleOilAvailableText" })
-            FirstScene.Text("BattlePanel/" + text);
-        FirstScene.Text("toastMessage/text");
-        FirstScene.Make("toastMessage/back", typeof(tk2dSlicedSprite));
         battle.leagueUpDialog = FirstScene.Prefab("leagueUpDialog", typeof(positionHandler), typeof(AudioSource), typeof(LeagueUpgradeDialogHandler));
         FirstScene.Text("leagueUpDialog/Frame/league_name");
         FirstScene.Make("leagueUpDialog/Frame", typeof(Animator));
@@ -79,21 +54,7 @@ public class BattleTests
         FirstScene.Make("leagueUpDialog/Frame/update/update");
         battle.leagueUpDialog.GetComponent<LeagueUpgradeDialogHandler>().newLeagueLogo = FirstScene.Make("leagueUpDialog/Frame/Logos/logo_new");
         FirstScene.Make("leagueUpDialog/Frame/Logos/logo_new/logo", typeof(tk2dSlicedSprite));
-        battle.winDialog = EndDialog("WinDialog", typeof(WinDialogHandler));
-        battle.defeatDialog = EndDialog("DefeatDialog", typeof(DefeatDialogHandler));
-        WinDialogHandler win = battle.winDialog.GetComponent<WinDialogHandler>();
-        win.star1 = FirstScene.Make("WinDialog/star1");
-        win.star2 = FirstScene.Make("WinDialog/star2");
-        win.star3 = FirstScene.Make("WinDialog/star3");
-        win.shieldAnimator = win.sword31Animator = win.sword32Animator = win.sword21Animator = win.sword22Animator = win.sword11Animator = win.sword12Animator = FirstScene.Make("WinDialog/shield", typeof(Animator)).GetComponent<Animator>();
-        FirstScene.Make("WinDialog/paper/Content/League Achievements/league_logo", typeof(tk2dSprite));
-        FirstScene.Make("WinDialog/paper/Content/Achievements/shardChest/chest");
-        FirstScene.Make("WinDialog/paper/Content/Achievements/attackChest/sprite", typeof(tk2dSprite));
-        FirstScene.Text("WinDialog/paper/Content/Achievements/attackChest/coolDown");
-        FirstScene.Text("WinDialog/paper/Content/Achievements/attackChest/stars_count/stars_gained");
-        FirstScene.Make("WinDialog/paper/Content/Achievements/attackChest/Fill Bar", typeof(SpriteRenderer));
-        FirstScene.Text("WinDialog/paper/Content/League Achievements/Gold/league_gold_gained");
-        FirstScene.Text("WinDialog/paper/Content/League Achievements/Oil/league_oil_gained");
+        EndDialogs(battle);
     }
 
     /// <summary>
@@ -139,9 +100,7 @@ public class BattleTests
             }
             weapons.throwers[i] = thrower;
         }
-        EngineHost.RegisterPrefab("DestructBuilding", FirstScene.Prefab("DestructBuilding", typeof(BuildingDestruction)));
-        FirstScene.Make("DestructBuilding/Kalaghz");
-        FirstScene.Make("DestructBuilding/Destruction");
+        Buildings();
     }
 
     /// <summary>Presses the weapon's battle button, then drags back from the launcher and lets go.</summary>
@@ -166,15 +125,6 @@ public class BattleTests
         building.SendMessage("OnCollisionEnter2D", new Collision2D(shot.GetComponent<Collider2D>(), new Vector2(speed, 0)));
     }
 
-    /// <summary>The end dialog prefab with the counters both dialogs fill.</summary>
-    static GameObject EndDialog(string name, Type handler)
-    {
-        GameObject dialog = FirstScene.Prefab(name, typeof(positionHandler), handler);
-        foreach (string counter in new[] { "Container/gold_gained", "Container/percent", "Container2/oil_gained", "Container3/cup_gained" })
-            FirstScene.Text(name + "/paper/Content/Achievements/" + counter);
-        return dialog;
-    }
-
     /// <summary>A row of the battle lists: what initiateDefenceMessageBoard fills.</summary>
     static GameObject ListItem(string name)
     {
@@ -193,8 +143,7 @@ public class BattleTests
     /// <summary>The messages dialog's tabs (child 1 the attacks, child 2 the defences) and the list rows.</summary>
     static void BattleLists(GameRun run)
     {
-        foreach (string tab in new[] { "news", "attacks", "defences", "messages" })
-            FirstScene.Make("messagesDialog/tabs/" + tab, typeof(tk2dSprite), typeof(MeshRenderer), typeof(tabManager));
+        MessageTabs();
         run.Game.messagesBoardAttackMessageItem = ListItem("attackItem");
         run.Game.messagesBoardDefenceMessageItem = ListItem("defenceItem");
         run.Run(0.1);
@@ -203,13 +152,6 @@ public class BattleTests
     static void Attack(GameRun run)
     {
         GameObject.Find("AttackPanel/cancelButton").SendMessage("checkForShield");
-    }
-
-    /// <summary>Registers this device with the server before the game logs in, in the given state.</summary>
-    static void Me(GameRun run, Action<PlayerState> set)
-    {
-        lock (run.Server.State)
-            set(run.Server.State.CreatePlayer("testuser2", "EN"));
     }
 
     static void ReachCityWithWeapons(GameRun run)
@@ -257,17 +199,15 @@ public class BattleTests
     {
         using (var run = new GameRun())
         {
-            Me(run, p => p.Money = 5);
+            run.Registered((s, p) => p.Money = 5);
             ReachCityWithWeapons(run);
-            gemDialog gems = FirstScene.Make("GemDialog", typeof(positionHandler), typeof(ui_availibility_handler), typeof(gemDialog)).GetComponent<gemDialog>();
-            FirstScene.Text("GemDialog/gemButton/count");
-            FirstScene.Text("GemDialog/text");
+            gemDialog gems = GameObject.Find("GemDialog").GetComponent<gemDialog>();
             run.Run(0.1);
 
             // Short of the 10 gold a match costs: the gem dialog offers the rest, and with nobody to attack the
             // server answers as for an empty match; the game goes back to its city and nothing is paid.
             Attack(run);
-            Assert.Equal("2", GameObject.Find("GemDialog/gemButton/count").GetComponent<tk2dTextMesh>().text);
+            Assert.Equal("2", GameObject.Find("GemDialog/gemButton/label").GetComponent<tk2dTextMesh>().text);
             gems.onGemClicked();
             run.RunUntil(() => run.Game.matchMakingToken == "n", 10);
             run.RunUntil(() => run.Game.cityMode, 10);
@@ -291,7 +231,7 @@ public class BattleTests
     {
         using (var run = new GameRun())
         {
-            Me(run, p => p.Money = 1000);
+            run.Registered((s, p) => p.Money = 1000);
             ReachCityWithWeapons(run);
             PlayerState opponent = Opponent(run);
             Launchers();
@@ -353,7 +293,7 @@ public class BattleTests
     {
         using (var run = new GameRun())
         {
-            Me(run, p =>
+            run.Registered((s, p) =>
             {
                 p.Weapons.First(w => w.t == 12).c = 2;
                 p.Weapons.First(w => w.t == 14).c = 2;

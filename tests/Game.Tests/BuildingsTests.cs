@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static TownScene;
 using Kind = BuildingHandler.BuildingTypes;
 
 /// <summary>The town's building jobs: build, menu and move, upgrade, finish, tickets, collect, workers, shield, slots.</summary>
@@ -29,12 +29,7 @@ public class BuildingsTests
         replies.Clear();
         EngineHost.Logged -= Log;
         EngineHost.Logged += Log;
-        lock (run.Server.State)
-        {
-            PlayerState p = run.Server.State.CreatePlayer("testuser2", "EN");
-            p.NickName = "Builder";
-            setup(run.Server.State, p);
-        }
+        run.Registered((s, p) => { p.NickName = "Builder"; setup(s, p); });
         Scene(run.Game);
         run.ReachCity();
         run.Run(1.5);
@@ -63,57 +58,17 @@ public class BuildingsTests
     /// <summary>What the building jobs reach in the scene: dialogs, the building menu and the prefabs they load.</summary>
     static void Scene(GameManager gm)
     {
-        FirstScene.Make("toastMessage/text", typeof(tk2dTextMesh), typeof(tk2dSlicedSprite));
-        gm.grid = FirstScene.Make("grid", typeof(gridHandler));
-        FirstScene.Make("grid/level", typeof(tk2dTiledSprite));
-        foreach (string dialog in new[] { "InventoryDialog", "SevenDaysLoginGifts", "MissionsDialog", "WeaponInfoDialog", "topsDialog", "leaderDialog",
-            "messagesDialog", "achievmentDialog", "BarracksDialog", "LabDialog", "thInfoDialog", "shieldShop", "shieldDialog", "profileDialog", "shop",
-            "building", "settingsDialog", "creditsDialog", "ThirtyDaysLoginGifts", "Forgery", "BlockPlacementDialog", "Quest Handler", "BuyWorkerDialog",
-            "BoostSpeedUp", "GemDialog", "BuildingMenu" })
-        {
-            GameObject go = FirstScene.Make(dialog);
-            if (go.GetComponent<ui_availibility_handler>() == null)
-                FirstScene.Make(dialog, typeof(positionHandler), typeof(ui_availibility_handler));
-        }
-        FirstScene.Make("videoForFinishLab", typeof(gemToFinishButtonHandler));
-        FirstScene.Make("GemDialog/gemButton/text", typeof(tk2dTextMesh));
-        FirstScene.Make("GemDialog/text", typeof(tk2dTextMesh));
-        FirstScene.Make("GemDialog", typeof(gemDialog));
-        FirstScene.Make("BuildingMenu/name", typeof(tk2dTextMesh));
-        FirstScene.Make("BuildingMenu/BuildingMenuButtons");
+        Prompts();
+        Grid(gm);
+        Dialogs("BuyWorkerDialog", "BoostSpeedUp");
+        Buildings();
         FirstScene.Make("goldEffectText", typeof(tk2dTextMesh), typeof(goldEffectHandler));
         // The ticket list: its positioner lays out one ticket button per ticket.
         FirstScene.Make("BoostSpeedUp/buildingIcon", typeof(tk2dSprite));
         FirstScene.Make("BoostSpeedUp/timeTextInTicketDialog/bar", typeof(barHandler));
         FirstScene.Make("BoostSpeedUp/timeTextInTicketDialog", typeof(tk2dTextMesh), typeof(TicketDialogTimerHandler));
-        TicketDisplayHandler tickets = FirstScene.Make("BoostSpeedUp/tickets", typeof(TicketDisplayHandler)).GetComponent<TicketDisplayHandler>();
-        gm.GetComponent<RewardManager>().timeTicketDialogPositioner = tickets.gameObject;
-        tickets.ticketPrefab = FirstScene.Prefab("ticketButton", typeof(TimeTicketUseHandler));
-        FirstScene.Make("ticketButton/Icon", typeof(tk2dSprite));
-        FirstScene.Make("ticketButton/Value", typeof(tk2dTextMesh));
-        // Prefabs loaded by path.
-        EngineHost.RegisterPrefab("BuildOrNot", FirstScene.Prefab("BuildOrNot"));
-        FirstScene.Make("BuildOrNot/build", typeof(BuildPotentialBuildingHandler)).GetComponent<BuildPotentialBuildingHandler>().buildOrNot = true;
-        EngineHost.RegisterPrefab("Darbast", FirstScene.Prefab("Darbast", typeof(tk2dTextMesh)));
-        FirstScene.Make("Darbast/GemFreeParent");
+        gm.GetComponent<RewardManager>().timeTicketDialogPositioner = Tickets("BoostSpeedUp/tickets").gameObject;
         EngineHost.RegisterPrefab("BoostFire", FirstScene.Prefab("BoostFire", typeof(ParticleSystem), typeof(BoostBuildingHandler)));
-        EngineHost.RegisterPrefab("UpgradeCompleted", FirstScene.Prefab("UpgradeCompleted", typeof(UpdateCompHandler)));
-        FirstScene.Make("UpgradeCompleted/sparklesRot", typeof(ParticleSystem));
-        FirstScene.Make("UpgradeCompleted/eerieLights", typeof(ParticleSystem));
-        foreach (string button in new[] { "InfoButton", "UpdateButton" })
-            EngineHost.RegisterPrefab("UIOPrefabs/" + button, FirstScene.Prefab(button, typeof(tk2dTextMesh)));
-        FirstScene.Make("UpdateButton/price_icon", typeof(tk2dSprite));
-        foreach (string button in new[] { "BoostButton", "TicketToFinish" })
-            EngineHost.RegisterPrefab("UIOPrefabs/" + button, FirstScene.Prefab(button, typeof(TicketToFinishHandler)));
-        EngineHost.RegisterPrefab("UIOPrefabs/GemToFinishButton", FirstScene.Prefab("GemToFinishButton", typeof(gemToFinishButtonHandler)));
-        FirstScene.Make("GemToFinishButton/label", typeof(tk2dTextMesh));
-        FirstScene.Make("GemToFinishButton/freeParent");
-        foreach (string button in new[] { "CollectGoldButton", "CollectOilButton" })
-        {
-            GameObject collect = FirstScene.Prefab(button, typeof(collect_handler));
-            collect.GetComponent<collect_handler>().menuButton = true;
-            EngineHost.RegisterPrefab("UIOPrefabs/" + button, collect);
-        }
         // The collect sign on every mine and drill.
         foreach (GameObject building in gm.minePrefabs.Concat(gm.drillPrefabs))
         {

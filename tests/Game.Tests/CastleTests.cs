@@ -3,6 +3,7 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static TownScene;
 
 /// <summary>The castle: editing planks, saving, forging blocks, placing them, and test-firing.</summary>
 public class CastleTests
@@ -14,35 +15,18 @@ public class CastleTests
     static GameRun Start(Action<ServerState, PlayerState> arrange = null)
     {
         var run = new GameRun("#8");
-        lock (run.Server.State)
-            arrange?.Invoke(run.Server.State, run.Server.State.CreatePlayer("testuser2", "EN"));
+        run.Registered(arrange);
         run.ReachCity();
         // The tutorial's steps, hidden, which a tap on a dot asks about.
-        Make("TutorialHandler", typeof(TutorialHandler));
+        Obj("TutorialHandler", typeof(TutorialHandler));
         foreach (string state in new[] { "3.1", "3.2", "3.2.2", "3.3", "3.4", "3.4.1" })
-            Make("TutorialHandler/PhaseOneTutorial/State" + state).SetActive(false);
-        Make("toastMessage/text", typeof(tk2dTextMesh), typeof(tk2dSlicedSprite));
-        Make("panel2", typeof(positionHandler), typeof(ui_availibility_handler));
-        Make("GemDialog/text", typeof(tk2dTextMesh));
-        Make("GemDialog/gemButton/text", typeof(tk2dTextMesh));
-        Make("GemDialog", typeof(positionHandler), typeof(ui_availibility_handler), typeof(gemDialog));
-        run.Game.grid = Make("castleGrid", typeof(tk2dTiledSprite), typeof(gridHandler));
-        Make("castleGrid/level", typeof(tk2dTiledSprite));
-        Make("castleButtons", typeof(matchMakingButtonHandler), typeof(towerClearHandler));
-        Make("yesNo/text", typeof(tk2dTextMesh));
-        Make("yesNo", typeof(positionHandler), typeof(ui_availibility_handler), typeof(yesNoHandler));
+            Obj("TutorialHandler/PhaseOneTutorial/State" + state).SetActive(false);
+        Prompts();
+        Dialog("panel2");
+        Grid(run.Game);
+        Obj("castleButtons", typeof(matchMakingButtonHandler), typeof(towerClearHandler));
         run.Run(0.1);
         return run;
-    }
-
-    /// <summary>The object at a path, made where it is missing, with the components it lacks.</summary>
-    static GameObject Make(string path, params Type[] components)
-    {
-        GameObject go = GameObject.Find(path) ?? FirstScene.Make(path);
-        foreach (Type t in components)
-            if (go.GetComponent(t) == null)
-                go.AddComponent(t);
-        return go;
     }
 
     static void Press(string button, string method)
@@ -87,7 +71,7 @@ public class CastleTests
 
             GameObject plank = PlankTo(2, 5);
             plank.GetComponent<woodSelectManager>().select();
-            Make("stoneButton", typeof(setThisAsMaterial)).GetComponent<setThisAsMaterial>().matIndex = 1;
+            Obj("stoneButton", typeof(setThisAsMaterial)).GetComponent<setThisAsMaterial>().matIndex = 1;
             run.Run(0.1);
             Press("stoneButton", "setThat");
             run.RunUntil(() => run.Game.towerWeight == 5);
@@ -167,23 +151,19 @@ public class CastleTests
     /// <summary>The forge's table and lists, and a tile that picks a new red block.</summary>
     static void Forge()
     {
-        GameObject forgery = Make("Forgery", typeof(positionHandler), typeof(ui_availibility_handler));
+        GameObject forgery = Dialog("Forgery");
         BlockForgeHandler forge = forgery.GetComponent<BlockForgeHandler>();
-        forge.forgeryAnimators = new Animator[0];
-        forge.particles = new GameObject[0];
-        forge.shardsConsume = new Animator[0];
-        forge.shardParents = new GameObject[0];
-        Make("Forgery/Submit", typeof(tk2dSprite));
-        Make("Forgery/Submit/text", typeof(tk2dTextMesh));
-        Make("Forgery/gold_for_update_armory", typeof(tk2dTextMesh));
-        Make("Forgery/oil_for_update_armory", typeof(tk2dTextMesh));
-        Make("Forgery/ShardList");
-        Make("shards_count_in_armory", typeof(tk2dTextMesh));
+        Obj("Forgery/Submit", typeof(tk2dSprite));
+        Obj("Forgery/Submit/text", typeof(tk2dTextMesh));
+        Obj("Forgery/gold_for_update_armory", typeof(tk2dTextMesh));
+        Obj("Forgery/oil_for_update_armory", typeof(tk2dTextMesh));
+        Obj("Forgery/ShardList");
+        Obj("shards_count_in_armory", typeof(tk2dTextMesh));
         forge.rewardPrefab = FirstScene.Prefab("shardReward");
         foreach (string part in new[] { "count", "multiplier" })
             FirstScene.Make("shardReward/" + part, typeof(tk2dTextMesh));
         FirstScene.Make("shardReward/chest_icon", typeof(tk2dSprite));
-        selectBlockHandler red = Make("Forgery/redBlock", typeof(tk2dSprite), typeof(selectBlockHandler)).GetComponent<selectBlockHandler>();
+        selectBlockHandler red = Obj("Forgery/redBlock", typeof(tk2dSprite), typeof(selectBlockHandler)).GetComponent<selectBlockHandler>();
         red.type = BlockHandler.BlockType.Red;
         red.armoryMain = forgery;
     }
@@ -244,10 +224,8 @@ public class CastleTests
     /// </summary>
     static BlockHandler PlaceRedBlock(GameRun run)
     {
-        Make("BlockPlacementDialog", typeof(positionHandler), typeof(ui_availibility_handler));
-        Make("BuildingMenu/name", typeof(tk2dTextMesh));
-        Make("BuildingMenu/BuildingMenuButtons");
-        Make("BuildingMenu", typeof(positionHandler), typeof(ui_availibility_handler));
+        Dialog("BlockPlacementDialog");
+        Buildings();
         GameObject block = FirstScene.Prefab("MagicBlock", typeof(tk2dSprite), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(wood_health_manager), typeof(BlockHandler));
         block.tag = "magicBlock";
         FirstScene.Make("MagicBlock/selectorator", typeof(tk2dSprite), typeof(selectoratorHandler));
@@ -321,22 +299,7 @@ public class CastleTests
     {
         using (var run = Start((s, p) => s.AddBuilding(p, BuildingHandler.BuildingTypes.barracks, 44 * 46)))
         {
-            // The battle panel, the launcher's place and the list of weapon buttons.
-            Make("throwerPos");
-            Make("leftPositionAttack", typeof(tk2dSlicedSprite));
-            Make("rightPositionAttack", typeof(tk2dSlicedSprite));
-            Make("BattlePanel", typeof(positionHandler), typeof(ui_availibility_handler));
-            Make("weaponScroll", typeof(tk2dUIScrollableArea));
-            Make("weaponScroll/WeponListPosition");
-            Make("Kesh1", typeof(LineRenderer));
-            Make("Kesh2", typeof(LineRenderer));
-            Make("battleGoldText", typeof(tk2dTextMesh));
-            Make("battleGoldAvailableText", typeof(tk2dTextMesh));
-            run.Game.starsInBattle = new[] { Make("star1", typeof(tk2dSprite)), Make("star2", typeof(tk2dSprite)), Make("star3", typeof(tk2dSprite)) };
-            GameObject button = FirstScene.Prefab("weaponButton", typeof(tk2dSprite), typeof(BoxCollider), typeof(BattleWeaponButtonHandler));
-            FirstScene.Make("weaponButton/level", typeof(tk2dTextMesh));
-            FirstScene.Make("weaponButton/count", typeof(tk2dTextMesh));
-            WeaponManager.Instance.weaponButtonTemplate = button;
+            BattleHud(run.Game);
             Press("castleButtons", "goToTowerEditing");
             int sent = WebSocketManager.Instance.messageToken;
 

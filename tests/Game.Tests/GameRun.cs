@@ -47,6 +47,17 @@ public sealed class GameRun : IDisposable
         }
     }
 
+    /// <summary>Registers this device with the server before the game logs in, set up by the given action.</summary>
+    public PlayerState Registered(Action<ServerState, PlayerState> setup = null)
+    {
+        lock (Server.State)
+        {
+            PlayerState p = Server.State.CreatePlayer("testuser2", "EN");
+            setup?.Invoke(Server.State, p);
+            return p;
+        }
+    }
+
     /// <summary>Runs the start until the game is in city mode with the server's profile.</summary>
     public void ReachCity()
     {

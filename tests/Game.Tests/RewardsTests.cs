@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static TownScene;
 
 /// <summary>
 /// Messages, rankings, missions, quests, achievements, login rewards, tickets and chests: each job from the
@@ -13,8 +13,6 @@ using Xunit;
 public class RewardsTests
 {
     const long DayMs = 86400000;
-
-
 
     [Fact]
     public void NewsAndMessagesListAndAClaimGivesItsRewardsWithALevelUp()
@@ -301,15 +299,6 @@ public class RewardsTests
         run.Run(0.3);
     }
 
-    // The object at the path (made where missing) with each component it lacks.
-    static GameObject Obj(string path, params Type[] components)
-    {
-        GameObject go = FirstScene.Make(path);
-        foreach (Type t in components)
-            if (go.GetComponent(t) == null) go.AddComponent(t);
-        return go;
-    }
-
     static GameObject Prefab(string name, Type[] components, params string[] texts)
     {
         GameObject go = FirstScene.Prefab(name, components);
@@ -319,50 +308,14 @@ public class RewardsTests
 
     static void Scene(GameManager gm)
     {
-        // Every dialog displayMenu.hideAllDialogs moves off screen.
-        foreach (string d in new[] { "InventoryDialog", "SevenDaysLoginGifts", "MissionsDialog", "WeaponInfoDialog", "topsDialog",
-            "leaderDialog", "messagesDialog", "achievmentDialog", "BarracksDialog", "LabDialog", "thInfoDialog", "shieldShop",
-            "shieldDialog", "profileDialog", "shop", "building", "settingsDialog", "creditsDialog", "ThirtyDaysLoginGifts",
-            "Forgery", "BlockPlacementDialog", "Quest Handler" })
-            Obj(d, typeof(positionHandler), typeof(ui_availibility_handler));
-        Obj("videoForFinishLab", typeof(gemToFinishButtonHandler));
-        Obj("toastMessage/text", typeof(tk2dTextMesh));
-        Obj("toastMessage/back", typeof(tk2dSlicedSprite));
-        Obj("gemAndXpDialog/xp_val", typeof(tk2dTextMesh));
-        Obj("gemAndXpDialog/ToastText", typeof(tk2dTextMesh));
-
-        // The reward pop-up: a chest per pop-up type, each with its one-, two- and three-ticket packs.
-        RewardDisplayHandler display = Obj("DisplayPopUp", typeof(positionHandler), typeof(RewardDisplayHandler)).GetComponent<RewardDisplayHandler>();
-        display.chests = new GameObject[4];
-        for (int i = 0; i < 4; i++)
-        {
-            string chest = "DisplayPopUp/chest" + i;
-            Obj(chest + "/Remaining", typeof(tk2dTextMesh));
-            chestHandler handler = Obj(chest, typeof(chestHandler)).GetComponent<chestHandler>();
-            handler.openedChest = Obj(chest + "/opened", typeof(Animator));
-            handler.closedChest = Obj(chest + "/closed", typeof(Animator));
-            var packs = new GameObject[3];
-            for (int n = 1; n <= 3; n++)
-            {
-                for (int k = 0; k < n; k++)
-                {
-                    Obj(chest + "/tickets" + n + "/t" + k + "/Icon", typeof(tk2dSprite));
-                    Obj(chest + "/tickets" + n + "/t" + k + "/Value", typeof(tk2dTextMesh));
-                    Obj(chest + "/tickets" + n + "/t" + k, typeof(PopUpRewardHandler));
-                }
-                packs[n - 1] = Obj(chest + "/tickets" + n, typeof(ticketBlobHandler));
-            }
-            handler.ticketsone = packs[0];
-            handler.ticketstwo = packs[1];
-            handler.ticketsthree = packs[2];
-            display.chests[i] = handler.gameObject;
-        }
+        Dialogs();
+        Prompts();
+        RewardPopUp();
         RewardManager rewards = RewardManager.Instance;
         rewards.levelUpDialog = Prefab("levelUpDialog", new[] { typeof(positionHandler), typeof(levelUpDialogHandler) }, "level");
 
-        // The messages dialog: its tabs (news, messages, attacks, defences) and the news and message rows.
-        foreach (string tab in new[] { "news", "messages", "attacks", "defences" })
-            Obj("messagesDialog/tabs/" + tab, typeof(tk2dSprite), typeof(MeshRenderer), typeof(tabManager));
+        // The messages dialog: its tabs and the news and message rows.
+        MessageTabs();
         gm.newsItem = Prefab("newsItem", new[] { typeof(tk2dSlicedSprite) }, "title", "body", "more/text");
         Obj("newsItem/more", typeof(achievmentClaimButton));
         Obj("newsItem/pic", typeof(SpriteRenderer));
@@ -437,14 +390,11 @@ public class RewardsTests
         Obj("WeekDailyLoginGifts", typeof(FirstWeekLoginHandler));
         Obj("SevenDaysLoginGifts/claim", typeof(StarterLoginButtonHandler));
 
-        // The ticket inventory and its item prefab, and the yes/no dialog.
+        // The ticket inventory and its item prefab, and the battle's HUD the attack chest's button reaches.
         rewards.inventoryPositioner = Obj("InventoryDialog/items", typeof(InventoryDisplayHandler));
         InventoryDisplayHandler items = rewards.inventoryPositioner.GetComponent<InventoryDisplayHandler>();
         items.itemPrefab = Prefab("inventoryItem", new[] { typeof(InventoryTicketHandler) }, "Value", "Count");
         Obj("inventoryItem/Icon", typeof(tk2dSprite));
-        Obj("yesNo/text", typeof(tk2dTextMesh));
-        Obj("yesNo", typeof(positionHandler), typeof(ui_availibility_handler), typeof(yesNoHandler));
-        foreach (string part in new[] { "throwerPos", "leftPositionAttack", "rightPositionAttack" })
-            Obj(part, typeof(tk2dSlicedSprite));
+        BattleHud(gm);
     }
 }

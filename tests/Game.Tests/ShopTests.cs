@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using GameServer;
 using Soomla.Store;
@@ -6,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using WebSocketSharp;
 using Xunit;
+using static TownScene;
 
 /// <summary>
 /// The shop, VIP, avatars, profile, language, sound, camera and server address jobs, each entered where the
@@ -15,32 +15,14 @@ public class ShopTests
 {
     static displayMenu Menu { get { return GameObject.Find("InterfaceManager").GetComponent<displayMenu>(); } }
 
-    static GameObject Dialog(string path, params Type[] more)
-    {
-        return FirstScene.Make(path, new[] { typeof(positionHandler), typeof(ui_availibility_handler) }.Concat(more).ToArray());
-    }
-
     /// <summary>The dialogs displayMenu.hideAllDialogs closes, and the shop's dialogs and prefabs.</summary>
     static void Scene(GameRun run)
     {
-        foreach (string d in new[] { "InventoryDialog", "SevenDaysLoginGifts", "MissionsDialog", "WeaponInfoDialog", "topsDialog",
-            "leaderDialog", "messagesDialog", "achievmentDialog", "BarracksDialog", "LabDialog", "thInfoDialog", "shieldShop",
-            "shieldDialog", "profileDialog", "building", "settingsDialog", "creditsDialog", "ThirtyDaysLoginGifts", "Forgery",
-            "BlockPlacementDialog", "avatarSelection", "exitDialog" })
-            Dialog(d);
-        FirstScene.Make("videoForFinishLab", typeof(gemToFinishButtonHandler));
-        foreach (string toast in new[] { "toastMessage", "gemToast" })
-        {
-            FirstScene.Make(toast + "/text", typeof(tk2dTextMesh));
-            FirstScene.Make(toast + "/back", typeof(tk2dSlicedSprite));
-        }
-        BlockForgeHandler forge = GameObject.Find("Forgery").GetComponent<BlockForgeHandler>();
-        forge.particles = forge.shardParents = new GameObject[0];
-        forge.forgeryAnimators = new Animator[0];
-        forge.shardsConsume = new Animator[0];
+        Dialogs("avatarSelection", "exitDialog");
+        Prompts();
+        RewardPopUp();
 
         // The shop: two tabs over a scrolled positioner holding the gem and avatar items.
-        Dialog("shop");
         FirstScene.Make("shop/tabs/tab1", typeof(tk2dSprite), typeof(tabManagerSample));
         FirstScene.Make("shop/tabs/tab2", typeof(tk2dSprite), typeof(tabManagerSample));
         FirstScene.Make("shop/scroll/shopPositioner/gems");
@@ -59,38 +41,7 @@ public class ShopTests
         FirstScene.Make("avatarSelectItem/sprite", typeof(tk2dSprite));
         FirstScene.Make("avatarsSelectionPos");
 
-        Dialog("GemDialog", typeof(gemDialog));
-        FirstScene.Make("GemDialog/gemButton/label", typeof(tk2dTextMesh));
-        FirstScene.Make("GemDialog/text", typeof(tk2dTextMesh));
-        Dialog("yesNo", typeof(yesNoHandler));
-        FirstScene.Make("yesNo/text", typeof(tk2dTextMesh));
-
-        // The reward pop-up, a chest for each pop-up type.
-        RewardDisplayHandler popUp = FirstScene.Make("DisplayPopUp", typeof(positionHandler), typeof(RewardDisplayHandler)).GetComponent<RewardDisplayHandler>();
-        popUp.chests = new GameObject[4];
-        for (int i = 0; i < 4; i++)
-        {
-            string chest = "DisplayPopUp/chest" + i;
-            FirstScene.Make(chest + "/Remaining", typeof(tk2dTextMesh));
-            chestHandler h = FirstScene.Make(chest, typeof(chestHandler)).GetComponent<chestHandler>();
-            h.openedChest = FirstScene.Make(chest + "/opened");
-            h.closedChest = FirstScene.Make(chest + "/closed");
-            h.ticketsone = FirstScene.Make(chest + "/one");
-            h.ticketstwo = FirstScene.Make(chest + "/two");
-            h.ticketsthree = FirstScene.Make(chest + "/three");
-            popUp.chests[i] = h.gameObject;
-        }
         run.Run(0.2);
-    }
-
-    /// <summary>
-    /// The device registered in an earlier session, so that the game logs in rather than registers (registering
-    /// clears PlayerPrefs).
-    /// </summary>
-    static void Registered(GameRun run)
-    {
-        lock (run.Server.State)
-            run.Server.State.CreatePlayer("testuser2", "EN").NickName = "player";
     }
 
     static string[] Saved(string key)
@@ -140,8 +91,9 @@ public class ShopTests
     {
         using (var run = new GameRun())
         {
-            // A registered device, with tokens an earlier session saved: they are sent again at the full profile load.
-            Registered(run);
+            // A device registered (and named) in an earlier session, so that the game logs in rather than registers
+            // (which clears PlayerPrefs), with tokens that session saved: they are sent again at the full profile load.
+            run.Registered((s, p) => p.NickName = "player");
             PlayerPrefsX.SetStringArray("gp_tokens", new[] { "-1", "old-gp Diamond_500_v1" });
             PlayerPrefsX.SetStringArray("purchase", new[] { "-1", "old-bazaar Diamond_1200_v1" });
             run.ReachCity();
@@ -455,7 +407,7 @@ public class ShopTests
     {
         using (var run = new GameRun())
         {
-            Registered(run);
+            run.Registered((s, p) => p.NickName = "player");
             run.ReachCity();
             Scene(run);
             // The settings dialog's toggles: each button carries displayMenu and soundButtonHandler, with its badge.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TownScene;
 
 /// <summary>
 /// The offline tutorial of a new device (jobs.md job 35): the fake profile and castle, the phase-one panels
@@ -142,63 +143,26 @@ public class TutorialTests
         Target("State2.2/wood", subMethods.methods.selectWood).woodselector = wood.gameObject;
         Target("State5.2/build", subMethods.methods.build).build = GameObject.Find("InterfaceManager");
 
-        // The buildings' tap colliders, the grid's dots and level, and where the barracks is placed.
+        // The buildings' tap colliders, the grid and where the barracks is placed.
         foreach (GameObject[] prefabs in new[] { gm.townHallPrefabs, gm.BarracksPrefabs, gm.minePrefabs, gm.storagePrefabs, gm.inventoryPrefabs })
             foreach (GameObject b in prefabs)
                 b.AddComponent<PolygonCollider2D>();
-        GameObject.Find("InterfaceManager").GetComponent<dotSystemMaker>().dot.AddComponent<SpriteRenderer>();
-        FirstScene.Make("grid/level", typeof(tk2dTiledSprite));
-        gm.grid = FirstScene.Make("grid", typeof(gridHandler));
+        Grid(gm);
         FirstScene.Make("BuildingPositionManager", typeof(buildingPositionHandler));
-        // The build-or-not sign a potential building carries, the scaffold of a building under construction and
-        // the effect when it is done.
-        EngineHost.RegisterPrefab("BuildOrNot", FirstScene.Prefab("BuildOrNot"));
-        FirstScene.Make("BuildOrNot/build", typeof(BuildPotentialBuildingHandler)).GetComponent<BuildPotentialBuildingHandler>().buildOrNot = true;
-        EngineHost.RegisterPrefab("Darbast", FirstScene.Prefab("Darbast"));
-        FirstScene.Make("Darbast/GemFreeParent");
-        FirstScene.Make("Darbast/timer", typeof(tk2dTextMesh));
-        EngineHost.RegisterPrefab("UpgradeCompleted", FirstScene.Prefab("UpgradeCompleted", typeof(UpdateCompHandler)));
-        FirstScene.Make("UpgradeCompleted/sparklesRot", typeof(ParticleSystem));
-        FirstScene.Make("UpgradeCompleted/eerieLights", typeof(ParticleSystem));
-        // The dialogs displayMenu.hideAllDialogs puts away.
-        foreach (string dialog in new[] { "InventoryDialog", "SevenDaysLoginGifts", "MissionsDialog", "WeaponInfoDialog", "topsDialog",
-            "leaderDialog", "messagesDialog", "achievmentDialog", "BarracksDialog", "LabDialog", "thInfoDialog", "shieldShop", "shieldDialog",
-            "profileDialog", "shop", "building", "settingsDialog", "creditsDialog", "ThirtyDaysLoginGifts", "Forgery", "BlockPlacementDialog" })
-            Dialog(dialog);
-        FirstScene.Make("videoForFinishLab", typeof(gemToFinishButtonHandler));
-
-        // The barracks' building menu and its button prefabs; the artillery button opens the barracks dialog.
-        Dialog("BuildingMenu");
-        FirstScene.Make("BuildingMenu/BuildingMenuButtons");
-        FirstScene.Make("BuildingMenu/name", typeof(tk2dTextMesh));
-        foreach (string button in new[] { "InfoButton", "BoostButton" })
-            EngineHost.RegisterPrefab("UIOPrefabs/" + button, FirstScene.Prefab(button));
-        EngineHost.RegisterPrefab("UIOPrefabs/UpdateButton", FirstScene.Prefab("UpdateButton"));
-        FirstScene.Make("UpdateButton/price", typeof(tk2dTextMesh));
-        EngineHost.RegisterPrefab("UIOPrefabs/ArtilleryButton", FirstScene.Prefab("ArtilleryButton", typeof(displayMenu)));
-        // The barracks dialog: a build button per weapon, and the queue's slots.
-        WeaponManager weapons = gm.GetComponent<WeaponManager>();
-        weapons.weaponBuildButtonTemplate = FirstScene.Prefab("weaponBuildButton", typeof(tk2dSprite), typeof(BoxCollider), typeof(makeWeaponButtonHandler));
-        foreach (string part in new[] { "icon", "priceBack" })
-            FirstScene.Make("weaponBuildButton/" + part, typeof(tk2dSprite));
-        foreach (string part in new[] { "price", "level", "count" })
-            FirstScene.Make("weaponBuildButton/" + part, typeof(tk2dTextMesh));
-        FirstScene.Make("weaponBuildButton/info", typeof(BoxCollider));
-        FirstScene.Make("BarracksDialog/Barracks/ScrollableArea_Vertical/weaponBuildingButtonsPosition");
-        FirstScene.Make("ticketPositionerInWeapon");
-        for (int i = 0; i < 3; i++)
-            FirstScene.Make("slotsHost/slot" + i);
-        MakeDummyBattle(gm, weapons);
+        Dialogs();
+        // What buildings load and their menu; the barracks' artillery button opens the barracks dialog.
+        Buildings();
+        BarracksDialog();
+        MakeDummyBattle(gm);
     }
 
-    // The dummy battle: the aim panel's tap target, a thrower and its fire bomb, the sling's bands, the battle
-    // HUD, a building's destruction and the win dialog.
-    static void MakeDummyBattle(GameManager gm, WeaponManager weapons)
+    // The dummy battle: the aim panel's tap target, a thrower and its fire bomb, the battle HUD and the end dialogs.
+    static void MakeDummyBattle(GameManager gm)
     {
+        WeaponManager weapons = gm.GetComponent<WeaponManager>();
         Target("State8.3/bg", subMethods.methods.thrower);
         FirstScene.Make("TutorialHandler/PhaseOneTutorial/State8.3/pointer holder");
         FirstScene.Make("TutorialHandler/PhaseOneTutorial/State8.3/scale");
-        FirstScene.Make("throwerPos");
         GameObject thrower = FirstScene.Prefab("Thrower");
         thrower.tag = "thrower";
         DragAndShootKesh bow = FirstScene.Make("Thrower/Bow", typeof(LineRenderer), typeof(DragAndShootKesh)).GetComponent<DragAndShootKesh>();
@@ -210,50 +174,8 @@ public class TutorialTests
         fireBomb.tag = "bullet";
         weapons.ShootingObjects = new GameObject[13];
         weapons.ShootingObjects[12] = fireBomb;
-        FirstScene.Make("Kesh1", typeof(LineRenderer));
-        FirstScene.Make("Kesh2", typeof(LineRenderer));
-        FirstScene.Make("TouchPoint", typeof(positionHandler));
-        FirstScene.Make("TouchPoint (1)", typeof(positionHandler));
-        Dialog("BattlePanel");
-        gm.starsInBattle = new GameObject[3];
-        for (int i = 0; i < 3; i++)
-        {
-            gm.starsInBattle[i] = FirstScene.Make("BattlePanel/star" + i, typeof(tk2dSprite));
-            FirstScene.Make("battlePercanteText/star" + i, typeof(tk2dSprite));
-        }
-        FirstScene.Make("battlePercanteText", typeof(tk2dTextMesh));
-        BattleManager battle = gm.GetComponent<BattleManager>();
-        battle.goldUi = FirstScene.Make("goldUi");
-        battle.oilUi = FirstScene.Make("oilUi");
-        foreach (string text in new[] { "goldUi/battleGoldText", "goldUi/battleGoldAvailableText", "oilUi/battleOilText", "oilUi/battleOilAvailableText" })
-            FirstScene.Make(text, typeof(tk2dTextMesh));
-        EngineHost.RegisterPrefab("DestructBuilding", FirstScene.Prefab("DestructBuilding", typeof(BuildingDestruction)));
-        FirstScene.Make("DestructBuilding/Kalaghz");
-        FirstScene.Make("DestructBuilding/Destruction");
-        WinDialogHandler win = FirstScene.Prefab("WinDialog", typeof(positionHandler), typeof(WinDialogHandler)).GetComponent<WinDialogHandler>();
-        battle.winDialog = win.gameObject;
-        win.star1 = FirstScene.Make("WinDialog/star1");
-        win.star2 = FirstScene.Make("WinDialog/star2");
-        win.star3 = FirstScene.Make("WinDialog/star3");
-        win.shieldAnimator = win.sword31Animator = win.sword32Animator = win.sword21Animator = win.sword22Animator = win.sword11Animator = win.sword12Animator =
-            FirstScene.Make("WinDialog/shield", typeof(Animator)).GetComponent<Animator>();
-        FirstScene.Make("WinDialog/paper/Content/Achievements/shardChest");
-        FirstScene.Make("WinDialog/paper/Content/Achievements/attackChest/sprite", typeof(tk2dSprite));
-        FirstScene.Make("WinDialog/paper/Content/Achievements/attackChest/Fill Bar", typeof(SpriteRenderer));
-        FirstScene.Make("WinDialog/paper/Content/League Achievements/league_logo", typeof(tk2dSprite));
-        foreach (string text in new[] { "attackChest/coolDown", "attackChest/stars_count/stars_gained", "Container/gold_gained", "Container/percent",
-            "Container2/oil_gained", "Container3/cup_gained" })
-            FirstScene.Make("WinDialog/paper/Content/Achievements/" + text, typeof(tk2dTextMesh));
-        foreach (string text in new[] { "Gold/league_gold_gained", "Oil/league_oil_gained" })
-            FirstScene.Make("WinDialog/paper/Content/League Achievements/" + text, typeof(tk2dTextMesh));
-    }
-
-    static GameObject Dialog(string name)
-    {
-        GameObject go = FirstScene.Make(name);
-        if (go.GetComponent<positionHandler>() == null) go.AddComponent<positionHandler>();
-        if (go.GetComponent<ui_availibility_handler>() == null) go.AddComponent<ui_availibility_handler>();
-        return go;
+        BattleHud(gm);
+        EndDialogs(gm.GetComponent<BattleManager>());
     }
 
     // A panel's tap target, which hands the touch on to the game and the tutorial.
