@@ -23,9 +23,3 @@ namespace UnityEngine.UI
         public string text { get; set; } = "";
     }
 }
-
-namespace UnityEngine.Events
-{
-    // Only named by a using in src (ShopItemHandler.cs).
-    public delegate void UnityAction();
-}
