@@ -74,7 +74,7 @@ namespace GameServer
             if (p.WeaponQueue.Count == 0)
                 return Army.Refusal("not_building", "No weapons are being built");
             int seconds = Army.SecondsLeft(p.BuildingWeaponEnd, c.Now) + p.WeaponQueue.Sum(q => q.c * c.State.WeaponBuildSeconds(p, q.t)) - c.State.WeaponBuildSeconds(p, p.WeaponQueue[0].t);
-            int gems = Army.Gems(Army.Prices.timesForGem, Army.Prices.gemsForTime, seconds);
+            int gems = Prices.ForTime(seconds);
             if (gems > p.GemsPurchased - p.GemsUsed)
                 return Army.Refusal("not_enough_gem", "Not enough gems");
             p.GemsUsed += gems;
@@ -158,7 +158,7 @@ namespace GameServer
             if (!Army.Researching(p, material))
                 return Army.Refusal("not_researching", "Nothing is being researched");
             int seconds = Army.SecondsLeft(material ? p.MaterialUpgradeEnd : p.WeaponUpgradeEnd, c.Now);
-            int gems = Army.Gems(Army.Prices.timesForGem, Army.Prices.gemsForTime, seconds);
+            int gems = Prices.ForTime(seconds);
             if (gems > p.GemsPurchased - p.GemsUsed)
                 return Army.Refusal("not_enough_gem", "Not enough gems");
             p.GemsUsed += gems;
@@ -192,9 +192,6 @@ namespace GameServer
     /// <summary>The rules the army and lab commands share.</summary>
     static class Army
     {
-        /// <summary>The client's own gem price tables (readonly fields of its StaticData).</summary>
-        public static readonly StaticData Prices = new StaticData();
-
         /// <summary>The profile gives every barracks seven queue slots.</summary>
         public const int SlotsPerBarracks = 7;
 
@@ -227,32 +224,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Gems for an amount (seconds, gold or oil) as GameManager prices it: the first and last
-        /// steps' prices outside the table, linear between two steps inside it.
-        /// </summary>
-        public static int Gems(int[] steps, int[] gems, int needed)
-        {
-            if (needed <= steps[0])
-                return gems[0];
-            int last = steps.Length - 1;
-            if (needed >= steps[last])
-                return gems[last];
-            int i = 1;
-            while (needed > steps[i])
-                i++;
-            if (needed == steps[i])
-                return gems[i];
-            return (int)Mathf.Round((needed - steps[i - 1]) / ((steps[i] - steps[i - 1]) / ((float)gems[i] - (float)gems[i - 1])) + gems[i - 1]);
-        }
-
-        /// <summary>
         /// Takes gold and oil (a negative amount gives it back, up to the storages' room). What is
         /// short is refused, or with payWithGem paid in gems; null when paid.
         /// </summary>
         public static DefaultResponse Pay(ServerState s, PlayerState p, int gold, int oil, bool payWithGem, out int gems)
         {
             int shortGold = Math.Max(0, gold - p.Money), shortOil = Math.Max(0, oil - p.Oil);
-            gems = (shortGold > 0 ? Gems(Prices.goldsForGem, Prices.gemsForGold, shortGold) : 0) + (shortOil > 0 ? Gems(Prices.oilsForGem, Prices.gemsForGold, shortOil) : 0);
+            gems = Prices.ForGold(shortGold) + Prices.ForOil(shortOil);
             if (gems > 0 && !payWithGem)
                 return Refusal(shortGold > 0 ? "not_enough_gold" : "not_enough_oil", shortGold > 0 ? "Not enough gold" : "Not enough oil");
             if (gems > p.GemsPurchased - p.GemsUsed)

@@ -42,8 +42,8 @@ namespace GameServer
         {
             FindMatchRequest req = c.Read<FindMatchRequest>();
             PlayerState p = c.Player;
-            int cost = tables.goldsForMatch[p.TownHallLevel];
-            int gems = p.Money < cost ? GemsForGold(cost - p.Money) : 0;
+            int cost = Prices.Tables.goldsForMatch[p.TownHallLevel];
+            int gems = p.Money < cost ? Prices.ForGold(cost - p.Money) : 0;
             if (gems > 0 && !req.payWithGem)
                 return new DefaultResponse { status = "not_enough_money", message = "Not Enough Gold" };
             if (gems > p.GemsPurchased - p.GemsUsed)
@@ -213,8 +213,6 @@ namespace GameServer
     /// <summary>The rules and look-ups the battle commands share.</summary>
     static class BattleRules
     {
-        internal static readonly StaticData tables = new StaticData();
-
         /// <summary>A share of the defender's stored gold and oil is lootable from the storages.</summary>
         internal const int StorageLootPercent = 20;
         internal const int BattleSeconds = 300;
@@ -316,8 +314,8 @@ namespace GameServer
         /// <summary>The league whose trophy range holds the rating.</summary>
         internal static int League(int rating)
         {
-            for (int i = tables.trophyMinimum.Length - 1; i > 0; i--)
-                if (rating >= tables.trophyMinimum[i])
+            for (int i = Prices.Tables.trophyMinimum.Length - 1; i > 0; i--)
+                if (rating >= Prices.Tables.trophyMinimum[i])
                     return i;
             return 1;
         }
@@ -338,18 +336,5 @@ namespace GameServer
             return level <= 200 ? level * 50 : (level - 199) * 500 + 9950;
         }
 
-        /// <summary>GameManager.getRequiredGemForGold over the client's goldsForGem/gemsForGold steps.</summary>
-        internal static int GemsForGold(int gold)
-        {
-            int[] golds = tables.goldsForGem, gems = tables.gemsForGold;
-            if (gold <= 0)
-                return 0;
-            if (gold <= golds[0])
-                return gems[0];
-            for (int i = 1; i < golds.Length; i++)
-                if (gold <= golds[i])
-                    return (int)MathF.Round((gold - golds[i - 1]) / ((golds[i] - golds[i - 1]) / ((float)gems[i] - gems[i - 1])) + gems[i - 1]);
-            return gems[gems.Length - 1];
-        }
     }
 }

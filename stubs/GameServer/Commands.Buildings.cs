@@ -169,7 +169,7 @@ namespace GameServer
                 return TownRules.Refuse("not_upgrading", "Nothing To Finish");
             int left = (int)((b.UpgradeEnd - c.Now) / 1000);
             VIPStaticData vip = c.State.Data.Vip.vipStaticDatas.First(v => v.level == p.VipLevel);
-            int usedGem = left < vip.instantFinishUpgradeTime ? 0 : TownRules.GemsFor(left, TownRules.prices.timesForGem, TownRules.prices.gemsForTime);
+            int usedGem = left < vip.instantFinishUpgradeTime ? 0 : Prices.ForTime(left);
             if (usedGem > TownRules.GemsLeft(p))
                 return TownRules.Refuse("not_enough_gem", "Not Enough Gems!");
             p.GemsUsed += usedGem;
@@ -327,8 +327,6 @@ namespace GameServer
     /// <summary>The town's rules the building commands share: static-data rows, costs and gem prices, room on the ground.</summary>
     static class TownRules
     {
-        internal static readonly StaticData prices = new StaticData();
-
         /// <summary>Dots across the ground (287 units in steps of 5); rows are 9 dots (45 units) apart.</summary>
         internal const int GroundDots = 57;
 
@@ -391,19 +389,6 @@ namespace GameServer
             return townHallLevel >= Field(Row(d, kind, 1), "townHallLevelRequired") ? 1 : 0;
         }
 
-        /// <summary>The gems for an amount, interpolated in the game's tables as GameManager.getRequiredGem* does.</summary>
-        internal static int GemsFor(int amount, int[] amounts, int[] gems)
-        {
-            if (amount <= amounts[0])
-                return gems[0];
-            if (amount >= amounts[amounts.Length - 1])
-                return gems[gems.Length - 1];
-            int i = 1;
-            while (amount > amounts[i])
-                i++;
-            return (int)Math.Round((amount - amounts[i - 1]) / ((amounts[i] - amounts[i - 1]) / ((float)gems[i] - gems[i - 1])) + gems[i - 1]);
-        }
-
         internal static int GemsLeft(PlayerState p)
         {
             return p.GemsPurchased - p.GemsUsed;
@@ -413,8 +398,7 @@ namespace GameServer
         internal static DefaultResponse Pay(PlayerState p, int[] cost, bool gem, out int usedGem)
         {
             int shortGold = Math.Max(0, cost[0] - p.Money), shortOil = Math.Max(0, cost[1] - p.Oil);
-            usedGem = (shortGold > 0 ? GemsFor(shortGold, prices.goldsForGem, prices.gemsForGold) : 0)
-                + (shortOil > 0 ? GemsFor(shortOil, prices.oilsForGem, prices.gemsForGold) : 0);
+            usedGem = Prices.ForGold(shortGold) + Prices.ForOil(shortOil);
             if (usedGem > 0 && !gem)
                 return Refuse("not_enough_resource", shortGold > 0 ? "Not Enough Gold!" : "Not Enough Oil!");
             if (usedGem > GemsLeft(p))

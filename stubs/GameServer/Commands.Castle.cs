@@ -142,8 +142,6 @@ namespace GameServer
             return r;
         }
 
-        static readonly StaticData prices = new StaticData();
-
         /// <summary>
         /// Takes the block's shards, gold and oil; with payWithGem, gold and oil that are short are paid in
         /// gems as the client prices them. Fills the reply's totals, or returns the refusal.
@@ -157,7 +155,7 @@ namespace GameServer
             int shortGold = Math.Max(0, sd.goldCost - p.Money), shortOil = Math.Max(0, sd.oilCost - p.Oil);
             if ((shortGold > 0 || shortOil > 0) && !payWithGem)
                 return new DefaultResponse { status = "not_enough_resources", message = "Not Enough Resources" };
-            int gems = GemsFor(shortGold, prices.goldsForGem) + GemsFor(shortOil, prices.oilsForGem);
+            int gems = Prices.ForGold(shortGold) + Prices.ForOil(shortOil);
             if (gems > p.GemsPurchased - p.GemsUsed)
                 return new DefaultResponse { status = "not_enough_gems", message = "Not Enough Gems" };
             s.blueCount -= sd.blueShardCount;
@@ -178,20 +176,6 @@ namespace GameServer
             r.playerPurchasedGem = p.GemsPurchased;
             r.playerUsedGem = p.GemsUsed;
             return null;
-        }
-
-        /// <summary>Gems for a shortfall, as GameManager.getRequiredGemForGold/Oil price it between the table's steps.</summary>
-        static int GemsFor(int need, int[] steps)
-        {
-            int[] gems = prices.gemsForGold;
-            if (need <= 0)
-                return 0;
-            if (need <= steps[0])
-                return gems[0];
-            for (int i = 1; i < steps.Length; i++)
-                if (need <= steps[i])
-                    return (int)Math.Round((need - steps[i - 1]) / ((steps[i] - steps[i - 1]) / ((float)gems[i] - gems[i - 1])) + gems[i - 1]);
-            return gems[gems.Length - 1];
         }
 
         /// <summary>

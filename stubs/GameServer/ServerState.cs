@@ -75,6 +75,41 @@ namespace GameServer
     }
 
     /// <summary>One player as the server keeps it.</summary>
+    /// <summary>The game's own price tables (the fields of its StaticData) and its gem prices (GameManager.getRequiredGemFor*).</summary>
+    public static class Prices
+    {
+        public static readonly StaticData Tables = new StaticData();
+
+        public static int ForTime(int seconds)
+        {
+            return Gems(Tables.timesForGem, Tables.gemsForTime, seconds);
+        }
+
+        public static int ForGold(int gold)
+        {
+            return gold <= 0 ? 0 : Gems(Tables.goldsForGem, Tables.gemsForGold, gold);
+        }
+
+        public static int ForOil(int oil)
+        {
+            return oil <= 0 ? 0 : Gems(Tables.oilsForGem, Tables.gemsForGold, oil);
+        }
+
+        /// <summary>The first and last steps' prices outside the table, linear between two steps inside it.</summary>
+        static int Gems(int[] steps, int[] gems, int needed)
+        {
+            if (needed <= steps[0])
+                return gems[0];
+            int last = steps.Length - 1;
+            if (needed >= steps[last])
+                return gems[last];
+            int i = 1;
+            while (needed > steps[i])
+                i++;
+            return (int)Math.Round((needed - steps[i - 1]) / ((steps[i] - steps[i - 1]) / ((float)gems[i] - gems[i - 1])) + gems[i - 1]);
+        }
+    }
+
     public class PlayerState
     {
         public long Id;
