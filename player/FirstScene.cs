@@ -1,11 +1,12 @@
 // The start: what Unity does when the game's first scene loads. Scenes and prefabs are not written here: the
-// objects the start path finds by name or through inspector fields are blank placeholders that carry the game's
-// own components, created inactive and then activated together, so that every Awake runs after the scene is built.
+// objects the jobs find by name, load by path or reach through inspector fields are blank placeholders that carry
+// the game's own components, created inactive and then activated together, so that every Awake runs after the
+// scene is built. The start path's objects are here; each area's are in the FirstScene.*.cs files beside it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class FirstScene
+public static partial class FirstScene
 {
     static readonly List<GameObject> roots = new List<GameObject>();
     static bool building;
@@ -201,6 +202,13 @@ public static class FirstScene
             gm.materials.Add(Prefab("Plunk" + m, typeof(Rigidbody2D), typeof(woodSelfManager), typeof(wood_health_manager), typeof(woodSelectManager), levelManagers[m]));
         gm.towerParent = Make("tower");
         gm.towerParent.tag = "tower";
+        Town(gm);
+        Army(gm);
+        Castle(gm);
+        Battle(gm);
+        Rewards(gm);
+        Shop(gm);
+        Tutorial(gm);
         building = false;
         foreach (GameObject r in roots) r.SetActive(true);
         return gmObject;
@@ -224,6 +232,8 @@ public static class FirstScene
             b.tag = "building";
             Make(b.name + "/selectorator", typeof(tk2dSprite), typeof(selectoratorHandler));
             b.AddComponent<chest_health_manager>().Building = true;
+            // The collider a tap hits, which the tutorial switches off and on.
+            b.AddComponent<PolygonCollider2D>();
             b.AddComponent<BuildingHandler>().type = type;
             prefabs[level] = b;
         }
@@ -231,7 +241,7 @@ public static class FirstScene
     }
 
     // A prefab: outside the scene, reached by Make through its name like a root.
-    public static GameObject Prefab(string name, params Type[] components)
+    static GameObject Prefab(string name, params Type[] components)
     {
         GameObject go = EngineHost.CreatePrefab(name);
         foreach (Type t in components) go.AddComponent(t);
@@ -244,8 +254,8 @@ public static class FirstScene
         return roots.Find(r => r.name == name && r != null);
     }
 
-    // The object at a path like "a/b/c", made with its parents where missing, with the components on the last one.
-    public static GameObject Make(string path, params Type[] components)
+    // The object at a path like "a/b/c", made with its parents where missing, with the components it lacks on the last one.
+    static GameObject Make(string path, params Type[] components)
     {
         string[] names = path.Split('/');
         GameObject go = Find(names[0]) ?? Root(names[0]);
@@ -259,11 +269,27 @@ public static class FirstScene
             }
             go = child.gameObject;
         }
-        foreach (Type t in components) go.AddComponent(t);
+        foreach (Type t in components)
+            if (go.GetComponent(t) == null) go.AddComponent(t);
         return go;
     }
 
-    public static tk2dTextMesh Text(string name)
+    // A dialog, moved on and off screen through its ui_availibility_handler, with more components.
+    static GameObject Dialog(string path, params Type[] more)
+    {
+        Make(path, typeof(positionHandler), typeof(ui_availibility_handler));
+        return Make(path, more);
+    }
+
+    // A prefab the game loads by path (Resources.Load), registered under it.
+    static GameObject Loaded(string path, params Type[] components)
+    {
+        GameObject prefab = Prefab(path.Substring(path.LastIndexOf('/') + 1), components);
+        EngineHost.RegisterPrefab(path, prefab);
+        return prefab;
+    }
+
+    static tk2dTextMesh Text(string name)
     {
         return Make(name, typeof(tk2dTextMesh)).GetComponent<tk2dTextMesh>();
     }

@@ -78,7 +78,7 @@ public class WebSocketManager : MonoBehaviour
 
     private void OnApplicationQuit()
     {
-        ws.Close();
+        if (ws != null) ws.Close();
     }
 
     public void InitiateConnection(string token)

@@ -2,16 +2,29 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Places the tutorial's first barracks as a potential building: a level 1 barracks
-/// ("Barracks1(Clone)") at the available build position, with the build-or-not sign whose build
-/// button (BuildPotentialBuildingHandler) sends the create request.
+/// Places a new building as a potential building: the kind's level 1 prefab (building) at the
+/// available build position, with the build-or-not sign whose build button
+/// (BuildPotentialBuildingHandler) sends the create request. Each item of the building dialog
+/// places its kind; BuildingPositionManager places the tutorial's first barracks.
 /// </summary>
 public class buildingPositionHandler : MonoBehaviour {
 
+    public GameObject building;
+
+    /// <summary>
+    /// The building dialog's item: the available position for its kind is asked for first
+    /// (command FIRST_VALID_POS), and the building is placed when the reply has stored it.
+    /// </summary>
+    public void makeBuilding()
+    {
+        Action place = () => placeBuilding();
+        askAvailablePosition(place);
+    }
+
     /// <summary>
     /// now places it at once at the last known available position. Otherwise the available position
-    /// is asked for first (command FIRST_VALID_POS) and the barracks is placed when the
-    /// reply has stored it; phaseOneHandler queues that reply itself.
+    /// is asked for first and the barracks is placed when the reply has stored it; phaseOneHandler
+    /// queues that reply itself.
     /// </summary>
     public void makeBarracks(bool now)
     {
@@ -20,11 +33,27 @@ public class buildingPositionHandler : MonoBehaviour {
             placeBarracks();
             return;
         }
+        askAvailablePosition(placeBarracks);
+    }
+
+    void askAvailablePosition(Action place)
+    {
         FindAvailablePositionRequest request = new FindAvailablePositionRequest();
         request.command = (int)WebSocketCommand.Command.FIRST_VALID_POS;
-        request.buildingType = (int)BuildingHandler.BuildingTypes.barracks;
-        Action place = placeBarracks;
+        request.buildingType = (int)building.GetComponent<BuildingHandler>().type;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, new object[] { place });
+    }
+
+    BuildingHandler placeBuilding()
+    {
+        GameManager gm = GameManager.Instance;
+        BuildingHandler handler = (Instantiate(building) as GameObject).GetComponent<BuildingHandler>();
+        handler.index = -1;
+        handler.intPosition = gm.availableBuildPos;
+        handler.moveToPosition();
+        gm.potentialBuildMode = true;
+        handler.setBuff(BuildingHandler.BuffType.readyToBuildBuff);
+        return handler;
     }
 
     /// <summary>
@@ -34,13 +63,8 @@ public class buildingPositionHandler : MonoBehaviour {
     void placeBarracks()
     {
         GameManager gm = GameManager.Instance;
-        GameObject barracks = Instantiate(gm.BarracksPrefabs[1]) as GameObject;
-        BuildingHandler handler = barracks.GetComponent<BuildingHandler>();
+        BuildingHandler handler = placeBuilding();
         handler.index = gm.BarracksLevel[0] > 0 ? 1 : 0;
-        handler.intPosition = gm.availableBuildPos;
         gm.playerTowerObj.Buildings.Add(new TowerDataObject.BuildingData(BuildingHandler.BuildingTypes.barracks, handler.intPosition, handler.index, 0, 0));
-        handler.moveToPosition();
-        GameManager.Instance.potentialBuildMode = true;
-        handler.setBuff(BuildingHandler.BuffType.readyToBuildBuff);
     }
 }

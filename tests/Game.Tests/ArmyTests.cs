@@ -3,7 +3,6 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
-using static TownScene;
 
 /// <summary>
 /// The army and lab jobs: the weapon list, the barracks' build queue (finished with gems or
@@ -16,39 +15,14 @@ public class ArmyTests
 
     /// <summary>
     /// Starts the game for a device the server already knows, its player set up by the given
-    /// action (the state a player who built a barracks or a lab would have), and gives the
-    /// scene what the barracks and lab dialogs reach into.
+    /// action (the state a player who built a barracks or a lab would have).
     /// </summary>
     static GameRun Start(Action<ServerState, PlayerState> setup)
     {
         var run = new GameRun("#8");
         run.Registered(setup);
-        // The lab buttons' info rows, which the lab builds its buttons with.
-        LabUpdateButtonHandler labButton = UnityEngine.Object.FindObjectOfType<LabHandler>().weapoonButtonPrefab.GetComponent<LabUpdateButtonHandler>();
-        labButton.stringsDisplayTitle = FirstScene.Prefab("LabTitle", typeof(tk2dTextMesh));
-        labButton.stringsDisplayDescription = FirstScene.Prefab("LabInfo", typeof(tk2dTextMesh));
         run.ReachCity();
         run.RunUntil(() => WeaponManager.Instance.weaponsInventory.Count > 0);
-        Dialogs();
-        Prompts();
-        // The barracks dialog: its weapon buttons, and its finish, cancel and start buttons.
-        BarracksDialog();
-        FirstScene.Make("TutorialHandler/PhaseOneTutorial/State6.5");
-        GameObject.Find("ammoSpace").AddComponent<Animator>();
-        FirstScene.Make("startMakeWeponsButton", typeof(makeWeaponButtonHandler));
-        FirstScene.Make("gemToFinishWeaponParent", typeof(gemToFinishButtonHandler));
-        // The lab dialog: the chosen item's panel, its update button, and the finish buttons (gems; tickets).
-        FirstScene.Make("labInfoPosition/name", typeof(tk2dTextMesh));
-        FirstScene.Make("goldPrice/icon", typeof(tk2dSprite));
-        FirstScene.Make("goldPrice", typeof(tk2dTextMesh));
-        FirstScene.Make("inLabSelectedItemSpriteHolder", typeof(tk2dSprite));
-        FirstScene.Make("inLabTotalUpdateButton/time", typeof(tk2dTextMesh));
-        FirstScene.Make("inLabTotalUpdateButton", typeof(tk2dSlicedSprite), typeof(LabUpdateButtonHandler));
-        FirstScene.Make("vipIconForLab", typeof(tk2dSprite));
-        FirstScene.Make("gemToFinishLab", typeof(gemToFinishButtonHandler));
-        FirstScene.Make("videoForFinishLab/logo", typeof(tk2dSprite));
-        Obj("videoForFinishLab").GetComponent<gemToFinishButtonHandler>().ticket = true;
-        Tickets("LabDialog/lab/InLabContent");
         run.Run(0.2);
         return run;
     }

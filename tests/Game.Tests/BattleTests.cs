@@ -3,7 +3,6 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
-using static TownScene;
 
 /// <summary>Matchmaking, the battle, revenge, visits and the battle lists (issue 11).</summary>
 public class BattleTests
@@ -20,96 +19,13 @@ public class BattleTests
         }
     }
 
-    /// <summary>The objects the attack, battle and visit paths find by name or reach through fields.</summary>
-    static void Battlefield(GameRun run)
-    {
-        GameManager gm = run.Game;
-        Dialogs("CityArrow");
-        Prompts();
-        BattleHud(gm);
-        gm.cameraSetting.centerTransform = FirstScene.Make("Main Camera/center").transform;
-        cloudHandler clouds = FirstScene.Make("AbbrDelimator", typeof(cloudHandler)).GetComponent<cloudHandler>();
-        clouds.hole = FirstScene.Make("AbbrDelimator/hole", typeof(Animator));
-        clouds.abr = FirstScene.Make("AbbrDelimator/abr", typeof(Animator), typeof(ParticleSystem));
-        attackDataUiHandler op = FirstScene.Make("AttackPanel/opponent", typeof(attackDataUiHandler)).GetComponent<attackDataUiHandler>();
-        op.opLevel = FirstScene.Text("AttackPanel/opponent/level");
-        op.opName = FirstScene.Text("AttackPanel/opponent/name");
-        op.opWinRat = FirstScene.Text("AttackPanel/opponent/win");
-        op.opLosRat = FirstScene.Text("AttackPanel/opponent/lose");
-        op.opWood = FirstScene.Text("AttackPanel/opponent/wood");
-        op.opStone = FirstScene.Text("AttackPanel/opponent/stone");
-        op.opMetal = FirstScene.Text("AttackPanel/opponent/metal");
-        op.opRedDiamond = FirstScene.Text("AttackPanel/opponent/redDiamond");
-        op.opBlueDiamond = FirstScene.Text("AttackPanel/opponent/blueDiamond");
-        gm.atdata = op;
-        FirstScene.Make("AttackPanel/oponentLeagueSprite", typeof(tk2dSprite));
-        FirstScene.Make("AttackPanel/avatarInMatchMakingSprite", typeof(tk2dSprite));
-        FirstScene.Make("AttackPanel/listScroll", typeof(tk2dUIScrollableArea));
-        FirstScene.Make("AttackPanel/listScroll/AvailableListWeapons");
-        BattleManager battle = BattleManager.Instance;
-        battle.leagueUpDialog = FirstScene.Prefab("leagueUpDialog", typeof(positionHandler), typeof(AudioSource), typeof(LeagueUpgradeDialogHandler));
-        FirstScene.Text("leagueUpDialog/Frame/league_name");
-        FirstScene.Make("leagueUpDialog/Frame", typeof(Animator));
-        FirstScene.Make("leagueUpDialog/Frame/Logos/logo_old", typeof(tk2dSlicedSprite));
-        FirstScene.Make("leagueUpDialog/Frame/update/update");
-        battle.leagueUpDialog.GetComponent<LeagueUpgradeDialogHandler>().newLeagueLogo = FirstScene.Make("leagueUpDialog/Frame/Logos/logo_new");
-        FirstScene.Make("leagueUpDialog/Frame/Logos/logo_new/logo", typeof(tk2dSlicedSprite));
-        EndDialogs(battle);
-    }
-
-    /// <summary>
-    /// The launchers (WeaponManager.throwers: 0 sling, 1 fanar, 3 bow, 5 multi) with their pivots and the shot
-    /// prefabs, each with the physics the weapon's level sets.
-    /// </summary>
-    static void Launchers()
-    {
-        WeaponManager weapons = WeaponManager.Instance;
-        weapons.throwers = new GameObject[6];
-        weapons.ShootingObjects = new GameObject[21];
-        for (int i = 0; i < weapons.ShootingObjects.Length; i++)
-        {
-            weapons.ShootingObjects[i] = FirstScene.Prefab("shot" + i, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(WeaponLevelManager), typeof(AutoShoot), typeof(Damager));
-            weapons.ShootingObjects[i].tag = "bullet";
-            weapons.ShootingObjects[i].GetComponent<Damager>().colideVelocityRelated = true;
-        }
-        // The dynamite and the fire spray explode.
-        weapons.ShootingObjects[3].AddComponent<exploder>();
-        weapons.ShootingObjects[18].AddComponent<exploder>();
-        Type[] launchers = { typeof(DragAndShootKesh), typeof(dragAndShootFanar), typeof(DragAndShootKesh), typeof(DragAndShoot), typeof(DragAndShoot), typeof(DragAndShootMulty) };
-        for (int i = 0; i < launchers.Length; i++)
-        {
-            GameObject thrower = FirstScene.Prefab("thrower" + i);
-            thrower.tag = "thrower";
-            GameObject launcher = FirstScene.Make("thrower" + i + "/launcher", launchers[i], typeof(LineRenderer));
-            Transform pivot = FirstScene.Make("thrower" + i + "/launcher/pivot").transform;
-            pivot.localPosition = new Vector3(0, 2, 0);
-            if (launcher.GetComponent<DragAndShootKesh>() != null)
-            {
-                launcher.GetComponent<DragAndShootKesh>().pivot = pivot.gameObject;
-                launcher.GetComponent<DragAndShootKesh>().Shootingpivot = pivot;
-            }
-            if (launcher.GetComponent<DragAndShoot>() != null)
-                launcher.GetComponent<DragAndShoot>().Shootingpivot = pivot;
-            if (launcher.GetComponent<DragAndShootMulty>() != null)
-                launcher.GetComponent<DragAndShootMulty>().Shootingpivot = pivot;
-            if (launcher.GetComponent<dragAndShootFanar>() != null)
-            {
-                dragAndShootFanar fanar = launcher.GetComponent<dragAndShootFanar>();
-                fanar.Shootingpivot = fanar.Instantiatepivot = fanar.aimingPivot = pivot;
-                fanar.lool = FirstScene.Make("thrower" + i + "/launcher/lool");
-            }
-            weapons.throwers[i] = thrower;
-        }
-        Buildings();
-    }
-
     /// <summary>Presses the weapon's battle button, then drags back from the launcher and lets go.</summary>
     static GameObject Shoot(GameRun run, WeaponManager.WeaponType type)
     {
         GameObject button = GameObject.FindGameObjectsWithTag("battleWeaponButton").First(b => b.GetComponent<BattleWeaponButtonHandler>().type == type);
         button.SendMessage("makeThrowerInPosition");
         run.Run(0.1);
-        GameObject launcher = GameObject.FindGameObjectWithTag("thrower").transform.Find("launcher").gameObject;
+        GameObject launcher = GameObject.FindGameObjectWithTag("thrower").transform.Find("Bow").gameObject;
         Input.mousePosition = new Vector3(400, 300, 0);
         launcher.SendMessage("OnMouseDown");
         Input.mousePosition = new Vector3(300, 250, 0);
@@ -125,30 +41,6 @@ public class BattleTests
         building.SendMessage("OnCollisionEnter2D", new Collision2D(shot.GetComponent<Collider2D>(), new Vector2(speed, 0)));
     }
 
-    /// <summary>A row of the battle lists: what initiateDefenceMessageBoard fills.</summary>
-    static GameObject ListItem(string name)
-    {
-        GameObject item = FirstScene.Prefab(name);
-        FirstScene.Make(name + "/background", typeof(tk2dSlicedSprite));
-        foreach (string text in new[] { "battleReportNickName", "time", "defend_gold", "defend_oil", "defend_rate" })
-            FirstScene.Text(name + "/" + text);
-        FirstScene.Make(name + "/avatar", typeof(tk2dSprite));
-        FirstScene.Make(name + "/revangeButton", typeof(tk2dSlicedSprite), typeof(revangeButtonHandler));
-        FirstScene.Text(name + "/defend_percent");
-        for (int i = 0; i < 3; i++)
-            FirstScene.Make(name + "/defend_percent/star" + i, typeof(tk2dSprite));
-        return item;
-    }
-
-    /// <summary>The messages dialog's tabs (child 1 the attacks, child 2 the defences) and the list rows.</summary>
-    static void BattleLists(GameRun run)
-    {
-        MessageTabs();
-        run.Game.messagesBoardAttackMessageItem = ListItem("attackItem");
-        run.Game.messagesBoardDefenceMessageItem = ListItem("defenceItem");
-        run.Run(0.1);
-    }
-
     static void Attack(GameRun run)
     {
         GameObject.Find("AttackPanel/cancelButton").SendMessage("checkForShield");
@@ -158,7 +50,6 @@ public class BattleTests
     {
         run.ReachCity();
         run.RunUntil(() => WeaponManager.Instance.getWeaponCountInInventory(WeaponManager.WeaponType.granite) > 0, 10);
-        Battlefield(run);
     }
 
     static BattleState LastBattle(GameRun run)
@@ -234,8 +125,6 @@ public class BattleTests
             run.Registered((s, p) => p.Money = 1000);
             ReachCityWithWeapons(run);
             PlayerState opponent = Opponent(run);
-            Launchers();
-            BattleLists(run);
             Attack(run);
             run.RunUntil(() => run.Game.attackMode, 10);
             GameObject.Find("AttackPanel/cancelButton").SendMessage("startAttack");
@@ -301,7 +190,6 @@ public class BattleTests
             });
             ReachCityWithWeapons(run);
             PlayerState opponent = Opponent(run);
-            Launchers();
             Attack(run);
             run.RunUntil(() => run.Game.attackMode, 10);
             run.Advance(20);
@@ -345,7 +233,6 @@ public class BattleTests
         using (var run = new GameRun())
         {
             ReachCityWithWeapons(run);
-            BattleLists(run);
             PlayerState opponent = Opponent(run);
             BattleState attack;
             lock (run.Server.State)
@@ -393,10 +280,11 @@ public class BattleTests
         {
             ReachCityWithWeapons(run);
             PlayerState opponent = Opponent(run);
-            GameObject item = FirstScene.Make("topsDialog/row", typeof(visitButtonHandler));
-            item.GetComponent<visitButtonHandler>().id = (int)opponent.Id;
+            // The opponent's row in the top list.
+            run.Game.displayMenu.ShowTopsDialog();
+            run.RunUntil(() => GameObject.FindGameObjectsWithTag("tops_item").Length == 1, 10);
             run.Run(0.1);
-            item.SendMessage("visit");
+            GameObject.FindGameObjectWithTag("tops_item").transform.Find("zarebinBack").SendMessage("visit");
             run.RunUntil(() => run.Game.enemyBuildings.Count == 4, 10);
             Assert.True(run.Game.visitMode);
             Assert.False(run.Game.attackMode);

@@ -3,7 +3,6 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
-using static TownScene;
 using Kind = BuildingHandler.BuildingTypes;
 
 /// <summary>The town's building jobs: build, menu and move, upgrade, finish, tickets, collect, workers, shield, slots.</summary>
@@ -30,7 +29,6 @@ public class BuildingsTests
         EngineHost.Logged -= Log;
         EngineHost.Logged += Log;
         run.Registered((s, p) => { p.NickName = "Builder"; setup(s, p); });
-        Scene(run.Game);
         run.ReachCity();
         run.Run(1.5);
         // The town in view, as the tutorial's camera moves show it.
@@ -55,59 +53,13 @@ public class BuildingsTests
         s.AddBuilding(p, Kind.armory, 10 * 46 + 9);
     }
 
-    /// <summary>What the building jobs reach in the scene: dialogs, the building menu and the prefabs they load.</summary>
-    static void Scene(GameManager gm)
-    {
-        Prompts();
-        Grid(gm);
-        Dialogs("BuyWorkerDialog", "BoostSpeedUp");
-        Buildings();
-        FirstScene.Make("goldEffectText", typeof(tk2dTextMesh), typeof(goldEffectHandler));
-        // The ticket list: its positioner lays out one ticket button per ticket.
-        FirstScene.Make("BoostSpeedUp/buildingIcon", typeof(tk2dSprite));
-        FirstScene.Make("BoostSpeedUp/timeTextInTicketDialog/bar", typeof(barHandler));
-        FirstScene.Make("BoostSpeedUp/timeTextInTicketDialog", typeof(tk2dTextMesh), typeof(TicketDialogTimerHandler));
-        gm.GetComponent<RewardManager>().timeTicketDialogPositioner = Tickets("BoostSpeedUp/tickets").gameObject;
-        EngineHost.RegisterPrefab("BoostFire", FirstScene.Prefab("BoostFire", typeof(ParticleSystem), typeof(BoostBuildingHandler)));
-        // The collect sign on every mine and drill.
-        foreach (GameObject building in gm.minePrefabs.Concat(gm.drillPrefabs))
-        {
-            GameObject bulb = FirstScene.Make(building.name + "/bulb", typeof(SpriteRenderer), typeof(ParticleSystem), typeof(collect_handler));
-            bulb.GetComponent<collect_handler>().ps = bulb.GetComponent<ParticleSystem>();
-        }
-    }
-
-    static GameObject[] Prefabs(GameManager gm, Kind kind)
-    {
-        switch (kind)
-        {
-            case Kind.goldMine: return gm.minePrefabs;
-            case Kind.oilDrill: return gm.drillPrefabs;
-            case Kind.barracks: return gm.BarracksPrefabs;
-            case Kind.oilBarracks: return gm.oilBarracksPrefabs;
-            case Kind.goldStorage: return gm.storagePrefabs;
-            case Kind.oilStorage: return gm.oilStoragePrefabs;
-            case Kind.lab: return gm.labPrefabs;
-            default: return gm.armoryPrefabs;
-        }
-    }
-
-    /// <summary>As the building panel's list item does: asks for a free position (117), then places the potential building there with its build sign.</summary>
+    /// <summary>Opens the building dialog and taps the kind's item: a free position is asked for (117), and the potential building placed there with its build sign.</summary>
     static BuildingHandler PlacePotential(GameRun run, Kind kind)
     {
+        run.Game.displayMenu.showBuildingMenu();
+        GameObject.Find("building/" + kind).SendMessage("makeBuilding");
         BuildingHandler placed = null;
-        Action place = () =>
-        {
-            placed = UnityEngine.Object.Instantiate(Prefabs(run.Game, kind)[1]).GetComponent<BuildingHandler>();
-            placed.index = -1;
-            placed.intPosition = run.Game.availableBuildPos;
-            placed.moveToPosition();
-            run.Game.potentialBuildMode = true;
-            placed.setBuff(BuildingHandler.BuffType.readyToBuildBuff);
-        };
-        var req = new FindAvailablePositionRequest { command = (int)WebSocketCommand.Command.FIRST_VALID_POS, buildingType = (int)kind };
-        WebSocketManager.Instance.ConvertToMsgPckAndSend(req, new object[] { place });
-        run.RunUntil(() => placed != null);
+        run.RunUntil(() => (placed = GameObject.FindGameObjectsWithTag("building").Select(b => b.GetComponent<BuildingHandler>()).FirstOrDefault(b => b.type == kind && b.index == -1)) != null);
         return placed;
     }
 

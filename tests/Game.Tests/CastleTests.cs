@@ -3,28 +3,19 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
-using static TownScene;
 
 /// <summary>The castle: editing planks, saving, forging blocks, placing them, and test-firing.</summary>
 public class CastleTests
 {
     /// <summary>
-    /// The game in city mode, with the objects the castle's jobs reach. With arrange, the server holds the
-    /// player before the game logs in, changed as the test needs.
+    /// The game in city mode. With arrange, the server holds the player before the game logs in, changed as the
+    /// test needs.
     /// </summary>
     static GameRun Start(Action<ServerState, PlayerState> arrange = null)
     {
         var run = new GameRun("#8");
         run.Registered(arrange);
         run.ReachCity();
-        // The tutorial's steps, hidden, which a tap on a dot asks about.
-        Obj("TutorialHandler", typeof(TutorialHandler));
-        foreach (string state in new[] { "3.1", "3.2", "3.2.2", "3.3", "3.4", "3.4.1" })
-            Obj("TutorialHandler/PhaseOneTutorial/State" + state).SetActive(false);
-        Prompts();
-        Dialog("panel2");
-        Grid(run.Game);
-        Obj("castleButtons", typeof(matchMakingButtonHandler), typeof(towerClearHandler));
         run.Run(0.1);
         return run;
     }
@@ -71,9 +62,7 @@ public class CastleTests
 
             GameObject plank = PlankTo(2, 5);
             plank.GetComponent<woodSelectManager>().select();
-            Obj("stoneButton", typeof(setThisAsMaterial)).GetComponent<setThisAsMaterial>().matIndex = 1;
-            run.Run(0.1);
-            Press("stoneButton", "setThat");
+            Press("materials/stone", "setThat");
             run.RunUntil(() => run.Game.towerWeight == 5);
             Assert.Equal(1, run.OnServer(p => p.Plunks.Single(k => k.startPosition == 2 * 46 + 5).plunkType));
             Assert.True(plank == null);
@@ -148,33 +137,11 @@ public class CastleTests
         }
     }
 
-    /// <summary>The forge's table and lists, and a tile that picks a new red block.</summary>
-    static void Forge()
-    {
-        GameObject forgery = Dialog("Forgery");
-        BlockForgeHandler forge = forgery.GetComponent<BlockForgeHandler>();
-        Obj("Forgery/Submit", typeof(tk2dSprite));
-        Obj("Forgery/Submit/text", typeof(tk2dTextMesh));
-        Obj("Forgery/gold_for_update_armory", typeof(tk2dTextMesh));
-        Obj("Forgery/oil_for_update_armory", typeof(tk2dTextMesh));
-        Obj("Forgery/ShardList");
-        Obj("shards_count_in_armory", typeof(tk2dTextMesh));
-        forge.rewardPrefab = FirstScene.Prefab("shardReward");
-        foreach (string part in new[] { "count", "multiplier" })
-            FirstScene.Make("shardReward/" + part, typeof(tk2dTextMesh));
-        FirstScene.Make("shardReward/chest_icon", typeof(tk2dSprite));
-        selectBlockHandler red = Obj("Forgery/redBlock", typeof(tk2dSprite), typeof(selectBlockHandler)).GetComponent<selectBlockHandler>();
-        red.type = BlockHandler.BlockType.Red;
-        red.armoryMain = forgery;
-    }
-
     [Fact]
     public void ForgingAndUpgradingABlockSpendsShardsGoldAndOil()
     {
         using (var run = Start((s, p) => p.Shards.redCount = 30))
         {
-            Forge();
-            run.Run(0.1);
             run.Game.displayMenu.showArmoryMenu();
             run.RunUntil(() => GameObject.Find("shards_count_in_armory").GetComponent<tk2dTextMesh>().text != "");
             Assert.Equal("30", GameObject.Find("Forgery/ShardList").transform.GetChild(1).Find("count").GetComponent<tk2dTextMesh>().text);
@@ -207,8 +174,6 @@ public class CastleTests
     {
         using (var run = Start((s, p) => p.Shards.redCount = 9))
         {
-            Forge();
-            run.Run(0.1);
             run.Game.displayMenu.showArmoryMenu();
             Press("Forgery/redBlock", "seleckBlock");
             Press("Forgery", "startForge");
@@ -219,22 +184,11 @@ public class CastleTests
     }
 
     /// <summary>
-    /// With a red block forged, the placement dialog and the castle's block prefab; the block is placed from the
-    /// dialog, where the server finds room (118) and takes it (108). Returns the block in the castle.
+    /// With a red block forged, the block is placed from the placement dialog, where the server finds room (118)
+    /// and takes it (108). Returns the block in the castle.
     /// </summary>
     static BlockHandler PlaceRedBlock(GameRun run)
     {
-        Dialog("BlockPlacementDialog");
-        Buildings();
-        GameObject block = FirstScene.Prefab("MagicBlock", typeof(tk2dSprite), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(wood_health_manager), typeof(BlockHandler));
-        block.tag = "magicBlock";
-        FirstScene.Make("MagicBlock/selectorator", typeof(tk2dSprite), typeof(selectoratorHandler));
-        FirstScene.Make("MagicBlock/Block Range/range", typeof(SpriteRenderer));
-        BlockRangeHandler range = FirstScene.Make("MagicBlock/Block Range", typeof(BlockRangeHandler)).GetComponent<BlockRangeHandler>();
-        range.BlockColor = new Color[8];
-        range.AmmoObj = FirstScene.Prefab("ammo", typeof(SpriteRenderer));
-        run.Game.MagicBlock = block;
-
         run.Game.displayMenu.showBlockPlacmentMenu();
         run.RunUntil(() => GameObject.Find("BlockScroll/BlockPlacementPos").GetComponentInChildren<selectBlockHandler>() != null);
         GameObject.Find("BlockScroll/BlockPlacementPos").GetComponentInChildren<selectBlockHandler>().seleckBlock();
@@ -299,7 +253,6 @@ public class CastleTests
     {
         using (var run = Start((s, p) => s.AddBuilding(p, BuildingHandler.BuildingTypes.barracks, 44 * 46)))
         {
-            BattleHud(run.Game);
             Press("castleButtons", "goToTowerEditing");
             int sent = WebSocketManager.Instance.messageToken;
 

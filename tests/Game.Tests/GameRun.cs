@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using GameServer;
@@ -85,15 +86,16 @@ public sealed class GameRun : IDisposable
     }
 
     /// <summary>
-    /// A GameRun is a new launch of the game, but the game's static fields (the X.Instance singletons that
-    /// WebSocketManager and the like cache, WebServiceUtil's address, ...) outlive the last run in this process.
+    /// A GameRun is a new launch of the game, but the static fields of the game and its plug-ins (the X.Instance
+    /// singletons that WebSocketManager and the like cache, WebServiceUtil's address, the store's event handlers, ...)
+    /// outlive the last run in this process.
     /// Their values at launch are recorded once and put back for each run, as a new process would have them.
     /// </summary>
     static readonly Dictionary<FieldInfo, object> atLaunch = new Dictionary<FieldInfo, object>();
 
     static GameRun()
     {
-        foreach (Type t in typeof(GameManager).Assembly.GetTypes())
+        foreach (Type t in typeof(GameManager).Assembly.GetTypes().Concat(typeof(Soomla.Store.StoreEvents).Assembly.GetTypes()))
             if (!t.ContainsGenericParameters)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsLiteral && !f.IsInitOnly) atLaunch[f] = f.GetValue(null);

@@ -4,7 +4,6 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
-using static TownScene;
 
 /// <summary>
 /// Messages, rankings, missions, quests, achievements, login rewards, tickets and chests: each job from the
@@ -259,15 +258,12 @@ public class RewardsTests
         }
     }
 
-    // ---- The scene: the dialogs and prefabs these jobs reach, as blank placeholders with the game's components.
-
     static GameRun Start()
     {
         var run = new GameRun("#8");
         run.ReachCity();
         // The messages (and quests) the start asks for after 3 s are in: a new player always has a starter gift.
         run.RunUntil(() => RewardManager.Instance.todayId != null);
-        Scene(run.Game);
         return run;
     }
 
@@ -297,104 +293,5 @@ public class RewardsTests
         }
         chest.SendMessage("chestManager");
         run.Run(0.3);
-    }
-
-    static GameObject Prefab(string name, Type[] components, params string[] texts)
-    {
-        GameObject go = FirstScene.Prefab(name, components);
-        foreach (string t in texts) FirstScene.Make(name + "/" + t, typeof(tk2dTextMesh));
-        return go;
-    }
-
-    static void Scene(GameManager gm)
-    {
-        Dialogs();
-        Prompts();
-        RewardPopUp();
-        RewardManager rewards = RewardManager.Instance;
-        rewards.levelUpDialog = Prefab("levelUpDialog", new[] { typeof(positionHandler), typeof(levelUpDialogHandler) }, "level");
-
-        // The messages dialog: its tabs and the news and message rows.
-        MessageTabs();
-        gm.newsItem = Prefab("newsItem", new[] { typeof(tk2dSlicedSprite) }, "title", "body", "more/text");
-        Obj("newsItem/more", typeof(achievmentClaimButton));
-        Obj("newsItem/pic", typeof(SpriteRenderer));
-        Obj("newsItem/background", typeof(tk2dSlicedSprite));
-        gm.messagesBoardPersoalMessageItem = Prefab("personalMessageItem", new Type[0], "title", "body", "xp_text", "gem");
-        Obj("personalMessageItem/claim", typeof(achievmentClaimButton));
-        Obj("personalMessageItem/more", typeof(achievmentClaimButton));
-
-        // The league board and the top lists with their rows, and the league reward button.
-        foreach (string part in new[] { "leaderBoeardLeagueSprite", "cleaderBoeardLeagueSprite", "leagueSprite" })
-            Obj(part, typeof(tk2dSprite));
-        foreach (string part in new[] { "leaderBoardLeagueName", "leaderBoardLeagueRange", "leadreBoardLeagueuGold", "leadreBoardLeagueuOil",
-            "cleaderBoardLeagueName", "cleaderBoardLeagueRange", "cleadreBoardLeagueuGold", "cleadreBoardLeagueuOil", "leagueRewardTitleText" })
-            Obj(part, typeof(tk2dTextMesh));
-        Obj("leaderScroll", typeof(tk2dUIScrollableArea));
-        gm.leaderPos = Obj("leaderScroll/leaderPos").transform;
-        gm.leaderBoardItem = Prefab("leaderItem", new Type[0], "lnick", "lrate", "llevel", "lpos");
-        Obj("leaderItem/avatar", typeof(tk2dSprite));
-        Obj("leaderItem/back", typeof(tk2dSlicedSprite));
-        gm.leaderBoardItemtridot = Prefab("leaderItemGap", new Type[0]);
-        Obj("leagueReward/LigueRiwardCollectButton/value", typeof(tk2dTextMesh));
-        Obj("leagueReward", typeof(LeagueRewardHandler));
-        Obj("topsScroll", typeof(tk2dUIScrollableArea));
-        gm.topsPos = Obj("topsScroll/topsPos").transform;
-        var tops = new Dictionary<string, GameObject>();
-        foreach (string tab in new[] { "rank", "attack", "defence", "rob" })
-        {
-            Obj("topsDialog/tabs/" + tab, typeof(tk2dSprite), typeof(MeshRenderer), typeof(tabManager));
-            tops[tab] = Prefab("top" + tab, new Type[0], "lnick", "llevel", "lpos", "lrate", "loilrate");
-            Obj("top" + tab + "/zarebinBack", typeof(visitButtonHandler));
-            Obj("top" + tab + "/lleague", typeof(tk2dSprite));
-            Obj("top" + tab + "/avatar", typeof(tk2dSprite));
-        }
-        gm.topPlayerItem = tops["rank"];
-        gm.topAttackerItem = tops["attack"];
-        gm.topDefenderItem = tops["defence"];
-        gm.topRobberItem = tops["rob"];
-
-        // The three mission cards, their cooldown covers and the points chest.
-        MissionsHandler missions = Obj("MissionsDialog").GetComponent<MissionsHandler>();
-        missions.missionCards = new GameObject[3];
-        missions.missionCardsCoolDown = new GameObject[3];
-        for (int i = 0; i < 3; i++)
-        {
-            string card = "MissionsDialog/card" + i;
-            Obj(card + "/Card/chest_icon", typeof(Animator), typeof(tk2dSprite));
-            Obj(card + "/Card/sparkle");
-            Obj(card + "/Card/title/title", typeof(tk2dTextMesh));
-            Obj(card + "/Card/Bar Holder/progress_description", typeof(tk2dTextMesh));
-            Obj(card + "/Card/Bar Holder", typeof(barHandler));
-            Obj(card + "/Card/lvl2");
-            Obj(card + "/Card/lvl3");
-            Obj(card + "/Card", typeof(Animator));
-            Obj(card + "/Cooldown/cooldown/time", typeof(tk2dTextMesh));
-            Obj(card + "/Cooldown/gemButton/gemToRenew", typeof(tk2dTextMesh));
-            Obj(card + "/Cooldown", typeof(Animator));
-            missions.missionCards[i] = Obj(card);
-            missions.missionCardsCoolDown[i] = Obj("MissionsDialog/cardCoolDown" + i);
-        }
-        Obj("dailyMissionDialogTimer", typeof(tk2dTextMesh));
-
-        // The quest row's claim effects.
-        Obj("Quest Handler/QuestDialog/Scrollable/Quest Holder/quest/white_no_glow");
-        Obj("Quest Handler/QuestDialog/Scrollable/Quest Holder/quest/glowParticles", typeof(ParticleSystem));
-
-        // The starter login gifts (a day a child) and their claim button.
-        for (int i = 0; i < 7; i++)
-        {
-            Obj("WeekDailyLoginGifts/day" + i + "/tick");
-            Obj("WeekDailyLoginGifts/day" + i + "/glow");
-        }
-        Obj("WeekDailyLoginGifts", typeof(FirstWeekLoginHandler));
-        Obj("SevenDaysLoginGifts/claim", typeof(StarterLoginButtonHandler));
-
-        // The ticket inventory and its item prefab, and the battle's HUD the attack chest's button reaches.
-        rewards.inventoryPositioner = Obj("InventoryDialog/items", typeof(InventoryDisplayHandler));
-        InventoryDisplayHandler items = rewards.inventoryPositioner.GetComponent<InventoryDisplayHandler>();
-        items.itemPrefab = Prefab("inventoryItem", new[] { typeof(InventoryTicketHandler) }, "Value", "Count");
-        Obj("inventoryItem/Icon", typeof(tk2dSprite));
-        BattleHud(gm);
     }
 }

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using WebSocketSharp;
 using Xunit;
-using static TownScene;
 
 /// <summary>
 /// The shop, VIP, avatars, profile, language, sound, camera and server address jobs, each entered where the
@@ -14,35 +13,6 @@ using static TownScene;
 public class ShopTests
 {
     static displayMenu Menu { get { return GameObject.Find("InterfaceManager").GetComponent<displayMenu>(); } }
-
-    /// <summary>The dialogs displayMenu.hideAllDialogs closes, and the shop's dialogs and prefabs.</summary>
-    static void Scene(GameRun run)
-    {
-        Dialogs("avatarSelection", "exitDialog");
-        Prompts();
-        RewardPopUp();
-
-        // The shop: two tabs over a scrolled positioner holding the gem and avatar items.
-        FirstScene.Make("shop/tabs/tab1", typeof(tk2dSprite), typeof(tabManagerSample));
-        FirstScene.Make("shop/tabs/tab2", typeof(tk2dSprite), typeof(tabManagerSample));
-        FirstScene.Make("shop/scroll/shopPositioner/gems");
-        FirstScene.Make("shop/scroll/shopPositioner/avatars");
-        FirstScene.Make("shop/scroll", typeof(tk2dUIScrollableArea));
-        run.Game.shopItemPrefabs = FirstScene.Prefab("shopItem", typeof(ShopItemHandler));
-        foreach (string part in new[] { "gemCount", "title", "price", "discount", "lastPrice" })
-            FirstScene.Make("shopItem/" + part, typeof(tk2dTextMesh));
-        FirstScene.Make("shopItem/sprite", typeof(tk2dSprite));
-        EngineHost.RegisterPrefab("chestShopItem", FirstScene.Prefab("chestShopItem", typeof(ShopItemHandler)));
-        EngineHost.RegisterPrefab("avatarShopItem", FirstScene.Prefab("avatarShopItem", typeof(ShopItemHandler)));
-        FirstScene.Make("avatarShopItem/sprite", typeof(tk2dSprite));
-        FirstScene.Make("avatarShopItem/price", typeof(tk2dTextMesh));
-        FirstScene.Make("avatarShopItem/discount", typeof(tk2dTextMesh));
-        EngineHost.RegisterPrefab("avatarSelectItem", FirstScene.Prefab("avatarSelectItem", typeof(ShopItemHandler)));
-        FirstScene.Make("avatarSelectItem/sprite", typeof(tk2dSprite));
-        FirstScene.Make("avatarsSelectionPos");
-
-        run.Run(0.2);
-    }
 
     static string[] Saved(string key)
     {
@@ -69,7 +39,7 @@ public class ShopTests
         using (var run = new GameRun())
         {
             run.ReachCity();
-            Scene(run);
+            run.Run(0.2);
             Transform gems = OpenGemShop(run);
             Assert.Equal(new[] { "Diamond_10_v1", "Diamond_500_v1", "Diamond_1200_v1", "Diamond_2500_v1", "Diamond_7000_v1", "Diamond_15000_v1" },
                 gems.Cast<Transform>().Select(t => t.GetComponent<ShopItemHandler>().SKU));
@@ -98,7 +68,7 @@ public class ShopTests
             PlayerPrefsX.SetStringArray("purchase", new[] { "-1", "old-bazaar Diamond_1200_v1" });
             run.ReachCity();
             run.RunUntil(() => Saved("gp_tokens").Length == 1 && Saved("purchase").Length == 1);
-            Scene(run);
+            run.Run(0.2);
             Transform gems = OpenGemShop(run);
             int gemsBefore = run.Game.gemsPurchased;
 
@@ -118,9 +88,8 @@ public class ShopTests
         using (var run = new GameRun())
         {
             run.ReachCity();
-            Scene(run);
-            GameObject store = FirstScene.Make("store", typeof(GameHandler));
             run.Run(0.2);
+            GameObject store = GameObject.Find("store");
             int gemsBefore = run.Game.gemsPurchased;
 
             store.SendMessage("BuyGem500");
@@ -167,7 +136,7 @@ public class ShopTests
         using (var run = new GameRun())
         {
             run.ReachCity();
-            Scene(run);
+            run.Run(0.2);
             Transform chest = OpenAvatarShop(run, 7).GetChild(0);
             int used = GemsUsed(run);
 
@@ -195,7 +164,7 @@ public class ShopTests
         using (var run = new GameRun())
         {
             run.ReachCity();
-            Scene(run);
+            run.Run(0.2);
             GiveGems(run, 100);
             Transform shop = OpenAvatarShop(run, 7);
             Transform avatar4 = shop.Cast<Transform>().First(t => t.GetComponent<ShopItemHandler>().avatarId == 4);
@@ -222,49 +191,14 @@ public class ShopTests
         }
     }
 
-    /// <summary>The VIP dialog: the gem slider, the level's bar, the level badge and the bonus table.</summary>
-    static VIPDialogHandler VipDialog()
-    {
-        GameObject vip = Dialog("vipDialogHolder");
-        VIPDialogHandler handler = vip.GetComponent<VIPDialogHandler>();
-        Camera cam = FirstScene.Make("vipCam", typeof(Camera)).GetComponent<Camera>();
-        cam.orthographic = true;
-        cam.orthographicSize = 100;
-        cam.transform.position = new Vector3(144, 0, -10);
-        VIPSliderHandler slider = FirstScene.Make("vipDialogHolder/Handle", typeof(VIPSliderHandler)).GetComponent<VIPSliderHandler>();
-        slider.uiCam = cam;
-        slider.transform.position = new Vector3(103, 0, 0);
-        FirstScene.Make("vipDialogHolder/Handle/gemMax", typeof(tk2dTextMesh));
-        FirstScene.Make("vipDialogHolder/Fill");
-        FirstScene.Make("vipDialogHolder/Fill2");
-        FirstScene.Make("vipDialogHolder/Logo Holder/Fill Bar", typeof(SpriteRenderer));
-        FirstScene.Make("vipDialogHolder/gemCount", typeof(tk2dTextMesh));
-        FirstScene.Make("vipDialogHolder/Add");
-        FirstScene.Make("vipDialogHolder/gemIcon");
-        handler.gemsCollection = FirstScene.Make("vipDialogHolder/gemsCollection");
-        VipLevelUpHandler logo = FirstScene.Make("vipDialogHolder/vipLogo", typeof(VipLevelUpHandler)).GetComponent<VipLevelUpHandler>();
-        handler.vipLogo = logo.gameObject;
-        logo.pre = FirstScene.Make("vipDialogHolder/vipLogo/pre");
-        FirstScene.Make("vipDialogHolder/vipLogo/pre/vip_logo", typeof(tk2dSprite));
-        logo.bright = FirstScene.Make("vipDialogHolder/vipLogo/bright");
-        FirstScene.Make("vipDialogHolder/vipLogo/bumm/stars_part", typeof(ParticleSystem));
-        FirstScene.Make("vipDialogHolder/vipLogo/bumm/Logo/vip_logo", typeof(tk2dSprite), typeof(Animator));
-        logo.bumm = FirstScene.Make("vipDialogHolder/vipLogo/bumm");
-        logo.colors_pack = new Color[20];
-        FirstScene.Make("VipDescriptionTxt", typeof(tk2dTextMesh));
-        FirstScene.Make("VipDescriptionValues", typeof(tk2dTextMesh));
-        return handler;
-    }
-
     [Fact]
     public void GemsSpentOnVipRaiseTheLevelAndCarryTheRestOver()
     {
         using (var run = new GameRun())
         {
             run.ReachCity();
-            Scene(run);
-            VIPDialogHandler vip = VipDialog();
             run.Run(0.2);
+            VIPDialogHandler vip = GameObject.Find("vipDialogHolder").GetComponent<VIPDialogHandler>();
             GiveGems(run, 250);
             int used = GemsUsed(run);
             Menu.showVipMenu();
@@ -320,7 +254,7 @@ public class ShopTests
         {
             PlayerState inviter = OtherPlayer(run, "inviter");
             run.ReachCity();
-            Scene(run);
+            run.Run(0.2);
 
             // A player without a name gets the nickname dialog; in the editor the name is "Editor_test".
             Assert.Equal(0.5f, InputDialog.totalY);
@@ -360,7 +294,7 @@ public class ShopTests
         {
             OtherPlayer(run, "Editor_test");
             run.ReachCity();
-            Scene(run);
+            run.Run(0.2);
 
             Answer(run, null);
             Assert.Equal(2.5f, InputDialog.totalY);
@@ -384,7 +318,7 @@ public class ShopTests
         using (var run = new GameRun())
         {
             run.ReachCity();
-            Scene(run);
+            run.Run(0.2);
             Assert.False(LanguageManager.Instance.IsRTL());
             GameManager first = run.Game;
             WebSocket firstSocket = WebSocketManager.Instance.ws;
@@ -409,13 +343,9 @@ public class ShopTests
         {
             run.Registered((s, p) => p.NickName = "player");
             run.ReachCity();
-            Scene(run);
-            // The settings dialog's toggles: each button carries displayMenu and soundButtonHandler, with its badge.
-            FirstScene.Make("settingsDialog/sound/badge");
-            GameObject sound = FirstScene.Make("settingsDialog/sound", typeof(displayMenu), typeof(soundButtonHandler));
-            FirstScene.Make("settingsDialog/music/badge");
-            GameObject music = FirstScene.Make("settingsDialog/music", typeof(displayMenu), typeof(soundButtonHandler));
-            music.GetComponent<soundButtonHandler>().music = true;
+            run.Run(0.2);
+            GameObject sound = GameObject.Find("settingsDialog/sound");
+            GameObject music = GameObject.Find("settingsDialog/music");
             run.Run(0.5);
             soundHandler sounds = Camera.main.GetComponent<soundHandler>();
             Assert.Equal(new Vector3(1050, 0, 0), sound.transform.Find("badge").localPosition);
@@ -468,8 +398,8 @@ public class ShopTests
         using (var run = new GameRun())
         {
             run.ReachCity();
-            Scene(run);
-            GameObject rate = Dialog("commentMe", typeof(yesNoHandler));
+            run.Run(0.2);
+            GameObject rate = GameObject.Find("commentMe");
 
             // Back in the city after a third won battle, the game asks once for a rating.
             PlayerPrefs.SetInt("comment", 3);
@@ -503,8 +433,7 @@ public class ShopTests
             {
                 lock (other.State)
                     other.State.CreatePlayer("testuser2", "EN").NickName = "on the other server";
-                urlSetter setter = FirstScene.Make("urlSetter", typeof(urlSetter)).GetComponent<urlSetter>();
-                setter.urlField = FirstScene.Make("urlSetter/url", typeof(UnityEngine.UI.InputField)).GetComponent<UnityEngine.UI.InputField>();
+                urlSetter setter = GameObject.Find("urlSetter").GetComponent<urlSetter>();
                 setter.urlField.text = other.BaseUrl;
                 setter.UpdateUrl();
                 Assert.Equal(Vector3.zero, setter.transform.localScale);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static TownScene;
 
 /// <summary>
 /// The offline tutorial of a new device (jobs.md job 35): the fake profile and castle, the phase-one panels
@@ -12,17 +11,6 @@ using static TownScene;
 /// </summary>
 public class TutorialTests
 {
-    // The phase-one panels in the order of phaseOneHandler.states, named as TutorialHandler, dotTouch and
-    // WeaponManager find them, the others after the goState method that shows them.
-    static readonly string[] panels =
-    {
-        "State1", "State1.2", "State2", "State2.1", "State2.2", "State3", "State3.1", "State3.2", "State3.2.2",
-        "State3.3", "State3.4", "State3.4.1", "State3.5", "State3.6", "State4", "State4.1", "State4.2", "State4.2.1",
-        "State4.3", "State4.3.1", "State4.4", "State4.4.1", "State5", "State5.1", "State5.2", "State5.3", "State5.4",
-        "State5.5", "State6", "State6.1", "State6.2", "State6.3", "State6.4", "State6.5", "State6.6", "State6.7",
-        "State7", "State7.1", "State8", "State8.1", "State8.2", "State8.3", "State8.4", "State8.5", "State8.6", "StateEnd",
-    };
-
     [Fact]
     public void NewDevicePlaysTheOfflineTutorialAndThenRegisters()
     {
@@ -33,7 +21,6 @@ public class TutorialTests
         {
             using (var run = new GameRun(null))
             {
-                MakeTutorialScene();
                 run.RunUntil(() => Shown("State1"));
                 // Login said not_registered: the fake profile, and no socket.
                 Assert.Equal(-1, run.Game.playerId);
@@ -112,7 +99,6 @@ public class TutorialTests
     {
         using (var run = new GameRun("#4"))
         {
-            MakeTutorialScene();
             run.RunUntil(() => Shown("State5"));
             Assert.Equal(-1, run.Game.playerId);
             Assert.Equal(1472, run.Game.playerTowerObj.Buildings.First(b => b.buildingType == BuildingHandler.BuildingTypes.townHall).position);
@@ -120,71 +106,6 @@ public class TutorialTests
             Assert.False(Shown("State1"));
             Assert.False(Camera.main.GetComponent<panCamera>().enabled);
         }
-    }
-
-    // The scene's TutorialHandler with its phase-one panels and tap targets, and what the tutorial reaches
-    // into on its way, as blank placeholders with the game's components.
-    static void MakeTutorialScene()
-    {
-        GameManager gm = GameManager.Instance;
-        FirstScene.Make("TutorialHandler", typeof(TutorialHandler));
-        phaseOneHandler phaseOne = FirstScene.Make("TutorialHandler/PhaseOneTutorial", typeof(phaseOneHandler)).GetComponent<phaseOneHandler>();
-        FirstScene.Make("TutorialHandler/PhaseOneTutorial/shahrbanoo").SetActive(false);
-        phaseOne.states = new GameObject[panels.Length];
-        for (int i = 0; i < panels.Length; i++)
-        {
-            phaseOne.states[i] = FirstScene.Make("TutorialHandler/PhaseOneTutorial/" + panels[i]);
-            phaseOne.states[i].SetActive(false);
-        }
-        Target("State2.1/townHall", subMethods.methods.moving_TownHall);
-        // The wood button of the material bar, which the State2.2 target presses.
-        setThisAsMaterial wood = FirstScene.Make("materials/wood", typeof(tk2dSprite), typeof(setThisAsMaterial)).GetComponent<setThisAsMaterial>();
-        wood.select = FirstScene.Make("materials/select");
-        Target("State2.2/wood", subMethods.methods.selectWood).woodselector = wood.gameObject;
-        Target("State5.2/build", subMethods.methods.build).build = GameObject.Find("InterfaceManager");
-
-        // The buildings' tap colliders, the grid and where the barracks is placed.
-        foreach (GameObject[] prefabs in new[] { gm.townHallPrefabs, gm.BarracksPrefabs, gm.minePrefabs, gm.storagePrefabs, gm.inventoryPrefabs })
-            foreach (GameObject b in prefabs)
-                b.AddComponent<PolygonCollider2D>();
-        Grid(gm);
-        FirstScene.Make("BuildingPositionManager", typeof(buildingPositionHandler));
-        Dialogs();
-        // What buildings load and their menu; the barracks' artillery button opens the barracks dialog.
-        Buildings();
-        BarracksDialog();
-        MakeDummyBattle(gm);
-    }
-
-    // The dummy battle: the aim panel's tap target, a thrower and its fire bomb, the battle HUD and the end dialogs.
-    static void MakeDummyBattle(GameManager gm)
-    {
-        WeaponManager weapons = gm.GetComponent<WeaponManager>();
-        Target("State8.3/bg", subMethods.methods.thrower);
-        FirstScene.Make("TutorialHandler/PhaseOneTutorial/State8.3/pointer holder");
-        FirstScene.Make("TutorialHandler/PhaseOneTutorial/State8.3/scale");
-        GameObject thrower = FirstScene.Prefab("Thrower");
-        thrower.tag = "thrower";
-        DragAndShootKesh bow = FirstScene.Make("Thrower/Bow", typeof(LineRenderer), typeof(DragAndShootKesh)).GetComponent<DragAndShootKesh>();
-        bow.pivot = FirstScene.Make("Thrower/Bow/pivot");
-        bow.Shootingpivot = FirstScene.Make("Thrower/Bow/Shootingpivot").transform;
-        weapons.throwers = new[] { thrower };
-        GameObject fireBomb = FirstScene.Prefab("FireBomb", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(CircleCollider2D),
-            typeof(exploder), typeof(WeaponLevelManager), typeof(AutoShoot));
-        fireBomb.tag = "bullet";
-        weapons.ShootingObjects = new GameObject[13];
-        weapons.ShootingObjects[12] = fireBomb;
-        BattleHud(gm);
-        EndDialogs(gm.GetComponent<BattleManager>());
-    }
-
-    // A panel's tap target, which hands the touch on to the game and the tutorial.
-    static subMethods Target(string path, subMethods.methods method)
-    {
-        subMethods target = FirstScene.Make("TutorialHandler/PhaseOneTutorial/" + path, typeof(subMethods)).GetComponent<subMethods>();
-        target.selectMethod = method;
-        target.phaseOneHnadler = GameObject.Find("TutorialHandler/PhaseOneTutorial");
-        return target;
     }
 
     static GameObject Find(string path)

@@ -1,0 +1,104 @@
+// The first scene's town: the dialogs and prompts the jobs open, the buildings' loaded prefabs and menu, the
+// building dialog's items, the collect signs and the ticket lists, as blank placeholders with the game's components.
+using System;
+using UnityEngine;
+
+public static partial class FirstScene
+{
+    static GameObject ticketButton;
+
+    static void Town(GameManager gm)
+    {
+        // Every dialog displayMenu.hideAllDialogs moves off screen, and the others the jobs open.
+        foreach (string d in new[] { "InventoryDialog", "SevenDaysLoginGifts", "MissionsDialog", "WeaponInfoDialog", "topsDialog",
+            "leaderDialog", "messagesDialog", "achievmentDialog", "BarracksDialog", "LabDialog", "thInfoDialog", "shieldShop",
+            "shieldDialog", "profileDialog", "shop", "building", "settingsDialog", "creditsDialog", "ThirtyDaysLoginGifts",
+            "Forgery", "BlockPlacementDialog", "Quest Handler", "BuyWorkerDialog", "BoostSpeedUp", "CityArrow", "avatarSelection",
+            "exitDialog", "panel2" })
+            Dialog(d);
+        // The toasts' texts and backs, the gem dialog (its price on the gem button) and the yes/no dialog.
+        foreach (string toast in new[] { "toastMessage", "gemToast" })
+        {
+            Make(toast + "/text", typeof(tk2dTextMesh));
+            Make(toast + "/back", typeof(tk2dSlicedSprite));
+        }
+        Make("gemAndXpDialog/xp_val", typeof(tk2dTextMesh));
+        Make("gemAndXpDialog/ToastText", typeof(tk2dTextMesh));
+        Make("GemDialog/gemButton/label", typeof(tk2dTextMesh));
+        Make("GemDialog/text", typeof(tk2dTextMesh));
+        Dialog("GemDialog", typeof(gemDialog));
+        Make("yesNo/text", typeof(tk2dTextMesh));
+        Dialog("yesNo", typeof(yesNoHandler));
+        // The grid behind the castle, with its level bar.
+        gm.grid = Make("grid", typeof(gridHandler));
+        Make("grid/level", typeof(tk2dTiledSprite));
+
+        // What buildings load by path: the build-or-not sign of a potential building, the scaffold of one under
+        // construction, the effect when it is done, its destruction in battle; and the building menu with the
+        // UIOPrefabs buttons BuildingHandler puts in it.
+        Loaded("BuildOrNot");
+        Make("BuildOrNot/build", typeof(BuildPotentialBuildingHandler)).GetComponent<BuildPotentialBuildingHandler>().buildOrNot = true;
+        Loaded("Darbast");
+        Make("Darbast/GemFreeParent");
+        Make("Darbast/timer", typeof(tk2dTextMesh));
+        Loaded("UpgradeCompleted", typeof(UpdateCompHandler));
+        Make("UpgradeCompleted/sparklesRot", typeof(ParticleSystem));
+        Make("UpgradeCompleted/eerieLights", typeof(ParticleSystem));
+        Loaded("DestructBuilding", typeof(BuildingDestruction));
+        Make("DestructBuilding/Kalaghz");
+        Make("DestructBuilding/Destruction");
+        Dialog("BuildingMenu");
+        Make("BuildingMenu/name", typeof(tk2dTextMesh));
+        Make("BuildingMenu/BuildingMenuButtons");
+        Loaded("UIOPrefabs/InfoButton", typeof(tk2dTextMesh));
+        Loaded("UIOPrefabs/UpdateButton");
+        Make("UpdateButton/price", typeof(tk2dTextMesh));
+        Make("UpdateButton/price_icon", typeof(tk2dSprite));
+        Loaded("UIOPrefabs/BoostButton", typeof(TicketToFinishHandler));
+        Loaded("UIOPrefabs/TicketToFinish", typeof(TicketToFinishHandler));
+        Loaded("UIOPrefabs/GemToFinishButton", typeof(gemToFinishButtonHandler));
+        Make("GemToFinishButton/label", typeof(tk2dTextMesh));
+        Make("GemToFinishButton/freeParent");
+        foreach (string button in new[] { "CollectGoldButton", "CollectOilButton" })
+            Loaded("UIOPrefabs/" + button, typeof(collect_handler)).GetComponent<collect_handler>().menuButton = true;
+        Loaded("UIOPrefabs/ArtilleryButton", typeof(displayMenu));
+
+        // The building dialog: an item a kind, placing its level 1 building where the server finds room.
+        var kinds = new[] { ("goldMine", gm.minePrefabs), ("oilDrill", gm.drillPrefabs), ("barracks", gm.BarracksPrefabs),
+            ("oilBarracks", gm.oilBarracksPrefabs), ("goldStorage", gm.storagePrefabs), ("oilStorage", gm.oilStoragePrefabs),
+            ("lab", gm.labPrefabs), ("armory", gm.armoryPrefabs) };
+        foreach (var (kind, prefabs) in kinds)
+            Make("building/" + kind, typeof(buildingPositionHandler)).GetComponent<buildingPositionHandler>().building = prefabs[1];
+        Make("BuildingPositionManager", typeof(buildingPositionHandler)).GetComponent<buildingPositionHandler>().building = gm.BarracksPrefabs[1];
+
+        // The collect sign on every mine and drill, and the collected amount it shows.
+        foreach (GameObject b in gm.minePrefabs)
+            Bulb(b);
+        foreach (GameObject b in gm.drillPrefabs)
+            Bulb(b);
+        Make("goldEffectText", typeof(tk2dTextMesh), typeof(goldEffectHandler));
+        // The ticket dialog for a building: its icon, the time left, and one ticket button per ticket.
+        ticketButton = Prefab("ticketButton", typeof(TimeTicketUseHandler));
+        Make("ticketButton/Icon", typeof(tk2dSprite));
+        Make("ticketButton/Value", typeof(tk2dTextMesh));
+        Make("BoostSpeedUp/buildingIcon", typeof(tk2dSprite));
+        Make("BoostSpeedUp/timeTextInTicketDialog/bar", typeof(barHandler));
+        Make("BoostSpeedUp/timeTextInTicketDialog", typeof(tk2dTextMesh), typeof(TicketDialogTimerHandler));
+        gm.GetComponent<RewardManager>().timeTicketDialogPositioner = Tickets("BoostSpeedUp/tickets").gameObject;
+        EngineHost.RegisterPrefab("BoostFire", Prefab("BoostFire", typeof(ParticleSystem), typeof(BoostBuildingHandler)));
+    }
+
+    static void Bulb(GameObject building)
+    {
+        GameObject bulb = Make(building.name + "/bulb", typeof(SpriteRenderer), typeof(ParticleSystem), typeof(collect_handler));
+        bulb.GetComponent<collect_handler>().ps = bulb.GetComponent<ParticleSystem>();
+    }
+
+    // A list of time tickets at the path, showing the ticket button for each.
+    static TicketDisplayHandler Tickets(string path)
+    {
+        TicketDisplayHandler tickets = Make(path, typeof(TicketDisplayHandler)).GetComponent<TicketDisplayHandler>();
+        tickets.ticketPrefab = ticketButton;
+        return tickets;
+    }
+}
