@@ -55,7 +55,8 @@ public static partial class FirstScene
             Make("BattlePanel/" + text, typeof(tk2dTextMesh));
 
         // The launchers (WeaponManager.throwers: 0 sling, 1 fanar, 2 spear sling, 3 bow, 4 missile, 5 multi), each with
-        // its launcher "Bow" and pivot, and a shot a weapon type, with the physics the weapon's level sets.
+        // its launcher "Bow" (pressed and pulled back through its collider) and pivot, and a shot a weapon type, with the
+        // physics the weapon's level sets.
         weapons.ShootingObjects = new GameObject[21];
         for (int i = 0; i < weapons.ShootingObjects.Length; i++)
         {
@@ -76,7 +77,8 @@ public static partial class FirstScene
         {
             GameObject thrower = Prefab("thrower" + i);
             thrower.tag = "thrower";
-            GameObject launcher = Make("thrower" + i + "/Bow", launchers[i], typeof(LineRenderer));
+            GameObject launcher = Make("thrower" + i + "/Bow", launchers[i], typeof(LineRenderer), typeof(CircleCollider2D));
+            launcher.GetComponent<CircleCollider2D>().radius = 5;
             Transform pivot = Make("thrower" + i + "/Bow/pivot").transform;
             pivot.localPosition = new Vector3(0, 2, 0);
             if (launcher.GetComponent<DragAndShootKesh>() != null)

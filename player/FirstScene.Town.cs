@@ -37,7 +37,9 @@ public static partial class FirstScene
         // construction, the effect when it is done, its destruction in battle; and the building menu with the
         // UIOPrefabs buttons BuildingHandler puts in it.
         Loaded("BuildOrNot");
-        Make("BuildOrNot/build", typeof(BuildPotentialBuildingHandler)).GetComponent<BuildPotentialBuildingHandler>().buildOrNot = true;
+        GameObject build = Make("BuildOrNot/build", typeof(BuildPotentialBuildingHandler), typeof(BoxCollider2D));
+        build.GetComponent<BuildPotentialBuildingHandler>().buildOrNot = true;
+        build.GetComponent<BoxCollider2D>().size = new Vector2(8, 8);
         Loaded("Darbast");
         Make("Darbast/GemFreeParent");
         Make("Darbast/timer", typeof(tk2dTextMesh));
@@ -88,10 +90,13 @@ public static partial class FirstScene
         EngineHost.RegisterPrefab("BoostFire", Prefab("BoostFire", typeof(ParticleSystem), typeof(BoostBuildingHandler)));
     }
 
+    // A sign above the building, tapped through its collider.
     static void Bulb(GameObject building)
     {
-        GameObject bulb = Make(building.name + "/bulb", typeof(SpriteRenderer), typeof(ParticleSystem), typeof(collect_handler));
+        GameObject bulb = Make(building.name + "/bulb", typeof(SpriteRenderer), typeof(ParticleSystem), typeof(collect_handler), typeof(BoxCollider2D));
         bulb.GetComponent<collect_handler>().ps = bulb.GetComponent<ParticleSystem>();
+        bulb.GetComponent<BoxCollider2D>().size = new Vector2(8, 8);
+        bulb.transform.localPosition = new Vector3(0, 30, -1);
     }
 
     // A list of time tickets at the path, showing the ticket button for each.

@@ -27,9 +27,14 @@ public static partial class FirstScene
 
         GameObject mainCamera = Make("Main Camera", typeof(Camera), typeof(tk2dCamera), typeof(panCamera), typeof(AudioSource), typeof(soundHandler));
         mainCamera.tag = "MainCamera";
+        // The town in view, as the tutorial's camera moves show it.
+        mainCamera.transform.position = new Vector3(140f, 75f, -300f);
         mainCamera.GetComponent<soundHandler>().ambient = mainCamera.GetComponent<AudioSource>();
         mainCamera.GetComponent<soundHandler>().effect = mainCamera.AddComponent<AudioSource>();
-        Make("UICam", typeof(Camera)).GetComponent<Camera>().depth = 1;
+        // The UI camera draws the UI layer (5) only.
+        Camera uiCam = Make("UICam", typeof(Camera)).GetComponent<Camera>();
+        uiCam.depth = 1;
+        uiCam.cullingMask = 1 << 5;
         Make("UICam/village_ui_components/hudbl/build (1)");
         foreach (string panel in new[] { "hudtl", "hudtr", "hudbr", "hudbl" })
             Make("UICam/village_ui_components/" + panel, typeof(positionHandler), typeof(ui_availibility_handler));
@@ -118,6 +123,7 @@ public static partial class FirstScene
         dots.dot.tag = "dot";
         dots.dot.AddComponent<SpriteRenderer>();
         dots.dot.AddComponent<dotTouch>();
+        dots.dot.AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
         dots.dotsParent = Make("dots");
         dots.neshangar = Make("neshangar");
         gm.goldText = Text("goldText");
@@ -136,17 +142,17 @@ public static partial class FirstScene
         gm.toth = Make("ToutorialHandler", typeof(ToutorialHandler)).GetComponent<ToutorialHandler>();
         gm.barracksObj = new GameObject[2];
         gm.oilBarracksObj = new GameObject[2];
-        // A building prefab for each level, as the game's prefab arrays hold them.
-        gm.townHallPrefabs = Buildings("TownHall", BuildingHandler.BuildingTypes.townHall, 10);
-        gm.BarracksPrefabs = Buildings("Barracks", BuildingHandler.BuildingTypes.barracks, 8);
-        gm.oilBarracksPrefabs = Buildings("OilBarracks", BuildingHandler.BuildingTypes.oilBarracks, 8);
-        gm.labPrefabs = Buildings("Lab", BuildingHandler.BuildingTypes.lab, 8);
-        gm.armoryPrefabs = Buildings("Armory", BuildingHandler.BuildingTypes.armory, 10);
-        gm.inventoryPrefabs = Buildings("Inventory", BuildingHandler.BuildingTypes.inventory, 10);
-        gm.minePrefabs = Buildings("GoldMine", BuildingHandler.BuildingTypes.goldMine, 12);
-        gm.drillPrefabs = Buildings("OilDrill", BuildingHandler.BuildingTypes.oilDrill, 12);
-        gm.storagePrefabs = Buildings("GoldStorage", BuildingHandler.BuildingTypes.goldStorage, 10);
-        gm.oilStoragePrefabs = Buildings("OilStorage", BuildingHandler.BuildingTypes.oilStorage, 10);
+        // A building prefab for each level, as the game's prefab arrays hold them, with its footprint's width and height.
+        gm.townHallPrefabs = Buildings("TownHall", BuildingHandler.BuildingTypes.townHall, 10, 40, 40);
+        gm.BarracksPrefabs = Buildings("Barracks", BuildingHandler.BuildingTypes.barracks, 8, 40, 35);
+        gm.oilBarracksPrefabs = Buildings("OilBarracks", BuildingHandler.BuildingTypes.oilBarracks, 8, 40, 35);
+        gm.labPrefabs = Buildings("Lab", BuildingHandler.BuildingTypes.lab, 8, 25, 25);
+        gm.armoryPrefabs = Buildings("Armory", BuildingHandler.BuildingTypes.armory, 10, 25, 25);
+        gm.inventoryPrefabs = Buildings("Inventory", BuildingHandler.BuildingTypes.inventory, 10, 40, 35);
+        gm.minePrefabs = Buildings("GoldMine", BuildingHandler.BuildingTypes.goldMine, 12, 25, 25);
+        gm.drillPrefabs = Buildings("OilDrill", BuildingHandler.BuildingTypes.oilDrill, 12, 25, 25);
+        gm.storagePrefabs = Buildings("GoldStorage", BuildingHandler.BuildingTypes.goldStorage, 10, 25, 25);
+        gm.oilStoragePrefabs = Buildings("OilStorage", BuildingHandler.BuildingTypes.oilStorage, 10, 25, 25);
         EngineHost.RegisterPrefab("Bar", Prefab("Bar", typeof(barHandler)));
 
         gmObject.GetComponent<WorkerManager>().workerText = Text("workerText").gameObject;
@@ -198,8 +204,14 @@ public static partial class FirstScene
             Make("achivRow/" + star, typeof(tk2dSprite));
         // A plank prefab for each material (wood, stone, metal, blue diamond, red diamond), and where the castle stands.
         Type[] levelManagers = { typeof(woodLevelManager), typeof(stoneLevelManager), typeof(metalLevelManager), typeof(blueDiamondLevelManager), typeof(redDiamondLevelManager) };
+        // A tap on a plank hits its child tagged "ellision", in front of the dots it lies on.
         for (int m = 0; m < levelManagers.Length; m++)
+        {
             gm.materials.Add(Prefab("Plunk" + m, typeof(Rigidbody2D), typeof(woodSelfManager), typeof(wood_health_manager), typeof(woodSelectManager), levelManagers[m]));
+            GameObject ellision = Make("Plunk" + m + "/ellision", typeof(BoxCollider));
+            ellision.tag = "ellision";
+            ellision.GetComponent<BoxCollider>().center = new Vector3(0, 0, -1);
+        }
         gm.towerParent = Make("tower");
         gm.towerParent.tag = "tower";
         Town(gm);
@@ -223,7 +235,7 @@ public static partial class FirstScene
         return go;
     }
 
-    static GameObject[] Buildings(string name, BuildingHandler.BuildingTypes type, int lastLevel)
+    static GameObject[] Buildings(string name, BuildingHandler.BuildingTypes type, int lastLevel, float width, float height)
     {
         var prefabs = new GameObject[lastLevel + 1];
         for (int level = 0; level <= lastLevel; level++)
@@ -232,8 +244,8 @@ public static partial class FirstScene
             b.tag = "building";
             Make(b.name + "/selectorator", typeof(tk2dSprite), typeof(selectoratorHandler));
             b.AddComponent<chest_health_manager>().Building = true;
-            // The collider a tap hits, which the tutorial switches off and on.
-            b.AddComponent<PolygonCollider2D>();
+            // The collider a tap hits, which the tutorial switches off and on: the footprint, standing on the building's position.
+            b.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(-width / 2, 0), new Vector2(width / 2, 0), new Vector2(width / 2, height), new Vector2(-width / 2, height) };
             b.AddComponent<BuildingHandler>().type = type;
             prefabs[level] = b;
         }

@@ -12,6 +12,7 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;  // the layers it draws (and mouse messages reach); all by default
 
         // The camera draws to the whole screen.
         public int pixelWidth => Screen.width;

@@ -381,6 +381,7 @@ namespace UnityEngine
             Time.Advance(deltaTime);
 
             RunStarts();
+            SendMouseEvents.Run();
             float frameDelta = Time.deltaTime;
             fixedAccumulator += frameDelta;
             int maxSteps = Math.Max(1, (int)(Time.maximumDeltaTime / Time.fixedDeltaTime));
@@ -550,6 +551,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             pendingScene = -1;
             fixedAccumulator = 0;
+            SendMouseEvents.Reset();
             SceneManagement.SceneManager.activeIndex = 0;
             Time.Reset();
         }

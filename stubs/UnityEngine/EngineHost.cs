@@ -7,7 +7,8 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        // One frame: Time advances by deltaTime (scaled by Time.timeScale); then pending Starts, FixedUpdate
+        // One frame: Time advances by deltaTime (scaled by Time.timeScale); then pending Starts, mouse messages
+        // (OnMouseDown/Drag/UpAsButton/Up from Input's mouse button 0 and mousePosition), FixedUpdate
         // (fixed steps), Update, coroutines, Invoke timers, LateUpdate, WaitForEndOfFrame coroutines,
         // destroys, and a scene load asked for during the frame.
         public static void RunFrame(float deltaTime) { Engine.RunFrame(deltaTime); }
@@ -56,8 +57,8 @@ namespace UnityEngine
         }
 
         // Destroys every object (DontDestroyOnLoad and prefabs too), clears coroutines, timers, pending destroys,
-        // registered prefabs and loaded resources, and Time; forgets loaded PlayerPrefs (read again from the
-        // file under PersistentDataPath at next use). Keeps SceneLoadRequested, Logged and the folders.
+        // registered prefabs and loaded resources, Time and the object pressed for mouse messages; forgets loaded
+        // PlayerPrefs (read again from the file under PersistentDataPath at next use). Keeps SceneLoadRequested, Logged and the folders.
         public static void Reset()
         {
             Engine.Reset();

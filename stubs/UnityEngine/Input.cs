@@ -88,13 +88,14 @@ namespace UnityEngine
         public static void SetAxis(string name, float value) => axes[name] = value;
         public static void SetTouches(params Touch[] current) => touchList = current ?? new Touch[0];
 
-        // Releases everything (tests).
+        // Releases everything and forgets the object pressed for mouse messages (tests).
         public static void Reset()
         {
             states.Clear();
             axes.Clear();
             touchList = new Touch[0];
             mousePosition = new Vector3(0f, 0f, 0f);
+            SendMouseEvents.Reset();
         }
     }
 

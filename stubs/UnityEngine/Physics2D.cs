@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: 2D physics (Physics2D, Rigidbody2D, Collider2D and its shapes, Collision2D).
 // There is no simulation: bodies hold what scripts set, forces change velocity as one physics step would,
-// and collisions arrive as OnCollisionEnter2D/OnTriggerEnter2D messages a host or test sends.
+// and collisions arrive as OnCollisionEnter2D/OnTriggerEnter2D messages a host or test sends. The shapes only
+// answer the ray test of mouse messages (OnMouseDown...); Physics2D has no queries.
 namespace UnityEngine
 {
     public static class Physics2D
@@ -54,20 +55,62 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+
+        // Where the ray crosses the plane z = the transform's z, when that point is inside the shape. The shape
+        // (offset, size, radius, points) is scaled by the world scale and turned with the transform.
+        internal bool Hit(Ray ray, out float distance)
+        {
+            distance = 0f;
+            if (System.Math.Abs(ray.direction.z) < 1e-6f) return false;
+            distance = (transform.position.z - ray.origin.z) / ray.direction.z;
+            if (distance < 0f) return false;
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (ray.GetPoint(distance) - transform.position);
+            Vector2 scale = transform.lossyScale;
+            return Contains((Vector2)local - Vector2.Scale(offset, scale), scale);
+        }
+
+        // p is relative to the scaled offset.
+        internal virtual bool Contains(Vector2 p, Vector2 scale) => false;
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
+
+        internal override bool Contains(Vector2 p, Vector2 scale)
+        {
+            return System.Math.Abs(p.x) <= System.Math.Abs(size.x * scale.x) * 0.5f
+                && System.Math.Abs(p.y) <= System.Math.Abs(size.y * scale.y) * 0.5f;
+        }
     }
 
     public class CircleCollider2D : Collider2D
     {
         public float radius { get; set; } = 0.5f;
+
+        // As in Unity, the radius grows with the larger of the two scales.
+        internal override bool Contains(Vector2 p, Vector2 scale)
+        {
+            return p.magnitude <= radius * System.Math.Max(System.Math.Abs(scale.x), System.Math.Abs(scale.y));
+        }
     }
 
     public class PolygonCollider2D : Collider2D
     {
+        // The outline in local units; with fewer than three points nothing is inside.
+        public Vector2[] points { get; set; } = new Vector2[0];
+
+        internal override bool Contains(Vector2 p, Vector2 scale)
+        {
+            if (points == null || points.Length < 3) return false;
+            bool inside = false;
+            for (int i = 0, j = points.Length - 1; i < points.Length; j = i++)
+            {
+                Vector2 a = Vector2.Scale(points[i], scale), b = Vector2.Scale(points[j], scale);
+                if ((a.y > p.y) != (b.y > p.y) && p.x < a.x + (p.y - a.y) * (b.x - a.x) / (b.y - a.y)) inside = !inside;
+            }
+            return inside;
+        }
     }
 
     // What OnCollisionEnter2D receives. A host or test builds one for the collider that was hit

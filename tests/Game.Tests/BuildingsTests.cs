@@ -31,8 +31,6 @@ public class BuildingsTests
         run.Registered((s, p) => { p.NickName = "Builder"; setup(s, p); });
         run.ReachCity();
         run.Run(1.5);
-        // The town in view, as the tutorial's camera moves show it.
-        Camera.main.transform.position = new Vector3(140f, 75f, -300f);
         return run;
     }
 

@@ -8,13 +8,13 @@ using Xunit;
 public class CastleTests
 {
     /// <summary>
-    /// The game in city mode. With arrange, the server holds the player before the game logs in, changed as the
-    /// test needs.
+    /// The game in city mode, for a named player (so no nickname dialog). With arrange, the server holds the player
+    /// before the game logs in, changed as the test needs.
     /// </summary>
     static GameRun Start(Action<ServerState, PlayerState> arrange = null)
     {
         var run = new GameRun("#8");
-        run.Registered(arrange);
+        run.Registered((s, p) => { p.NickName = "Builder"; arrange?.Invoke(s, p); });
         run.ReachCity();
         run.Run(0.1);
         return run;
@@ -30,10 +30,14 @@ public class CastleTests
         return GameObject.Find("toastMessage").GetComponentInChildren<tk2dTextMesh>().text;
     }
 
-    /// <summary>A tap on the dot at (x, y), as dotSelectionManager passes it on.</summary>
+    /// <summary>A tap on the dot at (x, y): a press and a release at its point, as a player does.</summary>
     static void Tap(int x, int y)
     {
-        GameObject.Find("InterfaceManager").GetComponent<dotSystemMaker>().getDotTouches()[x * 46 + y].Activate();
+        Vector3 dot = Camera.main.WorldToScreenPoint(new Vector3(x * 5, y * 5, 0));
+        Input.SetMouse(dot, true);
+        EngineHost.RunFrame(0.02f);
+        Input.SetMouse(dot, false);
+        EngineHost.RunFrame(0.02f);
     }
 
     /// <summary>The plank built by a last tap on (x, y).</summary>
