@@ -5,7 +5,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -108,22 +107,13 @@ public static class PlayerConsole
         else ShowTree(go.transform, 0);
     }
 
+    // The text is a tk2dTextMesh's: no script of the game uses Unity's TextMesh.
     static void ShowTree(Transform t, int depth)
     {
-        string text = null;
-        foreach (Component c in t.gameObject.GetComponents<Component>())
-            if (c is tk2dTextMesh || c.GetType().FullName == "UnityEngine.TextMesh") text = TextOf(c);
+        tk2dTextMesh text = t.gameObject.GetComponent<tk2dTextMesh>();
         Say(new string(' ', depth * 2) + t.gameObject.name + (t.gameObject.activeSelf ? " active" : " inactive")
-            + (text == null ? "" : " \"" + text.Replace("\n", "\\n") + "\""));
+            + (text == null ? "" : " \"" + (text.text ?? "").Replace("\n", "\\n") + "\""));
         foreach (Transform child in t) ShowTree(child, depth + 1);
-    }
-
-    // tk2dTextMesh.text is a field; UnityEngine.TextMesh's (when the engine stand-in has one) a property.
-    static string TextOf(Component c)
-    {
-        if (c is tk2dTextMesh tm) return tm.text ?? "";
-        PropertyInfo p = c.GetType().GetProperty("text");
-        return p?.GetValue(c) as string ?? "";
     }
 
     // GameObject.Find's rule; "PATH#N" takes the N-th object that answers to PATH (from 1, in the order objects

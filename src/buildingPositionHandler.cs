@@ -17,8 +17,7 @@ public class buildingPositionHandler : MonoBehaviour {
     /// </summary>
     public void makeBuilding()
     {
-        Action place = () => placeBuilding();
-        askAvailablePosition(place);
+        askAvailablePosition(() => placeBuilding());
     }
 
     /// <summary>

@@ -551,7 +551,6 @@ namespace UnityEngine
             destroyQueue.Clear();
             pendingScene = -1;
             fixedAccumulator = 0;
-            SendMouseEvents.Reset();
             SceneManagement.SceneManager.activeIndex = 0;
             Time.Reset();
         }

@@ -57,8 +57,8 @@ namespace UnityEngine
         }
 
         // Destroys every object (DontDestroyOnLoad and prefabs too), clears coroutines, timers, pending destroys,
-        // registered prefabs and loaded resources, Time and the object pressed for mouse messages; forgets loaded
-        // PlayerPrefs (read again from the file under PersistentDataPath at next use). Keeps SceneLoadRequested, Logged and the folders.
+        // registered prefabs and loaded resources, and Time; forgets loaded PlayerPrefs (read again from the
+        // file under PersistentDataPath at next use). Keeps SceneLoadRequested, Logged and the folders.
         public static void Reset()
         {
             Engine.Reset();
