@@ -270,6 +270,8 @@ public class ShopTests
             Menu.SendMessage("showSetEmail");
             Answer(run, "player@example.com");
             run.RunUntil(() => run.OnServer(p => p.Email) == "player@example.com");
+            // Its reply is handled before the next profile request, which the game drops while one is pending.
+            run.RunUntil(() => Toast() == "Succefully registerd");
 
             // Another player's invite code gives 200 gems.
             int gems = run.Game.gemsPurchased;
