@@ -3117,7 +3117,6 @@ public class WebSocketManager : MonoBehaviour
         int index = (int)args[0];
         WorkerManager.Instance.setWorkForWorker();
         Hashtable objData = JSON.JsonDecode(JsonMapper.ToJson(obj)) as Hashtable;
-        WorkerManager.Instance.setWorkForWorker();
         gameManager.OilDrillTimer[index] = GameManager.Instance.patchManager.OilDrillSDs[GameManager.Instance.OilDrillLevels[index] + 1].buildTime;
         gameManager.currentGold = (int)objData["playerNewMoney"];
         gameManager.gemsUsed = (int)objData["playerUsedGem"];
@@ -3131,7 +3130,6 @@ public class WebSocketManager : MonoBehaviour
         GameManager gameManager = GameManager.Instance;
         WorkerManager.Instance.setWorkForWorker();
         Hashtable objData = JSON.JsonDecode(JsonMapper.ToJson(obj)) as Hashtable;
-        WorkerManager.Instance.setWorkForWorker();
         gameManager.ArmoryTimer = GameManager.Instance.patchManager.armorySDs[GameManager.Instance.ArmoryLevel + 1].buildTime;
         gameManager.currentGold = (int)objData["playerNewMoney"];
         gameManager.currentOil = (int)objData["playerNewOil"];
