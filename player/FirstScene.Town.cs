@@ -53,9 +53,12 @@ public static partial class FirstScene
         Make("BuildingMenu/name", typeof(tk2dTextMesh));
         Make("BuildingMenu/BuildingMenuButtons");
         Loaded("UIOPrefabs/InfoButton", typeof(tk2dTextMesh));
-        Loaded("UIOPrefabs/UpdateButton");
+        Loaded("UIOPrefabs/UpdateButton", typeof(UpdateButtonHandler));
         Make("UpdateButton/price", typeof(tk2dTextMesh));
         Make("UpdateButton/price_icon", typeof(tk2dSprite));
+        Loaded("UIOPrefabs/UpdateButtonArmory", typeof(UpdateButtonHandler));
+        Make("UpdateButtonArmory/goldText", typeof(tk2dTextMesh));
+        Make("UpdateButtonArmory/oilText", typeof(tk2dTextMesh));
         Loaded("UIOPrefabs/BoostButton", typeof(TicketToFinishHandler));
         Loaded("UIOPrefabs/TicketToFinish", typeof(TicketToFinishHandler));
         Loaded("UIOPrefabs/GemToFinishButton", typeof(gemToFinishButtonHandler));

@@ -118,10 +118,10 @@ public class BuildingsTests
         // Gold and oil of each kind's level 1 in building.json.
         var costs = new[]
         {
-            (Kind.goldMine, 150, 0), (Kind.oilDrill, 300, 0), (Kind.barracks, 500, 0), (Kind.oilBarracks, 0, 5000),
-            (Kind.goldStorage, 200, 0), (Kind.oilStorage, 400, 0), (Kind.lab, 3000, 0), (Kind.armory, 5000, 2000),
+            (Kind.goldMine, 150, 0), (Kind.oilDrill, 150, 0), (Kind.barracks, 200, 0), (Kind.oilBarracks, 0, 1000),
+            (Kind.goldStorage, 200, 0), (Kind.oilStorage, 200, 0), (Kind.lab, 25000, 0), (Kind.armory, 25000, 10000),
         };
-        using (var run = Start((s, p) => { p.Money = 50000; p.Oil = 20000; p.MaxWorkerCount = 10; p.Buildings[0].Level = 4; }))
+        using (var run = Start((s, p) => { p.Money = 60000; p.Oil = 20000; p.MaxWorkerCount = 10; p.Buildings[0].Level = 4; }))
         {
             foreach ((Kind kind, int gold, int oil) in costs)
             {
@@ -137,7 +137,7 @@ public class BuildingsTests
                 Assert.Equal(position, made.intPosition);
                 Assert.Equal(position, run.OnServer(p => p.OfType(kind).Last().Position));
             }
-            Assert.Equal(50000 - 9550, run.OnServer(p => p.Money));
+            Assert.Equal(60000 - 50900, run.OnServer(p => p.Money));
             Assert.Equal(8, run.OnServer(p => p.BusyWorkerCount));
             Assert.Equal(2, WorkerManager.Instance.idleWorkers);
         }
@@ -169,23 +169,20 @@ public class BuildingsTests
     }
 
     [Fact]
-    public void UpgradesEachKindAndTheTimersFinishTheUpgrade()
+    public void UpgradesEachKindFromItsMenuAndTheTimersFinishTheUpgrade()
     {
         using (var run = Start(Town))
         {
             GameManager gm = run.Game;
             int money = gm.currentGold, oil = gm.currentOil;
-            gm.sendUpdateTownHallRequest(gm.townHallId, false);
-            gm.sendUpdateBarracksRequest(gm.barracksId[0], false, 0);
-            gm.sendUpdateBarracksRequest(gm.oilBarracksId[0], false, 0, true);
-            gm.sendUpdateGoldMineRequest(gm.GoldMineId[0], 0, false);
-            gm.sendUpdateGoldStorageRequest(gm.GoldStorageId[0], false, 0);
-            gm.sendUpdateOilDrillRequest(gm.OilDrillId[0], false, 0);
-            gm.sendUpdateOilStorageRequest(gm.OilStorageId[0], false, 0);
-            gm.sendUpdateLabRequest(0, false);
-            gm.sendUpdateArmoryRequest(0, false);
-            gm.sendUpdateInventoryRequest(0, false);
-            run.RunUntil(() => gm.BuildingUpdate.All(k => k.Key == Kind.none || k.Value[0]));
+            foreach (GameObject building in new[] { gm.barracksObj[0], gm.oilBarracksObj[0], gm.storageObj[0], gm.drillObj[0],
+                gm.oilStorageObj[0], gm.labObj, gm.armoryObj, gm.inventoryObj, gm.townHallObj, gm.mineObj[0] })
+            {
+                Kind kind = building.GetComponent<BuildingHandler>().type;
+                Menu(run, building, kind == Kind.armory ? "UpdateButtonArmory" : "UpdateButton").SendMessage("updateOnClick");
+                // The menu shows the upgrade running.
+                run.RunUntil(() => gm.BuildingUpdate[kind][0] && MenuButton("GemToFinishButton") != null);
+            }
             // The next level's costs in building.json; oil barracks cost oil, the armory both.
             Assert.Equal(money - (30000 + 1100 + 270 + 380 + 540 + 760 + 6600 + 9000 + 950), gm.currentGold);
             Assert.Equal(oil - (10000 + 3600), gm.currentOil);
@@ -344,6 +341,7 @@ public class BuildingsTests
         using (var run = Start((s, p) =>
         {
             p.Money = 100;
+            p.MaxWorkerCount = 3;
             p.OfType(Kind.townHall).First().Level = 2;
             BuildingState storage = p.OfType(Kind.goldStorage).First();
             storage.UpgradeDuration = 3600;
@@ -361,16 +359,29 @@ public class BuildingsTests
             Assert.Equal(2, gm.gemsUsed);
             Assert.Equal(new[] { 0, 2 }, run.OnServer(p => new[] { p.Money, p.GemsUsed }));
 
-            // Both workers are busy now.
-            gm.sendUpdateGoldMineRequest(gm.GoldMineId[0], 0, true);
+            // Back in the town, no gold for the first mine's 270 gold upgrade: the gem dialog prices all of it at 4 gems, and the last
+            // idle worker takes it.
+            GameObject.Find("castleButtons").SendMessage("goToCityMode");
+            run.Run(0.5);
+            Menu(run, gm.mineObj[0], "UpdateButton").SendMessage("updateOnClick");
+            Assert.Equal("4", GameObject.Find("GemDialog/gemButton").GetComponentInChildren<tk2dTextMesh>().text);
+            GameObject.Find("GemDialog").GetComponent<gemDialog>().onGemClicked();
+            run.RunUntil(() => gm.BuildingUpdate[Kind.goldMine][0]);
+            Assert.Equal(6, gm.gemsUsed);
+            Assert.Equal(0, WorkerManager.Instance.idleWorkers);
+
+            // Every worker is busy now: the inventory's upgrade, confirmed in gems too, shows the toast and sends nothing.
+            Menu(run, gm.inventoryObj, "UpdateButton").SendMessage("updateOnClick");
+            GameObject.Find("GemDialog").GetComponent<gemDialog>().onGemClicked();
             Assert.Equal("All Workers Are Busy!", Toast());
 
-            // 48 gems for a 500 gem worker: the shop opens instead.
+            // 44 gems for a 1500 gem worker: the shop opens instead.
             GameObject.Find("GemDialog").GetComponent<gemDialog>().workOnGemClicked();
             Assert.Equal(0.5f, Panel("shop").totalY);
             run.Run(1);
-            Assert.Equal(2, WorkerManager.Instance.maxWorkers);
-            Assert.Equal(new[] { 1, 2, 2 }, run.OnServer(p => new[] { p.OfType(Kind.goldMine).First().Level, p.MaxWorkerCount, p.GemsUsed }));
+            Assert.Equal(3, WorkerManager.Instance.maxWorkers);
+            Assert.Equal(new[] { 1, 1, 3, 6 }, run.OnServer(p => new[] { p.OfType(Kind.goldMine).First().Level, p.OfType(Kind.inventory).First().Level, p.MaxWorkerCount, p.GemsUsed }));
+            Assert.Equal(0, run.OnServer(p => p.OfType(Kind.inventory).First().UpgradeEnd));
         }
     }
 }
