@@ -24,6 +24,9 @@ public static partial class FirstScene
         // runs instead, and normal play checks for noTutorial.
         gmObject.GetComponent<TutorialManager>().state = TutorialManager.TutorialState.noTutorial;
         GameManager gm = gmObject.GetComponent<GameManager>();
+        // The scene's value: no building is selected (what Start sets too; the old scene's buildings read it as they
+        // are unloaded after a reload).
+        gm.selectedBuildingName = BuildingHandler.BuildingTypes.none;
 
         GameObject mainCamera = Make("Main Camera", typeof(Camera), typeof(tk2dCamera), typeof(panCamera), typeof(AudioSource), typeof(soundHandler));
         mainCamera.tag = "MainCamera";

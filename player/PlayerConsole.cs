@@ -57,13 +57,22 @@ public static class PlayerConsole
                 else waitUntil = now + s;
                 return;
         }
-        // PATH MESSAGE: what a tap on a tk2dUIItem does, its message sent with no argument. The path may hold spaces.
+        // PATH MESSAGE [VALUE]: what a tap on a scene button does, its message sent with no argument or with the one
+        // value the button gives (a whole number as an int, anything else as a string). The path may hold spaces: a
+        // line is PATH MESSAGE when its path finds an object, else PATH MESSAGE VALUE.
         int last = line.LastIndexOf(' ');
         if (last < 0) { Say("unknown command: " + line); return; }
         string path = line.Substring(0, last).Trim(), message = line.Substring(last + 1);
         GameObject target = Find(path);
+        object value = null;
+        int before = path.LastIndexOf(' ');
+        if (target == null && before > 0 && (target = Find(path.Substring(0, before).Trim())) != null)
+        {
+            value = int.TryParse(message, NumberStyles.Integer, CultureInfo.InvariantCulture, out int n) ? n : message;
+            message = path.Substring(before + 1);
+        }
         if (target == null) Say("unknown command, or nothing at " + path + ": " + line);
-        else target.SendMessage(message);
+        else target.SendMessage(message, value);
     }
 
     // The mouse (one touch) at the world point (x, y) as the main camera shows it.

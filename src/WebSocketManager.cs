@@ -38,7 +38,7 @@ public class WebSocketManager : MonoBehaviour
     public bool connected;
     public bool retrying;
     public int disconnect_time;
-    private List<wsRequestPairObject> requestsList;
+    private List<wsRequestPairObject> requestsList = new List<wsRequestPairObject>();
     public bool inactivity;
     public bool anotherSessionOpened;
     public long timeDif;

@@ -315,7 +315,10 @@ namespace GameServer
                 p.NickName = name;
             }
             if (req.notificationToken != null)
+            {
                 p.NotificationToken = req.notificationToken;
+                Console.WriteLine("GameServer: player " + p.Id + ": push token " + p.NotificationToken);
+            }
             if (req.locale != null)
                 p.Locale = req.locale;
             if (req.email != null)

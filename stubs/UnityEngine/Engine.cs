@@ -334,17 +334,19 @@ namespace UnityEngine
         }
 
         // ---- scene load ----
+        // As Unity loads a scene in Single mode: the new scene is loaded (its Awake and OnEnable run), then the old
+        // scene is unloaded, so the old objects' OnDisable and OnDestroy find the new scene's objects.
         static void RunSceneLoad()
         {
             if (pendingScene < 0) return;
             int index = pendingScene;
             pendingScene = -1;
-            foreach (GameObject go in SceneObjects())
-                if (go.transform.parent == null && !go.isAsset && !go.dontDestroyOnLoad) DestroyNow(go);
-            objects.RemoveAll(g => g.destroyed);
+            List<GameObject> old = SceneObjects().FindAll(go => go.transform.parent == null && !go.isAsset && !go.dontDestroyOnLoad);
             SceneManagement.SceneManager.activeIndex = index;
             Time.levelSum = 0;
             EngineHost.SceneLoadRequested?.Invoke(index);
+            foreach (GameObject go in old) DestroyNow(go);
+            objects.RemoveAll(g => g.destroyed);
         }
 
         // ---- the frame ----

@@ -25,8 +25,8 @@ namespace UnityEngine
         // their components are added) get no Awake/OnEnable/Start; Instantiate of it gives a live object.
         public static GameObject CreatePrefab(string name) { return new GameObject(name) { isAsset = true }; }
 
-        // Called by SceneManager.LoadScene / Application.LoadLevel at the end of that frame, after every root
-        // object not marked DontDestroyOnLoad has been destroyed; the host builds the new scene's objects.
+        // Called by SceneManager.LoadScene / Application.LoadLevel at the end of that frame: the host builds the new
+        // scene's objects, and then every older root object not marked DontDestroyOnLoad is destroyed.
         public static Action<int> SceneLoadRequested;
 
         // Build-settings scene names, for SceneManager.LoadScene(string) and Scene.name.

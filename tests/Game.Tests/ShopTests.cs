@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using Soomla.Store;
@@ -254,7 +256,9 @@ public class ShopTests
         {
             PlayerState inviter = OtherPlayer(run, "inviter");
             run.ReachCity();
-            run.Run(0.2);
+            // The push token that the game sends on reaching the city is answered first: the game drops a profile
+            // request while one is pending.
+            run.Run(1);
 
             // A player without a name gets the nickname dialog; in the editor the name is "Editor_test".
             Assert.Equal(0.5f, InputDialog.totalY);
@@ -281,11 +285,10 @@ public class ShopTests
             Assert.Equal(gems + 200, run.OnServer(p => p.GemsPurchased));
             Assert.Equal(inviter.AdvisingCode, run.OnServer(p => p.ReferrerAdvisingCode));
 
-            // OneSignal gives no user id here, so no push token went out; one it reports is sent.
-            Assert.Null(run.OnServer(p => p.NotificationToken));
-            run.Game.notificationToken = "push-id";
-            run.Game.sendSetNickNameRequest("notif");
-            run.RunUntil(() => run.OnServer(p => p.NotificationToken) == "push-id");
+            // The game subscribed to OneSignal at the start; the user id it got went to the server as the push token.
+            string pushId = OneSignal.GetPermissionSubscriptionState().subscriptionStatus.userId;
+            Assert.False(string.IsNullOrEmpty(pushId));
+            Assert.Equal(pushId, run.OnServer(p => p.NotificationToken));
         }
     }
 
@@ -296,7 +299,7 @@ public class ShopTests
         {
             OtherPlayer(run, "Editor_test");
             run.ReachCity();
-            run.Run(0.2);
+            run.Run(1);
 
             Answer(run, null);
             Assert.Equal(2.5f, InputDialog.totalY);
@@ -317,25 +320,40 @@ public class ShopTests
     [Fact]
     public void ChangingTheLanguageTellsTheServerAndStartsTheGameAgainInIt()
     {
-        using (var run = new GameRun())
+        var exceptions = new List<string>();
+        Action<string, string> logged = (kind, text) => { if (kind == "Exception") lock (exceptions) exceptions.Add(text); };
+        EngineHost.Logged += logged;
+        try
         {
-            run.ReachCity();
-            run.Run(0.2);
-            Assert.False(LanguageManager.Instance.IsRTL());
-            GameManager first = run.Game;
-            WebSocket firstSocket = WebSocketManager.Instance.ws;
-
-            run.Game.sendChangeLocaleRequest("FA");
-            GameObject.Find("yesNo").SendMessage("onYesClicked");
-            run.RunUntil(() => run.OnServer(p => p.Locale) == "FA");
-            run.RunUntil(() => run.Game != first);
-            run.ReachCity();
-            Assert.True(LanguageManager.Instance.IsRTL());
-            Assert.Equal("FA", PlayerPrefs.GetString("language"));
-            // The reload leaves the first session's socket open; a real server closes it when the player connects
-            // again (1008), which the stand-in does not, so it is closed here.
-            firstSocket.Close();
+            using (var run = new GameRun())
+            {
+                run.ReachCity();
+                Assert.False(LanguageManager.Instance.IsRTL());
+                foreach (string locale in new[] { "FA", "EN" })
+                {
+                    // The push token sent on reaching the city is answered first (a pending profile request drops the next).
+                    run.Run(1);
+                    GameManager before = run.Game;
+                    WebSocket socket = WebSocketManager.Instance.ws;
+                    GameObject.Find("GameManager").SendMessage("sendChangeLocaleRequest", locale);
+                    GameObject.Find("yesNo").SendMessage("onYesClicked");
+                    run.RunUntil(() => run.OnServer(p => p.Locale) == locale);
+                    run.RunUntil(() => run.Game != before);
+                    run.ReachCity();
+                    Assert.Equal(locale == "FA", LanguageManager.Instance.IsRTL());
+                    Assert.Equal(locale, PlayerPrefs.GetString("language"));
+                    // The reload leaves the last session's socket open; a real server closes it when the player
+                    // connects again (1008), which the stand-in does not, so it is closed here.
+                    socket.Close();
+                }
+            }
         }
+        finally
+        {
+            EngineHost.Logged -= logged;
+        }
+        // The old scene's buildings are unloaded after the new scene has loaded: their OnDestroy finds a GameManager.
+        Assert.Empty(exceptions);
     }
 
     [Fact]

@@ -20,7 +20,7 @@ public class StartTests
     }
 
     [Fact]
-    public void APipedSessionTapsABuildingAndTwoDotsAndShowsTheText()
+    public void APipedSessionTapsABuildingAndTwoDotsShowsTheTextAndSendsAButtonsValue()
     {
         TextWriter console = Console.Out;
         var shown = new StringWriter();
@@ -32,12 +32,15 @@ public class StartTests
                 run.Registered((s, p) => p.NickName = "Rostam");
                 run.ReachCity();
                 Console.SetIn(new StringReader("press 132.5 10\nrelease 132.5 10\nwait 1\nshow BuildingMenu/name\ncastleButtons goToTowerEditing\n" +
-                    "press 220 5\nrelease 220 5\npress 220 25\nrelease 220 25\nwait 1\nshow weightText\nshow nothing/here\n"));
+                    "press 220 5\nrelease 220 5\npress 220 25\nrelease 220 25\nwait 1\nshow weightText\nshow nothing/here\n" +
+                    "GameManager sendBuyShieldRequest 2\n"));
                 Console.SetOut(output);
                 PlayerConsole.Start();
                 var clock = Stopwatch.StartNew();
                 run.RunUntil(() => !PlayerConsole.Step(clock.Elapsed.TotalSeconds));
                 Assert.Equal(4, run.OnServer(p => p.Plunks.Count));
+                // The line's value goes with the message: shield type 2, the 20-gem one.
+                run.RunUntil(() => run.OnServer(p => p.GemsUsed) == 20);
             }
         }
         finally

@@ -1,6 +1,8 @@
-// Stands in for the OneSignal push SDK: the init builder, the subscription switch and tags are
-// taken, but no push service is reached, so the subscription state never gets a user id and the
-// subscription observer is never called.
+// Stands in for the OneSignal push SDK: the init builder and tags are taken, and no push service is
+// reached, so nothing is ever pushed. Subscribing plays the service's plain part: the device gets a
+// user id made on this machine, and the subscription observer is called with the change.
+using System;
+
 public class OneSignal
 {
     public enum OSInFocusDisplayOption
@@ -24,22 +26,24 @@ public class OneSignal
         }
     }
 
-    static readonly OSSubscriptionState subscription = new OSSubscriptionState();
+    static string userId;
+    static bool subscribed;
 
     public static OSInFocusDisplayOption inFocusDisplayType;
 
-#pragma warning disable CS0067
     public static event SubscriptionObservable subscriptionObserver;
-#pragma warning restore CS0067
 
     public static UnityBuilder StartInit(string appId, string googleProjectNumber)
     {
         return new UnityBuilder();
     }
 
-    // Without a user id and push token the device is not subscribed, whatever the switch says.
     public static void SetSubscription(bool enable)
     {
+        if (enable == subscribed) return;
+        subscribed = enable;
+        userId = userId ?? Guid.NewGuid().ToString();
+        subscriptionObserver?.Invoke(new OSSubscriptionStateChanges { to = State() });
     }
 
     public static void SendTag(string tagName, string tagValue)
@@ -49,8 +53,13 @@ public class OneSignal
     public static OSPermissionSubscriptionState GetPermissionSubscriptionState()
     {
         OSPermissionSubscriptionState state = new OSPermissionSubscriptionState();
-        state.subscriptionStatus = subscription;
+        state.subscriptionStatus = State();
         return state;
+    }
+
+    static OSSubscriptionState State()
+    {
+        return new OSSubscriptionState { userId = userId, subscribed = subscribed };
     }
 }
 
