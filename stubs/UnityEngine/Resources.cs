@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Resources.Load and TextAsset. Data files come from EngineHost.ResourcesFolder
-// (<path>.json, .txt or .bytes); GameObjects are the prefabs the host registered, or blank placeholders.
+// (<path>.json, .txt or .bytes), and so do animator controllers' placeholders; GameObjects are the prefabs the host
+// registered, or blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,11 +47,15 @@ namespace UnityEngine
             if (loaded.TryGetValue(key, out Object cached) && cached != null) return cached;
             string last = path.Substring(path.LastIndexOf('/') + 1);
             Object result = null;
-            if (type.IsAssignableFrom(typeof(TextAsset)))
+            bool controller = type == typeof(RuntimeAnimatorController);
+            if (type.IsAssignableFrom(typeof(TextAsset)) || controller)
                 foreach (string ext in new[] { ".json", ".txt", ".bytes" })
                 {
                     string file = Path.Combine(EngineHost.ResourcesFolder, path + ext);
-                    if (File.Exists(file)) { result = new TextAsset(File.ReadAllBytes(file)) { name = last }; break; }
+                    if (!File.Exists(file)) continue;
+                    result = controller ? RuntimeAnimatorController.Read(File.ReadAllText(file)) : new TextAsset(File.ReadAllBytes(file));
+                    result.name = last;
+                    break;
                 }
             if (result == null && (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type)))
             {
