@@ -1545,6 +1545,7 @@ public class WebSocketManager : MonoBehaviour
         int newLevel = (int)objData["playerLevel"];
         int xp = (int)objData["playerXP"] - gameManager.xp;
         int gemPurchased = (int)objData["playerPurchasedGem"] - gameManager.gemsPurchased;
+        gameManager.gemsPurchased = (int)objData["playerPurchasedGem"];
         // The XP needed for the current level is level × 50 up to level 200, and then (level −
         // 199) × 500 + 9950. Example: level 200 needs 10000, and level 201 needs 10950.
         int xpForLevel = gameManager.currentLevel <= 200 ? gameManager.currentLevel * 50 : (gameManager.currentLevel - 199) * 500 + 9950;
@@ -1558,7 +1559,6 @@ public class WebSocketManager : MonoBehaviour
         {
             gameManager.increaseXP(xp, true);
         }
-        gameManager.gemsPurchased = (int)objData["playerPurchasedGem"];
         // Type 0 is a plain message. Its data is a JSON array of reward names looked up in
         // RewardSDs.
         if ((int)type == 0)
