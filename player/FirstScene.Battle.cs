@@ -148,7 +148,8 @@ public static partial class FirstScene
         foreach (string text in new[] { "battleReportNickName", "time", "defend_gold", "defend_oil", "defend_rate" })
             Text(name + "/" + text);
         Make(name + "/avatar", typeof(tk2dSprite));
-        Make(name + "/revangeButton", typeof(tk2dSlicedSprite), typeof(revangeButtonHandler));
+        // The button's value until a defence row gives it its battle: -1, nothing to revenge.
+        Make(name + "/revangeButton", typeof(tk2dSlicedSprite), typeof(revangeButtonHandler)).GetComponent<revangeButtonHandler>().battleId = -1;
         Text(name + "/defend_percent");
         for (int i = 0; i < 3; i++)
             Make(name + "/defend_percent/star" + i, typeof(tk2dSprite));

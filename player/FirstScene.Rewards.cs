@@ -61,6 +61,14 @@ public static partial class FirstScene
         gm.leaderBoardItemtridot = Row("leaderItemGap", new Type[0]);
         Make("leagueReward/LigueRiwardCollectButton/value", typeof(tk2dTextMesh));
         Make("leagueReward", typeof(LeagueRewardHandler));
+        // The achievements dialog's league reward list: the league's logo and name, and a rank text and reward items a
+        // rank range.
+        rewards.leagueLogo = Make("achievmentDialog/leagueRewardsList/leagueLogo", typeof(tk2dSprite));
+        Make("achievmentDialog/leagueRewardsList/leagueLogo/LeagueRank", typeof(tk2dTextMesh));
+        rewards.leagueRewardContainer = Make("achievmentDialog/leagueRewardsList/container");
+        rewards.leagueRankTextPrefab = Prefab("leagueRankText", typeof(tk2dTextMesh));
+        rewards.leagueRewardPrefab = Row("leagueRewardItem", new Type[0], "count");
+        Make("leagueRewardItem/chest_icon", typeof(tk2dSprite));
         Make("topsScroll", typeof(tk2dUIScrollableArea));
         gm.topsPos = Make("topsScroll/topsPos").transform;
         var tops = new Dictionary<string, GameObject>();
@@ -100,9 +108,18 @@ public static partial class FirstScene
         }
         Make("dailyMissionDialogTimer", typeof(tk2dTextMesh));
 
-        // The quest row's claim effects.
+        // The quest row's claim effects, and the arrows that point an unfinished quest's player to a building or to
+        // the HUD's build, attack or VIP button (hidden until then).
         Make("Quest Handler/QuestDialog/Scrollable/Quest Holder/quest/white_no_glow");
         Make("Quest Handler/QuestDialog/Scrollable/Quest Holder/quest/glowParticles", typeof(ParticleSystem));
+        QuestHandler quests = Find("Quest Handler").GetComponent<QuestHandler>();
+        quests.arrow = Make("Quest Handler/arrow");
+        quests.arrowDown = Make("Quest Handler/arrowDown");
+        quests.arrowUp = Make("Quest Handler/arrowUp");
+        foreach (GameObject arrow in new[] { quests.arrow, quests.arrowDown, quests.arrowUp })
+            arrow.SetActive(false);
+        Make("UICam/village_ui_components/hudbr/attack");
+        Make("UICam/village_ui_components/hudtl/Vip_Icon_HUD");
 
         // The starter login gifts (a day a child) and their claim button.
         for (int i = 0; i < 7; i++)

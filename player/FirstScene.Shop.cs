@@ -32,7 +32,8 @@ public static partial class FirstScene
         cam.orthographic = true;
         cam.orthographicSize = 100;
         cam.transform.position = new Vector3(144, 0, -10);
-        VIPSliderHandler slider = Make("vipDialogHolder/Handle", typeof(VIPSliderHandler)).GetComponent<VIPSliderHandler>();
+        VIPSliderHandler slider = Make("vipDialogHolder/Handle", typeof(VIPSliderHandler), typeof(BoxCollider2D)).GetComponent<VIPSliderHandler>();
+        slider.GetComponent<BoxCollider2D>().size = new Vector2(10, 10);
         slider.uiCam = cam;
         slider.transform.position = new Vector3(103, 0, 0);
         Make("vipDialogHolder/Handle/gemMax", typeof(tk2dTextMesh));

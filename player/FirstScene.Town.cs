@@ -29,6 +29,21 @@ public static partial class FirstScene
         Dialog("GemDialog", typeof(gemDialog));
         Make("yesNo/text", typeof(tk2dTextMesh));
         Dialog("yesNo", typeof(yesNoHandler));
+        // The building info dialog: the building's icon and title, its upgrade button's time and price, and the two row
+        // prefabs its stats are listed in.
+        infoDialogHandler info = Make("thInfoDialog", typeof(infoDialogHandler)).GetComponent<infoDialogHandler>();
+        Make("thInfoDialog/Shahrdari/bubildingShape", typeof(tk2dSprite));
+        Make("thInfoDialog/Shahrdari/titleText", typeof(tk2dTextMesh));
+        Make("thInfoDialog/UpdateButton/time", typeof(tk2dTextMesh));
+        Make("thInfoDialog/UpdateButton/goldText", typeof(tk2dTextMesh));
+        info.row = Row("infoRow", new Type[0], "text", "value");
+        Make("infoRow/icon", typeof(tk2dSprite));
+        info.otherRow = Row("infoOtherRow", new Type[0], "text", "value");
+        Make("infoOtherRow/icon", typeof(tk2dSprite));
+        // The worker shop: the price on its gem button, and the button and text it turns into an OK notice.
+        Make("BuyWorkerDialog/gemButton/gemTofinishDialogGemText", typeof(tk2dTextMesh));
+        Make("BuyWorkerDialog/button (9)/logo (1)", typeof(tk2dTextMesh));
+        Make("BuyWorkerDialog/text", typeof(tk2dTextMesh));
         // The grid behind the castle, with its level bar.
         gm.grid = Make("grid", typeof(gridHandler));
         Make("grid/level", typeof(tk2dTiledSprite));

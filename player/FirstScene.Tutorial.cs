@@ -27,22 +27,26 @@ public static partial class FirstScene
             phaseOne.states[i] = Make("TutorialHandler/PhaseOneTutorial/" + panels[i]);
             phaseOne.states[i].SetActive(false);
         }
-        // The panels' tap targets: the town hall to drag, the material bar's wood, the building menu, and the
-        // dummy battle's sling.
-        Target(tutorial, "State2.1/townHall", subMethods.methods.moving_TownHall);
-        Target(tutorial, "State2.2/wood", subMethods.methods.selectWood).woodselector = Find("materials").transform.Find("wood").gameObject;
-        Target(tutorial, "State5.2/build", subMethods.methods.build).build = Find("InterfaceManager");
-        Target(tutorial, "State8.3/bg", subMethods.methods.thrower);
+        // The panels' tap targets, in front of the town where the main camera shows them: the town hall to drag (over the
+        // tutorial castle's town hall), the material bar's wood and the building menu's button (at the bottom of the
+        // view, middle and left), and the dummy battle's background, over the whole view, which hands a pull to the sling.
+        Target(tutorial, "State2.1/townHall", subMethods.methods.moving_TownHall, new Vector3(20, 20, -1), new Vector2(40, 40));
+        Target(tutorial, "State2.2/wood", subMethods.methods.selectWood, new Vector3(140, -80, -1), new Vector2(20, 20)).woodselector =
+            Find("materials").transform.Find("wood").gameObject;
+        Target(tutorial, "State5.2/build", subMethods.methods.build, new Vector3(-140, -80, -1), new Vector2(20, 20)).build = Find("InterfaceManager");
+        Target(tutorial, "State8.3/bg", subMethods.methods.thrower, new Vector3(-344, 90, -1), new Vector2(400, 225));
         Make("TutorialHandler/PhaseOneTutorial/State8.3/pointer holder");
         Make("TutorialHandler/PhaseOneTutorial/State8.3/scale");
     }
 
-    // A panel's tap target, which hands the touch on to the game and the tutorial.
-    static subMethods Target(GameObject tutorial, string path, subMethods.methods method)
+    // A panel's tap target, which hands the touch on to the game and the tutorial, with its collider.
+    static subMethods Target(GameObject tutorial, string path, subMethods.methods method, Vector3 position, Vector2 size)
     {
-        subMethods target = Make("TutorialHandler/PhaseOneTutorial/" + path, typeof(subMethods)).GetComponent<subMethods>();
+        subMethods target = Make("TutorialHandler/PhaseOneTutorial/" + path, typeof(subMethods), typeof(BoxCollider2D)).GetComponent<subMethods>();
         target.selectMethod = method;
         target.phaseOneHnadler = tutorial;
+        target.transform.position = position;
+        target.GetComponent<BoxCollider2D>().size = size;
         return target;
     }
 }

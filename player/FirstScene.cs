@@ -29,6 +29,8 @@ public static partial class FirstScene
         mainCamera.tag = "MainCamera";
         // The town in view, as the tutorial's camera moves show it.
         mainCamera.transform.position = new Vector3(140f, 75f, -300f);
+        // panCamera's own inspector value: a drag pans the town (the sling and the tutorial turn it off and on).
+        mainCamera.GetComponent<panCamera>().enabled = true;
         mainCamera.GetComponent<soundHandler>().ambient = mainCamera.GetComponent<AudioSource>();
         mainCamera.GetComponent<soundHandler>().effect = mainCamera.AddComponent<AudioSource>();
         // The UI camera draws the UI layer (5) only.

@@ -174,6 +174,10 @@ public class BattleTests
             GameObject row = GameObject.FindGameObjectWithTag("message_item");
             Assert.Equal("+800", row.transform.Find("defend_gold").GetComponent<tk2dTextMesh>().text);
             Assert.Equal("opponent", row.transform.Find("battleReportNickName").GetComponent<tk2dTextMesh>().text);
+            // An attack has nothing to avenge: the row's revenge button asks the server nothing.
+            row.transform.Find("revangeButton").GetComponent<revangeButtonHandler>().revangeAttack();
+            run.Run(1);
+            Assert.NotEqual("Battle Not Found", GameObject.Find("toastMessage/text").GetComponent<tk2dTextMesh>().text);
         }
     }
 

@@ -66,18 +66,22 @@ public class BuildingsTests
         return GameObject.FindGameObjectsWithTag("building").Count(b => b.GetComponent<BuildingHandler>().type == kind && b.GetComponent<BuildingHandler>().index >= 0);
     }
 
-    /// <summary>A press and release on the building where the pointer is; with a target, a drag there in between.</summary>
+    /// <summary>A press and release on the building, through its collider; with a target, a drag there in between.</summary>
     static void Touch(GameObject building, Vector3? dragTo = null)
     {
         Camera cam = Camera.main;
-        Input.mousePosition = cam.WorldToScreenPoint(building.transform.position);
-        building.SendMessage("OnMouseDown");
+        // A little above its foot, which is its position, between two rows of the castle grid's dots.
+        Vector3 up = new Vector3(0, 2.5f, 0), at = cam.WorldToScreenPoint(building.transform.position + up);
+        Input.SetMouse(at, true);
+        EngineHost.RunFrame(0.02f);
         if (dragTo != null)
         {
-            Input.mousePosition = cam.WorldToScreenPoint(dragTo.Value);
-            building.SendMessage("OnMouseDrag");
+            at = cam.WorldToScreenPoint(dragTo.Value + up);
+            Input.SetMouse(at, true);
+            EngineHost.RunFrame(0.02f);
         }
-        building.SendMessage("OnMouseUp");
+        Input.SetMouse(at, false);
+        EngineHost.RunFrame(0.02f);
     }
 
     /// <summary>The building menu's button made from a UIOPrefabs prefab.</summary>
@@ -154,6 +158,11 @@ public class BuildingsTests
             Assert.Equal(Kind.goldMine, run.Game.selectedBuildingName);
             foreach (string button in new[] { "InfoButton", "UpdateButton", "BoostButton", "CollectGoldButton" })
                 Assert.NotNull(MenuButton(button));
+            // The info button: the mine's title and its four stats, now and at the next level.
+            GameObject.Find("InterfaceManager").SendMessage("showInfoDialog");
+            Assert.Equal("Gold Mine level 1", GameObject.Find("thInfoDialog/Shahrdari/titleText").GetComponent<tk2dTextMesh>().text);
+            Assert.Equal(4, GameObject.Find("thInfoDialog").GetComponent<infoDialogHandler>().rowLists.Count);
+            GameObject.Find("InterfaceManager").SendMessage("hideInfoDialog");
 
             // Onto free ground at dot 45: the server takes the new place.
             Touch(mine, new Vector3(45 * 5 + 12.5f, 0, 0));
@@ -314,6 +323,8 @@ public class BuildingsTests
         using (var run = Start((s, p) => { Town(s, p); p.MaxWorkerCount = 2; p.GemsPurchased = 1000; }))
         {
             GameManager gm = run.Game;
+            GameObject.Find("InterfaceManager").SendMessage("showWorkerShopDialog");
+            Assert.Equal("500", GameObject.Find("BuyWorkerDialog/gemButton/gemTofinishDialogGemText").GetComponent<tk2dTextMesh>().text);
             GameObject.Find("GemDialog").GetComponent<gemDialog>().workOnGemClicked();
             run.RunUntil(() => WorkerManager.Instance.maxWorkers == 3);
             Assert.Equal(3, WorkerManager.Instance.idleWorkers);

@@ -76,6 +76,10 @@ public class RewardsTests
                 Assert.Equal(list.Item3, Rows("tops_item", "lnick")[0]);
             }
 
+            // With nothing to claim, the league button shows the league's rewards: none below league 2.
+            GameObject.Find("leagueReward").GetComponent<LeagueRewardHandler>().claimLeagueReward();
+            Assert.Equal("No League", GameObject.Find("leagueRewardsList/leagueLogo/LeagueRank").GetComponent<tk2dTextMesh>().text);
+
             // The week ends: league 2's first rank gets its reward as a message, claimed from the league dialog.
             run.OnServer(p => p.LeagueLevel = 2);
             long now = ServerState.Now();
@@ -151,12 +155,17 @@ public class RewardsTests
             Assert.Contains(1, run.OnServer(p => p.ClaimedQuests.ToList()));
             OpenChest(run, 0);
             run.RunUntil(() => quests.currentQuestId == 2);
+            // The town hall quest is not done: its claim points the arrow at the town hall.
+            quests.claimReward();
+            run.RunUntil(() => quests.arrow.activeSelf, 5);
 
-            // The rating the player starts with reaches the first rating achievement.
+            // The rating the player starts with reaches the first rating achievement, claimed in the achievements dialog.
+            run.Game.displayMenu.showAchievmentsMenu();
             var claim = Tagged("achivment_row").Select(r => r.transform.Find("claim").GetComponent<achievmentClaimButton>()).First(b => b.activate && b.msg.body == "1_achieve_rating");
             int gems = run.Game.gemsPurchased;
             claim.onClick();
             run.RunUntil(() => run.Game.gemsPurchased == gems + 5);
+            run.RunUntil(() => run.Game.gemText.text == (gems + 5 - run.Game.gemsUsed).ToString(), 5);
             Assert.Contains(run.OnServer(p => p.Achievements.Select(a => a.name + a.level).ToList()), a => a == "achieve_rating1");
             Assert.True(run.Game.getAchievmentHandler().achivments.First(a => a.name == "achieve_rating" && a.level == 1).claimed);
         }

@@ -204,12 +204,16 @@ public class ShopTests
             Menu.showVipMenu();
             Assert.Equal("0/200", vip.transform.Find("gemCount").GetComponent<tk2dTextMesh>().text);
 
-            // The knob dragged to the end of its track selects every free gem (300).
+            // The knob dragged to the end of its track selects every free gem (300). It is pressed through its camera at
+            // a point where the town behind it, as the main camera shows it, has no castle dot (half way between two).
             VIPSliderHandler slider = vip.transform.Find("Handle").GetComponent<VIPSliderHandler>();
-            Input.mousePosition = slider.uiCam.WorldToScreenPoint(slider.transform.position);
-            slider.OnMouseDown();
-            Input.mousePosition += new Vector3(5000, 0, 0);
-            slider.OnMouseDrag();
+            Vector3 knob = Camera.main.WorldToScreenPoint(new Vector3(37.5f, 52.5f, 0));
+            Input.SetMouse(knob, true);
+            EngineHost.RunFrame(0.02f);
+            Input.SetMouse(knob + new Vector3(5000, 0, 0), true);
+            EngineHost.RunFrame(0.02f);
+            Input.SetMouse(knob + new Vector3(5000, 0, 0), false);
+            EngineHost.RunFrame(0.02f);
             Assert.Equal(300, slider.getSelectedGems());
             vip.addGems();
             ConfirmGems();
@@ -368,7 +372,6 @@ public class ShopTests
 
             // The camera (its pan switched on in the scene) follows a drag and backs off with the scroll wheel.
             panCamera pan = Camera.main.GetComponent<panCamera>();
-            pan.enabled = true;
             EngineHost.RunFrame(0.02f);
             Vector3 start = pan.transform.position;
             Input.SetMouse(new Vector3(640, 360, 0), true);

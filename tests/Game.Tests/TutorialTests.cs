@@ -29,11 +29,10 @@ public class TutorialTests
                 Assert.Empty(run.Server.State.PlayersByDevice);
 
                 Press(run, "goState1_2", "goState2", "goState2_1");
-                GameObject hall = run.Game.townHallObj;
-                Drag(run, Find("State2.1/townHall"), hall.transform.position, hall.transform.position + new Vector3(40, 0, 0));
+                Vector3 hall = run.Game.townHallObj.transform.position + new Vector3(0, 10, 0);
+                Drag(run, hall, hall + new Vector3(40, 0, 0));
                 Assert.Equal(1472, run.Game.playerTowerObj.Buildings.First(b => b.buildingType == BuildingHandler.BuildingTypes.townHall).position);
-                Find("State2.2/wood").SendMessage("OnMouseDown");
-                run.Advance(1);
+                Drag(run, Find("State2.2/wood").transform.position, Find("State2.2/wood").transform.position);
                 // The planks, dot by dot as the panels point them out: (31,0)-(31,8), (31,9)-(41,9), (41,8)-(41,0).
                 foreach (int[] dot in new[] { new[] { 31, 0 }, new[] { 31, 8 }, new[] { 31, 9 }, new[] { 41, 9 }, new[] { 41, 8 }, new[] { 41, 0 } })
                     TapDot(run, dot[0], dot[1]);
@@ -44,7 +43,7 @@ public class TutorialTests
 
                 Press(run, "goState4_1", "goState4_2", "goState4_2_1", "goState4_3", "goState4_3_1", "goState4_4", "goState4_4_1", "goState5", "goState5_1", "goState5_2");
                 Assert.Equal("#4", PlayerPrefs.GetString("newTutorialState"));
-                Find("State5.2/build").SendMessage("OnMouseDown");
+                Drag(run, Find("State5.2/build").transform.position, Find("State5.2/build").transform.position);
                 Press(run, "goState5_4");
                 run.Advance(1);
                 Assert.True(Shown("State5.4"));
@@ -67,11 +66,10 @@ public class TutorialTests
 
                 Press(run, "goState7", "goStateFireBombGift", "goState8", "goState8_1", "goState8_2", "goState8_3");
                 Assert.Equal("#7", PlayerPrefs.GetString("newTutorialState"));
-                GameObject bg = Find("State8.3/bg");
                 for (int shot = 0; shot < 4 && !Shown("State8.4"); shot++)
                 {
                     GameObject target = GameObject.FindGameObjectsWithTag("building").First(b => b.GetComponent<chest_health_manager>().health > 1);
-                    Shoot(run, bg, target);
+                    Shoot(run, target);
                     run.Advance(3);
                 }
                 Assert.True(Shown("State8.4"));
@@ -133,17 +131,15 @@ public class TutorialTests
         }
     }
 
-    // A finger pressed on the world point `from`, dragged to `to` and lifted, on the tap target.
-    static void Drag(GameRun run, GameObject target, Vector3 from, Vector3 to)
+    // A finger pressed on the world point `from`, dragged to `to` and lifted (a tap where they are one): the panel's
+    // tap target under it gets the mouse messages.
+    static void Drag(GameRun run, Vector3 from, Vector3 to)
     {
         Input.SetMouse(Camera.main.WorldToScreenPoint(from), true);
-        target.SendMessage("OnMouseDown");
         run.Advance(1);
         Input.SetMouse(Camera.main.WorldToScreenPoint(to), true);
-        target.SendMessage("OnMouseDrag");
         run.Advance(1);
         Input.SetMouse(Camera.main.WorldToScreenPoint(to), false);
-        target.SendMessage("OnMouseUp");
         run.Advance(1);
     }
 
@@ -154,20 +150,17 @@ public class TutorialTests
         run.Advance(1);
     }
 
-    // A pull on the sling and a release; the shot lands on the target (physics is not simulated: the bullet is
-    // put where it hits and gets the collision the engine would send).
-    static void Shoot(GameRun run, GameObject bg, GameObject target)
+    // A pull on the sling, through the panel's background, and a release; the shot lands on the target (physics is
+    // not simulated: the bullet is put where it hits and gets the collision the engine would send).
+    static void Shoot(GameRun run, GameObject target)
     {
         Vector3 press = new Vector3(300, 300, 0);
         Input.SetMouse(press, true);
-        bg.SendMessage("OnMouseDown");
         run.Advance(1);
         Input.SetMouse(press + new Vector3(-100, -60, 0), true);
-        bg.SendMessage("OnMouseDrag");
         run.Advance(1);
         GameObject bullet = GameObject.FindGameObjectWithTag("bullet");
         Input.SetMouse(press + new Vector3(-100, -60, 0), false);
-        bg.SendMessage("OnMouseUp");
         run.RunUntil(() => bullet.GetComponent<exploder>().activate, 5);
         bullet.transform.position = target.transform.position;
         bullet.SendMessage("OnCollisionEnter2D", new Collision2D(target.GetComponent<Collider2D>(), new Vector2(30, -30)));
