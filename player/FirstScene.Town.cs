@@ -34,6 +34,7 @@ public static partial class FirstScene
         infoDialogHandler info = Make("thInfoDialog", typeof(infoDialogHandler)).GetComponent<infoDialogHandler>();
         Make("thInfoDialog/Shahrdari/bubildingShape", typeof(tk2dSprite));
         Make("thInfoDialog/Shahrdari/titleText", typeof(tk2dTextMesh));
+        Make("thInfoDialog/UpdateButton", typeof(UpdateButtonHandler));
         Make("thInfoDialog/UpdateButton/time", typeof(tk2dTextMesh));
         Make("thInfoDialog/UpdateButton/goldText", typeof(tk2dTextMesh));
         info.row = Row("infoRow", new Type[0], "text", "value");
