@@ -253,7 +253,7 @@ namespace GameServer
             int made = (int)Math.Min(TownRules.Field(row, "capacity"), (c.Now - since + boosted) * rate / 3600000);
             int room = Math.Max(0, oil ? c.State.OilCapacity(p) - p.Oil : c.State.GoldCapacity(p) - p.Money);
             int taken = Math.Min(made, room);
-            b.LastCollect = rate > 0 ? c.Now - (long)((made - taken) * 3600000 / rate) : c.Now;
+            b.LastCollect = rate > 0 ? c.Now - (long)((made - taken) * 3600000L / rate) : c.Now;
             if (oil)
             {
                 p.Oil += taken;

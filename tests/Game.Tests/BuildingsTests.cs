@@ -309,6 +309,28 @@ public class BuildingsTests
     }
 
     [Fact]
+    public void WhatTheFullStorageCantTakeStaysInTheMine()
+    {
+        // A new player: its storage is full, and its mine has made its capacity, 1600.
+        using (var run = Start((s, p) => { }))
+        {
+            GameManager gm = run.Game;
+            gm.mineObj[0].transform.Find("bulb").SendMessage("OnMouseDown");
+            run.RunUntil(() => Replied(WebSocketCommand.Command.COLLECT_GOLD_MINE));
+            Assert.Equal(5000, run.OnServer(p => p.Money));
+
+            // With the gold spent, the next collection brings all 1600.
+            run.OnServer(p => p.Money = 0);
+            gm.currentGold = 0;
+            run.Advance(61);
+            gm.mineObj[0].transform.Find("bulb").SendMessage("OnMouseDown");
+            run.RunUntil(() => gm.currentGold > 0);
+            Assert.Equal(1600, gm.currentGold);
+            Assert.Equal(1600, run.OnServer(p => p.Money));
+        }
+    }
+
+    [Fact]
     public void GemsBuyAWorkerAShieldAndBarracksSlots()
     {
         using (var run = Start((s, p) => { Town(s, p); p.MaxWorkerCount = 2; p.GemsPurchased = 1000; }))
