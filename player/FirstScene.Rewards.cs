@@ -38,7 +38,7 @@ public static partial class FirstScene
         }
         rewards.levelUpDialog = Row("levelUpDialog", new[] { typeof(positionHandler), typeof(levelUpDialogHandler) }, "level");
 
-        // The messages dialog's news and message rows.
+        // The messages dialog's news, message and defence report rows.
         gm.newsItem = Row("newsItem", new[] { typeof(tk2dSlicedSprite) }, "title", "body", "more/text");
         Make("newsItem/more", typeof(achievmentClaimButton));
         Make("newsItem/pic", typeof(SpriteRenderer));
@@ -46,6 +46,10 @@ public static partial class FirstScene
         gm.messagesBoardPersoalMessageItem = Row("personalMessageItem", new Type[0], "title", "body", "xp_text", "gem");
         Make("personalMessageItem/claim", typeof(achievmentClaimButton));
         Make("personalMessageItem/more", typeof(achievmentClaimButton));
+        // A defence report's row: the attacker, the gold lost, the percent and its three stars.
+        gm.messagesBoardDefendMessageItem = Row("defendMessageItem", new Type[0], "text", "defend_gold", "defend_percent");
+        for (int i = 0; i < 3; i++)
+            Make("defendMessageItem/defend_percent/star" + i, typeof(tk2dSprite));
 
         // The league board and the top lists with their rows, and the league reward button.
         foreach (string part in new[] { "leaderBoeardLeagueSprite", "cleaderBoeardLeagueSprite", "leagueSprite" })

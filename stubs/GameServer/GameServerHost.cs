@@ -22,7 +22,7 @@ namespace GameServer
 {
     public class GameServerHost
     {
-        /// <summary>The address the client takes as its base URL, e.g. http://127.0.0.1:PORT/castlesbattle/.</summary>
+        /// <summary>The address the client takes as its base URL, e.g. http://127.0.0.1:PORT/game/ (any base path is served).</summary>
         public string BaseUrl;
         public int Port;
         public ServerState State;
@@ -42,7 +42,7 @@ namespace GameServer
             host.app.StartAsync().GetAwaiter().GetResult();
             string address = host.app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
             host.Port = new Uri(address).Port;
-            host.BaseUrl = "http://127.0.0.1:" + host.Port + "/castlesbattle/";
+            host.BaseUrl = "http://127.0.0.1:" + host.Port + "/game/";
             return host;
         }
 

@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using GameServer;
+using UnityEngine;
 using Xunit;
 
 public class StartTests
@@ -16,6 +19,30 @@ public class StartTests
             Assert.Equal(run.OnServer(p => p.GemsPurchased - p.GemsUsed), run.Game.gemsPurchased - run.Game.gemsUsed);
             Assert.Equal(1, run.Game.townHallLevel);
             Assert.NotNull(run.Game.townHallObj);
+        }
+    }
+
+    [Fact]
+    public void TheCommandLinesOtherPlayerHasAttackedAndTheLeagueRewardWaits()
+    {
+        using (var run = new GameRun("#8"))
+        {
+            lock (run.Server.State) World.Start(run.Server.State, new[] { "testuser2", "other" });
+            run.ReachCity();
+            Assert.Equal(5, run.Game.townHallLevel);
+            // The messages: the league reward to claim, the defence report and the gift on the board.
+            run.RunUntil(() => RewardManager.Instance.claimableLeagueRewards.Count == 1);
+            Assert.Equal(new[] { "defendMessageItem(Clone)", "personalMessageItem(Clone)" },
+                GameObject.FindGameObjectsWithTag("message_item").Select(m => m.name).OrderBy(n => n));
+
+            // other's attack is in the defence list, and its revenge finds other.
+            GameObject.Find("messagesDialog/tabs/defences").SendMessage("ShowDeffences");
+            run.RunUntil(() => GameObject.FindGameObjectsWithTag("message_item").Length == 1);
+            GameObject row = GameObject.FindGameObjectWithTag("message_item");
+            Assert.Equal("other", row.transform.Find("battleReportNickName").GetComponent<tk2dTextMesh>().text);
+            row.transform.Find("revangeButton").GetComponent<revangeButtonHandler>().revangeAttack();
+            run.RunUntil(() => run.Game.attackMode);
+            Assert.Equal("other", run.Game.atdata.opName.text);
         }
     }
 
