@@ -315,6 +315,7 @@ public class BuildingsTests
         using (var run = Start((s, p) => { }))
         {
             GameManager gm = run.Game;
+            run.Advance(61);
             gm.mineObj[0].transform.Find("bulb").SendMessage("OnMouseDown");
             run.RunUntil(() => Replied(WebSocketCommand.Command.COLLECT_GOLD_MINE));
             Assert.Equal(5000, run.OnServer(p => p.Money));
