@@ -12,7 +12,7 @@ namespace GameServer
     /// <summary>The nine static-data tables, each at Version.</summary>
     public class StaticTables
     {
-        public const int Version = 1;
+        public const int Version = 2;
         public StaticDataBuildingResponse Building;
         public StaticDataWeaponResponse Weapon;
         public StaticDataMaterialResponse Material;
