@@ -55,8 +55,8 @@ public static partial class FirstScene
             Make("BattlePanel/" + text, typeof(tk2dTextMesh));
 
         // The launchers (WeaponManager.throwers: 0 sling, 1 fanar, 2 spear sling, 3 bow, 4 missile, 5 multi), each with
-        // its launcher "Bow" (pressed and pulled back through its collider) and pivot, and a shot a weapon type, with the
-        // physics the weapon's level sets.
+        // its launcher "Bow" (pressed and pulled back through its collider, a trigger that the shot leaves through) and
+        // pivot, and a shot a weapon type, with the physics the weapon's level sets.
         weapons.ShootingObjects = new GameObject[21];
         for (int i = 0; i < weapons.ShootingObjects.Length; i++)
         {
@@ -65,10 +65,10 @@ public static partial class FirstScene
             shot.GetComponent<Damager>().colideVelocityRelated = true;
             weapons.ShootingObjects[i] = shot;
         }
-        // The dynamite, the fire bomb and the fire spray explode, within their second collider.
+        // The dynamite, the fire bomb and the fire spray explode, within their second collider, a trigger.
         foreach (int i in new[] { 3, 12, 18 })
         {
-            weapons.ShootingObjects[i].AddComponent<CircleCollider2D>();
+            weapons.ShootingObjects[i].AddComponent<CircleCollider2D>().isTrigger = true;
             weapons.ShootingObjects[i].AddComponent<exploder>();
         }
         Type[] launchers = { typeof(DragAndShootKesh), typeof(dragAndShootFanar), typeof(DragAndShootKesh), typeof(DragAndShoot), typeof(DragAndShoot), typeof(DragAndShootMulty) };
@@ -79,6 +79,7 @@ public static partial class FirstScene
             thrower.tag = "thrower";
             GameObject launcher = Make("thrower" + i + "/Bow", launchers[i], typeof(LineRenderer), typeof(CircleCollider2D));
             launcher.GetComponent<CircleCollider2D>().radius = 5;
+            launcher.GetComponent<CircleCollider2D>().isTrigger = true;
             Transform pivot = Make("thrower" + i + "/Bow/pivot").transform;
             pivot.localPosition = new Vector3(0, 2, 0);
             if (launcher.GetComponent<DragAndShootKesh>() != null)

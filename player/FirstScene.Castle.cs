@@ -40,9 +40,10 @@ public static partial class FirstScene
             tile.armoryMain = forgery;
         }
 
-        // The block the castle places, with its range and the ammo it shows.
+        // The block the castle places, with its range (the trigger that shots enter) and the ammo it shows.
         GameObject block = Prefab("MagicBlock", typeof(tk2dSprite), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(wood_health_manager), typeof(BlockHandler));
         block.tag = "magicBlock";
+        block.GetComponent<CircleCollider2D>().isTrigger = true;
         Make("MagicBlock/selectorator", typeof(tk2dSprite), typeof(selectoratorHandler));
         Make("MagicBlock/Block Range/range", typeof(SpriteRenderer));
         BlockRangeHandler range = Make("MagicBlock/Block Range", typeof(BlockRangeHandler)).GetComponent<BlockRangeHandler>();

@@ -204,10 +204,10 @@ public static partial class FirstScene
             Make("achivRow/" + star, typeof(tk2dSprite));
         // A plank prefab for each material (wood, stone, metal, blue diamond, red diamond), and where the castle stands.
         Type[] levelManagers = { typeof(woodLevelManager), typeof(stoneLevelManager), typeof(metalLevelManager), typeof(blueDiamondLevelManager), typeof(redDiamondLevelManager) };
-        // A tap on a plank hits its child tagged "ellision", in front of the dots it lies on.
+        // Shots hit a plank's own collider; a tap on a plank hits its child tagged "ellision", in front of the dots it lies on.
         for (int m = 0; m < levelManagers.Length; m++)
         {
-            gm.materials.Add(Prefab("Plunk" + m, typeof(Rigidbody2D), typeof(woodSelfManager), typeof(wood_health_manager), typeof(woodSelectManager), levelManagers[m]));
+            gm.materials.Add(Prefab("Plunk" + m, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(woodSelfManager), typeof(wood_health_manager), typeof(woodSelectManager), levelManagers[m]));
             GameObject ellision = Make("Plunk" + m + "/ellision", typeof(BoxCollider));
             ellision.tag = "ellision";
             ellision.GetComponent<BoxCollider>().center = new Vector3(0, 0, -1);

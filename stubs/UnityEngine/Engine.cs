@@ -391,6 +391,7 @@ namespace UnityEngine
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.fixedSum += Time.fixedDeltaTime;
                 CallStarted("FixedUpdate");
+                Physics2D.Step(Time.fixedDeltaTime);
             }
             if (fixedAccumulator + 1e-6 >= Time.fixedDeltaTime) fixedAccumulator = 0;
             Time.deltaTime = frameDelta;
@@ -551,6 +552,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             pendingScene = -1;
             fixedAccumulator = 0;
+            Physics2D.Reset();
             SceneManagement.SceneManager.activeIndex = 0;
             Time.Reset();
         }

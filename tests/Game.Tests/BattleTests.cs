@@ -19,8 +19,8 @@ public class BattleTests
         }
     }
 
-    /// <summary>Presses the weapon's battle button, then drags back from the launcher and lets go.</summary>
-    static GameObject Shoot(GameRun run, WeaponManager.WeaponType type)
+    /// <summary>Presses the weapon's battle button, then drags back from the launcher by the pull (screen pixels) and lets go.</summary>
+    static GameObject Shoot(GameRun run, WeaponManager.WeaponType type, float pullX = -100, float pullY = -50)
     {
         GameObject button = GameObject.FindGameObjectsWithTag("battleWeaponButton").First(b => b.GetComponent<BattleWeaponButtonHandler>().type == type);
         button.SendMessage("makeThrowerInPosition");
@@ -28,17 +28,10 @@ public class BattleTests
         GameObject launcher = GameObject.FindGameObjectWithTag("thrower").transform.Find("Bow").gameObject;
         Input.mousePosition = new Vector3(400, 300, 0);
         launcher.SendMessage("OnMouseDown");
-        Input.mousePosition = new Vector3(300, 250, 0);
+        Input.mousePosition = new Vector3(400 + pullX, 300 + pullY, 0);
         launcher.SendMessage("OnMouseDrag");
         launcher.SendMessage("OnMouseUp");
         return launcher;
-    }
-
-    /// <summary>What the engine sends a building when a shot hits it at the given speed.</summary>
-    static void Hit(GameObject building, float speed)
-    {
-        GameObject shot = GameObject.FindGameObjectsWithTag("bullet").Last();
-        building.SendMessage("OnCollisionEnter2D", new Collision2D(shot.GetComponent<Collider2D>(), new Vector2(speed, 0)));
     }
 
     static void Attack(GameRun run)
@@ -132,12 +125,13 @@ public class BattleTests
             Assert.Equal(300, run.Game.battleTimer);
             Assert.True(LastBattle(run).StartTime > 0);
 
-            Shoot(run, WeaponManager.WeaponType.granite);
+            // A flat shot through the inventory, the gold storage and the gold mine, then one over the castle's wall into
+            // the town hall: each hit fast enough to bring its building down. All of the castle: three stars end the battle.
+            Shoot(run, WeaponManager.WeaponType.granite, -150, 0);
             run.RunUntil(() => WeaponManager.Instance.getWeaponCountInInventory(WeaponManager.WeaponType.granite) == 9, 5);
-            // Every building hit hard: the town hall, then half, then all of the castle: three stars end the battle.
-            foreach (GameObject building in run.Game.enemyBuildings.ToList())
-                Hit(building, 100);
-            run.RunUntil(() => GameObject.FindObjectOfType<WinDialogHandler>() != null, 10);
+            run.Run(2.5);
+            Shoot(run, WeaponManager.WeaponType.granite, -130, -20);
+            run.RunUntil(() => GameObject.FindObjectOfType<WinDialogHandler>() != null, 20);
             WinDialogHandler win = GameObject.FindObjectOfType<WinDialogHandler>();
             run.Run(3);
             Assert.True(win.star3.activeSelf);
@@ -150,7 +144,7 @@ public class BattleTests
             Assert.Equal(30, run.Game.xp);
             Assert.Equal(30, run.OnServer(p => p.Xp));
             Assert.Equal(1000 - 10 + 800, run.OnServer(p => p.Money));
-            Assert.Equal(9, run.OnServer(p => p.Weapons.First(w => w.t == 11).c));
+            Assert.Equal(8, run.OnServer(p => p.Weapons.First(w => w.t == 11).c));
             Assert.Equal(3, run.OnServer(p => p.Chests.First(c => c.type == 0).currentValue));
             lock (run.Server.State)
             {

@@ -70,8 +70,7 @@ public class TutorialTests
                 GameObject bg = Find("State8.3/bg");
                 for (int shot = 0; shot < 4 && !Shown("State8.4"); shot++)
                 {
-                    GameObject target = GameObject.FindGameObjectsWithTag("building").First(b => b.GetComponent<chest_health_manager>().health > 1);
-                    Shoot(run, bg, target);
+                    Shoot(run, bg);
                     run.Advance(3);
                 }
                 Assert.True(Shown("State8.4"));
@@ -154,23 +153,20 @@ public class TutorialTests
         run.Advance(1);
     }
 
-    // A pull on the sling and a release; the shot lands on the target (physics is not simulated: the bullet is
-    // put where it hits and gets the collision the engine would send).
-    static void Shoot(GameRun run, GameObject bg, GameObject target)
+    // A pull on the sling (straight back, a little up: a flat shot at the castle's foot) and a release; the shot
+    // flies until it hits and explodes.
+    static void Shoot(GameRun run, GameObject bg)
     {
         Vector3 press = new Vector3(300, 300, 0);
         Input.SetMouse(press, true);
         bg.SendMessage("OnMouseDown");
         run.Advance(1);
-        Input.SetMouse(press + new Vector3(-100, -60, 0), true);
+        Input.SetMouse(press + new Vector3(-145, 8, 0), true);
         bg.SendMessage("OnMouseDrag");
         run.Advance(1);
         GameObject bullet = GameObject.FindGameObjectWithTag("bullet");
-        Input.SetMouse(press + new Vector3(-100, -60, 0), false);
+        Input.SetMouse(press + new Vector3(-145, 8, 0), false);
         bg.SendMessage("OnMouseUp");
-        run.RunUntil(() => bullet.GetComponent<exploder>().activate, 5);
-        bullet.transform.position = target.transform.position;
-        bullet.SendMessage("OnCollisionEnter2D", new Collision2D(target.GetComponent<Collider2D>(), new Vector2(30, -30)));
-        run.Advance(1);
+        run.RunUntil(() => bullet == null, 15);
     }
 }
