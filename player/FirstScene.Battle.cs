@@ -107,6 +107,9 @@ public static partial class FirstScene
         win.star1 = Make("WinDialog/star1");
         win.star2 = Make("WinDialog/star2");
         win.star3 = Make("WinDialog/star3");
+        // The stars are hidden until the dialog lands as many as the battle won.
+        foreach (GameObject star in new[] { win.star1, win.star2, win.star3 })
+            star.SetActive(false);
         win.shieldAnimator = win.sword31Animator = win.sword32Animator = win.sword21Animator = win.sword22Animator = win.sword11Animator = win.sword12Animator =
             Make("WinDialog/shield", typeof(Animator)).GetComponent<Animator>();
         Make("WinDialog/paper/Content/Achievements/shardChest/chest");
