@@ -124,6 +124,16 @@ public class ShopTests
         GameObject.Find("GemDialog").SendMessage("onGemClicked");
     }
 
+    /// <summary>A press at the screen point from, a move to to and a release there, a short frame after the first two.</summary>
+    static void Drag(Vector3 from, Vector3 to)
+    {
+        Input.SetMouse(from, true);
+        EngineHost.RunFrame(0.02f);
+        Input.SetMouse(to, true);
+        EngineHost.RunFrame(0.02f);
+        Input.SetMouse(to, false);
+    }
+
     /// <summary>Opens the shop's avatar tab and waits for the chest and the avatars for sale.</summary>
     static Transform OpenAvatarShop(GameRun run, int forSale)
     {
@@ -210,11 +220,7 @@ public class ShopTests
             // a point where the town behind it, as the main camera shows it, has no castle dot (half way between two).
             VIPSliderHandler slider = vip.transform.Find("Handle").GetComponent<VIPSliderHandler>();
             Vector3 knob = Camera.main.WorldToScreenPoint(new Vector3(37.5f, 52.5f, 0));
-            Input.SetMouse(knob, true);
-            EngineHost.RunFrame(0.02f);
-            Input.SetMouse(knob + new Vector3(5000, 0, 0), true);
-            EngineHost.RunFrame(0.02f);
-            Input.SetMouse(knob + new Vector3(5000, 0, 0), false);
+            Drag(knob, knob + new Vector3(5000, 0, 0));
             EngineHost.RunFrame(0.02f);
             Assert.Equal(300, slider.getSelectedGems());
             vip.addGems();
@@ -392,11 +398,7 @@ public class ShopTests
             panCamera pan = Camera.main.GetComponent<panCamera>();
             EngineHost.RunFrame(0.02f);
             Vector3 start = pan.transform.position;
-            Input.SetMouse(new Vector3(640, 360, 0), true);
-            EngineHost.RunFrame(0.02f);
-            Input.SetMouse(new Vector3(740, 360, 0), true);
-            EngineHost.RunFrame(0.02f);
-            Input.SetMouse(new Vector3(740, 360, 0), false);
+            Drag(new Vector3(640, 360, 0), new Vector3(740, 360, 0));
             Assert.True(pan.transform.position.x < start.x - 10);
             Input.SetAxis("Mouse ScrollWheel", -1f);
             EngineHost.RunFrame(0.02f);
@@ -406,11 +408,7 @@ public class ShopTests
             // While a dialog is up the map stays put.
             Menu.showSettingsMenu();
             Vector3 held = pan.transform.position;
-            Input.SetMouse(new Vector3(640, 360, 0), true);
-            EngineHost.RunFrame(0.02f);
-            Input.SetMouse(new Vector3(740, 360, 0), true);
-            EngineHost.RunFrame(0.02f);
-            Input.SetMouse(new Vector3(740, 360, 0), false);
+            Drag(new Vector3(640, 360, 0), new Vector3(740, 360, 0));
             Assert.Equal(held, pan.transform.position);
         }
     }
