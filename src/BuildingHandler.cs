@@ -641,7 +641,7 @@ public class BuildingHandler : MonoBehaviour
     {
         if (Darbast != null)
         {
-            Darbast.GetComponentInChildren<tk2dTextMesh>().text = time;
+            Darbast.GetComponentInChildren<tk2dTextMesh>(true).text = time;
             if (GameManager.Instance.getBuildingUpdateTimerRemaining(type, index) < PatchManager.Instance.vipSDs.First(t => t.level == (GameManager.Instance.vipLevel)).instantFinishUpgradeTime)
             {
                 Darbast.transform.Find("GemFreeParent").gameObject.SetActive(true);

@@ -73,7 +73,7 @@ public partial class GameManager : MonoBehaviour
         if (BuildingUpdate[BuildingHandler.BuildingTypes.townHall][0])
         {
             townHallTimer = Mathf.Max(townHallTimer - 1, 0);
-            townHallObj.GetComponentInChildren<BuildingHandler>().updateDarbastTimer(stilizeTime(townHallTimer, true));
+            townHallObj.GetComponentInChildren<BuildingHandler>(true).updateDarbastTimer(stilizeTime(townHallTimer, true));
             // During an attack or battle the timer is held at 1. This means the upgrade cannot
             // complete, and the base cannot be rebuilt, until combat ends.
             if (this.attackMode || battleMode)
@@ -94,7 +94,7 @@ public partial class GameManager : MonoBehaviour
                 // Unity's Destroy only takes effect at the end of the frame, so the component
                 // lookup on the next line still finds the object.
                 Destroy(townHallObj);
-                townHallObj.GetComponentInChildren<BuildingHandler>().unsetUpdateDarbast();
+                townHallObj.GetComponentInChildren<BuildingHandler>(true).unsetUpdateDarbast();
                 // Cleared so the rebuild creates a fresh object for this slot.
                 townHallObj = null;
                 makeBuildingsInPosition(false);

@@ -185,6 +185,10 @@ public class BattleTests
                 p.Weapons.First(w => w.t == 12).c = 2;
                 p.Weapons.First(w => w.t == 14).c = 2;
                 p.Weapons.First(w => w.t == 47).c = 2;
+                // The town hall's upgrade runs through the battle, its building hidden meanwhile (issue 29).
+                BuildingState hall = p.Buildings.First(b => b.Type == BuildingHandler.BuildingTypes.townHall);
+                hall.UpgradeDuration = 400;
+                hall.UpgradeEnd = ServerState.Now() + 400000L;
             });
             ReachCityWithWeapons(run);
             PlayerState opponent = Opponent(run);
@@ -222,6 +226,10 @@ public class BattleTests
                 Assert.Equal(4000, opponent.Money);
                 Assert.Equal(0, run.Server.State.Battles.Single().Stars);
             }
+            Assert.True(run.Game.BuildingUpdate[BuildingHandler.BuildingTypes.townHall][0]);
+            GameObject.FindObjectOfType<DefeatDialogHandler>().SendMessage("onClicksuicide");
+            run.Advance(100);
+            run.RunUntil(() => run.Game.townHallLevel == 2, 10);
         }
     }
 
