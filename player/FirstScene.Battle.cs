@@ -32,9 +32,10 @@ public static partial class FirstScene
 
         // The battle's HUD: the launcher's place and bounds, the sling's bands and touch points, and the battle panel
         // with its weapon list (and the button WeaponManager copies), the loot counters and the percent with its stars.
-        Make("throwerPos");
-        Make("leftPositionAttack", typeof(tk2dSlicedSprite));
-        Make("rightPositionAttack", typeof(tk2dSlicedSprite));
+        // The launcher's place starts on the left tower, where checkForShield puts it; the side buttons move it.
+        Make("throwerPos").transform.position = new Vector3(-327f, 90.7f, 0);
+        Make("leftPositionAttack", typeof(tk2dSlicedSprite), typeof(BoxCollider), typeof(towerClearHandler));
+        Make("rightPositionAttack", typeof(tk2dSlicedSprite), typeof(BoxCollider), typeof(towerClearHandler));
         Make("Kesh1", typeof(LineRenderer));
         Make("Kesh2", typeof(LineRenderer));
         Make("TouchPoint", typeof(positionHandler));

@@ -24,6 +24,9 @@ public static partial class FirstScene
         Make("avatarsSelectionPos");
         // The store's gem packs (Soomla).
         Make("store", typeof(GameHandler));
+        // The HUD's shield: the time a bought shield has left, and the button that buys one, moved away while it holds.
+        Text("shield_text");
+        Make("shield_buy_button");
 
         // The VIP dialog: the gem slider on its own camera, the level's bar, the level badge and the bonus table.
         GameObject vip = Dialog("vipDialogHolder");

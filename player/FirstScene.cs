@@ -86,6 +86,9 @@ public static partial class FirstScene
         Make("attackChestInProfile/sprite", typeof(tk2dSprite));
         Make("attackChestInProfile/coolDown", typeof(tk2dTextMesh));
         Make("avatarInProfile", typeof(tk2dSprite));
+        // The profile dialog's values, in the order UpdateProfileDialog fills them.
+        string[] profile = { "level", "xp", "loot", "rating", "inviteCode", "email", "defences", "attacks", "games", "nickname" };
+        Make("profileDialog", typeof(profileDialogHandler)).GetComponent<profileDialogHandler>().valTextMeshs = Array.ConvertAll(profile, v => Text("profileDialog/" + v));
         Make("avatarInHUD", typeof(tk2dSprite));
         Make("lootGold", typeof(tk2dTextMesh));
         Make("lootOil", typeof(tk2dTextMesh));

@@ -265,6 +265,12 @@ public class BattleTests
             // Once the revenge is fought, the defence can't be avenged again.
             GameObject.Find("AttackPanel/cancelButton").SendMessage("startAttack");
             run.RunUntil(() => run.Game.battleMode, 10);
+            // The sling stands on the left tower and fires from there; the right side button moves it to the right one.
+            GameObject sling = Shoot(run, WeaponManager.WeaponType.granite);
+            run.RunUntil(() => WeaponManager.Instance.getWeaponCountInInventory(WeaponManager.WeaponType.granite) == 9, 5);
+            Assert.Equal(-327f, sling.transform.position.x);
+            GameObject.Find("rightPositionAttack").SendMessage("changeThrowerPosToRight");
+            Assert.Equal(633f, sling.transform.position.x);
             GameObject.Find("AttackPanel/cancelButton").SendMessage("EndBattle");
             run.RunUntil(() => GameObject.FindObjectOfType<DefeatDialogHandler>() != null, 10);
             Assert.Equal(1, attack.Type);

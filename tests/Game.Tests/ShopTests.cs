@@ -9,7 +9,7 @@ using WebSocketSharp;
 using Xunit;
 
 /// <summary>
-/// The shop, VIP, avatars, profile, language, sound, camera and server address jobs, each entered where the
+/// The shop, VIP, avatars, profile, shield, language, sound, camera and server address jobs, each entered where the
 /// scene's button enters it, through the game's own code to the server stand-in and back.
 /// </summary>
 public class ShopTests
@@ -294,11 +294,30 @@ public class ShopTests
             run.RunUntil(() => run.Game.gemsPurchased == gems + 200);
             Assert.Equal(gems + 200, run.OnServer(p => p.GemsPurchased));
             Assert.Equal(inviter.AdvisingCode, run.OnServer(p => p.ReferrerAdvisingCode));
+            // The profile dialog shows the level, invite code, e-mail and nickname.
+            Menu.SendMessage("showProfileDialog");
+            string[] shown = GameObject.Find("profileDialog").GetComponent<profileDialogHandler>().valTextMeshs.Select(t => t.text).ToArray();
+            Assert.Equal(new[] { "1", run.OnServer(p => p.AdvisingCode), "player@example.com", "Editor_test" }, new[] { shown[0], shown[4], shown[5], shown[9] });
 
             // The game subscribed to OneSignal at the start; the user id it got went to the server as the push token.
             string pushId = OneSignal.GetPermissionSubscriptionState().subscriptionStatus.userId;
             Assert.False(string.IsNullOrEmpty(pushId));
             Assert.Equal(pushId, run.OnServer(p => p.NotificationToken));
+        }
+    }
+
+    [Fact]
+    public void ABoughtShieldShowsItsTimeOnTheHud()
+    {
+        using (var run = new GameRun())
+        {
+            run.ReachCity();
+            tk2dTextMesh time = GameObject.Find("shield_text").GetComponent<tk2dTextMesh>();
+            run.Game.sendBuyShieldRequest(2);
+            run.RunUntil(() => time.text != "");
+            Assert.Equal("1h 59m ", time.text);
+            // The buy button is moved away while the shield holds.
+            Assert.Equal(4002.9f, GameObject.Find("shield_buy_button").transform.localPosition.x);
         }
     }
 
