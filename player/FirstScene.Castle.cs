@@ -40,9 +40,17 @@ public static partial class FirstScene
             tile.armoryMain = forgery;
         }
 
-        // The block the castle places, with its range (the trigger that shots enter) and the ammo it shows.
-        GameObject block = Prefab("MagicBlock", typeof(tk2dSprite), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(wood_health_manager), typeof(BlockHandler));
+        // The block the castle places, with its range (the trigger that shots enter), the ammo it shows, its fire state
+        // with the blue blocks that shield it, and a blue block's water effect, off until a blue block turns it on.
+        GameObject block = Prefab("MagicBlock", typeof(tk2dSprite), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(wood_health_manager), typeof(BuffHandler), typeof(BlockHandler));
         block.tag = "magicBlock";
+        GameObject blueEffect = Make("MagicBlock/BlueEffect", typeof(waterSpoosh));
+        blueEffect.SetActive(false);
+        block.GetComponent<BlockHandler>().BlueEffect = blueEffect;
+        // A tap on the block hits its own box, the 13-unit square of its zone, in front of the dots it lies on.
+        BoxCollider tap = block.AddComponent<BoxCollider>();
+        tap.size = new Vector3(13, 13, 1);
+        tap.center = new Vector3(0, 0, -1);
         block.GetComponent<CircleCollider2D>().isTrigger = true;
         Make("MagicBlock/selectorator", typeof(tk2dSprite), typeof(selectoratorHandler));
         Make("MagicBlock/Block Range/range", typeof(SpriteRenderer));

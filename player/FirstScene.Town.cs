@@ -41,6 +41,11 @@ public static partial class FirstScene
         Make("infoRow/icon", typeof(tk2dSprite));
         info.otherRow = Row("infoOtherRow", new Type[0], "text", "value");
         Make("infoOtherRow/icon", typeof(tk2dSprite));
+        // The weapon and block info dialog: its title, icon, and the stat names beside their values.
+        Make("WeaponInfoDialog", typeof(weaponInfoDialogHandler));
+        foreach (string part in new[] { "title", "description", "values" })
+            Make("WeaponInfoDialog/" + part, typeof(tk2dTextMesh));
+        Make("WeaponInfoDialog/icon", typeof(tk2dSprite));
         // The worker shop: the price on its gem button, and the button and text it turns into an OK notice.
         Make("BuyWorkerDialog/gemButton/gemTofinishDialogGemText", typeof(tk2dTextMesh));
         Make("BuyWorkerDialog/button (9)/logo (1)", typeof(tk2dTextMesh));
@@ -51,7 +56,7 @@ public static partial class FirstScene
 
         // What buildings load by path: the build-or-not sign of a potential building, the scaffold of one under
         // construction, the effect when it is done, its destruction in battle; and the building menu with the
-        // UIOPrefabs buttons BuildingHandler puts in it.
+        // UIOPrefabs buttons BuildingHandler and BlockHandler put in it, each with the component its tap reaches.
         Loaded("BuildOrNot");
         GameObject build = Make("BuildOrNot/build", typeof(BuildPotentialBuildingHandler), typeof(BoxCollider2D));
         build.GetComponent<BuildPotentialBuildingHandler>().buildOrNot = true;
@@ -68,7 +73,7 @@ public static partial class FirstScene
         Dialog("BuildingMenu");
         Make("BuildingMenu/name", typeof(tk2dTextMesh));
         Make("BuildingMenu/BuildingMenuButtons");
-        Loaded("UIOPrefabs/InfoButton", typeof(tk2dTextMesh));
+        Loaded("UIOPrefabs/InfoButton", typeof(tk2dTextMesh), typeof(displayMenu));
         Loaded("UIOPrefabs/UpdateButton", typeof(UpdateButtonHandler));
         Make("UpdateButton/price", typeof(tk2dTextMesh));
         Make("UpdateButton/price_icon", typeof(tk2dSprite));
@@ -83,6 +88,9 @@ public static partial class FirstScene
         foreach (string button in new[] { "CollectGoldButton", "CollectOilButton" })
             Loaded("UIOPrefabs/" + button, typeof(collect_handler)).GetComponent<collect_handler>().menuButton = true;
         Loaded("UIOPrefabs/ArtilleryButton", typeof(displayMenu));
+        Loaded("UIOPrefabs/ArmoryButton", typeof(TicketToFinishHandler));
+        foreach (string button in new[] { "SpellButton", "Inventory", "RemoveBlockButton" })
+            Loaded("UIOPrefabs/" + button, typeof(displayMenu));
 
         // The building dialog: an item a kind, placing its level 1 building where the server finds room.
         var kinds = new[] { ("goldMine", gm.minePrefabs), ("oilDrill", gm.drillPrefabs), ("barracks", gm.BarracksPrefabs),

@@ -15,12 +15,13 @@ public class ArmyTests
 
     /// <summary>
     /// Starts the game for a device the server already knows, its player set up by the given
-    /// action (the state a player who built a barracks or a lab would have).
+    /// action (the state a player who built a barracks or a lab would have), named, so no
+    /// nickname dialog keeps the town from taps.
     /// </summary>
     static GameRun Start(Action<ServerState, PlayerState> setup)
     {
         var run = new GameRun("#8");
-        run.Registered(setup);
+        run.Registered((s, p) => { p.NickName = "Builder"; setup(s, p); });
         run.ReachCity();
         run.RunUntil(() => WeaponManager.Instance.weaponsInventory.Count > 0);
         run.Run(0.2);
@@ -35,7 +36,20 @@ public class ArmyTests
     static void Lab(ServerState s, PlayerState p)
     {
         Barracks(s, p);
-        s.AddBuilding(p, BuildingHandler.BuildingTypes.lab, 1564);
+        s.AddBuilding(p, BuildingHandler.BuildingTypes.lab, 45 * 46);
+    }
+
+    /// <summary>Taps the lab, between the dots above its foot, then its menu's lab button, as a player opens the lab.</summary>
+    static void OpenLab(GameRun run)
+    {
+        Vector3 at = Camera.main.WorldToScreenPoint(run.Game.labObj.transform.position + new Vector3(0, 2.5f, 0));
+        Input.SetMouse(at, true);
+        EngineHost.RunFrame(0.02f);
+        Input.SetMouse(at, false);
+        EngineHost.RunFrame(0.02f);
+        run.Run(0.2);
+        GameObject.Find("SpellButton(Clone)").SendMessage("showLabMenu");
+        Assert.Equal(0.5f, GameObject.Find("LabDialog").GetComponent<ui_availibility_handler>().totalY);
     }
 
     static string Toast()
@@ -198,7 +212,7 @@ public class ArmyTests
         using (var run = Start(Lab))
         {
             int gold = run.Game.currentGold;
-            run.Game.displayMenu.showLabMenu();
+            OpenLab(run);
             Research("GRANITE");
             run.RunUntil(() => LabManager.Instance.labOnTheGo);
             // 1000 gold less the VIP level's 1 %.
@@ -223,7 +237,7 @@ public class ArmyTests
         using (var run = Start((s, p) => { Lab(s, p); p.Tickets.Add(new Ticket { id = s.NewId(), name = "tkt_t_1h" }); }))
         {
             int gold = run.Game.currentGold;
-            run.Game.displayMenu.showLabMenu();
+            OpenLab(run);
             Research("WOOD");
             run.RunUntil(() => LabManager.Instance.labOnTheGo);
             Assert.Equal(gold - 1980, run.Game.currentGold);
@@ -244,7 +258,7 @@ public class ArmyTests
         using (var run = Start((s, p) => { Lab(s, p); p.Weapons[0].l = 2; p.OfType(BuildingHandler.BuildingTypes.barracks).Single().Level = 2; }))
         {
             int gold = run.Game.currentGold;
-            run.Game.displayMenu.showLabMenu();
+            OpenLab(run);
             Research("GRANITE");
             run.RunUntil(() => Toast() != string.Empty);
             Assert.Equal("The lab's level is too low", Toast());

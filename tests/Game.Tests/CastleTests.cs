@@ -33,11 +33,24 @@ public class CastleTests
     /// <summary>A tap on the dot at (x, y): a press and a release at its point, as a player does.</summary>
     static void Tap(int x, int y)
     {
-        Vector3 dot = Camera.main.WorldToScreenPoint(new Vector3(x * 5, y * 5, 0));
-        Input.SetMouse(dot, true);
+        Tap(new Vector3(x * 5, y * 5, 0));
+    }
+
+    static void Tap(Vector3 at)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(at);
+        Input.SetMouse(screen, true);
         EngineHost.RunFrame(0.02f);
-        Input.SetMouse(dot, false);
+        Input.SetMouse(screen, false);
         EngineHost.RunFrame(0.02f);
+    }
+
+    /// <summary>A tap at the world point, then on the button that the menu it opens makes from the UIOPrefabs prefab.</summary>
+    static void TapMenuButton(GameRun run, Vector3 at, string prefab, string method)
+    {
+        Tap(at);
+        run.Run(0.2);
+        GameObject.Find(prefab + "(Clone)").SendMessage(method);
     }
 
     /// <summary>The plank built by a last tap on (x, y).</summary>
@@ -144,9 +157,10 @@ public class CastleTests
     [Fact]
     public void ForgingAndUpgradingABlockSpendsShardsGoldAndOil()
     {
-        using (var run = Start((s, p) => p.Shards.redCount = 30))
+        using (var run = Start((s, p) => { p.Shards.redCount = 30; s.AddBuilding(p, BuildingHandler.BuildingTypes.armory, 45 * 46); }))
         {
-            run.Game.displayMenu.showArmoryMenu();
+            // The armory's menu button opens the forge; the armory stands on dot 45, 25 units wide.
+            TapMenuButton(run, new Vector3(45 * 5 + 12.5f, 2.5f, 0), "ArmoryButton", "showArmoryDialog");
             run.RunUntil(() => GameObject.Find("shards_count_in_armory").GetComponent<tk2dTextMesh>().text != "");
             Assert.Equal("30", GameObject.Find("Forgery/ShardList").transform.GetChild(1).Find("count").GetComponent<tk2dTextMesh>().text);
 
@@ -188,10 +202,10 @@ public class CastleTests
     }
 
     /// <summary>
-    /// With a red block forged, the block is placed from the placement dialog, where the server finds room (118)
+    /// With a block forged, the block is placed from the placement dialog, where the server finds room (118)
     /// and takes it (108). Returns the block in the castle.
     /// </summary>
-    static BlockHandler PlaceRedBlock(GameRun run)
+    static BlockHandler PlaceBlock(GameRun run)
     {
         run.Game.displayMenu.showBlockPlacmentMenu();
         run.RunUntil(() => GameObject.Find("BlockScroll/BlockPlacementPos").GetComponentInChildren<selectBlockHandler>() != null);
@@ -216,9 +230,12 @@ public class CastleTests
     [Fact]
     public void PlacingMovingAndRemovingABlock()
     {
-        using (var run = Start(ForgedRedBlock))
+        using (var run = Start((s, p) => p.BlockItems.Add(new BlockItem { id = s.NewId(), type = (int)BlockHandler.BlockType.Blue, level = 1 })))
         {
-            BlockHandler block = PlaceRedBlock(run);
+            BlockHandler block = PlaceBlock(run);
+            // A blue block shields itself from fire and shows its water effect.
+            run.RunUntil(() => block.BlueEffect.activeSelf);
+            Assert.Contains(block, block.GetComponent<BuffHandler>().Blues);
             // The first free place, row 1 of column 1: the dot at (5, 5).
             Assert.Equal(new Vector3(5, 5, 0), block.transform.position);
             Assert.Equal(47, run.OnServer(p => p.Blocks.Single().position));
@@ -229,7 +246,11 @@ public class CastleTests
             run.RunUntil(() => run.OnServer(p => p.Blocks.Single().position) == 6 * 46 + 4);
             Assert.Equal(block.id, run.Game.selectedBuildingId);
 
-            run.Game.displayMenu.removeBlockFromCastle();
+            // The block's menu: its info button shows the block's stats, its remove button takes it out of the castle.
+            TapMenuButton(run, block.transform.position, "InfoButton", "showInfoDialog");
+            Assert.Equal("Blue Block level 1", GameObject.Find("WeaponInfoDialog/title").GetComponent<tk2dTextMesh>().text);
+            Press("InterfaceManager", "hideWeaponInfoDialogByIndexAndShowBarracks");
+            TapMenuButton(run, block.transform.position, "RemoveBlockButton", "removeBlockFromCastle");
             run.RunUntil(() => run.Game.blocks.Count == 0);
             Assert.Empty(run.OnServer(p => p.Blocks));
             Assert.Empty(run.Game.playerTowerObj.blocks);
@@ -242,7 +263,7 @@ public class CastleTests
     {
         using (var run = Start(ForgedRedBlock))
         {
-            BlockHandler block = PlaceRedBlock(run);
+            BlockHandler block = PlaceBlock(run);
             // The town hall stands on dot (32, 0), 40 units wide.
             Drop(block, 170, 20);
             run.RunUntil(() => Toast() == "Invalid Position");
