@@ -173,7 +173,7 @@ namespace GameServer
             if (usedGem > TownRules.GemsLeft(p))
                 return TownRules.Refuse("not_enough_gem", "Not Enough Gems!");
             p.GemsUsed += usedGem;
-            TownRules.FinishUpgrade(b, c.Now);
+            TownRules.FinishUpgrade(c, b);
             return new DefaultPlayerGemUsedResponse { usedGem = usedGem, playerUsedGem = p.GemsUsed, playerPurchasedGem = p.GemsPurchased };
         }
 
@@ -218,7 +218,7 @@ namespace GameServer
                     return TownRules.Refuse("not_upgrading", "Nothing To Speed Up");
                 b.UpgradeEnd -= sd.time * 1000L;
                 if (b.UpgradeEnd <= c.Now)
-                    TownRules.FinishUpgrade(b, c.Now);
+                    TownRules.FinishUpgrade(c, b);
                 r.decreaseTime = sd.time;
                 r.upgrade = b.UpgradeEnd > 0 ? new Upgrade { endTime = b.UpgradeEnd, duration = b.UpgradeDuration } : null;
             }
@@ -432,11 +432,12 @@ namespace GameServer
             b.BoostEnd = Math.Min(b.BoostEnd, c.Now);
         }
 
-        internal static void FinishUpgrade(BuildingState b, long now)
+        internal static void FinishUpgrade(CommandContext c, BuildingState b)
         {
             b.Level++;
             b.UpgradeEnd = 0;
-            b.LastCollect = Math.Min(b.LastCollect, now);
+            b.LastCollect = Math.Min(b.LastCollect, c.Now);
+            c.State.UnlockMaterials(c.Player);
         }
 
         /// <summary>A building reply: the named fields its class has.</summary>

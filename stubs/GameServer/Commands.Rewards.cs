@@ -34,7 +34,7 @@ namespace GameServer
         {
             new MissionKind { Text = "Win {0} attacks", PerSize = 1, Counter = p => p.TotalWins },
             new MissionKind { Text = "Loot {0} gold", PerSize = 5000, Counter = p => p.TotalLoot },
-            new MissionKind { Text = "Upgrade {0} buildings", PerSize = 1, Counter = p => p.Buildings.Sum(b => b.Level - 1) },
+            new MissionKind { Text = "Upgrade {0} buildings", PerSize = 1, Counter = p => p.Buildings.Sum(b => Math.Max(b.Level - 1, 0)) },
         };
 
         /// <summary>

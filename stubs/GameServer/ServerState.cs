@@ -276,7 +276,7 @@ namespace GameServer
             p.Plunks.Add(new NewPlunksData { startPosition = 1434, endPosition = 1426 });
             p.Plunks.Add(new NewPlunksData { startPosition = 1435, endPosition = 1895 });
             p.Plunks.Add(new NewPlunksData { startPosition = 1894, endPosition = 1886 });
-            p.MaterialLevels[0] = 1;
+            UnlockMaterials(p);
             foreach (int type in Data.WeaponTypes())
                 p.Weapons.Add(new Weapon { t = type, l = 1, c = type == 11 ? 10 : 0 });
             p.Chests.Add(new ChestItem { id = NewId(), type = 0, maxValue = 20 });
@@ -293,8 +293,21 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Finishes whatever upgrade, research, build queue or chest cooldown is due, then settles the
-        /// rewards (Commands.SettleRewards).
+        /// mat.json's level 1 of a material costs nothing and asks only a town hall level: a player whose town hall
+        /// has reached it holds the material at level 1 at least.
+        /// </summary>
+        public void UnlockMaterials(PlayerState p)
+        {
+            StaticDataMaterialResponse m = Data.Material;
+            List<MaterialSD>[] sds = { m.woodSD, m.stoneSD, m.steelSD, m.diamondSD, m.redDiamondSD };
+            for (int i = 0; i < sds.Length; i++)
+                if (p.MaterialLevels[i] == 0 && sds[i][1].townHallLevelRequired <= p.TownHallLevel)
+                    p.MaterialLevels[i] = 1;
+        }
+
+        /// <summary>
+        /// Finishes whatever upgrade, research, build queue or chest cooldown is due (a town hall upgrade unlocking
+        /// materials), then settles the rewards (Commands.SettleRewards).
         /// </summary>
         public void Settle(PlayerState p, long now)
         {
@@ -303,6 +316,7 @@ namespace GameServer
                 b.Level++;
                 b.UpgradeEnd = 0;
             }
+            UnlockMaterials(p);
             if (p.MaterialUpgrading >= 0 && p.MaterialUpgradeEnd <= now)
             {
                 p.MaterialLevels[p.MaterialUpgrading]++;

@@ -68,6 +68,7 @@ namespace GameServer
             p.Buildings.Clear();
             foreach ((Kind kind, int level, int position) in town)
                 s.AddBuilding(p, kind, position).Level = level;
+            s.UnlockMaterials(p);
             p.Level = s.Data.Building.townHallSD[townHallLevel].playerLevelRequired;
             p.Money = gold;
             p.Oil = oil;

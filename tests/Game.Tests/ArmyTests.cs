@@ -217,22 +217,31 @@ public class ArmyTests
         }
     }
 
+    /// <summary>The town hall's upgrade to level 3, finished while away, unlocks stone (level 1), whose level 2 a level-2 lab researches.</summary>
     [Fact]
     public void LabResearchesAMaterialAndATimeTicketFinishesIt()
     {
-        using (var run = Start((s, p) => { Lab(s, p); p.Tickets.Add(new Ticket { id = s.NewId(), name = "tkt_t_1h" }); }))
+        using (var run = Start((s, p) =>
+        {
+            Lab(s, p);
+            p.OfType(BuildingHandler.BuildingTypes.lab).Single().Level = 2;
+            BuildingState hall = p.OfType(BuildingHandler.BuildingTypes.townHall).Single();
+            hall.Level = 2;
+            hall.UpgradeEnd = ServerState.Now();
+            p.Tickets.Add(new Ticket { id = s.NewId(), name = "tkt_t_1h" });
+        }))
         {
             int gold = run.Game.currentGold;
             run.Game.displayMenu.showLabMenu();
-            Research("WOOD");
+            Research("STONE");
             run.RunUntil(() => LabManager.Instance.labOnTheGo);
-            Assert.Equal(gold - 1980, run.Game.currentGold);
-            Assert.Equal(0, run.OnServer(p => p.MaterialUpgrading));
+            Assert.Equal(gold - 4950, run.Game.currentGold);
+            Assert.Equal(1, run.OnServer(p => p.MaterialUpgrading));
 
             GameObject.Find("videoForFinishLab").SendMessage("GemToFinisInLab");
             GameObject.Find("InLabContent").GetComponentInChildren<TimeTicketUseHandler>().useTimeTicket();
-            run.RunUntil(() => run.Game.matLevels[0] == 2 && !LabManager.Instance.labOnTheGo);
-            Assert.Equal(2, run.OnServer(p => p.MaterialLevels[0]));
+            run.RunUntil(() => run.Game.matLevels[1] == 2 && !LabManager.Instance.labOnTheGo);
+            Assert.Equal(2, run.OnServer(p => p.MaterialLevels[1]));
             Assert.Empty(run.OnServer(p => p.Tickets));
             Assert.Empty(RewardManager.Instance.rewardsInventoryList);
         }

@@ -30,14 +30,18 @@ public class CastleTests
         return GameObject.Find("toastMessage").GetComponentInChildren<tk2dTextMesh>().text;
     }
 
+    /// <summary>The mouse at the world point (x, y), held or not, for a frame.</summary>
+    static void Mouse(float x, float y, bool held)
+    {
+        Input.SetMouse(Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)), held);
+        EngineHost.RunFrame(0.02f);
+    }
+
     /// <summary>A tap on the dot at (x, y): a press and a release at its point, as a player does.</summary>
     static void Tap(int x, int y)
     {
-        Vector3 dot = Camera.main.WorldToScreenPoint(new Vector3(x * 5, y * 5, 0));
-        Input.SetMouse(dot, true);
-        EngineHost.RunFrame(0.02f);
-        Input.SetMouse(dot, false);
-        EngineHost.RunFrame(0.02f);
+        Mouse(x * 5, y * 5, true);
+        Mouse(x * 5, y * 5, false);
     }
 
     /// <summary>The plank built by a last tap on (x, y).</summary>
@@ -49,11 +53,8 @@ public class CastleTests
     [Fact]
     public void EditingPlanksKeepsTheServersCastleAndWeight()
     {
-        using (var run = Start((s, p) =>
-        {
-            p.Buildings.First(b => b.Type == BuildingHandler.BuildingTypes.townHall).Level = 3;
-            p.MaterialLevels[1] = 1;
-        }))
+        // A level-3 town hall holds stone at level 1.
+        using (var run = Start((s, p) => p.Buildings.First(b => b.Type == BuildingHandler.BuildingTypes.townHall).Level = 3))
         {
             Press("castleButtons", "goToTowerEditing");
             Assert.True(run.Game.towerEditingMode);
@@ -200,12 +201,14 @@ public class CastleTests
         return run.Game.blocks.Single().GetComponent<BlockHandler>();
     }
 
-    /// <summary>A drag of the block to a place, let go there.</summary>
+    /// <summary>The block tapped where it lies (over a dot), which selects it, then pressed there, dragged to a place and let go.</summary>
     static void Drop(BlockHandler block, float x, float y)
     {
-        block.transform.position = new Vector3(x, y, 0);
-        block.downCalled = true;
-        block.SendMessage("OnMouseUp");
+        Vector3 at = block.transform.position;
+        foreach (bool held in new[] { true, false, true })
+            Mouse(at.x, at.y, held);
+        Mouse(x, y, true);
+        Mouse(x, y, false);
     }
 
     static void ForgedRedBlock(ServerState s, PlayerState p)

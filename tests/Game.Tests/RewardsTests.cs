@@ -100,13 +100,21 @@ public class RewardsTests
     {
         using (var run = Start())
         {
-            // The player wins the attacks the "Win" mission asks for.
+            // The player wins the attacks the "Win" mission asks for, and upgrades the one building "Upgrade 1 buildings"
+            // asks for while a new barracks is under way (level 0), which counts nothing.
             int i = run.OnServer(p => { int w = p.Missions.FindIndex(m => m.desc.StartsWith("Win")); p.TotalWins += p.Missions[w].tCount; return w; });
+            int u = run.OnServer(p =>
+            {
+                run.Server.State.AddBuilding(p, BuildingHandler.BuildingTypes.barracks, 1518).Level = 0;
+                p.OfType(BuildingHandler.BuildingTypes.goldMine).Single().Level = 2;
+                return p.Missions.FindIndex(m => m.desc == "Upgrade 1 buildings");
+            });
             run.Game.displayMenu.showMissionsDialog();
             MissionsHandler missions = MissionsHandler.Instance;
             run.RunUntil(() => missions.MissionsList.Count == 3 && missions.MissionsList[i].messageID > 0);
             Assert.True(missions.MissionsList[i].done);
             Assert.Equal(run.OnServer(p => p.Missions[i].desc), missions.missionCards[i].transform.Find("Card/title/title").GetComponent<tk2dTextMesh>().text);
+            Assert.Equal("1/1", missions.missionCards[u].transform.Find("Card/Bar Holder/progress_description").GetComponent<tk2dTextMesh>().text);
             int size = missions.MissionsList[i].missionLvl;
 
             missions.SendMessage("aclaimRewardC" + (i + 1));
