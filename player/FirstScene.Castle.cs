@@ -47,10 +47,6 @@ public static partial class FirstScene
         GameObject blueEffect = Make("MagicBlock/BlueEffect", typeof(waterSpoosh));
         blueEffect.SetActive(false);
         block.GetComponent<BlockHandler>().BlueEffect = blueEffect;
-        // A tap on the block hits its own box, the 13-unit square of its zone, in front of the dots it lies on.
-        BoxCollider tap = block.AddComponent<BoxCollider>();
-        tap.size = new Vector3(13, 13, 1);
-        tap.center = new Vector3(0, 0, -1);
         block.GetComponent<CircleCollider2D>().isTrigger = true;
         Make("MagicBlock/selectorator", typeof(tk2dSprite), typeof(selectoratorHandler));
         Make("MagicBlock/Block Range/range", typeof(SpriteRenderer));
