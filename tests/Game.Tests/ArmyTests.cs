@@ -39,14 +39,10 @@ public class ArmyTests
         s.AddBuilding(p, BuildingHandler.BuildingTypes.lab, 45 * 46);
     }
 
-    /// <summary>Taps the lab, between the dots above its foot, then its menu's lab button, as a player opens the lab.</summary>
+    /// <summary>Taps the lab, then its menu's lab button, as a player opens the lab.</summary>
     static void OpenLab(GameRun run)
     {
-        Vector3 at = Camera.main.WorldToScreenPoint(run.Game.labObj.transform.position + new Vector3(0, 2.5f, 0));
-        Input.SetMouse(at, true);
-        EngineHost.RunFrame(0.02f);
-        Input.SetMouse(at, false);
-        EngineHost.RunFrame(0.02f);
+        BuildingsTests.Touch(run.Game.labObj);
         run.Run(0.2);
         GameObject.Find("SpellButton(Clone)").SendMessage("showLabMenu");
         Assert.Equal(0.5f, GameObject.Find("LabDialog").GetComponent<ui_availibility_handler>().totalY);

@@ -67,7 +67,7 @@ public class BuildingsTests
     }
 
     /// <summary>A press and release on the building, through its collider; with a target, a drag there in between.</summary>
-    static void Touch(GameObject building, Vector3? dragTo = null)
+    internal static void Touch(GameObject building, Vector3? dragTo = null)
     {
         Camera cam = Camera.main;
         // A little above its foot, which is its position, between two rows of the castle grid's dots.
