@@ -28,14 +28,23 @@ public static partial class FirstScene
         Text("shield_text");
         Make("shield_buy_button");
 
-        // The VIP dialog: the gem slider on its own camera, the level's bar, the level badge and the bonus table.
+        // The VIP dialog: the gem slider on its own camera, the level's bar, the level badge and the bonus table. It
+        // starts off screen, where hideVipMenu sends it, and moves as showVipMenu and hideVipMenu set its place.
         GameObject vip = Dialog("vipDialogHolder");
         VIPDialogHandler handler = vip.GetComponent<VIPDialogHandler>();
+        vip.GetComponent<positionHandler>().x = vip.GetComponent<ui_availibility_handler>().totalX = 0.5f;
+        vip.GetComponent<positionHandler>().y = vip.GetComponent<ui_availibility_handler>().totalY = 5f;
+        vip.GetComponent<ui_availibility_handler>().totalPosition = true;
+        // Its camera draws the VIP layer (8) only, where the knob is, over the town and the HUD; the main camera draws the rest.
         Camera cam = Make("vipCam", typeof(Camera)).GetComponent<Camera>();
         cam.orthographic = true;
         cam.orthographicSize = 100;
         cam.transform.position = new Vector3(144, 0, -10);
+        cam.depth = 2;
+        cam.cullingMask = 1 << 8;
+        Find("Main Camera").GetComponent<Camera>().cullingMask = ~(1 << 8);
         VIPSliderHandler slider = Make("vipDialogHolder/Handle", typeof(VIPSliderHandler), typeof(BoxCollider2D)).GetComponent<VIPSliderHandler>();
+        slider.gameObject.layer = 8;
         slider.GetComponent<BoxCollider2D>().size = new Vector2(10, 10);
         slider.uiCam = cam;
         slider.transform.position = new Vector3(103, 0, 0);

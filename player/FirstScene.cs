@@ -79,7 +79,10 @@ public static partial class FirstScene
         Make("gemToFinishLab/gemToFinishLabGemText", typeof(tk2dTextMesh));
         Make("inLabSlot", typeof(tk2dSprite));
         foreach (string box in new[] { "GoldCheckBox", "OilCheckBox", "BoostCheckBox", "TimeCheckBox" })
+        {
             Make(box + "/box", typeof(CheckBoxHandler));
+            Make(box + "/box/tick");
+        }
         Make("shardsToRewardChest/chest", typeof(Animator));
         Make("attackChestInProfile/stars_count/stars_gained", typeof(tk2dTextMesh));
         Make("attackChestInProfile/Fill Bar", typeof(SpriteRenderer));

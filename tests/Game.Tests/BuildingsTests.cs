@@ -69,14 +69,21 @@ public class BuildingsTests
     /// <summary>A press and release on the building, through its collider; with a target, a drag there in between.</summary>
     internal static void Touch(GameObject building, Vector3? dragTo = null)
     {
-        Camera cam = Camera.main;
         // A little above its foot, which is its position, between two rows of the castle grid's dots.
-        Vector3 up = new Vector3(0, 2.5f, 0), at = cam.WorldToScreenPoint(building.transform.position + up);
+        Vector3 up = new Vector3(0, 2.5f, 0);
+        Touch(building.transform.position + up, dragTo + up);
+    }
+
+    /// <summary>A press and release at the world point as the main camera shows it; with a target, a drag there in between.</summary>
+    static void Touch(Vector3 point, Vector3? dragTo)
+    {
+        Camera cam = Camera.main;
+        Vector3 at = cam.WorldToScreenPoint(point);
         Input.SetMouse(at, true);
         EngineHost.RunFrame(0.02f);
         if (dragTo != null)
         {
-            at = cam.WorldToScreenPoint(dragTo.Value + up);
+            at = cam.WorldToScreenPoint(dragTo.Value);
             Input.SetMouse(at, true);
             EngineHost.RunFrame(0.02f);
         }
@@ -152,6 +159,15 @@ public class BuildingsTests
     {
         using (var run = Start((s, p) => { }))
         {
+            // The sky above the town hall: a tap there selects nothing, and a drag up from there pans the town.
+            Vector3 hall = run.Game.townHallObj.transform.position, sky = hall + new Vector3(20, 100, 0), view = Camera.main.transform.position;
+            Touch(sky, null);
+            run.Run(0.5);
+            Assert.Equal(Kind.none, run.Game.selectedBuildingName);
+            Touch(sky, sky + new Vector3(0, 45, 0));
+            Assert.True(Camera.main.transform.position.y < view.y - 10);
+            Assert.Equal(hall, run.Game.townHallObj.transform.position);
+
             GameObject mine = run.Game.mineObj[0];
             Touch(mine);
             run.RunUntil(() => Panel("BuildingMenu").totalY == 0.12f);

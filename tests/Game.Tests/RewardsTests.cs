@@ -237,6 +237,11 @@ public class RewardsTests
             OpenChest(run, 1);
             Transform inventory = RewardManager.Instance.inventoryPositioner.transform;
             run.RunUntil(() => inventory.Cast<Transform>().Count(t => t.GetComponent<InventoryTicketHandler>() != null) == 2);
+            // The gold box hides the gold ticket, and a second click shows it again.
+            GameObject.Find("GoldCheckBox/box").SendMessage("onClick");
+            run.RunUntil(() => inventory.Cast<Transform>().Count(t => t.GetComponent<InventoryTicketHandler>() != null) == 1);
+            GameObject.Find("GoldCheckBox/box").SendMessage("onClick");
+            run.RunUntil(() => inventory.Cast<Transform>().Count(t => t.GetComponent<InventoryTicketHandler>() != null) == 2);
 
             // With the gold spent, the 5k gold ticket goes into the storage.
             run.OnServer(p => p.Money = 0);

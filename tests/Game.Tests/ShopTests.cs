@@ -214,12 +214,21 @@ public class ShopTests
             GiveGems(run, 250);
             int used = GemsUsed(run);
             Menu.showVipMenu();
+            run.Run(1);
             Assert.Equal("0/200", vip.transform.Find("gemCount").GetComponent<tk2dTextMesh>().text);
 
-            // The knob dragged to the end of its track selects every free gem (300). It is pressed through its camera at
-            // a point where the town behind it, as the main camera shows it, has no castle dot (half way between two).
             VIPSliderHandler slider = vip.transform.Find("Handle").GetComponent<VIPSliderHandler>();
-            Vector3 knob = Camera.main.WorldToScreenPoint(new Vector3(37.5f, 52.5f, 0));
+            Vector3 knob = GameObject.Find("vipCam").GetComponent<Camera>().WorldToScreenPoint(slider.transform.position);
+            // Closed, the dialog is off screen: a drag where its knob shows selects nothing.
+            Menu.hideVipMenu();
+            run.Run(1);
+            Drag(knob, knob + new Vector3(5000, 0, 0));
+            EngineHost.RunFrame(0.02f);
+            Assert.Equal(0, slider.getSelectedGems());
+
+            // Open, the knob dragged to the end of its track, through its camera, selects every free gem (300).
+            Menu.showVipMenu();
+            run.Run(1);
             Drag(knob, knob + new Vector3(5000, 0, 0));
             EngineHost.RunFrame(0.02f);
             Assert.Equal(300, slider.getSelectedGems());
