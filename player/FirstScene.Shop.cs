@@ -35,14 +35,13 @@ public static partial class FirstScene
         vip.GetComponent<positionHandler>().x = vip.GetComponent<ui_availibility_handler>().totalX = 0.5f;
         vip.GetComponent<positionHandler>().y = vip.GetComponent<ui_availibility_handler>().totalY = 5f;
         vip.GetComponent<ui_availibility_handler>().totalPosition = true;
-        // Its camera draws the VIP layer (8) only, where the knob is, over the town and the HUD; the main camera draws the rest.
+        // Its camera draws the VIP layer (8) only, where the knob is, over the town and the HUD.
         Camera cam = Make("vipCam", typeof(Camera)).GetComponent<Camera>();
         cam.orthographic = true;
         cam.orthographicSize = 100;
         cam.transform.position = new Vector3(144, 0, -10);
         cam.depth = 2;
         cam.cullingMask = 1 << 8;
-        Find("Main Camera").GetComponent<Camera>().cullingMask = ~(1 << 8);
         VIPSliderHandler slider = Make("vipDialogHolder/Handle", typeof(VIPSliderHandler), typeof(BoxCollider2D)).GetComponent<VIPSliderHandler>();
         slider.gameObject.layer = 8;
         slider.GetComponent<BoxCollider2D>().size = new Vector2(10, 10);

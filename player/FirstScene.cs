@@ -32,6 +32,8 @@ public static partial class FirstScene
         mainCamera.tag = "MainCamera";
         // The town in view, as the tutorial's camera moves show it.
         mainCamera.transform.position = new Vector3(140f, 75f, -300f);
+        // It draws every layer but the VIP dialog's (8), which vipCam draws.
+        mainCamera.GetComponent<Camera>().cullingMask = ~(1 << 8);
         // panCamera's own inspector value: a drag pans the town (the sling and the tutorial turn it off and on).
         mainCamera.GetComponent<panCamera>().enabled = true;
         mainCamera.GetComponent<soundHandler>().ambient = mainCamera.GetComponent<AudioSource>();

@@ -236,12 +236,13 @@ public class RewardsTests
             Assert.True(run.OnServer(p => p.Chests.First(c => c.type == 0).inCoolDown));
             OpenChest(run, 1);
             Transform inventory = RewardManager.Instance.inventoryPositioner.transform;
-            run.RunUntil(() => inventory.Cast<Transform>().Count(t => t.GetComponent<InventoryTicketHandler>() != null) == 2);
+            int Tickets() => inventory.Cast<Transform>().Count(t => t.GetComponent<InventoryTicketHandler>() != null);
+            run.RunUntil(() => Tickets() == 2);
             // The gold box hides the gold ticket, and a second click shows it again.
             GameObject.Find("GoldCheckBox/box").SendMessage("onClick");
-            run.RunUntil(() => inventory.Cast<Transform>().Count(t => t.GetComponent<InventoryTicketHandler>() != null) == 1);
+            run.RunUntil(() => Tickets() == 1);
             GameObject.Find("GoldCheckBox/box").SendMessage("onClick");
-            run.RunUntil(() => inventory.Cast<Transform>().Count(t => t.GetComponent<InventoryTicketHandler>() != null) == 2);
+            run.RunUntil(() => Tickets() == 2);
 
             // With the gold spent, the 5k gold ticket goes into the storage.
             run.OnServer(p => p.Money = 0);
