@@ -95,9 +95,11 @@ public class BattleManager : MonoBehaviour
     /// </summary>
     public void battleInitiation()
     {
-        // Only isSend is reset here. isSend2, isSend3 and isSend4 keep their values from earlier
-        // battles.
+        // All isSend flags are reset here so that each notification can fire again in this battle.
         isSend = false;
+        isSend2 = false;
+        isSend3 = false;
+        isSend4 = false;
 
         goldMineDamages = new List<BuildingHealthManager>();
         oilDrillsDamages = new List<BuildingHealthManager>();
