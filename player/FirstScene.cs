@@ -177,7 +177,8 @@ public static partial class FirstScene
         BlockForgeHandler forge = Make("Forgery", typeof(BlockForgeHandler)).GetComponent<BlockForgeHandler>();
         forge.blockListItem = Prefab("blockListItem", typeof(tk2dSprite), typeof(selectBlockHandler));
         Make("blockListItem/level", typeof(tk2dTextMesh));
-        Make("BlockUpgradeList");
+        Make("BlockUpgradeScroll", typeof(tk2dUIScrollableArea));
+        Make("BlockUpgradeScroll/BlockUpgradeList");
         Make("BlockScroll", typeof(tk2dUIScrollableArea));
         Make("BlockScroll/BlockPlacementPos");
         EngineHost.RegisterPrefab("titleRow", Prefab("titleRow"));

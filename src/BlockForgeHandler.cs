@@ -468,7 +468,7 @@ public class BlockForgeHandler : MonoBehaviour
             if (j % 3 == 2)
             {
                 vector = new Vector2(vector.x + 14f, 0f);
-                gameObject2.transform.parent.GetComponent<tk2dUIScrollableArea>().ContentLength += 14f;
+                gameObject.transform.parent.GetComponent<tk2dUIScrollableArea>().ContentLength += 14f;
             }
         }
         // OrderBy is stable and false sorts before true, so blocks not on the tower come first in
