@@ -249,6 +249,7 @@ public class BlockHandler : MonoBehaviour
         // Only bullets heavier than 0.01 mass are counted, so light projectiles do not use up
         // ammo. Yellow is also set off by fire particles.
         if ((ThisBlock == BlockType.Red && other.tag.Equals("bullet") && other.GetComponent<Rigidbody2D>().mass > 0.01f) ||
+            (ThisBlock == BlockType.Cyan && other.tag.Equals("bullet") && other.GetComponent<Rigidbody2D>().mass > 0.01f) ||
             (ThisBlock == BlockType.Yellow && other.tag.Equals("bullet") && other.GetComponent<Rigidbody2D>().mass > 0.01f) || 
             ((ThisBlock == BlockType.Yellow && other.tag.Equals("fireParticle"))))
         {
@@ -276,8 +277,7 @@ public class BlockHandler : MonoBehaviour
                     }
                     break;
 
-                // Cyan is never reached here, because the condition above only lets Red and Yellow
-                // through.
+                // Cyan uses one ammo to push the bullet away from the block.
                 case BlockType.Cyan :
                     if (CyanAmmo > 0)
                     {
@@ -1051,6 +1051,7 @@ public class BlockHandler : MonoBehaviour
             WebSocketManager.Instance.ConvertToMsgPckAndSend(req, null, delegate {  }, delegate
             {
                 intPosition = oldPos;
+                GameManager.Instance.playerTowerObj.getBlockById(id).position = oldPos;
                 validPos = false;
                 moveToPosition();
             });
