@@ -310,6 +310,8 @@ public class BuildingHandler : MonoBehaviour
                 intPosition = oldPos;
                 validPos = false;
                 moveToPosition();
+                if (index != -1)
+                    GameManager.Instance.playerTowerObj.findBuildingByType(type, index).position = oldPos;
                 return;
 
             });
