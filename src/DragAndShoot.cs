@@ -108,7 +108,8 @@ public class DragAndShoot : MonoBehaviour
 
         // The preview uses unrounded unit forces, while the shot rounds them to two decimals, so
         // the drawn path and the real flight can differ slightly.
-        DrawTraject(bullet.transform.position, new Vector2((float)shootingXForce, (float)shootingYForce));
+        if (bullet != null)
+            DrawTraject(bullet.transform.position, new Vector2((float)shootingXForce, (float)shootingYForce));
     }
 
     void OnMouseUp()
@@ -127,6 +128,8 @@ public class DragAndShoot : MonoBehaviour
         GameManager.Instance.enablePan = true;
 
 
+        if (bullet == null)
+            return;
         springBack = true;
         xForce = pivot.x - transform.position.x;
         yForce = pivot.y - transform.position.y;
