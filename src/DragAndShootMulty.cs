@@ -152,6 +152,8 @@ public class DragAndShootMulty : MonoBehaviour
 	}
 	
 	void OnMouseUp () {
+		// reenable camera pan
+		Camera.main.gameObject.GetComponent<panCamera>().enabled = true;
 		
 		isDrag = false;
 		
