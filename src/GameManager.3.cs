@@ -12,11 +12,11 @@ public partial class GameManager : MonoBehaviour
         // building and combat timers below still tick.
         try
         {
-            // Counts down to the next keep-alive ping. The ping only goes out on the exact tick
-            // the counter reaches zero.
+            // Counts down to the next keep-alive ping. The ping goes out on the first tick the
+            // counter is at or below zero.
             serverSendAliveTimer--;
             // Pings only if the player gave input within the last 35 seconds.
-            if (serverSendAliveTimer == 0 && Time.time - noInputTimeStart < 35)
+            if (serverSendAliveTimer <= 0 && Time.time - noInputTimeStart < 35)
             {
                 GeneralWebSocketMessage xx = new GeneralWebSocketMessage();
                 xx.command = 64;
@@ -186,7 +186,6 @@ public partial class GameManager : MonoBehaviour
             // is cleared and building states are refreshed.
             if (BarracksBoosting[i])
             {
-                BarracksBoostingTimer[i] = Mathf.Max(BarracksBoostingTimer[i] - 1, 0);
                 if (BarracksBoostingTimer[i] == 0)
                 {
                     BarracksBoosting[i] = false;
@@ -243,7 +242,6 @@ public partial class GameManager : MonoBehaviour
         {
             if (BarracksBoosting[i])
             {
-                BarracksBoostingTimer[i] = Mathf.Max(BarracksBoostingTimer[i] - 1, 0);
                 if (BarracksBoostingTimer[i] == 0)
                 {
                     BarracksBoosting[i] = false;

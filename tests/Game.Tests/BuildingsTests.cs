@@ -260,7 +260,7 @@ public class BuildingsTests
     [Fact]
     public void TicketsSpeedUpAnUpgradeAndBoostAMineButNoVideoAdComes()
     {
-        using (var run = Start((s, p) => { Town(s, p); Ticket(p, "tkt_t_5m", 901); Ticket(p, "tkt_b_1h", 902); }))
+        using (var run = Start((s, p) => { Town(s, p); Ticket(p, "tkt_t_5m", 901); Ticket(p, "tkt_b_1h", 902); Ticket(p, "tkt_b_1h", 903); }))
         {
             GameManager gm = run.Game;
             gm.sendUpdateLabRequest(0, false);
@@ -276,7 +276,7 @@ public class BuildingsTests
             Assert.InRange(gm.labTimer, 470, 482);
             Assert.Equal("Ticket has been Used", Toast());
             Assert.InRange(run.OnServer(p => p.OfType(Kind.lab).First().UpgradeEnd - ServerState.Now()), 470000, 480000);
-            Assert.Equal(new long[] { 902 }, run.OnServer(p => p.Tickets.Select(t => t.id).ToArray()));
+            Assert.Equal(new long[] { 902, 903 }, run.OnServer(p => p.Tickets.Select(t => t.id).ToArray()));
 
             // A video instead: the ad never comes, so nothing is sent.
             int timer = gm.labTimer;
@@ -297,6 +297,15 @@ public class BuildingsTests
             Assert.Equal(3600, gm.goldMineBoostTimerMax[0]);
             Assert.Equal("Building Has been Boosted", Toast());
             Assert.InRange(run.OnServer(p => p.OfType(Kind.goldMine).First().BoostEnd - ServerState.Now()), 3590000, 3600000);
+
+            // The other on the barracks: its hour counts down a second a second.
+            GameObject.Find("InterfaceManager").GetComponent<displayMenu>().hideTicketsList();
+            Menu(run, gm.barracksObj[0], "BoostButton").SendMessage("showBoostTicketUsingDialog");
+            run.Run(0.1);
+            GameObject.Find("BoostSpeedUp/tickets").GetComponentsInChildren<TimeTicketUseHandler>().Single(t => t != null && t.meAsTimeTicket.ticketID == 903).useTimeTicket();
+            run.RunUntil(() => gm.BarracksBoosting[0]);
+            run.Advance(60);
+            Assert.InRange(gm.BarracksBoostingTimer[0], 3530, 3541);
             Assert.Empty(run.OnServer(p => p.Tickets));
         }
     }
