@@ -453,8 +453,10 @@ public partial class GameManager : MonoBehaviour
 
         #region disable_main_woods_blocks
 
-        // Unlike the attack path, these lists are neither filtered nor wrapped in try blocks. Each
-        // entry must be a live object, or the method throws before the tower is placed.
+        // As in the attack path, woods drops destroyed or missing entries first. Unlike the attack
+        // path, buildings and blocks are neither filtered nor wrapped in try blocks. Each of their
+        // entries must be a live object, or the method throws before the tower is placed.
+        woods = woods.Where(t => t != null).ToList();
         for (var i = 0; i < woods.Count; i++)
         {
             woods[i].SetActive(false);
