@@ -494,19 +494,15 @@ public partial class GameManager : MonoBehaviour
         GameObject[] ar = GameObject.FindGameObjectsWithTag("missionItem");
         for (int i = 0; i < ar.Length; i++)
         {
-            // The inner loop runs i times, so item i can be counted up to i times for one build,
-            // and item 0 is never updated. The sendGetMessagesRequest call fires on the step where
-            // now reaches max.
-            for (int j = 0; j < i; j++)
+            // Each item is counted once for one build. The sendGetMessagesRequest call fires on the
+            // build where now reaches max.
+            if (ar[i].GetComponent<missionItemHandler>().name.Contains("we") && ar[i].GetComponent<missionItemHandler>().now < ar[i].GetComponent<missionItemHandler>().max)
             {
-                if (ar[i].GetComponent<missionItemHandler>().name.Contains("we") && ar[i].GetComponent<missionItemHandler>().now < ar[i].GetComponent<missionItemHandler>().max)
-                {
-                    ar[i].GetComponent<missionItemHandler>().now++;
-                    ar[i].GetComponent<missionItemHandler>().updateMissionUi();
-                    if (ar[i].GetComponent<missionItemHandler>().now == ar[i].GetComponent<missionItemHandler>().max)
-                        sendGetMessagesRequest("messages");
+                ar[i].GetComponent<missionItemHandler>().now++;
+                ar[i].GetComponent<missionItemHandler>().updateMissionUi();
+                if (ar[i].GetComponent<missionItemHandler>().now == ar[i].GetComponent<missionItemHandler>().max)
+                    sendGetMessagesRequest("messages");
 
-                }
             }
         }
     }
@@ -599,11 +595,6 @@ public partial class GameManager : MonoBehaviour
 
     public bool isIntersect(Rect zone, BuildingHandler.BuildingTypes type, int index = 0, bool noWood = false)
     {
-        // Any type other than none returns false here, so all the type-specific checks below only
-        // take effect when the type is none.
-        if (type != BuildingHandler.BuildingTypes.none)
-            return false;
-
         // In test mode every position counts as blocked.
         if (this.testMode)
             return true;
