@@ -28,11 +28,11 @@ public partial class GameManager : MonoBehaviour
         {
             // The local model and scene objects change only in the success callback, so a failed
             // request leaves the tower unchanged.
-            playerTowerObj.blocks = playerTowerObj.blocks.Where(t => t.id != selectedBuildingId).ToList();
+            playerTowerObj.blocks = playerTowerObj.blocks.Where(t => t.id != block.id).ToList();
             // The GameObject is destroyed before its list entry is filtered out. Both steps key on
-            // selectedBuildingId as read when the callback runs.
-            Destroy(blocks.First(t => t.GetComponent<BlockHandler>().id == selectedBuildingId));
-            blocks = blocks.Where(t => t.GetComponent<BlockHandler>().id != selectedBuildingId).ToList();
+            // the id of the block that was sent in the request.
+            Destroy(blocks.First(t => t.GetComponent<BlockHandler>().id == block.id));
+            blocks = blocks.Where(t => t.GetComponent<BlockHandler>().id != block.id).ToList();
         }, () => { }
             );
 
