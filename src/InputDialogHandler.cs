@@ -20,6 +20,8 @@ public class InputDialogHandler : MonoBehaviour {
 
         // Only one callback is kept; a second showDialog replaces the first.
         onyesAction = action;
+        inputString = null;
+        keyboard = null;
         (transform.Find("TextInputBox")).GetComponentInChildren<tk2dTextMesh>().text = string.Empty;
         (transform.Find("TextInputBox/DisplayText")).GetComponentInChildren<tk2dTextMesh>().text = string.Empty;
         (transform.Find("message")).GetComponentInChildren<tk2dTextMesh>().text = PersianParser.FixedPersian(message);
