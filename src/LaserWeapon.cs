@@ -20,7 +20,12 @@ public class LaserWeapon : MonoBehaviour {
 	public Vector3 firstStucRot;
 	public Vector3 firstStucPos;
 	public Vector3 firstPos;
+	private bool laserStarted;
 	void ShootLaser(){
+			if (laserStarted) {
+				return;
+			}
+			laserStarted = true;
 			StartCoroutine (FireTheListAfterAWhile());
 		}
 	IEnumerator FireTheListAfterAWhile(){
@@ -76,7 +81,7 @@ public class LaserWeapon : MonoBehaviour {
 			firstPos=transform.position;
 		}
 			transform.rotation = Quaternion.Euler(new Vector3(0,0,rot));
-			// Runs on every collision, so each hit starts another countdown coroutine.
+			// Runs on every collision, but only the first call starts the countdown coroutine.
 			ShootLaser ();
 		}
 
