@@ -469,12 +469,13 @@ public class QuestHandler : MonoBehaviour {
         Vector3 screenPos = Camera.main.WorldToScreenPoint(targetBuilding);
 
         yield return new WaitForSeconds(1f);
-        // Stopping the glide early skips the panCamera re-enable in camSmooth, so panning can stay
-        // off if the camera hasn't arrived within 1.5 seconds.
+        // Stopping the glide early skips the panCamera re-enable in camSmooth, so panning is
+        // turned back on here as well.
         if (smoothCamera != null)
         {
             StopCoroutine(smoothCamera);
         }
+        Camera.main.GetComponent<panCamera>().enabled = true;
         arrow.gameObject.SetActive(false);
         GameManager.buildingSelectionBann = false;
     }
