@@ -259,8 +259,8 @@ public class RewardManager : MonoBehaviour {
                 obj.transform.Find("shade").GetComponent<tk2dSprite>().color = new Color32(255, 255, 255, 127);
                 obj.transform.Find("glow").localScale = new Vector3(0,0,0);
                 // After marking slot i as past, the countdown moves to the next slot's multiplier
-                // label. If i is the last existing child, GetChild(i + 1) throws.
-                nextRewardObject = rewardDialog.transform.GetChild(i + 1).transform.Find("multiplier").GetComponent<tk2dTextMesh>();
+                // label. If i is the last existing child, there is no countdown label left.
+                nextRewardObject = i + 1 < rewardDialog.transform.childCount ? rewardDialog.transform.GetChild(i + 1).transform.Find("multiplier").GetComponent<tk2dTextMesh>() : null;
 
                 return;
             }
