@@ -116,7 +116,7 @@ public class VIPDialogHandler : MonoBehaviour {
 			currentVipLevel++;
 			// The slider maximum is the player's free gems, capped at 68300.
 			int gem = Mathf.Min(GameManager.Instance.gemsPurchased - GameManager.Instance.gemsUsed, 68300);
-			initVipDialog(gem, currentVipLevel, PatchManager.Instance.vipSDs.First(t => t.level == currentVipLevel+1).cost, GameManager.Instance.vipGemUsed);
+			initVipDialog(gem, currentVipLevel, PatchManager.Instance.vipSDs.Where(t => t.level == currentVipLevel+1).Select(t => t.cost).DefaultIfEmpty(-1).First(), GameManager.Instance.vipGemUsed);
 			vipLogo.GetComponent<VipLevelUpHandler>().vipLevelUp(currentVipLevel);
 			Camera.main.GetComponent<soundHandler>().runEffect("vipLevelUp");
 			yield return new WaitForSeconds(1.8f);
