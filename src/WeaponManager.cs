@@ -449,7 +449,7 @@ public class WeaponManager : MonoBehaviour {
 
 		// Only player-initiated adds are batched for the server. Calls with sendToServer false
 		// only rebuild the local queue, for example from saved state.
-		if(sendToServer)
+		if(sendToServer && (buildQueue[barracksIndex].Count < GameManager.Instance.slotCount[barracksIndex] || buildQueue[barracksIndex].Exists(t => t.Item1 == type)))
 			addToBuffer(type,1);		
 		for(int i = 0 ; i< buildQueue[barracksIndex].Count ; i++)
 		{
@@ -788,7 +788,7 @@ public class WeaponManager : MonoBehaviour {
 			weaponBar.now = buildTimers[barracksIndex];
 			gemToFinishWeaponsParent.transform.localPosition = new Vector3 (50.6f,21.6f,-1.5F);
 			int time = 0;
-			time = Instance.getBuildingQueueTime(GameManager.Instance.activeBarracksDialog);
+			time = Instance.getBuildingQueueTime(barracksIndex);
 			
 			// The remaining queue time is divided by the boost before it is turned into a gem
 			// price. Doubling the speed therefore halves the gems needed to finish.
