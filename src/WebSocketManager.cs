@@ -95,7 +95,7 @@ public class WebSocketManager : MonoBehaviour
         ws.OnMessage += (sender, e) =>
         {
             Debug.Log("message recevied from " + sender.ToString());
-            logMessage.Enqueue(e.RawData);
+            lock (logMessage) logMessage.Enqueue(e.RawData);
         };
 
         // As soon as the socket opens, the static-data version check and the server-time request
@@ -835,9 +835,14 @@ public class WebSocketManager : MonoBehaviour
             disconnect_time++;
             StartCoroutine(GameManager.Instance.showToastInternet());
         }
-        if (logMessage.Count > 0)
+        byte[] message = null;
+        lock (logMessage)
         {
-            byte[] message = logMessage.Dequeue();
+            if (logMessage.Count > 0)
+                message = logMessage.Dequeue();
+        }
+        if (message != null)
+        {
             MemoryStream ms = new MemoryStream();
             ms.Write(message, 0, message.Length);
             ms.Position = 0;
@@ -2523,7 +2528,6 @@ public class WebSocketManager : MonoBehaviour
         if (found)
         {
             Hashtable defender = objData["defender"] as Hashtable;
-            Debug.Log(obj.defender.profile.id + " : DEFENDER : ");
             // When there is no defender, the tokens are reset and the player returns to the city.
             if (defender == null)
             {
@@ -2534,6 +2538,7 @@ public class WebSocketManager : MonoBehaviour
                 gameManager.cloudOff();
                 return;
             }
+            Debug.Log(obj.defender.profile.id + " : DEFENDER : ");
             Hashtable profile = defender["profile"] as Hashtable;
             gameManager.matchMakingToken = (string)objData["matchMakingToken"];
             gameManager.battleToken = (string)defender["battleToken"];
