@@ -115,6 +115,7 @@ public class chest_health_manager : MonoBehaviour
 
         float tempDamage;
         var damager = collision.gameObject.GetComponent<Damager>();
+        if (damager == null) return;
 
         // Velocity-related damagers scale with squared impact speed: damage 2 at relative speed 3
         // gives 2 * 9 = 18.
