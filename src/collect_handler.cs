@@ -35,7 +35,7 @@ public class collect_handler : MonoBehaviour
         {
             // Shown at once only on a fresh load (first 10 s) when the mine isn't upgrading;
             // otherwise after 60 s.
-            if (!gm.BuildingUpdate[BuildingHandler.BuildingTypes.goldMine][goldMine.index] && Time.timeSinceLevelLoad < 10)
+            if (!gm.BuildingUpdate[goldMine.type][goldMine.index] && Time.timeSinceLevelLoad < 10)
             {
                 StartCoroutine(EnableMe(0));
             }
