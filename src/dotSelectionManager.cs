@@ -191,6 +191,7 @@ public class dotSelectionManager : MonoBehaviour {
 				    return;
 			    }
 			    RaycastHit hit = new RaycastHit ();
+			    woodSelected = false;
 			    if (!woodSelected) {
 				    if (Physics.Raycast (ray, out hit)) {
 					    if (hit.collider.gameObject.tag == "dot") {
@@ -208,8 +209,6 @@ public class dotSelectionManager : MonoBehaviour {
 				    
 				    }
 			    }
-			    // woodSelected may still be true from an earlier tap even when woodTarget is null
-			    // on this one; the flags are cleared only at the end of this branch.
 			    if (woodSelected && GameManager.Instance.playerId > 0) {
 				    GameManager.Instance.unSelectEditor ();
 				    woodSelectManager targetSelected = woodTarget.GetComponent<woodSelectManager> ();
