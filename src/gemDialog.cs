@@ -13,8 +13,8 @@ public class gemDialog : MonoBehaviour {
 		gm = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager> ();
 	}
     /// <summary>
-    /// Unlike ShowGemDialog this does not save enablePan into tempEnablePan, so HideGemDialog
-    /// restores whatever was saved by an earlier dialog.
+    /// Like ShowGemDialog this saves enablePan into tempEnablePan, so HideGemDialog
+    /// restores the pan state from before this dialog.
     /// </summary>
     public void ShowBoostDialog(System.Action action, int gemCount, bool barracks = false)
     {
@@ -31,6 +31,7 @@ public class gemDialog : MonoBehaviour {
 
         // totalX/totalY 0.5 centres the dialog; the hide methods use totalY 2 to move it off
         // screen.
+        GameManager.Instance.tempEnablePan = GameManager.Instance.enablePan;
         GetComponent<ui_availibility_handler>().totalPosition = true;
         GetComponent<ui_availibility_handler>().totalX = 0.5f;
         GetComponent<ui_availibility_handler>().totalY = 0.5f;
@@ -127,12 +128,13 @@ public class gemDialog : MonoBehaviour {
     
     
     /// <summary>
-    /// Does not save tempEnablePan; hiding restores the last saved value.
+    /// Saves enablePan into tempEnablePan; hiding restores the pan state from before this dialog.
     /// </summary>
     public void ShowGemGeneralDialog(System.Action action, int gemCount)
     {
         transform.Find("gemButton").GetComponentInChildren<tk2dTextMesh>().text = gemCount + "";
         transform.Find("text").GetComponent<tk2dTextMesh>().text = LanguageManager.Instance.GetText(LanguageManager.ShowableMessages.slotAdding, true);
+        GameManager.Instance.tempEnablePan = GameManager.Instance.enablePan;
         GetComponent<ui_availibility_handler>().totalPosition = true;
         GetComponent<ui_availibility_handler>().totalX = 0.5f;
         GetComponent<ui_availibility_handler>().totalY = 0.5f;
