@@ -83,8 +83,10 @@ public class phaseOneHandler : MonoBehaviour
         // directly from the panel shown by goState2_2.
         GameManager.Instance.goToTowerEditMode();
         GameManager.Instance.enablePan = false;
-        // The previous smoothCamera is not stopped here, so a move still running from goState2_1
-        // keeps competing with this one until it ends.
+        // The previous smoothCamera is stopped here, so a move still running from goState2_1
+        // does not compete with this one.
+        if (smoothCamera != null)
+            StopCoroutine(smoothCamera);
         smoothCamera = camSmooth(new Vector3(164f, 10f, -95f));
         StartCoroutine(smoothCamera);
         enableWoodCreation();
@@ -353,9 +355,9 @@ public class phaseOneHandler : MonoBehaviour
                 WebSocketManager.Instance.messageToken += 2;
             }
         }
-        // Only states[26] is hidden here; CourotineState6 later calls goForward from 26 to 28,
-        // which hides it again and shows the next panel.
-        states[26].SetActive(false);
+        // states[27] is hidden here; CourotineState6 later calls goForward from 26 to 28,
+        // which shows the next panel.
+        states[27].SetActive(false);
         StartCoroutine(CourotineState6());
     }
     IEnumerator CourotineState6()

@@ -47,13 +47,14 @@ public class TutorialTests
                 Press(run, "goState5_4");
                 run.Advance(1);
                 Assert.True(Shown("State5.4"));
-                // phaseOneHandler never hides State5.5: that panel hands straight on to goState6, whose press and
-                // fake create reply need the potential barracks that goState5_5's press removes 0.2 s later.
+                // State5.5 hands straight on to goState6, whose press and fake create reply need the potential
+                // barracks that goState5_5's press removes 0.2 s later; goState6 hides State5.5.
                 SendToTutorial("goState5_5");
                 SendToTutorial("goState6");
                 run.Advance(62);
                 Assert.Equal(1, run.Game.BarracksLevel[0]);
                 Assert.True(Shown("State6"));
+                Assert.False(Shown("State5.5"));
 
                 Press(run, "goState6_1", "goState6_2", "goState6_3");
                 Assert.True(Shown("State6.3"));
