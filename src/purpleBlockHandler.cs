@@ -4,6 +4,7 @@ public class purpleBlockHandler : MonoBehaviour {
 
 	public Material MagicMaterial;
 	private Material originalMats;
+	private Color originalColor;
 
 	public RuntimeAnimatorController MagicController;
 
@@ -12,6 +13,8 @@ public class purpleBlockHandler : MonoBehaviour {
 	/// Adds a new Animator on every call, so callers should call this only once per block.
 	/// </summary>
 	public void putMagicBuff(){
+		originalMats = gameObject.GetComponent<SpriteRenderer> ().material;
+		originalColor = gameObject.GetComponent<SpriteRenderer> ().color;
 		// Byte color: magenta tint at about 47 percent alpha.
 		gameObject.GetComponent<SpriteRenderer> ().color = new Color32 (216, 46, 186, 119);
 
@@ -29,5 +32,6 @@ public class purpleBlockHandler : MonoBehaviour {
 	public void removeBuff(){
 		transform.Find ("magicBuff").GetComponent<ParticleSystem> ().Play ();
 		gameObject.GetComponent<SpriteRenderer> ().material = originalMats;
+		gameObject.GetComponent<SpriteRenderer> ().color = originalColor;
 	}
 }
