@@ -52,10 +52,13 @@ public class spearThrowerHandler : MonoBehaviour
 	
 	void OnMouseUp ()
 	{
-		if(sp!=null)
+		if(pulling)
 		{
 			pulling = false;
 			handle.transform.rotation = Quaternion.Euler(new Vector3(0,0,20));
+		}
+		if(sp!=null)
+		{
 			sp.decrising = false;	
 		}
 	}
