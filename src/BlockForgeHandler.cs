@@ -64,17 +64,17 @@ public class BlockForgeHandler : MonoBehaviour
         this.toForgeBlock = shards;
         // importShards always returns exactly four entries, so this loop assumes shardParents has
         // at most four slots.
-        List<Tuple<string, int>> list = this.importShards(shards);
+        List<Tuple<string, int>> shardSlots = this.importShards(shards);
         for (int i = 0; i < this.shardParents.Length; i++)
         {
-            if (list[i].Item1 != "-")
+            if (shardSlots[i].Item1 != "-")
             {
-                Debug.Log(list[i].ToString());
+                Debug.Log(shardSlots[i].ToString());
                 this.shardParents[i].SetActive(true);
-                tk2dSprite component = this.shardParents[i].transform.GetChild(0).Find("Shard").GetComponent<tk2dSprite>();
-                component.SetSprite(component.GetSpriteIdByName(list[i].Item1));
+                tk2dSprite shardSprite = this.shardParents[i].transform.GetChild(0).Find("Shard").GetComponent<tk2dSprite>();
+                shardSprite.SetSprite(shardSprite.GetSpriteIdByName(shardSlots[i].Item1));
                 this.shardParents[i].transform.GetChild(0).gameObject.SetActive(true);
-                this.shardParents[i].transform.GetChild(0).Find("Shard/count").GetComponent<tk2dTextMesh>().text = list[i].Item2 + string.Empty;
+                this.shardParents[i].transform.GetChild(0).Find("Shard/count").GetComponent<tk2dTextMesh>().text = shardSlots[i].Item2 + string.Empty;
             }
             else
             {
@@ -267,42 +267,42 @@ public class BlockForgeHandler : MonoBehaviour
     /// </summary>
     private List<Tuple<string, int>> importShards(BlockStaticData shardType)
     {
-        List<Tuple<string, int>> list = new List<Tuple<string, int>>();
+        List<Tuple<string, int>> slots = new List<Tuple<string, int>>();
         if (shardType.blueShardCount != 0)
         {
-            list.Add(new Tuple<string, int>("t2", shardType.blueShardCount));
+            slots.Add(new Tuple<string, int>("t2", shardType.blueShardCount));
         }
         if (shardType.redShardCount != 0)
         {
-            list.Add(new Tuple<string, int>("t1", shardType.redShardCount));
+            slots.Add(new Tuple<string, int>("t1", shardType.redShardCount));
         }
         if (shardType.yellowShardCount != 0)
         {
-            list.Add(new Tuple<string, int>("t6", shardType.yellowShardCount));
+            slots.Add(new Tuple<string, int>("t6", shardType.yellowShardCount));
         }
         if (shardType.brownShardCount != 0)
         {
-            list.Add(new Tuple<string, int>("t3", shardType.brownShardCount));
+            slots.Add(new Tuple<string, int>("t3", shardType.brownShardCount));
         }
         if (shardType.cyanShardCount != 0)
         {
-            list.Add(new Tuple<string, int>("t7", shardType.cyanShardCount));
+            slots.Add(new Tuple<string, int>("t7", shardType.cyanShardCount));
         }
         if (shardType.greenShardCount != 0)
         {
-            list.Add(new Tuple<string, int>("t4", shardType.greenShardCount));
+            slots.Add(new Tuple<string, int>("t4", shardType.greenShardCount));
         }
         if (shardType.purpleShardCount != 0)
         {
-            list.Add(new Tuple<string, int>("t5", shardType.purpleShardCount));
+            slots.Add(new Tuple<string, int>("t5", shardType.purpleShardCount));
         }
         // With more than four non-zero colours the count passes four and never equals it again, so
         // the loop never ends; costs must use at most four colours.
-        while (list.Count != 4)
+        while (slots.Count != 4)
         {
-            list.Add(new Tuple<string, int>("-", 0));
+            slots.Add(new Tuple<string, int>("-", 0));
         }
-        return list;
+        return slots;
     }
 
     /// <summary>
@@ -312,76 +312,76 @@ public class BlockForgeHandler : MonoBehaviour
     public void importShardsInForgery(Shard shardType)
     {
         Transform shardList = base.transform.Find("ShardList");
-        int num = 0;
-        foreach (Transform transform in shardList.transform)
+        int total = 0;
+        foreach (Transform child in shardList.transform)
         {
             // Destroy takes effect at the end of the frame, so old icons stay in the hierarchy
             // until then alongside the new ones.
-            UnityEngine.Object.Destroy(transform.gameObject);
+            UnityEngine.Object.Destroy(child.gameObject);
         }
         for (int i = 0; i < 7; i++)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.rewardPrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(new Vector3(0f, 0f, 0f)));
-            gameObject.transform.parent = shardList;
-            gameObject.transform.localScale = new Vector3(0.7f, 0.7f, 1f);
+            GameObject shardIcon = UnityEngine.Object.Instantiate<GameObject>(this.rewardPrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(new Vector3(0f, 0f, 0f)));
+            shardIcon.transform.parent = shardList;
+            shardIcon.transform.localScale = new Vector3(0.7f, 0.7f, 1f);
             // Index 0 to 4 go in the top row 10 units apart; 5 and 6 wrap to a second row 9.6
             // lower, e.g. i=6 gives x=15.5, y=-14.7.
-            gameObject.transform.localPosition = new Vector3(5.5f + 10f * (float)(i % 5), -5.1f - ((i <= 4) ? 0f : 9.6f), 0f);
-            Transform transform2 = gameObject.transform.FindChild("chest_icon");
-            Transform transform3 = gameObject.transform.FindChild("count");
-            gameObject.transform.FindChild("multiplier").GetComponent<tk2dTextMesh>().text = string.Empty;
-            tk2dSprite component = transform2.GetComponent<tk2dSprite>();
-            tk2dTextMesh component2 = transform3.GetComponent<tk2dTextMesh>();
+            shardIcon.transform.localPosition = new Vector3(5.5f + 10f * (float)(i % 5), -5.1f - ((i <= 4) ? 0f : 9.6f), 0f);
+            Transform icon = shardIcon.transform.FindChild("chest_icon");
+            Transform count = shardIcon.transform.FindChild("count");
+            shardIcon.transform.FindChild("multiplier").GetComponent<tk2dTextMesh>().text = string.Empty;
+            tk2dSprite iconSprite = icon.GetComponent<tk2dSprite>();
+            tk2dTextMesh countText = count.GetComponent<tk2dTextMesh>();
             if (i == 0)
             {
-                component.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_blue");
-                component2.text = shardType.blueCount + string.Empty;
-                num += shardType.blueCount;
+                iconSprite.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_blue");
+                countText.text = shardType.blueCount + string.Empty;
+                total += shardType.blueCount;
             }
             if (i == 1)
             {
-                component.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_red");
-                component2.text = shardType.redCount + string.Empty;
-                num += shardType.redCount;
+                iconSprite.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_red");
+                countText.text = shardType.redCount + string.Empty;
+                total += shardType.redCount;
             }
             if (i == 2)
             {
-                component.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_yellow");
-                component2.text = shardType.yellowCount + string.Empty;
-                num += shardType.yellowCount;
+                iconSprite.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_yellow");
+                countText.text = shardType.yellowCount + string.Empty;
+                total += shardType.yellowCount;
             }
             if (i == 3)
             {
-                component.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_green");
-                component2.text = shardType.greenCount + string.Empty;
-                num += shardType.greenCount;
+                iconSprite.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_green");
+                countText.text = shardType.greenCount + string.Empty;
+                total += shardType.greenCount;
             }
             if (i == 4)
             {
-                component.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_brown");
-                component2.text = shardType.brownCount + string.Empty;
-                num += shardType.brownCount;
+                iconSprite.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_brown");
+                countText.text = shardType.brownCount + string.Empty;
+                total += shardType.brownCount;
             }
             if (i == 5)
             {
-                component.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_cyan");
-                component2.text = shardType.cyanCount + string.Empty;
-                num += shardType.cyanCount;
+                iconSprite.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_cyan");
+                countText.text = shardType.cyanCount + string.Empty;
+                total += shardType.cyanCount;
             }
             if (i == 6)
             {
-                component.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_purple");
-                component2.text = shardType.purpleCount + string.Empty;
-                num += shardType.purpleCount;
+                iconSprite.transform.GetComponent<tk2dSprite>().spriteId = RewardManager.Instance.getShardSpriteIdByName("rwd_shard_purple");
+                countText.text = shardType.purpleCount + string.Empty;
+                total += shardType.purpleCount;
             }
-            transform3.transform.GetComponent<tk2dTextMesh>().color = Color.white;
+            count.transform.GetComponent<tk2dTextMesh>().color = Color.white;
         }
         // First throws when no armory entry matches the current level, and the text falls back to
         // "-/-".
         try
         {
             GameObject.
-            Find("shards_count_in_armory").GetComponent<tk2dTextMesh>().text = num.ToString() + "^c963f/" + PatchManager.Instance.armorySDs.First((armorySD t) => t.level == GameManager.Instance.ArmoryLevel).shardCapacity;
+            Find("shards_count_in_armory").GetComponent<tk2dTextMesh>().text = total.ToString() + "^c963f/" + PatchManager.Instance.armorySDs.First((armorySD t) => t.level == GameManager.Instance.ArmoryLevel).shardCapacity;
         }
         catch (Exception)
         {
@@ -424,118 +424,117 @@ public class BlockForgeHandler : MonoBehaviour
     {
         // The new-block badges are hidden first and shown again below only if some block is not on
         // the tower.
-        GameObject[] array = GameObject.FindGameObjectsWithTag("newBlockBadge");
-        for (int i = 0; i < array.Length; i++)
+        GameObject[] newBlockBadges = GameObject.FindGameObjectsWithTag("newBlockBadge");
+        for (int i = 0; i < newBlockBadges.Length; i++)
         {
-            array[i].transform.localScale = Vector3.zero;
+            newBlockBadges[i].transform.localScale = Vector3.zero;
         }
         this.playerBlocks = blockListResponse.blockItems;
-        GameObject gameObject = GameObject.Find("BlockUpgradeList");
-        GameObject gameObject2 = GameObject.Find("BlockPlacementPos");
-        foreach (Transform transform in gameObject.transform)
+        GameObject upgradeList = GameObject.Find("BlockUpgradeList");
+        GameObject placementList = GameObject.Find("BlockPlacementPos");
+        foreach (Transform child in upgradeList.transform)
         {
-            UnityEngine.Object.Destroy(transform.gameObject);
+            UnityEngine.Object.Destroy(child.gameObject);
         }
-        foreach (Transform transform2 in gameObject2.transform)
+        foreach (Transform child in placementList.transform)
         {
-            UnityEngine.Object.Destroy(transform2.gameObject);
+            UnityEngine.Object.Destroy(child.gameObject);
         }
         // The upgrade grid fills columns of three 14.5 apart; after every third block it moves 14
         // to the right and the scroll area grows by 14.
-        Vector2 vector = new Vector2(5.9f, 0f);
-        Vector2 vector2 = new Vector2(0f, -20f);
+        Vector2 upgradePos = new Vector2(5.9f, 0f);
+        Vector2 placementPos = new Vector2(0f, -20f);
         for (int j = 0; j < blockListResponse.blockItems.Count; j++)
         {
             BlockItem blockItem = blockListResponse.blockItems[j];
-            GameObject gameObject3 = UnityEngine.Object.Instantiate<GameObject>(this.blockListItem, base.transform);
-            GameObject gameObject4 = UnityEngine.Object.Instantiate(Resources.Load("shardInfoButtonInArmoryList"), base.transform) as GameObject;
-            gameObject3.transform.parent = gameObject.transform;
-            gameObject3.transform.localPosition = vector;
-            gameObject3.transform.Translate(new Vector3(0f, 0f, 414f), Space.Self);
-            gameObject3.GetComponent<tk2dSprite>().spriteId = BlockForgeHandler.getBlockSpriteIdByType((BlockHandler.BlockType)blockItem.type);
-            gameObject3.transform.Find("level").GetComponent<tk2dTextMesh>().text = blockItem.level + string.Empty;
-            gameObject3.GetComponent<selectBlockHandler>().Updating = true;
-            gameObject3.GetComponent<selectBlockHandler>().placment = false;
-            gameObject3.GetComponent<selectBlockHandler>().thisBlock = blockItem;
-            gameObject3.GetComponent<selectBlockHandler>().armoryMain = base.gameObject;
-            gameObject4.transform.parent = gameObject3.transform;
-            gameObject4.transform.localPosition = new Vector3(3.83f, 4.13f, 0f);
-            gameObject4.transform.localScale = Vector3.one * 0.8f;
-            gameObject4.GetComponent<weaponInfoButtonHandler>().levelifBlock = blockItem.level;
-            gameObject4.GetComponent<weaponInfoButtonHandler>().typeifBlock = (BlockHandler.BlockType)blockItem.type;
-            gameObject4.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, -580f);
-            vector -= new Vector2(0f, 14.5f);
+            GameObject upgradeItem = UnityEngine.Object.Instantiate<GameObject>(this.blockListItem, base.transform);
+            GameObject infoButton = UnityEngine.Object.Instantiate(Resources.Load("shardInfoButtonInArmoryList"), base.transform) as GameObject;
+            upgradeItem.transform.parent = upgradeList.transform;
+            upgradeItem.transform.localPosition = upgradePos;
+            upgradeItem.transform.Translate(new Vector3(0f, 0f, 414f), Space.Self);
+            upgradeItem.GetComponent<tk2dSprite>().spriteId = BlockForgeHandler.getBlockSpriteIdByType((BlockHandler.BlockType)blockItem.type);
+            upgradeItem.transform.Find("level").GetComponent<tk2dTextMesh>().text = blockItem.level + string.Empty;
+            upgradeItem.GetComponent<selectBlockHandler>().Updating = true;
+            upgradeItem.GetComponent<selectBlockHandler>().placment = false;
+            upgradeItem.GetComponent<selectBlockHandler>().thisBlock = blockItem;
+            upgradeItem.GetComponent<selectBlockHandler>().armoryMain = base.gameObject;
+            infoButton.transform.parent = upgradeItem.transform;
+            infoButton.transform.localPosition = new Vector3(3.83f, 4.13f, 0f);
+            infoButton.transform.localScale = Vector3.one * 0.8f;
+            infoButton.GetComponent<weaponInfoButtonHandler>().levelifBlock = blockItem.level;
+            infoButton.GetComponent<weaponInfoButtonHandler>().typeifBlock = (BlockHandler.BlockType)blockItem.type;
+            infoButton.GetComponent<BoxCollider>().center = new Vector3(0f, 0f, -580f);
+            upgradePos -= new Vector2(0f, 14.5f);
             if (j % 3 == 2)
             {
-                vector = new Vector2(vector.x + 14f, 0f);
-                gameObject.transform.parent.GetComponent<tk2dUIScrollableArea>().ContentLength += 14f;
+                upgradePos = new Vector2(upgradePos.x + 14f, 0f);
+                upgradeList.transform.parent.GetComponent<tk2dUIScrollableArea>().ContentLength += 14f;
             }
         }
         // OrderBy is stable and false sorts before true, so blocks not on the tower come first in
         // their original order.
-        List<BlockItem> list = blockListResponse.blockItems.OrderBy((BlockItem m) => GameManager.Instance.playerTowerObj.blocks.Any((TowerDataObject.BlockData t) => t.id == m.id)).ToList<BlockItem>();
-        if (list.Count == 0)
+        List<BlockItem> sortedBlocks = blockListResponse.blockItems.OrderBy((BlockItem m) => GameManager.Instance.playerTowerObj.blocks.Any((TowerDataObject.BlockData t) => t.id == m.id)).ToList<BlockItem>();
+        if (sortedBlocks.Count == 0)
         {
-            GameObject gameObject5 = UnityEngine.Object.Instantiate(Resources.Load("titleRow"), base.transform) as GameObject;
-            gameObject5.GetComponentInChildren<tk2dTextMesh>().text = LanguageManager.Instance.GetText(LanguageManager.ShowableMessages.noblocks, true);
-            gameObject5.transform.parent = gameObject2.transform;
-            gameObject5.transform.localPosition = new Vector2(70f, vector2.y);
-            vector2 += new Vector2(0f, -15f);
-            gameObject5.transform.localScale = Vector3.one;
+            GameObject noBlocksTitle = UnityEngine.Object.Instantiate(Resources.Load("titleRow"), base.transform) as GameObject;
+            noBlocksTitle.GetComponentInChildren<tk2dTextMesh>().text = LanguageManager.Instance.GetText(LanguageManager.ShowableMessages.noblocks, true);
+            noBlocksTitle.transform.parent = placementList.transform;
+            noBlocksTitle.transform.localPosition = new Vector2(70f, placementPos.y);
+            placementPos += new Vector2(0f, -15f);
+            noBlocksTitle.transform.localScale = Vector3.one;
         }
-        bool flag = false;
-        int num = 0;
-        for (int k = 0; k < list.Count; k++)
+        bool lastOnTower = false;
+        int sectionCount = 0;
+        for (int k = 0; k < sortedBlocks.Count; k++)
         {
-            BlockItem block = list[k];
-            bool flag2 = GameManager.Instance.playerTowerObj.blocks.Any((TowerDataObject.BlockData t) => t.id == block.id);
-            if (!flag2)
+            BlockItem block = sortedBlocks[k];
+            bool onTower = GameManager.Instance.playerTowerObj.blocks.Any((TowerDataObject.BlockData t) => t.id == block.id);
+            if (!onTower)
             {
-                GameObject[] array2 = array;
-                for (int l = 0; l < array2.Length; l++)
+                for (int l = 0; l < newBlockBadges.Length; l++)
                 {
-                    array2[l].transform.localScale = Vector3.one;
+                    newBlockBadges[l].transform.localScale = Vector3.one;
                 }
             }
-            // At the first tower block the column counter restarts and a 20-unit gap opens, so a
+            // At the first tower block the section count restarts and a 20-unit gap opens, so a
             // "used" title starts a new section.
-            if (!flag && flag2)
+            if (!lastOnTower && onTower)
             {
-                num = 0;
-                vector2 = new Vector2(0f, vector2.y - 20f);
-                gameObject2.transform.parent.GetComponent<tk2dUIScrollableArea>().ContentLength += 20f;
+                sectionCount = 0;
+                placementPos = new Vector2(0f, placementPos.y - 20f);
+                placementList.transform.parent.GetComponent<tk2dUIScrollableArea>().ContentLength += 20f;
             }
-            if (num == 0)
+            if (sectionCount == 0)
             {
-                GameObject gameObject6 = UnityEngine.Object.Instantiate(Resources.Load("titleRow"), base.transform) as GameObject;
-                gameObject6.GetComponentInChildren<tk2dTextMesh>().text = LanguageManager.Instance.GetText((!flag2) ? LanguageManager.ShowableMessages.availableBlocks : LanguageManager.ShowableMessages.usedBlocks, true);
-                gameObject6.transform.parent = gameObject2.transform;
-                gameObject6.transform.localPosition = new Vector2(70f, vector2.y);
-                vector2 += new Vector2(0f, -15f);
-                gameObject6.transform.localScale = Vector3.one;
+                GameObject titleRow = UnityEngine.Object.Instantiate(Resources.Load("titleRow"), base.transform) as GameObject;
+                titleRow.GetComponentInChildren<tk2dTextMesh>().text = LanguageManager.Instance.GetText((!onTower) ? LanguageManager.ShowableMessages.availableBlocks : LanguageManager.ShowableMessages.usedBlocks, true);
+                titleRow.transform.parent = placementList.transform;
+                titleRow.transform.localPosition = new Vector2(70f, placementPos.y);
+                placementPos += new Vector2(0f, -15f);
+                titleRow.transform.localScale = Vector3.one;
             }
-            GameObject gameObject7 = UnityEngine.Object.Instantiate<GameObject>(this.blockListItem, base.transform);
-            gameObject7.transform.parent = gameObject2.transform;
-            gameObject7.transform.localPosition = vector2;
-            gameObject7.GetComponent<tk2dSprite>().spriteId = BlockForgeHandler.getBlockSpriteIdByType((BlockHandler.BlockType)block.type);
-            gameObject7.transform.Find("level").GetComponent<tk2dTextMesh>().text = block.level + string.Empty;
-            gameObject7.GetComponent<selectBlockHandler>().placment = true;
-            gameObject7.GetComponent<selectBlockHandler>().available = !flag2;
-            gameObject7.GetComponent<selectBlockHandler>().Updating = false;
-            gameObject7.GetComponent<selectBlockHandler>().thisBlock = block;
-            gameObject7.GetComponent<selectBlockHandler>().blockId = (int)block.id;
-            gameObject7.GetComponent<selectBlockHandler>().type = (BlockHandler.BlockType)block.type;
-            gameObject7.GetComponent<selectBlockHandler>().armoryMain = base.gameObject;
-            vector2 += new Vector2(30.5f, 0f);
+            GameObject placementItem = UnityEngine.Object.Instantiate<GameObject>(this.blockListItem, base.transform);
+            placementItem.transform.parent = placementList.transform;
+            placementItem.transform.localPosition = placementPos;
+            placementItem.GetComponent<tk2dSprite>().spriteId = BlockForgeHandler.getBlockSpriteIdByType((BlockHandler.BlockType)block.type);
+            placementItem.transform.Find("level").GetComponent<tk2dTextMesh>().text = block.level + string.Empty;
+            placementItem.GetComponent<selectBlockHandler>().placment = true;
+            placementItem.GetComponent<selectBlockHandler>().available = !onTower;
+            placementItem.GetComponent<selectBlockHandler>().Updating = false;
+            placementItem.GetComponent<selectBlockHandler>().thisBlock = block;
+            placementItem.GetComponent<selectBlockHandler>().blockId = (int)block.id;
+            placementItem.GetComponent<selectBlockHandler>().type = (BlockHandler.BlockType)block.type;
+            placementItem.GetComponent<selectBlockHandler>().armoryMain = base.gameObject;
+            placementPos += new Vector2(30.5f, 0f);
             // Rows hold six blocks 30.5 apart; after the sixth the row drops by 30 and the scroll
             // area grows by 30.
-            if (num % 6 == 5)
+            if (sectionCount % 6 == 5)
             {
-                vector2 = new Vector2(0f, vector2.y - 30f);
-                gameObject2.transform.parent.GetComponent<tk2dUIScrollableArea>().ContentLength += 30f;
+                placementPos = new Vector2(0f, placementPos.y - 30f);
+                placementList.transform.parent.GetComponent<tk2dUIScrollableArea>().ContentLength += 30f;
             }
-            flag = flag2;
-            num++;
+            lastOnTower = onTower;
+            sectionCount++;
         }
     }
 }
