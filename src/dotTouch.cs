@@ -92,18 +92,18 @@ public class dotTouch : MonoBehaviour
 
 		woodPlunk = GameManager.Instance.getMaterial ();
 
-		bool flag = false;
+		bool plankBuilt = false;
 		// Looks for a point already armed by an earlier tap; if none is found, this point becomes
 		// the armed one.
 		foreach (GameObject go in dots) {
 			if (go.GetComponent<dotTouch> ().plunkStart) {
 				//check if go is neignoor
-				flag = true;
+				plankBuilt = true;
 				// An armed point out of range is disarmed and nothing is built, so the player has
 				// to start again.
 				if (Vector2.Distance (go.transform.position, transform.position) > 50.1f ||
 				    Vector2.Distance (go.transform.position, transform.position) < 1f) {
-					flag = false;
+					plankBuilt = false;
 					go.GetComponent<dotTouch> ().plunkStart = false;
 					break;
 				}
@@ -150,7 +150,7 @@ public class dotTouch : MonoBehaviour
 				break;
 			}
 		}
-		if (flag == false) {
+		if (plankBuilt == false) {
 			plunkStart = true;
 			return;
 		} else {
