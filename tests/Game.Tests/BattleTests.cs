@@ -4,7 +4,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Matchmaking, the battle, revenge, visits and the battle lists (issue 11).</summary>
+/// <summary>Matchmaking, the battle, revenge, visits and the battle lists.</summary>
 public class BattleTests
 {
     /// <summary>Another device the server holds, with the castle a new player gets; the game's device is "testuser2".</summary>
@@ -185,7 +185,7 @@ public class BattleTests
                 p.Weapons.First(w => w.t == 12).c = 2;
                 p.Weapons.First(w => w.t == 14).c = 2;
                 p.Weapons.First(w => w.t == 47).c = 2;
-                // The town hall's upgrade runs through the battle, its building hidden meanwhile (issue 29).
+                // The town hall's upgrade runs through the battle, its building hidden meanwhile.
                 BuildingState hall = p.Buildings.First(b => b.Type == BuildingHandler.BuildingTypes.townHall);
                 hall.UpgradeDuration = 400;
                 hall.UpgradeEnd = ServerState.Now() + 400000L;

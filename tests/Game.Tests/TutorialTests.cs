@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The offline tutorial of a new device (jobs.md job 35): the fake profile and castle, the phase-one panels
+/// The offline tutorial of a new device: the fake profile and castle, the phase-one panels
 /// (each button press is the goState method its panel's button calls), the planks, the barracks, a weapon,
 /// the dummy battle, and the registration that follows.
 /// </summary>
