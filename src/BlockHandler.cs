@@ -1043,7 +1043,7 @@ public class BlockHandler : MonoBehaviour
         if (intPosition != oldPos)
         {
             AddMoveRemoveBlockRequest req = new AddMoveRemoveBlockRequest();
-            req.command = 109;
+            req.command = (int)WebSocketCommand.Command.MOVE_BLOCK;
             req.id = id;
             req.newPosition = intPosition;
             req.blockType = (int)GameManager.Instance.playerTowerObj.getBlockById(id).blockType;

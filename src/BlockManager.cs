@@ -93,7 +93,7 @@ public class BlockManager : MonoBehaviour
     public void CreateShard(BlockHandler.BlockType typeForNewBlock, int id, int level)
     {
         GeneralWebSocketMessage mainMessage = new GeneralWebSocketMessage();
-        mainMessage.command = 118;
+        mainMessage.command = (int)WebSocketCommand.Command.FIRST_VALID_POS_BLOCK;
 
         Action doOnResponse = () => {
             // Subtracts the requirement from the held count, e.g. 45 held minus 30 needed leaves
@@ -117,7 +117,7 @@ public class BlockManager : MonoBehaviour
             GameManager.Instance.playerTowerObj.addBlockToTower(toAdd);
 
             AddMoveRemoveBlockRequest messageToServer2 = new AddMoveRemoveBlockRequest();
-            messageToServer2.command = 108;
+            messageToServer2.command = (int)WebSocketCommand.Command.ADD_BLOCK;
             messageToServer2.id = id;
             messageToServer2.blockType = (int)typeForNewBlock;
             messageToServer2.position = script2.intPosition;

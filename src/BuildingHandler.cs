@@ -297,7 +297,7 @@ public class BuildingHandler : MonoBehaviour
         if (intPosition != oldPos)
         {
             AddMoveBuildingRequest req = new AddMoveBuildingRequest();
-            req.command = 107;
+            req.command = (int)WebSocketCommand.Command.MOVE_BUILDING;
             req.id = this.id;
             req.buildingType = (int)type;
             req.newPosition = intPosition;

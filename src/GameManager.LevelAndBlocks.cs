@@ -19,7 +19,7 @@ public partial class GameManager : MonoBehaviour
         var block = playerTowerObj.blocks.Where(t => t.id == selectedBuildingId).ToList()[0];
 
         AddMoveRemoveBlockRequest addMoveBlockReq = new AddMoveRemoveBlockRequest();
-        addMoveBlockReq.command = 110;
+        addMoveBlockReq.command = (int)WebSocketCommand.Command.REMOVE_BLOCK;
         addMoveBlockReq.blockType = (int)block.blockType;
         addMoveBlockReq.id = block.id;
 

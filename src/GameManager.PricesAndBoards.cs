@@ -479,7 +479,7 @@ public partial class GameManager : MonoBehaviour
 				var old = playerTowerObj.woodsPosition[i].material;
 				playerTowerObj.woodsPosition[i].material = mat;
 				var cmrpr = new AddChangeMoveRemovePlunkRequest();
-				cmrpr.command = 113;
+				cmrpr.command = (int)WebSocketCommand.Command.CHANGE_PLUNK;
 				cmrpr.startPosition = convertXYtoIntPos(x1, y1);
 				cmrpr.endPosition = convertXYtoIntPos(x2, y2);
 				cmrpr.plunkType = mat;

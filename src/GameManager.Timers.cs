@@ -19,7 +19,7 @@ public partial class GameManager : MonoBehaviour
             if (serverSendAliveTimer <= 0 && Time.time - noInputTimeStart < 35)
             {
                 GeneralWebSocketMessage xx = new GeneralWebSocketMessage();
-                xx.command = 64;
+                xx.command = (int)WebSocketCommand.Command.GET_SERVER_TIME;
                 WebSocketManager.Instance.ConvertToMsgPckAndSend(xx, null, null, null);
                 // Reset happens only after a ping is sent, so there are 30 ticks between pings.
                 serverSendAliveTimer = 30;

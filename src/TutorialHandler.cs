@@ -226,7 +226,7 @@ public class TutorialHandler : MonoBehaviour {
 		player.xp = 0;
 		player.message = null;
 		player.status = "okay";
-		player.command = 0;
+		player.command = (int)WebSocketCommand.Command.PLAYER_PROFILE;
 		player.sendTime = 1503906615071;
 		player.wsMessageId = 1;
 		player.payload = null;

@@ -43,7 +43,7 @@ public class dotSelectionManager : MonoBehaviour {
 			woodSelfManager w = LastSelectedWood.gameObject.GetComponent<woodSelfManager> ();
 			GameManager.Instance.removeWoodFromTowerFile (w.intX1, w.intY1, w.intX2, w.intY2);
 			AddChangeMoveRemovePlunkRequest request = new AddChangeMoveRemovePlunkRequest ();
-			request.command = 114;
+			request.command = (int)WebSocketCommand.Command.REMOVE_PLUNK;
 			request.startPosition = GameManager.convertXYtoIntPos (w.intX1, w.intY1);
 			request.endPosition = GameManager.convertXYtoIntPos (w.intX2, w.intY2);
 			// Both callbacks do nothing, so the plank is removed locally even if the server

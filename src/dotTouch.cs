@@ -134,7 +134,7 @@ public class dotTouch : MonoBehaviour
 				GameManager.Instance.lastWoodObj = wood;
 
 				AddChangeMoveRemovePlunkRequest req = new AddChangeMoveRemovePlunkRequest();
-				req.command = 111;
+				req.command = (int)WebSocketCommand.Command.ADD_PLUNK;
 				req.startPosition = GameManager.convertXYtoIntPos(xpos,ypos);
 				req.endPosition = GameManager.convertXYtoIntPos(x1,y1);
 				req.plunkType = GameManager.Instance.selectedMaterialIndex;

@@ -278,7 +278,7 @@ public class phaseOneHandler : MonoBehaviour
         WebSocketManager.Instance.messageToken += 2;
         FindAvailablePositionResponse res = TutorialHandler.PrepareFakeValidPosition();
         res.wsMessageId = WebSocketManager.Instance.messageToken;
-        res.command = 117;
+        res.command = (int)WebSocketCommand.Command.FIRST_VALID_POS;
         MemoryStream stream = new MemoryStream();
         // The stream is rewound after Serialize so the buffer starts at the message.
         stream.Position = 0;
@@ -346,7 +346,7 @@ public class phaseOneHandler : MonoBehaviour
                 // as a create-barracks reply.
                 CreateBarrackResponse res = TutorialHandler.PrepareFakeCreateBarracks();
                 res.wsMessageId = WebSocketManager.Instance.messageToken;
-                res.command = 5;
+                res.command = (int)WebSocketCommand.Command.CREATE_BARRACK;
                 MemoryStream stream = new MemoryStream();
                 stream.Position = 0;
                 GameDevWare.Serialization.MsgPack.Serialize(res, stream, false);
