@@ -18,9 +18,9 @@ public partial class GameManager : MonoBehaviour
             // Pings only if the player gave input within the last 35 seconds.
             if (serverSendAliveTimer <= 0 && Time.time - noInputTimeStart < 35)
             {
-                GeneralWebSocketMessage xx = new GeneralWebSocketMessage();
-                xx.command = (int)WebSocketCommand.Command.GET_SERVER_TIME;
-                WebSocketManager.Instance.ConvertToMsgPckAndSend(xx, null, null, null);
+                GeneralWebSocketMessage ping = new GeneralWebSocketMessage();
+                ping.command = (int)WebSocketCommand.Command.GET_SERVER_TIME;
+                WebSocketManager.Instance.ConvertToMsgPckAndSend(ping, null, null, null);
                 // Reset happens only after a ping is sent, so there are 30 ticks between pings.
                 serverSendAliveTimer = 30;
             }
