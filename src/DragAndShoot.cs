@@ -109,7 +109,7 @@ public class DragAndShoot : MonoBehaviour
         // The preview uses unrounded unit forces, while the shot rounds them to two decimals, so
         // the drawn path and the real flight can differ slightly.
         if (bullet != null)
-            DrawTraject(bullet.transform.position, new Vector2((float)shootingXForce, (float)shootingYForce));
+            DrawTraject(bullet.transform.position, new Vector2(shootingXForce, shootingYForce));
     }
 
     void OnMouseUp()
