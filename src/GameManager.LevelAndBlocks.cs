@@ -137,7 +137,7 @@ public partial class GameManager : MonoBehaviour
     public void increaseXP(int increamentalXP, bool updateUI = true)
     {
         // XP needed for the next level grows by 50 per level up to level 200, then by 500 per
-        // level. At level 10 it is 500; at 200 it is 10000; at 201 it is 10450.
+        // level. At level 10 it is 500; at 200 it is 10000; at 201 it is 10950.
         int needXP = (currentLevel <= 200) ? (currentLevel * 50) :
             ((currentLevel - 199) * 500 + 9950);
         // A gain that exactly fills the bar still levels up. The leftover is fed back in, so one
