@@ -164,9 +164,6 @@ public class DragAndShootMulty : MonoBehaviour
 			}
 			
 			GetComponent<LineRenderer>().enabled = false;
-			
-			// reenable camera pan
-			Camera.main.gameObject.GetComponent<panCamera>().enabled = true;
 		
 			springBack = true;
 			// 3.14 approximates pi; the direction is rounded to two decimals, e.g. angle 45 gives
