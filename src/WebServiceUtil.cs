@@ -10,7 +10,7 @@ using GameDevWare.Serialization;
 public static class WebServiceUtil
 {
     private static System.Action pendingAction;
-    public static string baseUrl = "http://gameserver.example:80/castlesbattle/";
+    public static string baseUrl = "https://gameserver.example/castlesbattle/";
     public static string revangeScoutUrl = "api/v1/battle/revenge_scout/";
     public static string oilSlotBuyUrl = "api/v1/building/town/oil_barrack/buy_slot";
     public static string rewardUrl = "api/v1/reward/collect_daily_reward";

@@ -85,9 +85,8 @@ public class WebSocketManager : MonoBehaviour
     {
         var tem = WebServiceUtil.baseUrl + string.Empty;
 
-        // Only a plain http: base URL is turned into ws:. Any other scheme passes through
-        // unchanged.
-        string wsUrl = tem.Replace("http:", "ws:");
+        // An https: base URL is turned into wss:, a plain http: one into ws:.
+        string wsUrl = tem.Replace("https:", "wss:").Replace("http:", "ws:");
 
         ws = new WebSocketSharp.WebSocket(wsUrl + "endpoint/" + token);
         // websocket-sharp raises this event off the Unity main thread. The raw bytes are only
