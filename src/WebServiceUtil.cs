@@ -1102,7 +1102,7 @@ public static class WebServiceUtil
         CancelWeaponBuildRequest request = new CancelWeaponBuildRequest();
         request.command = (byte)WebSocketCommand.Command.CANCEL_WEAPON_BUILD;
         request.barrackType = index < 2 ? 1 : 2;
-        request.barrackId = gameManager.barracksId[gameManager.activeBarracksDialog];
+        request.barrackId = index < 2 ? gameManager.barracksId[gameManager.activeBarracksDialog] : gameManager.oilBarracksId[0];
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null);
     }
     
