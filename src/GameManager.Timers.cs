@@ -240,11 +240,11 @@ public partial class GameManager : MonoBehaviour
         }
         for (int i = 0; i < 2; i++)
         {
-            if (BarracksBoosting[i])
+            if (OilBarracksBoosting[i])
             {
-                if (BarracksBoostingTimer[i] == 0)
+                if (OilBarracksBoostingTimer[i] == 0)
                 {
-                    BarracksBoosting[i] = false;
+                    OilBarracksBoosting[i] = false;
                     this.UpdateBuildingStates();
                 }
             }

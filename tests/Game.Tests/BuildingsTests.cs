@@ -307,6 +307,11 @@ public class BuildingsTests
             run.Advance(60);
             Assert.InRange(gm.BarracksBoostingTimer[0], 3530, 3541);
             Assert.Empty(run.OnServer(p => p.Tickets));
+
+            // The reply boosts the oil barracks too, and its boost ends with the hour as well.
+            run.Advance(3545);
+            Assert.False(gm.BarracksBoosting[0]);
+            Assert.False(gm.OilBarracksBoosting[0]);
         }
     }
 
