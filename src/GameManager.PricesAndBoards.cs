@@ -444,7 +444,7 @@ public partial class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A plank matches if its start equals either given endpoint, so a plank is found whichever way
+	/// A plank matches if its ends equal the given endpoints, so a plank is found whichever way
 	/// round its ends are passed. Only the first match is removed.
 	/// </summary>
 	public void removeWoodFromTowerFile(int x1, int y1, int x2, int y2)
@@ -452,7 +452,7 @@ public partial class GameManager : MonoBehaviour
 		for (var i = 0; i < playerTowerObj.woodsPosition.Count; i++)
 		{
 			var x = playerTowerObj.woodsPosition[i];
-			if ((x.startX == x1 && x.startY == y1) || (x.startX == x2 && x.startY == y2))
+			if ((x.startX == x1 && x.startY == y1 && x.endX == x2 && x.endY == y2) || (x.startX == x2 && x.startY == y2 && x.endX == x1 && x.endY == y1))
 			{
 				playerTowerObj.woodsPosition.RemoveAt(i);
 				break;
@@ -474,7 +474,7 @@ public partial class GameManager : MonoBehaviour
 		for (var i = 0; i < playerTowerObj.woodsPosition.Count; i++)
 		{
 			var x = playerTowerObj.woodsPosition[i];
-			if ((x.startX == x1 && x.startY == y1) || (x.startX == x2 && x.startY == y2))
+			if ((x.startX == x1 && x.startY == y1 && x.endX == x2 && x.endY == y2) || (x.startX == x2 && x.startY == y2 && x.endX == x1 && x.endY == y1))
 			{
 				var old = playerTowerObj.woodsPosition[i].material;
 				playerTowerObj.woodsPosition[i].material = mat;

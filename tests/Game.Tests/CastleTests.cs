@@ -107,6 +107,34 @@ public class CastleTests
     }
 
     [Fact]
+    public void OfTwoPlanksMeetingAtAJointTheTappedOneIsChangedAndRemoved()
+    {
+        // The server's castle holds two planks that start at the dot (2, 1): one up to (2, 5), one across to (6, 1).
+        using (var run = Start((s, p) =>
+        {
+            p.Buildings.First(b => b.Type == BuildingHandler.BuildingTypes.townHall).Level = 3;
+            p.Plunks.Add(new NewPlunksData { startPosition = 2 * 46 + 1, endPosition = 2 * 46 + 5 });
+            p.Plunks.Add(new NewPlunksData { startPosition = 2 * 46 + 1, endPosition = 6 * 46 + 1 });
+        }))
+        {
+            var planks = run.Game.playerTowerObj.woodsPosition;
+            Press("castleButtons", "goToTowerEditing");
+            Tap(4, 1);
+            Press("materials/stone", "setThat");
+            run.RunUntil(() => run.OnServer(p => p.Plunks.Single(k => k.endPosition == 6 * 46 + 1).plunkType) == 1);
+            Assert.Equal(1, planks.Single(w => w.endX == 6).material);
+            Assert.Equal(0, planks.Single(w => w.endY == 5).material);
+
+            run.Run(0.2);
+            Tap(4, 1);
+            Press("Managers", "deleteLastSelectedWood");
+            run.RunUntil(() => run.OnServer(p => p.Plunks.Count) == 4);
+            Assert.DoesNotContain(planks, w => w.endX == 6);
+            Assert.Contains(planks, w => w.endY == 5);
+        }
+    }
+
+    [Fact]
     public void SavingTheCastle()
     {
         using (var run = Start())
