@@ -21,6 +21,7 @@ public class InventoryItemHandler : MonoBehaviour {
 		Transform countText = this.gameObject.transform.FindChild("Count");
 		
 		tk2dSprite iconTex = icon.GetComponent<tk2dSprite>();
+		iconTex.SetSprite(WeaponManager.Instance.getSpriteIdForWeapon(type));
 		tk2dTextMesh valTxt = valueText.GetComponent<tk2dTextMesh>();
 		tk2dTextMesh countTxt = countText.GetComponent<tk2dTextMesh>();
 		
