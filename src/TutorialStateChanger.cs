@@ -15,7 +15,7 @@ public class TutorialStateChanger : MonoBehaviour {
 	public bool isWoodSelector;
 	int counter;
 	Vector2 mouseDownPos;
-	GameObject barracks;
+	static GameObject barracks;
 	int waeponCounter;
 
 	void Start(){
@@ -373,7 +373,7 @@ public class TutorialStateChanger : MonoBehaviour {
 		    pos.x > 0.69f && pos.y > 0.19f &&
 		    pos.x < 0.79f && pos.y > 0.19f 
 		    ) {
-			// Assumes barracks was set by finalBarrackCreate2 on this same component.
+			// barracks was set by finalBarrackCreate2 on an earlier step's object; the field is static.
 			DestroyImmediate (barracks);
 			GameManager.Instance.selectedBuildingName = BuildingHandler.BuildingTypes.barracks;
 			GameManager.Instance.selectedBuildingIndex = 0;
