@@ -179,6 +179,7 @@ public static class WebServiceUtil
     public static void sendFinishUpdateBarracksRequest(GameManager gameManager, int id, int index) {
         FinishBarrackUpgradeRequest request = new FinishBarrackUpgradeRequest();
         request.command = (byte)WebSocketCommand.Command.FINISH_BARRACK_UPGRADE;
+        request.barrackId = id;
         request.townId = gameManager.townId;
         WebSocketManager.Instance.ConvertToMsgPckAndSend(request, null, null, null); 
     }
